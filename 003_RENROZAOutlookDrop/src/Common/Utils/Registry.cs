@@ -1,0 +1,205 @@
+using System;
+using Microsoft.Win32;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using Act.Shared.Diagnostics;
+using Act.Framework.ComponentModel;
+using Act.Shared.Collections;
+using System.Data;
+using Act.UI.Extensions;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
+using DevExpress.XtraGrid.Columns;
+
+namespace RENROZA.OutlookDrop.Common.Utils
+{
+    /// <summary>
+    /// Maps settings to the registry and to checkbox controls on settings screens; all members are
+    /// static.
+    /// </summary>
+    public class Registry
+    {
+
+        public Registry()
+        {
+        }
+
+        /// <summary>
+        /// Leer el registro de windows
+        /// devuelve el valor del registro o el defValue
+        /// </summary>
+        public static string GetRegistry(string defString, string defValue)
+        {
+            RegistryKey rootRegistry = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(AppInfo.RegPath, true);
+
+            if (rootRegistry == null)
+            {
+                //Es la primera vez que ejecutamos el programa. Creamos la entrada
+                //     SOFTWARE\\RENROZA\\OutlookDrop\\....
+
+                rootRegistry = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE", true);
+                // CreateSubKey opens a level that already exists, so the path is built one level
+                // at a time under SOFTWARE.
+                rootRegistry = rootRegistry.CreateSubKey("RENROZA");
+                rootRegistry = rootRegistry.CreateSubKey(AppInfo.RegPathShort);
+
+            }
+
+            try
+            {
+                // Falls back to defValue only when reading throws; a value missing from an
+                // existing key goes to the parser.
+                return Parser.ToParserString(rootRegistry.GetValue(defString));
+            }
+            catch (Exception)
+            {
+                return defValue;
+            }
+
+        }
+
+        /// <summary>
+        /// leer del local machine key
+        /// </summary>
+        public static string GetRegistryHKLM(string defString, string defValue)
+        {
+            RegistryKey rootRegistry = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(AppInfo.RegPath, false);
+
+            if (rootRegistry == null)
+            {
+                //Es la primera vez que ejecutamos el programa. Creamos la entrada
+                //     SOFTWARE\\RENROZA\\OutlookDrop\\....
+                //En 64 bits será: HKLM\\SOFTWARE\\Wow6432Node\\RENROZA\\OutlookDrop\\....
+
+                rootRegistry = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE", true);
+
+                // Creating keys under HKLM\SOFTWARE needs administrative rights.
+                rootRegistry = rootRegistry.CreateSubKey("RENROZA");
+                rootRegistry = rootRegistry.CreateSubKey(AppInfo.RegPathShort);
+
+            }
+
+            try
+            {
+                return Parser.ToParserString(rootRegistry.GetValue(defString));
+            }
+            catch (Exception ex)
+            {
+                // Unlike the HKCU reader, a failed read here shows an error box before falling
+                // back.
+                AppStatus.ErrorBox(ex.Message, AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return defValue;
+
+            }
+
+        }
+
+        public static string GetRegistryHKLM(string keyRoot, string keyName, string defaultValue)
+        {
+
+
+            RegistryKey rootRegistry = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyRoot, false);
+
+            // A missing key yields the default; nothing is created here.
+            if (rootRegistry == null)
+            {
+                return defaultValue;
+            }
+
+            try
+            {
+                object o = rootRegistry.GetValue(keyName);
+                // A value missing from an existing key also yields the default.
+                if (o == null)
+                {
+                    return defaultValue;
+                }
+
+                return Parser.ToParserString(o);
+            }
+            catch
+            {
+                return defaultValue;
+            }
+
+        }
+
+        public static void SetRegistry(string defString, string defValue)
+        {
+            RegistryKey rootRegistry = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(AppInfo.RegPath, true);
+
+            // Any failure, including a key not yet created, is swallowed and nothing is stored.
+            try
+            {
+                rootRegistry.SetValue(defString, Parser.ToParserString(defValue));
+            }
+            catch (Exception)
+            {
+            }
+
+        }
+
+
+        public static string[] GetSubKeysHKLM(string keyRoot)
+        {
+
+            RegistryKey rootRegistry = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyRoot, false);
+
+            // Returns null, not an empty array, when the key is missing.
+            if (rootRegistry == null)
+            {
+                return null;
+            }
+
+            return rootRegistry.GetSubKeyNames();
+
+
+        }
+
+
+        public static string GetKeyValue(Control c)
+        {
+
+            if (c.Tag == null)
+            {
+                return null;
+            }
+
+
+            string s2 = Parser.ToParserString(c.Tag);
+            string s1 = s2;
+            // Only controls tagged CHECKEDIT yield a value, "True" or "False"; the cast relies on
+            // the tag matching the control type.
+            if (s2 != null && s1 == AppConstants.CHECKEDIT)
+            {
+                return ((CheckEdit)c).Checked.ToString();
+            }
+
+            return null;
+
+        }
+
+        public static void SetKeyValue(Control c, string value)
+        {
+            if (c.Tag == null)
+            {
+                return;
+            }
+
+            string s = Parser.ToParserString(c.Tag);
+
+            if (s != null)
+            {
+                switch (s)
+                {
+                    case AppConstants.CHECKEDIT:
+                        ((CheckEdit)c).Checked = Parser.GetBoolValue(value, false);
+                        break;
+                }
+            }
+        }
+
+    }
+}

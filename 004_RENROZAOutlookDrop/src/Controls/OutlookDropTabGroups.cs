@@ -1,0 +1,1846 @@
+#region NAMESPACES
+
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using Act.Framework.ComponentModel;
+using Act.Framework.Contacts;
+using Act.Framework.CustomEntities;
+using Act.Framework.Groups;
+using Act.Framework.Histories;
+using Act.Framework.MutableEntities;
+using Act.Framework.SupplementalFiles;
+using Act.Shared.Collections;
+using Act.Shared.Diagnostics;
+using Act.UI;
+using Act.UI.LayoutDesigner;
+using Act.UI.Widgets;
+using DevExpress.Data;
+using DevExpress.LookAndFeel;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Base;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
+using RENROZA.OutlookDrop.ACT;
+using RENROZA.OutlookDrop.Common;
+using RENROZA.OutlookDrop.Common.Utils;
+using RENROZA.OutlookDrop.Enums;
+using RENROZA.OutlookDrop.Forms;
+using RENROZA.OutlookDrop.Outlook;
+using RENROZA.OutlookDrop.Preferences;
+using Resources = RENROZA.OutlookDrop.Common.Properties.Resources;
+
+#endregion
+
+namespace RENROZA.OutlookDrop.Controls
+{
+    [TraceCategory(TraceCategory.UserControl)]
+    public sealed partial class OutlookDropTabGroups : UserControl
+    {
+        #region FIELDS
+
+        internal ActApplication Application;
+        internal CustomSubEntityManager<CSE_CLASS> CustomEntityManager;
+        internal static Act.Shared.Diagnostics.TraceSwitch DiagnosticSwitch;
+        internal MutableEntity CurrentEntity;
+        internal ACTPluginHelper PluginHelper;
+        internal Guid ApplicationId;
+        internal DataGridViewCellStyle GridCellStyle;
+        internal DataTable GroupEditTable;
+        internal string ExportFolder;
+        internal Act.UI.TabPage.ActTabControl HostTabControl;
+        internal DataTable GroupListTable;
+        internal bool TreeExpanded;
+        /// <summary>
+        /// Entries alternate a description and a pattern list separated by '|', and patterns within
+        /// a list are separated by ';'.
+        /// </summary>
+        internal const string FileDialogFilter = "All Files (*.*)|*.*|Word Files (*.doc, *.docx, *.rtf)|*.doc;*.docx;*.rtf|Excel Files (*.xls, *.xlsx, *.xlc, *.xlcx, *.xlw, *.xlwx)|*.xls;*.xlsx;*.xlc;*.xlcx;*.xlw;*.xlwx|Powerpoint Files (*.ppg, *.ppgx, *.pps, *.ppx, *.ppt, *.pptx, *.ppz, *.ppzx)|*.ppg;*.ppgx;*.pps;*.ppx;*.ppt;*.pptx;*.ppz;*.ppzx|Text Files (*.txt)|*.txt|Graphic Files (*.bmp, *.gif, *.jpg, *.png)|*.bmp;*.gif;*.jpg;*.png";
+        internal bool IsInitializing;
+        internal HierarchicalEntityInfoTree EntityInfoTree;
+        internal ThemedSplitter Splitter;
+        internal MenuItem SecondaryMenuItem;
+        internal MenuItem PrimaryMenuItem;
+        internal string OutlookPath;
+        internal bool OutlookAvailable;
+        internal MsgFileReader OutlookAccess;
+        internal Prefs Preferences;
+        internal Act.Framework.Groups.Group CurrentGroup;
+        internal string CurrentGroupName;
+        internal GroupList GroupItems;
+        internal Act.Framework.Groups.Group EditedGroup;
+        internal Act.Framework.Groups.Group ChangedGroup;
+        internal const string AllGroupsLabel = "All Groups";
+        internal const string GroupNameField = "GroupName";
+        /// <summary>
+        /// Placeholders are label, group count and subgroup count. "All Groups", 3 and 5 give "All
+        /// Groups - 3 group(s), 5 subgroup(s)".
+        /// </summary>
+        internal const string GroupCountFormat = "{0} - {1} group(s), {2} subgroup(s)";
+        internal string PendingDragData;
+        /// <summary>
+        /// Set by GroupTree_DragEnter and left unchanged when no format matches.
+        /// </summary>
+        internal DragType CurrentDragType;
+        internal TreeListNode FocusedNode;
+        /// <summary>
+        /// The node that had focus before the last focus change. It is null until focus has moved
+        /// once.
+        /// </summary>
+        internal TreeListNode NeighborNode;
+        internal IContainer Components;
+        internal Panel ButtonPanel;
+        internal BindingSource GroupsBindingSource;
+        internal GridControl AttachmentGrid;
+        internal GridView AttachmentView;
+        internal DefaultLookAndFeel LookAndFeel;
+        internal Panel TreePanel;
+        internal TreeList GroupTree;
+        internal ContextMenuStrip GroupContextMenu;
+        internal ToolStripMenuItem ExpandAllItem;
+        internal ToolStripMenuItem CollapseAllItem;
+        internal ToolStripMenuItem RefreshTreeItem;
+        internal ToolStripSeparator TreeMenuSeparator1;
+        internal ToolStripSeparator TreeMenuSeparator2;
+        internal ToolStripMenuItem ShowMembersItem;
+        internal ToolStripMenuItem ShowDetailsItem;
+        internal ToolStripMenuItem AddGroupItem;
+        internal ToolStripMenuItem AddSubgroupItem;
+        internal ToolStripMenuItem ManageGroupItem;
+        internal ToolStripMenuItem AddContactsItem;
+        internal ToolStripMenuItem AssignCategoryItem;
+        internal ToolStripMenuItem CopyGroupItem;
+        internal ToolStripMenuItem PasteGroupItem;
+        internal ToolStripMenuItem MoveGroupItem;
+        internal ToolStripMenuItem ShowHistoryItem;
+        internal ToolStripSeparator TreeMenuSeparator3;
+        internal ToolStripSeparator TreeMenuSeparator4;
+        internal ToolStripSeparator TreeMenuSeparator5;
+        internal ToolStripSeparator TreeMenuSeparator6;
+        internal ToolStripSeparator TreeMenuSeparator7;
+        internal ToolStripMenuItem AccessMenuItem;
+        internal ToolStripSeparator TreeMenuSeparator8;
+        internal ToolStripMenuItem SetReadOnlyItem;
+        internal ToolStripMenuItem LockGroupItem;
+        internal ToolStripMenuItem UnlockGroupItem;
+        internal ToolStripSeparator TreeMenuSeparator9;
+        internal ToolStripMenuItem EditAccessorsItem;
+        internal ToolStripMenuItem SetAccessItem;
+        internal ToolStripMenuItem AttachFileItem;
+        internal SimpleButton OkButton;
+        internal SimpleButton CancelButton;
+        internal ContextMenuStrip AttachmentContextMenu;
+        internal ToolStripMenuItem AttachExpandItem;
+        internal ToolStripMenuItem AttachCollapseItem;
+        internal ToolStripSeparator AttachMenuSeparator1;
+        internal ToolStripMenuItem OpenAttachmentItem;
+        internal ToolStripMenuItem SaveAttachmentItem;
+        internal ToolStripSeparator AttachMenuSeparator2;
+        internal ToolStripMenuItem DeleteAttachmentItem;
+        internal ToolStripMenuItem RenameAttachmentItem;
+        internal ToolStripSeparator AttachMenuSeparator3;
+        internal ToolStripMenuItem ViewMenuItem;
+        internal ToolStripMenuItem ViewDetailsItem;
+        internal ToolStripMenuItem ViewListItem;
+        internal ToolStripSeparator AttachMenuSeparator4;
+        internal ToolStripMenuItem ViewGridItem;
+        internal ToolStripSeparator AttachMenuSeparator5;
+        internal ToolStripMenuItem ExportMenuItem;
+        internal ToolStripMenuItem ExportCsvItem;
+        internal ToolStripMenuItem ExportXmlItem;
+        internal ToolStripMenuItem PrintItem;
+        internal ToolStripMenuItem SendItem;
+        internal ToolStripSeparator AttachMenuSeparator6;
+        internal ToolStripMenuItem FilterItem;
+        internal ToolStripSeparator AttachMenuSeparator7;
+        internal ToolStripMenuItem SortMenuItem;
+        internal ToolStripMenuItem SortAscendingItem;
+        internal ToolStripSeparator AttachMenuSeparator8;
+        internal ToolStripMenuItem RefreshAttachmentsItem;
+        internal ToolStripSeparator AttachMenuSeparator9;
+        internal ToolStripMenuItem ClearAttachmentsItem;
+
+        #endregion
+
+        #region CONSTRUCTOR
+        public OutlookDropTabGroups(ActApplication actApplication, CustomSubEntityManager<CSE_CLASS> managerOutlookDrop, ACTPluginHelper actPluginhelper)
+        {
+            GridCellStyle = new DataGridViewCellStyle();
+            Preferences = new Prefs();
+            PendingDragData = "";
+            // Stays true until OutlookDropTabGroups_Load has attached the control to its host.
+            // HandleItemType will not rebuild the tree before then.
+            IsInitializing = true;
+            InitializeComponent();
+            a.TextSetter.SetFormat.Invoke(GridCellStyle, a.StringTable.Lookup.Invoke(167));
+            Application = actApplication;
+            ApplicationId = a.IdReader.GetDatabaseId.Invoke(a.FrameworkReader.GetDatabase.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)));
+            CustomEntityManager = managerOutlookDrop;
+            PluginHelper = actPluginhelper;
+            a.EventBinder.AddCurrentGroupChanged.Invoke(Application, new EventHandler(AttachCurrentGroup));
+            a.EventBinder.AddCurrentGroupClosing.Invoke(Application, new EventHandler(DetachCurrentGroup));
+            a.EventBinder.AddCustomLoad.Invoke(Application, new EventHandler(SubscribeGroupList));
+            a.ListEvents.AddItemAdded.Invoke(a.StateReader.GetLayoutFiles.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)), new DataListChangeEventHandler(LayoutFiles_ItemChanged));
+            VisibleChanged += new EventHandler(OutlookDropTabGroups_VisibleChanged);
+            a.EventBinder.AddClosing.Invoke(Application, new EventHandler(Application_Closing));
+            a.LayoutEvents.AddLayoutClosed.Invoke(a.ApplicationStateReader.GetState.Invoke(Application), new ActApplicationState.LayoutChangeHandler(Layout_Closed));
+            a.LayoutEvents.AddLayoutLoaded.Invoke(a.ApplicationStateReader.GetState.Invoke(Application), new ActApplicationState.LayoutChangeHandler(Layout_Loaded));
+            a.PanelEvents.AddActivePanelChanged.Invoke(Application, new Act.UI.ProxyClasses.ActivePanelChange(DetachCurrentGroup));
+            LoadPreferences();
+            InitializeExportFolder();
+            BuildTables();
+            // False when no Outlook path is registered, when no file exists at the built path, or
+            // when the reader cannot be created.
+            OutlookAvailable = SetupOutlook();
+        }
+        #endregion
+
+        #region METHODS
+
+        #region DetachCurrentGroup
+        /// <summary>
+        /// Removes the handlers AttachCurrentGroup added. This relies on CurrentGroup still holding
+        /// that group, so it must run before AttachCurrentGroup replaces the field. Otherwise the
+        /// old group keeps its handlers.
+        /// </summary>
+        private void DetachCurrentGroup(object c, EventArgs e)
+        {
+            if (CurrentGroup != null)
+            {
+                a.EntityEvents.RemoveDeleted.Invoke(CurrentGroup, new MutableEntity.UpdatedEventHandler(CurrentGroup_Deleted));
+                a.EntityEvents.RemoveUpdated.Invoke(CurrentGroup, new MutableEntity.UpdatedEventHandler(CurrentGroup_Updated));
+            }
+            a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
+        }
+        #endregion
+
+        #region AttachCurrentGroup
+        /// <summary>
+        /// Caches the name so CurrentGroup_Updated can tell a rename from other updates, hooks the
+        /// update and delete events, and reloads the grid.
+        /// </summary>
+        private void AttachCurrentGroup(object c, EventArgs e)
+        {
+            CurrentGroup = a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
+            CurrentGroupName = a.ValueConverter.GetName.Invoke(CurrentGroup);
+            a.EntityEvents.AddUpdated.Invoke(CurrentGroup, new MutableEntity.UpdatedEventHandler(CurrentGroup_Updated));
+            a.EntityEvents.AddDeleted.Invoke(CurrentGroup, new MutableEntity.UpdatedEventHandler(CurrentGroup_Deleted));
+            LoadAttachments();
+        }
+        #endregion
+
+        #region CurrentGroup_Deleted
+        private void CurrentGroup_Deleted()
+        {
+            RefreshTree();
+        }
+        #endregion
+
+        #region CurrentGroup_Updated
+        private void CurrentGroup_Updated()
+        {
+            // Only a name change rebuilds the tree. Any other update of the current group stops
+            // here.
+            if (a.StringComparer.Equals.Invoke(CurrentGroupName, a.ValueConverter.GetName.Invoke(a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)))))
+            {
+                return;
+            }
+            // The new name is cached before the rebuild, so a later update that keeps this name
+            // returns early.
+            CurrentGroupName = a.ValueConverter.GetName.Invoke(a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)));
+            RefreshTree();
+        }
+        #endregion
+
+        #region LoadPreferences
+        private void LoadPreferences()
+        {
+            Preferences = Preferences.LoadFromRegistry();
+        }
+        #endregion
+
+        #region SetupOutlook
+        /// <summary>
+        /// Builds a file path from an HKLM registry value (empty by default) and opens a reader on
+        /// it.
+        /// </summary>
+        private bool SetupOutlook()
+        {
+            OutlookPath = RENROZA.OutlookDrop.Common.Utils.Registry.GetRegistryHKLM(a.StringTable.Lookup.Invoke(168), a.StringTable.Lookup.Invoke(169), "");
+            // No registry value means false, with nothing shown to the user.
+            if (a.StringComparer.Equals.Invoke(OutlookPath, ""))
+            {
+                return false;
+            }
+            if (!a.StringSearcher.StartsWith.Invoke(OutlookPath, a.StringTable.Lookup.Invoke(170)))
+            {
+                OutlookPath = a.StringJoiner.Concat.Invoke(OutlookPath, a.StringTable.Lookup.Invoke(170));
+            }
+            OutlookPath = a.StringJoiner.Concat.Invoke(OutlookPath, a.StringTable.Lookup.Invoke(171));
+            if (!a.FileSystem.FileExists.Invoke(OutlookPath))
+            {
+                return false;
+            }
+            try
+            {
+                OutlookAccess = new MsgFileReader(OutlookPath);
+            }
+            catch (Exception)
+            {
+                // Only a failure to create the reader is reported. The two earlier exits are
+                // silent.
+                a.MessageDialogs.Show.Invoke(a.StringTable.Lookup.Invoke(172), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return false;
+            }
+            return true;
+        }
+        #endregion
+
+        #region Setup_OpenOutlook_Menus
+        /// <summary>
+        /// Creates the two items that AttachToHost adds to the host tree's menu; both are null
+        /// until this runs. Only SecondaryMenuItem gets a click handler here.
+        /// </summary>
+        private void Setup_OpenOutlook_Menus()
+        {
+            PrimaryMenuItem = new MenuItem();
+            a.TextSetter.SetMenuText.Invoke(PrimaryMenuItem, a.StringTable.Lookup.Invoke(173));
+            a.TextSetter.SetMenuName.Invoke(PrimaryMenuItem, a.StringTable.Lookup.Invoke(174));
+            SecondaryMenuItem = new MenuItem();
+            a.TextSetter.SetMenuText.Invoke(SecondaryMenuItem, a.StringTable.Lookup.Invoke(369));
+            a.TextSetter.SetMenuName.Invoke(SecondaryMenuItem, a.StringTable.Lookup.Invoke(370));
+            a.EventBinder.AddMenuClick.Invoke(SecondaryMenuItem, new EventHandler(SecondaryMenuItem_Click));
+        }
+        #endregion
+
+        #region SecondaryMenuItem_Click
+        private void SecondaryMenuItem_Click(object c, EventArgs e)
+        {
+            a.TreeActions.Refresh.Invoke(EntityInfoTree);
+        }
+        #endregion
+
+        #region HandleItemType
+        /// <summary>
+        /// Only one item type has an effect: it reloads preferences and rebuilds the tree, and only
+        /// after Load has cleared IsInitializing.
+        /// </summary>
+        private void HandleItemType(string c)
+        {
+            if (!a.StringComparer.Equals.Invoke(c, a.StringTable.Lookup.Invoke(178)))
+            {
+                if (!a.StringComparer.Equals.Invoke(c, a.StringTable.Lookup.Invoke(177)) && !a.StringComparer.Equals.Invoke(c, a.StringTable.Lookup.Invoke(179)))
+                {
+                    a.StringComparer.Equals.Invoke(c, a.StringTable.Lookup.Invoke(180));
+                    return;
+                }
+            }
+            else if (!IsInitializing)
+            {
+                LoadPreferences();
+                RefreshTree();
+            }
+        }
+        #endregion
+
+        #region SubscribeGroupList
+        /// <summary>
+        /// GroupItems is the state's group list at custom-load time, and both list events are
+        /// hooked on that instance.
+        /// </summary>
+        private void SubscribeGroupList(object c, EventArgs e)
+        {
+            GroupItems = a.StateReader.GetGroups.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
+            a.ListEvents.AddItemAdded.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemAdded));
+            a.ListEvents.AddItemRemoved.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemRemoved));
+        }
+        #endregion
+
+        #region GroupItems_ItemRemoved
+        /// <summary>
+        /// The group list is re-read before the rebuild, so the tree no longer shows the removed
+        /// group.
+        /// </summary>
+        private void GroupItems_ItemRemoved(object c, DataListChangeEventArgs e)
+        {
+            ChangedGroup = (Act.Framework.Groups.Group)a.ControlFinder.GetChangedItem.Invoke(e);
+            GroupItems = a.StateReader.GetGroups.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
+            RefreshTree();
+        }
+        #endregion
+
+        #region GroupItems_ItemAdded
+        /// <summary>
+        /// Hooks the new group's next update. EditedGroup_Updated unhooks itself, so the handler
+        /// runs once per added group.
+        /// </summary>
+        private void GroupItems_ItemAdded(object c, DataListChangeEventArgs e)
+        {
+            EditedGroup = (Act.Framework.Groups.Group)a.ControlFinder.GetChangedItem.Invoke(e);
+            a.EntityEvents.AddUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+        }
+        #endregion
+
+        #region EditedGroup_Updated
+        /// <summary>
+        /// Unhooks itself first, so this runs once. The node is looked up only after RefreshTree,
+        /// because the rebuild replaces the nodes. A group missing from the tree is simply not
+        /// selected.
+        /// </summary>
+        private void EditedGroup_Updated()
+        {
+            GroupItems = a.StateReader.GetGroups.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
+            a.EntityEvents.RemoveUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+            RefreshTree();
+            TreeListNode node = a.NodeFinder.FindNodeByKey.Invoke(GroupTree, a.IdReader.GetId.Invoke(EditedGroup));
+            if (node != null)
+            {
+                a.CheckEditWriter.SetSelected.Invoke(node, true);
+            }
+        }
+        #endregion
+
+        #region LayoutFiles_ItemChanged
+        private void LayoutFiles_ItemChanged(object c, DataListChangeEventArgs e)
+        {
+            EditedGroup = (Act.Framework.Groups.Group)a.ControlFinder.GetChangedItem.Invoke(e);
+            a.EntityEvents.AddUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+        }
+        #endregion
+
+        #region InitializeExportFolder
+        /// <summary>
+        /// Builds ExportFolder below the supplemental files root and creates it when missing.
+        /// ImportOutlookItems appends bare file names to this value, so it is the whole prefix
+        /// every dropped file is written under.
+        /// </summary>
+        private void InitializeExportFolder()
+        {
+            ExportFolder = a.ValueConverter.ToPath.Invoke(a.FolderReader.GetRootFolder.Invoke(a.SupplementalFilesReader.GetSupplementalFiles.Invoke(a.ApplicationReader.GetFramework.Invoke(Application))));
+            if (!a.StringSearcher.StartsWith.Invoke(ExportFolder, a.StringTable.Lookup.Invoke(170)))
+            {
+                ExportFolder = a.StringJoiner.Concat.Invoke(ExportFolder, a.StringTable.Lookup.Invoke(170));
+            }
+            ExportFolder = a.StringJoiner.Concat.Invoke(ExportFolder, a.StringTable.Lookup.Invoke(181));
+            if (!a.FileSystem.DirectoryExists.Invoke(ExportFolder))
+            {
+                a.DirectoryCreator.Create.Invoke(ExportFolder);
+            }
+        }
+        #endregion
+
+        #region BuildTables
+        /// <summary>
+        /// LoadAttachments, GetNodeData, AddAllGroupsRow and GroupTree_CustomDrawNodeCell read
+        /// these columns by the same names, so renaming one means changing all of them. Columns
+        /// added by name only are strings, the DataColumn default.
+        /// </summary>
+        private void BuildTables()
+        {
+            GroupListTable = new DataTable();
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(182));
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(183));
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(57));
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(184));
+            a.ColumnWriter.SetDataType.Invoke(a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(184)), a.TypeResolver.GetType.Invoke(a.StringTable.Lookup.Invoke(185)));
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(186));
+            a.ColumnWriter.SetDataType.Invoke(a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(186)), a.TypeResolver.GetType.Invoke(a.StringTable.Lookup.Invoke(185)));
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(58));
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(187));
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(188));
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(189));
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(83));
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(190));
+            GroupEditTable = new DataTable();
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(371));
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(192));
+            // Group and parent ids are Guid columns. GetNodeData reads them back through
+            // Parser.GetGuidFromObject.
+            a.ColumnWriter.SetDataType.Invoke(a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(192)), typeof(Guid));
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(193));
+            a.ColumnWriter.SetDataType.Invoke(a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(193)), typeof(Guid));
+            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(194));
+            // The table starts with no pending changes.
+            a.TreeActions.AcceptChanges.Invoke(GroupEditTable);
+        }
+        #endregion
+
+        #region AddAllGroupsRow
+        /// <summary>
+        /// Resets GroupEditTable to one row: both ids Guid.Empty, both counts in the caption 0, and
+        /// an empty string as tag.
+        /// </summary>
+        private void AddAllGroupsRow()
+        {
+            a.TreeActions.Clear.Invoke(GroupEditTable);
+            DataRow row = a.RowFactory.NewRow.Invoke(GroupEditTable);
+            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(371), a.TextFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), 0, 0));
+            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(192), Guid.Empty);
+            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(193), Guid.Empty);
+            // An empty string rather than DBNull, so GroupTree_CustomDrawNodeCell never tints this
+            // row.
+            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(194), "");
+            a.RowCollection.Add.Invoke(a.RowReader.GetRows.Invoke(GroupEditTable), row);
+        }
+        #endregion
+
+        #region OutlookDropTabGroups_Load
+        /// <summary>
+        /// AttachToHost needs the parent chain, which exists only once the control is sited.
+        /// HostTabControl is the parent of Parent, and ImportOutlookItems selects Parent as a tab
+        /// page in it.
+        /// </summary>
+        private void OutlookDropTabGroups_Load(object c, EventArgs e)
+        {
+            AttachToHost();
+            HostTabControl = (Act.UI.TabPage.ActTabControl)a.ParentReader.GetParent.Invoke(Parent);
+            // Cleared last, so HandleItemType may rebuild the tree only from here on.
+            IsInitializing = false;
+        }
+        #endregion
+
+        #region Layout_Loaded
+        /// <summary>
+        /// Creates the grid or view only when the field is null. Existing instances are kept.
+        /// </summary>
+        private void Layout_Loaded(LayoutFileInfo c)
+        {
+            if (AttachmentGrid == null)
+            {
+                AttachmentGrid = new GridControl();
+            }
+            if (AttachmentView == null)
+            {
+                AttachmentView = new GridView();
+            }
+        }
+        #endregion
+
+        #region Layout_Closed
+        private void Layout_Closed(LayoutFileInfo c)
+        {
+            // Only closing a group layout disposes the grid and view.
+            if (c.layoutType == LayoutType.Group)
+            {
+                a.TreeActions.DisposeObject.Invoke(AttachmentGrid);
+                a.TreeActions.DisposeObject.Invoke(AttachmentView);
+            }
+        }
+        #endregion
+
+        #region Application_Closing
+        /// <summary>
+        /// Unhooks its own Closing handler, so it runs once.
+        /// </summary>
+        private void Application_Closing(object c, EventArgs e)
+        {
+            if (GroupItems != null)
+            {
+                a.ListEvents.RemoveItemAdded.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemAdded));
+            }
+            a.EventBinder.RemoveCurrentGroupChanged.Invoke(Application, new EventHandler(AttachCurrentGroup));
+            a.EventBinder.RemoveClosing.Invoke(Application, new EventHandler(Application_Closing));
+            VisibleChanged -= new EventHandler(OutlookDropTabGroups_VisibleChanged);
+        }
+        #endregion
+
+        #region OutlookDropTabGroups_VisibleChanged
+        /// <summary>
+        /// Reloads each time the tab is shown, so the grid matches the group that is current at
+        /// that moment.
+        /// </summary>
+        private void OutlookDropTabGroups_VisibleChanged(object c, EventArgs e)
+        {
+            if (Visible)
+            {
+                LoadAttachments();
+            }
+        }
+        #endregion
+
+        #region LoadAttachments
+        /// <summary>
+        /// Rebuilds GroupListTable from the custom entities filed under the current group and
+        /// rebinds the grid. It does nothing when not logged on, when there is no current group or
+        /// manager, or when the sort field cannot be found. In those cases the grid keeps its old
+        /// rows.
+        /// </summary>
+        private void LoadAttachments()
+        {
+            try
+            {
+                if (Application != null && a.CheckEditReader.IsLoggedOn.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)))
+                {
+                    CurrentEntity = a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
+                    if (CurrentEntity != null && CustomEntityManager != null)
+                    {
+                        CustomEntityFieldDescriptor sortField = null;
+                        try
+                        {
+                            sortField = a.FieldLookup.GetFieldDescriptor.Invoke(CustomEntityManager, a.StringTable.Lookup.Invoke(199), FieldNameType.Display);
+                        }
+                        catch
+                        {
+                            return;
+                        }
+                        if (sortField == null)
+                        {
+                            return;
+                        }
+                        // Entities are fetched ascending on the sort field, but the grid applies
+                        // its own sort in the column setup below.
+                        CustomEntityList<CSE_CLASS> entities = a.EntityQuery.GetEntities.Invoke(CustomEntityManager, CurrentEntity, new SortCriteria[] { new SortCriteria((PropertyDescriptor)sortField, ListSortDirection.Ascending) });
+                        // The table is cleared only after the fetch returned, so a query that
+                        // throws leaves the old rows in place.
+                        a.TreeActions.Clear.Invoke(GroupListTable);
+                        for (int i = 0; i < a.ListCounter.CountEntities.Invoke(entities); i++)
+                        {
+                            var entity = a.ListIndexer.GetItem.Invoke(entities, i);
+                            var fields = a.EntityFieldsReader.GetFields.Invoke(entity);
+                            DataRow row = a.RowFactory.NewRow.Invoke(GroupListTable);
+                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(182), a.IdReader.GetId.Invoke(entity));
+                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(183), a.ValueConverter.GetEntityName.Invoke(entity));
+                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(184), a.DateReader.GetCreateDate.Invoke(entity));
+                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(57), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(57), FieldNameType.Display));
+                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(186), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(186), FieldNameType.Display));
+                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(58), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(58), FieldNameType.Display));
+                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(187), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(187), FieldNameType.Display));
+                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(188), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(188), FieldNameType.Display));
+                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(189), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(189), FieldNameType.Display));
+                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(83), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(83), FieldNameType.Display));
+                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(190), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(190), FieldNameType.Display));
+                            a.RowCollection.Add.Invoke(a.RowReader.GetRows.Invoke(GroupListTable), row);
+                            // Each row is marked Unchanged as it is added, so the table never
+                            // holds pending edits.
+                            a.TreeActions.AcceptChanges.Invoke(GroupListTable);
+                        }
+                        a.DataSourceWriter.SetGridSource.Invoke(AttachmentGrid, GroupListTable);
+                        a.DataSourceWriter.SetBindingSource.Invoke(GroupsBindingSource, entities);
+                        // Called directly so CancelButton's enabled state follows the new rows
+                        // even if rebinding raises no SelectionChanged.
+                        AttachmentView_SelectionChanged(null, null);
+                        var columns = a.ViewColumnsReader.GetColumns.Invoke(AttachmentView);
+                        // Columns exist only after the grid has built them from the source. With
+                        // none, there is nothing to hide or caption.
+                        if (a.IntParser.GetCount.Invoke(columns) > 0)
+                        {
+                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(182)), false);
+                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(57)), a.StringTable.Lookup.Invoke(57));
+                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(57)), false);
+                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(184)), a.StringTable.Lookup.Invoke(200));
+                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(184)), false);
+                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)), a.StringTable.Lookup.Invoke(201));
+                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)), false);
+                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(190)), false);
+                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)), a.StringTable.Lookup.Invoke(202));
+                            a.TextSetter.SetFormatString.Invoke(a.DisplayFormatReader.GetDisplayFormat.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186))), a.StringTable.Lookup.Invoke(203));
+                            // This column becomes sort index 0, descending, so the grid order
+                            // follows it rather than the fetch order.
+                            a.SortIndexWriter.SetSortIndex.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)), 0);
+                            a.SortOrderWriter.SetSortOrder.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)), ColumnSortOrder.Descending);
+                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)), a.StringTable.Lookup.Invoke(201));
+                            a.TreeActions.BestFitColumns.Invoke(AttachmentView);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // Errors are written only when the trace switch has errors enabled. Otherwise they
+                // are dropped, and the grid keeps what it had.
+                if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
+                {
+                    a.TraceWriter.WriteLine.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(204), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                }
+            }
+        }
+        #endregion
+
+        #region ValidateGroup
+        /// <summary>
+        /// Only a group whose creation date equals a fixed date parsed from the string table is
+        /// saved with Update. An empty name is reported and gives false. Any other exception
+        /// reaches the caller. DateTime.Parse uses the current culture.
+        /// </summary>
+        private bool ValidateGroup(Act.Framework.Groups.Group c)
+        {
+            if (a.DateReader.GetGroupCreateDate.Invoke(c) == DateTime.Parse(a.StringTable.Lookup.Invoke(205)))
+            {
+                try
+                {
+                    a.TreeActions.Update.Invoke(c);
+                }
+                catch (EmptyGroupNameException ex)
+                {
+                    a.MessageDialogs.Show.Invoke(string.Concat(ex.Message, a.StringTable.Lookup.Invoke(375)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    return false;
+                }
+            }
+            return true;
+        }
+        #endregion
+
+        #region AttachmentView_SelectionChanged
+        /// <summary>
+        /// The delete button is enabled only while at least one row is selected.
+        /// </summary>
+        private void AttachmentView_SelectionChanged(object c, EventArgs e)
+        {
+            a.CheckEditWriter.SetEnabled.Invoke(CancelButton, a.IntParser.GetSelectedRowsCount.Invoke(AttachmentView) > 0);
+        }
+        #endregion
+
+        #region AttachmentView_DoubleClick
+        private void AttachmentView_DoubleClick(object c, EventArgs e)
+        {
+            OpenJournal();
+        }
+        #endregion
+
+        #region OpenJournal
+        /// <summary>
+        /// Opens the journal linked to the focused row. A row id that is not a Guid, an id with no
+        /// matching entity, or an open failure throws and is logged when error tracing is on.
+        /// </summary>
+        private void OpenJournal()
+        {
+            if (a.ControlFinder.GetFocusedRow.Invoke(AttachmentView) == null)
+            {
+                return;
+            }
+            try
+            {
+                Guid[] ids = new Guid[] { new Guid(a.ValueConverter.ToStringValue.Invoke(a.RegistryReader.GetFocusedRowCellValue.Invoke(AttachmentView, a.StringTable.Lookup.Invoke(182)))) };
+                string journalId = Parser.GetStringValue(a.FieldValueReader.GetValue.Invoke(a.EntityFieldsReader.GetFields.Invoke(a.ListIndexer.GetItem.Invoke(a.EntityLookup.GetEntities.Invoke(CustomEntityManager, null, ids), 0)), a.StringTable.Lookup.Invoke(57), FieldNameType.Display), "");
+                // An empty journal id gets an error message instead of an open attempt.
+                if (a.StringComparer.Equals.Invoke(journalId, ""))
+                {
+                    a.MessageDialogs.Show.Invoke(a.StringTable.Lookup.Invoke(207), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
+                }
+                a.JournalOpener.Open.Invoke(journalId);
+            }
+            catch (Exception ex)
+            {
+                if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
+                {
+                    a.TraceWriter.WriteLine.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(329), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                }
+            }
+        }
+        #endregion
+
+        #region CancelButton_Click
+        /// <summary>
+        /// Deletes the custom entity behind the focused row after a Yes/No prompt whose default is
+        /// No. The prompt shows the entity's create date and subject, with fallback text when
+        /// either is missing. A null id does nothing.
+        /// </summary>
+        private void CancelButton_Click(object c, EventArgs e)
+        {
+            try
+            {
+                object id = a.RegistryReader.GetFocusedRowCellValue.Invoke(AttachmentView, a.StringTable.Lookup.Invoke(182));
+                if (id == null)
+                {
+                    return;
+                }
+                Guid[] ids = new Guid[] { new Guid(a.ValueConverter.ToStringValue.Invoke(id)) };
+                CustomEntityList<CSE_CLASS> entities = a.EntityLookup.GetEntities.Invoke(CustomEntityManager, null, ids);
+                string created = Parser.GetStringValue(a.DateReader.GetCreateDate.Invoke(a.ListIndexer.GetItem.Invoke(entities, 0)), a.StringTable.Lookup.Invoke(209));
+                string subject = Parser.GetStringValue(a.FieldValueReader.GetValue.Invoke(a.EntityFieldsReader.GetFields.Invoke(a.ListIndexer.GetItem.Invoke(entities, 0)), a.StringTable.Lookup.Invoke(58), FieldNameType.Display), a.StringTable.Lookup.Invoke(210));
+                string description = a.PairFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(211), created, subject);
+                if (a.QuestionDialogs.Ask.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(212), description), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
+                {
+                    a.EntityRemover.Delete.Invoke(CustomEntityManager, a.ListIndexer.GetItem.Invoke(entities, 0));
+                    // Reloads so the deleted row disappears from the grid.
+                    LoadAttachments();
+                }
+            }
+            catch (Exception ex)
+            {
+                if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
+                {
+                    a.TraceWriter.WriteLine.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(213), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                }
+            }
+        }
+        #endregion
+
+        #region AttachmentView_RowStyle
+        private void AttachmentView_RowStyle(object c, RowStyleEventArgs e)
+        {
+        }
+        #endregion
+
+        #region AttachmentGrid_DragDrop
+        private void AttachmentGrid_DragDrop(object c, DragEventArgs e)
+        {
+            ImportOutlookItems(a.DragDataReader.GetData.Invoke(e), a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)));
+        }
+        #endregion
+
+        #region ImportOutlookItems
+        /// <summary>
+        /// Saves each dragged item into ExportFolder under its own file name and, when a group is
+        /// given, links the file to that group. Names and bodies arrive as two parallel arrays, so
+        /// contents[i] is the body of fileNames[i]. A null name array saves nothing.
+        /// </summary>
+        private void ImportOutlookItems(IDataObject c, Act.Framework.Groups.Group e)
+        {
+            OutlookDataObject dataObject = new OutlookDataObject(c);
+            string[] fileNames = (string[])dataObject.GetData(a.StringTable.Lookup.Invoke(55));
+            if (fileNames != null)
+            {
+                MemoryStream[] contents = (MemoryStream[])dataObject.GetData(a.StringTable.Lookup.Invoke(56));
+                for (int i = 0; i < fileNames.Length; i++)
+                {
+                    // Path.GetFileName drops any directory part, so a dropped name can only land
+                    // directly in ExportFolder. Empty, "." and ".." names are skipped.
+                    string fileName = Path.GetFileName(fileNames[i]);
+                    if (string.IsNullOrEmpty(fileName) || fileName == "." || fileName == "..")
+                    {
+                        continue;
+                    }
+                    // No separator is added here. The name is appended straight to the prefix
+                    // built in InitializeExportFolder.
+                    string path = a.StringJoiner.Concat.Invoke(ExportFolder, fileName);
+                    FileStream fileStream = a.FileCreator.Create.Invoke(path);
+                    a.StreamCopier.Copy.Invoke(contents[i], fileStream);
+                    // The stream is closed before SaveAssociation, so the file is fully written
+                    // when it is linked.
+                    a.TreeActions.Close.Invoke(fileStream);
+                    // Without a group the file is still written, just not linked.
+                    if (e != null)
+                    {
+                        SaveAssociation(path, e);
+                    }
+                }
+                // The grid reload, node reselection and tab switch run once, after all files are
+                // saved.
+                LoadAttachments();
+                SelectNode(FocusedNode);
+                a.TabSelector.SelectTab.Invoke(HostTabControl, (System.Windows.Forms.TabPage)Parent);
+            }
+            // Cleared whether or not anything was imported.
+            PendingDragData = "";
+        }
+        #endregion
+
+        #region AttachmentGrid_DragEnter
+        /// <summary>
+        /// The grid accepts only the Outlook data that GroupTree_DragEnter also tests for first.
+        /// Any other drop leaves the effect unset and is refused.
+        /// </summary>
+        private void AttachmentGrid_DragEnter(object c, DragEventArgs e)
+        {
+            if (a.StringSearcher.Contains.Invoke(a.DragDataReader.GetData.Invoke(e), a.StringTable.Lookup.Invoke(54)))
+            {
+                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+            }
+        }
+        #endregion
+
+        #region ShowInputDialog
+        /// <summary>
+        /// Returns EnteredText however the dialog was closed.
+        /// </summary>
+        private string ShowInputDialog()
+        {
+            InputDialog dialog = new InputDialog();
+            a.MessageDisplayer.Show2.Invoke(dialog);
+            return dialog.EnteredText;
+        }
+        #endregion
+
+        #region AttachToHost
+        /// <summary>
+        /// Finds the host's splitter and entity tree among the controls three parent levels above
+        /// Parent, adds the two menu items to that tree's menu, and moves GroupTree into that
+        /// container sized against the splitter. It needs Parent to be sited, which is why Load
+        /// calls it and the constructor does not.
+        /// </summary>
+        private void AttachToHost()
+        {
+            IEnumerator enumerator = a.EnumeratorFactory.GetEnumerator.Invoke(a.ControlsReader.GetControls.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(Parent)))));
+            try
+            {
+                while (a.CheckEditReader.MoveNext.Invoke(enumerator))
+                {
+                    Control control = (Control)a.ControlFinder.GetCurrent.Invoke(enumerator);
+                    // This is an exact type match, so a control derived from ThemedSplitter or
+                    // HierarchicalEntityInfoTree is not picked up.
+                    if (a.TypeComparer.AreEqual.Invoke(a.ControlValueReader.GetControlValue.Invoke(control), typeof(ThemedSplitter)))
+                    {
+                        Splitter = (ThemedSplitter)control;
+                        a.SplitterEvents.AddSplitterMoved.Invoke(Splitter, new SplitterEventHandler(Splitter_SplitterMoved));
+                    }
+                    if (a.TypeComparer.AreEqual.Invoke(a.ControlValueReader.GetControlValue.Invoke(control), typeof(HierarchicalEntityInfoTree)))
+                    {
+                        EntityInfoTree = control as HierarchicalEntityInfoTree;
+                    }
+                }
+            }
+            finally
+            {
+                // The enumerator is walked by hand, so it is disposed here the way foreach would
+                // do it.
+                IDisposable disposable = enumerator as IDisposable;
+                if (disposable != null)
+                {
+                    a.TreeActions.Dispose.Invoke(disposable);
+                }
+            }
+            // The menu items must exist before they are added to the host tree's menu below.
+            // Splitter and EntityInfoTree are used from here on without null checks, so the host
+            // has to contain one of each.
+            Setup_OpenOutlook_Menus();
+            Menu treeMenu = a.ContextMenuReader.GetContextMenu.Invoke(EntityInfoTree);
+            a.MenuItemCollection.Add.Invoke(a.MenuItemsReader.GetMenuItems.Invoke(treeMenu), PrimaryMenuItem);
+            a.MenuItemCollection.Add.Invoke(a.MenuItemsReader.GetMenuItems.Invoke(treeMenu), SecondaryMenuItem);
+            // The tree fills the space left of the splitter, one pixel short. A splitter at Left
+            // 250 with height 600 gives a 249 x 600 tree.
+            int width = a.IntParser.GetLeft.Invoke(Splitter) - 1;
+            Size splitterSize = a.SizeReader.GetSize.Invoke(Splitter);
+            a.SizeWriter.SetSize.Invoke(GroupTree, new Size(width, splitterSize.Height));
+            // GroupTree takes the host tree's data source, so both show the same nodes.
+            a.TreeSourceWriter.SetDataSource.Invoke(GroupTree, a.TreeSourceReader.GetDataSource.Invoke(EntityInfoTree));
+            // A Windows Forms control has one parent, so adding GroupTree here takes it out of
+            // this control's Controls, where InitializeComponent put it.
+            a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(Parent)))), GroupTree);
+            a.TreeActions.Refresh.Invoke(EntityInfoTree);
+            // ForceInitialize builds the nodes now, so the focused node read below exists.
+            a.TreeActions.ForceInitialize.Invoke(GroupTree);
+            a.TreeActions.PerformLayout.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(Parent))));
+            if (GroupTree != null)
+            {
+                TreeListNode node = a.NodeReader.GetFocusedNode.Invoke(GroupTree);
+                if (node != null)
+                {
+                    a.CheckEditWriter.SetExpanded.Invoke(node, true);
+                }
+            }
+        }
+        #endregion
+
+        #region Splitter_SplitterMoved
+        /// <summary>
+        /// Keeps the sizing rule from AttachToHost (splitter Left minus one, splitter height) as
+        /// the splitter moves.
+        /// </summary>
+        private void Splitter_SplitterMoved(object c, SplitterEventArgs e)
+        {
+            a.SizeWriter.SetSize.Invoke(GroupTree, new Size(a.IntParser.GetLeft.Invoke(Splitter) - 1, a.SizeReader.GetSize.Invoke(Splitter).Height));
+        }
+        #endregion
+
+        #region GroupTree_DragEnter
+        /// <summary>
+        /// Formats are tried in a fixed order, and the first match wins: Outlook data, a tree node,
+        /// a non-empty file list, HTML, then text. CurrentDragType records the winner for the drop
+        /// handler.
+        /// </summary>
+        private void GroupTree_DragEnter(object c, DragEventArgs e)
+        {
+            if (a.StringSearcher.Contains.Invoke(a.DragDataReader.GetData.Invoke(e), a.StringTable.Lookup.Invoke(54)))
+            {
+                CurrentDragType = DragType.Outlook;
+                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+                return;
+            }
+            if (a.DragObjectReader.GetData.Invoke(a.DragDataReader.GetData.Invoke(e), typeof(TreeListNode)) is TreeListNode)
+            {
+                CurrentDragType = DragType.Node;
+                // Node drags offer Move only; every other kind offers All.
+                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.Move);
+                return;
+            }
+            string[] files = a.RegistryReader.GetFormatData.Invoke(a.DragDataReader.GetData.Invoke(e), DataFormats.FileDrop) as string[];
+            if (files != null && files.Length != 0)
+            {
+                CurrentDragType = DragType.File;
+                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+                return;
+            }
+            if (a.RegistryReader.GetFormatData.Invoke(a.DragDataReader.GetData.Invoke(e), DataFormats.Html) != null)
+            {
+                CurrentDragType = DragType.HTML;
+                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+                return;
+            }
+            // Text is the last format tried. If it fails too, the effect stays unset and
+            // CurrentDragType keeps its value from the previous drag.
+            if (a.RegistryReader.GetFormatData.Invoke(a.DragDataReader.GetData.Invoke(e), DataFormats.Text) != null)
+            {
+                CurrentDragType = DragType.Text;
+                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+                return;
+            }
+        }
+        #endregion
+
+        #region GetDragNode
+        /// <summary>
+        /// Null when the drag carries no TreeListNode.
+        /// </summary>
+        private TreeListNode GetDragNode(IDataObject c)
+        {
+            return a.DragObjectReader.GetData.Invoke(c, typeof(TreeListNode)) as TreeListNode;
+        }
+        #endregion
+
+        #region BuildNodePath
+        /// <summary>
+        /// Joins every tree column's value with the separator string, with no separator after the
+        /// last. Three columns holding A, B and C give A, separator, B, separator, C. No columns
+        /// give an empty string.
+        /// </summary>
+        private string BuildNodePath(TreeListNode c)
+        {
+            string path = "";
+            for (int i = 0; i < a.IntParser.GetCount.Invoke(a.TreeColumnsReader.GetColumns.Invoke(GroupTree)); i++)
+            {
+                path = a.TripleJoiner.Concat.Invoke(path, a.NodeValueReader.GetValue.Invoke(c, i), i < a.IntParser.GetCount.Invoke(a.TreeColumnsReader.GetColumns.Invoke(GroupTree)) - 1 ? a.StringTable.Lookup.Invoke(248) : "");
+            }
+            return path;
+        }
+        #endregion
+
+        #region GetNodeData
+        /// <summary>
+        /// A null node gives null. Tag is the raw cell value and can be DBNull.
+        /// </summary>
+        private GroupNodeData GetNodeData(TreeListNode c)
+        {
+            if (c == null)
+            {
+                return null;
+            }
+            GroupNodeData data = new GroupNodeData();
+            data.Name = Parser.GetStringValue(a.NodeFieldReader.GetValue.Invoke(c, a.StringTable.Lookup.Invoke(371)), "");
+            data.GroupId = Parser.GetGuidFromObject(a.NodeFieldReader.GetValue.Invoke(c, a.StringTable.Lookup.Invoke(192)));
+            data.ParentGroupId = Parser.GetGuidFromObject(a.NodeFieldReader.GetValue.Invoke(c, a.StringTable.Lookup.Invoke(193)));
+            data.Tag = a.NodeFieldReader.GetValue.Invoke(c, a.StringTable.Lookup.Invoke(194));
+            return data;
+        }
+        #endregion
+
+        #region GroupTree_FocusedNodeChanged
+        /// <summary>
+        /// If the tree's first node gets focus, the node that had focus before is used instead, so
+        /// the first node is never passed to SelectNode. The old node is null on the first focus
+        /// change, and SelectNode then gets null.
+        /// </summary>
+        private void GroupTree_FocusedNodeChanged(object c, FocusedNodeChangedEventArgs e)
+        {
+            FocusedNode = a.NodeReader.GetNode.Invoke(e);
+            NeighborNode = a.NodeReader.GetOldNode.Invoke(e);
+            if (a.NodeReader.GetFirstNode.Invoke(a.TreeNodesReader.GetNodes.Invoke(GroupTree)) == FocusedNode)
+            {
+                FocusedNode = NeighborNode;
+            }
+            SelectNode(FocusedNode);
+        }
+        #endregion
+
+        #region GroupTree_DragOver
+        private void GroupTree_DragOver(object c, DragEventArgs e)
+        {
+            // DragEventArgs carries screen coordinates, and the hit test needs client coordinates.
+            Point point = a.PointConverter.PointToClient.Invoke(GroupTree, new Point(a.IntParser.GetX.Invoke(e), a.IntParser.GetY.Invoke(e)));
+            TreeListNode node = a.NodeReader.GetHitNode.Invoke(a.HitTester.CalcHitInfo.Invoke(GroupTree, point));
+            // Opens a collapsed node while the cursor is over it, so a drop can reach its
+            // children.
+            if (node != null && !a.CheckEditReader.IsExpanded.Invoke(node))
+            {
+                a.TreeActions.ExpandNode.Invoke(node);
+            }
+        }
+        #endregion
+
+        #region ExpandAllItem_Click
+        /// <summary>
+        /// TreeExpanded records the last expand or collapse. The attachment menu's expand and
+        /// collapse items run these same handlers.
+        /// </summary>
+        private void ExpandAllItem_Click(object c, EventArgs e)
+        {
+            TreeExpanded = true;
+            a.TreeActions.ExpandAll.Invoke(GroupTree);
+        }
+        #endregion
+
+        #region CollapseAllItem_Click
+        private void CollapseAllItem_Click(object c, EventArgs e)
+        {
+            TreeExpanded = false;
+            a.TreeActions.CollapseAll.Invoke(GroupTree);
+        }
+        #endregion
+
+        #region ShowMembersItem_Click
+        private void ShowMembersItem_Click(object c, EventArgs e)
+        {
+            a.TreeActions.ShowMembers.Invoke(a.GroupViewReader.GetGroupView.Invoke(Application));
+        }
+        #endregion
+
+        #region ShowDetailsItem_Click
+        private void ShowDetailsItem_Click(object c, EventArgs e)
+        {
+            Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(398));
+            if (group == null)
+            {
+                return;
+            }
+            a.GroupActions.ShowDetails.Invoke(a.GroupViewReader.GetGroupView.Invoke(Application), group);
+        }
+        #endregion
+
+        #region AddGroupItem_Click
+        private void AddGroupItem_Click(object c, EventArgs e)
+        {
+            Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(399));
+            if (group == null)
+            {
+                return;
+            }
+            a.GroupActions.AddGroup.Invoke(a.GroupViewReader.GetGroupView.Invoke(Application), group);
+        }
+        #endregion
+
+        #region AddSubgroupItem_Click
+        /// <summary>
+        /// Whatever the handler name says, this asks for confirmation with No as the default
+        /// button, removes the selected group through the group manager and rebuilds the tree. If
+        /// removal throws, the message names the group and the error, and the tree is not rebuilt.
+        /// </summary>
+        private void AddSubgroupItem_Click(object c, EventArgs e)
+        {
+            Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(400));
+            if (group == null)
+            {
+                return;
+            }
+            if (DialogResult.Yes == a.QuestionDialogs.Ask.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(401), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            {
+                try
+                {
+                    a.GroupActions.RemoveGroup.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group);
+                    RefreshTree();
+                }
+                catch (Exception ex)
+                {
+                    a.MessageDialogs.Show.Invoke(a.PairFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(402), a.ValueConverter.GetName.Invoke(group), a.ValueConverter.GetMessage.Invoke(ex)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                }
+            }
+        }
+        #endregion
+
+        #region LockGroupItem_Click
+        private void LockGroupItem_Click(object c, EventArgs e)
+        {
+            Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(403));
+            if (group == null)
+            {
+                return;
+            }
+            if (DialogResult.Cancel == a.QuestionDialogs.Ask.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(404), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            {
+                return;
+            }
+            // Update saves the access change.
+            a.AccessWriter.SetAccess.Invoke(group, AccessType.Private);
+            a.TreeActions.Update.Invoke(group);
+        }
+        #endregion
+
+        #region UnlockGroupItem_Click
+        private void UnlockGroupItem_Click(object c, EventArgs e)
+        {
+            Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(403));
+            if (group == null)
+            {
+                return;
+            }
+            if (DialogResult.Cancel == a.QuestionDialogs.Ask.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(405), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            {
+                return;
+            }
+            // Access is made public and saved before the accessor list is cleared and saved again.
+            a.AccessWriter.SetAccess.Invoke(group, AccessType.Public);
+            a.TreeActions.Update.Invoke(group);
+            a.AccessorCleaner.ClearAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group);
+            a.TreeActions.Update.Invoke(group);
+        }
+        #endregion
+
+        #region EditAccessorsItem_Click
+        private void EditAccessorsItem_Click(object c, EventArgs e)
+        {
+            Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(406));
+            if (group == null)
+            {
+                return;
+            }
+            // The dialog gets every accessor known to the group manager plus the group's current
+            // accessors.
+            AccessorPickerDialog dialog = new AccessorPickerDialog(a.AccessorReader.GetAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application))), a.GroupAccessorReader.GetGroupAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group), a.ApplicationReader.GetFramework.Invoke(Application), (MutableEntity)group);
+            if (DialogResult.Cancel == a.MessageDisplayer.Show2.Invoke(dialog))
+            {
+                return;
+            }
+            // Access is set to public and saved before the chosen accessors are written. Both
+            // steps happen only when the dialog is not cancelled.
+            a.AccessWriter.SetAccess.Invoke(group, AccessType.Public);
+            a.TreeActions.Update.Invoke(group);
+            a.AccessorWriter.SetAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group, a.AccessorReader.GetSelectedAccessors.Invoke(dialog));
+            a.TreeActions.Update.Invoke(group);
+        }
+        #endregion
+
+        #region AddContactsItem_Click
+        private void AddContactsItem_Click(object c, EventArgs e)
+        {
+            Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(407));
+            if (group == null)
+            {
+                return;
+            }
+            ContactList contacts = a.ContactReader.GetContacts.Invoke(group, null);
+            // A null or empty member list shows a message instead of an empty lookup.
+            if (contacts == null || a.ListCounter.Count.Invoke(contacts) == 0)
+            {
+                a.MessageDialogs.Show.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(408), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                return;
+            }
+            // Shows the members as a contact lookup, then brings the current view forward.
+            a.LookupRunner.ShowContacts.Invoke(a.ApplicationStateReader.GetState.Invoke(Application), contacts, null, false);
+            a.TreeActions.Activate.Invoke(a.ViewReader.GetCurrentView.Invoke(Application));
+        }
+        #endregion
+
+        #region AssignCategoryItem_Click
+        private void AssignCategoryItem_Click(object c, EventArgs e)
+        {
+            Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(409));
+            if (group == null)
+            {
+                return;
+            }
+            // Category assignment takes a group list, so the one group is wrapped in a list first.
+            a.CategoryAssigner.Assign.Invoke(a.CategoryReader.GetCategoryService.Invoke(Application), a.GroupListFactory.Create.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group));
+        }
+        #endregion
+
+        #region MoveGroupItem_Click
+        private void MoveGroupItem_Click(object c, EventArgs e)
+        {
+            Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(410));
+            if (group == null)
+            {
+                return;
+            }
+            // Move targets come sorted ascending. With no targets, no dialog is shown.
+            GroupList groups = a.GroupTargetReader.GetGroups.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group, new SortCriteria[] { new SortCriteria((PropertyDescriptor)a.GroupFieldLookup.GetFieldDescriptor.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), a.StringTable.Lookup.Invoke(411), true), ListSortDirection.Ascending) });
+            if (groups != null && a.ListCounter.Count.Invoke(groups) > 0)
+            {
+                IMoveGroupDialog dialog = a.DialogFactory.Create.Invoke(Application, a.StringTable.Lookup.Invoke(412)) as IMoveGroupDialog;
+                a.DialogGroupsWriter.SetGroups.Invoke(dialog, groups);
+                a.GroupActions.SetGroup.Invoke(dialog, group);
+                if (DialogResult.OK == a.MessageDisplayer.ShowMoveDialog.Invoke(dialog))
+                {
+                    // Move to top leaves the group without a parent. Otherwise the group picked in
+                    // the dialog becomes the parent. Either way Update saves before the tree is
+                    // rebuilt.
+                    if (a.CheckEditReader.GetMoveToTop.Invoke(dialog))
+                    {
+                        a.TreeActions.MakeTopLevel.Invoke(group);
+                    }
+                    else
+                    {
+                        a.GroupActions.SetParent.Invoke(group, a.GroupReader.GetSelectedGroup.Invoke(dialog));
+                    }
+                    a.TreeActions.Update.Invoke(group);
+                    RefreshTree();
+                }
+            }
+        }
+        #endregion
+
+        #region CopyGroupItem_Click
+        private void CopyGroupItem_Click(object c, EventArgs e)
+        {
+            Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(413));
+            if (group == null)
+            {
+                return;
+            }
+            a.ClipboardActions.Copy.Invoke(a.ClipboardReader.GetClipboardService.Invoke(Application), group);
+        }
+        #endregion
+
+        #region PasteGroupItem_Click
+        private void PasteGroupItem_Click(object c, EventArgs e)
+        {
+            Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(414));
+            if (group == null)
+            {
+                return;
+            }
+            a.ClipboardActions.Paste.Invoke(a.ClipboardReader.GetClipboardService.Invoke(Application), group);
+        }
+        #endregion
+
+        #region AttachFileItem_Click
+        private void AttachFileItem_Click(object c, EventArgs e)
+        {
+            Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(414));
+            if (group == null)
+            {
+                return;
+            }
+            OpenFileDialog openFileDialog = new OpenFileDialog();
+            a.TextSetter.SetFilter.Invoke(openFileDialog, a.StringTable.Lookup.Invoke(266));
+            if (DialogResult.Cancel == a.MessageDisplayer.ShowFileDialog.Invoke(openFileDialog))
+            {
+                return;
+            }
+            // The attachment takes the full path as its source and the bare file name as its
+            // display name.
+            Attachment attachment = a.AttachmentFactory.Create.Invoke(a.SupplementalFilesReader.GetSupplementalFiles.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), AttachmentMate.History, a.ValueConverter.GetFileName.Invoke(openFileDialog), a.PathReader.GetFileName.Invoke(a.ValueConverter.GetFileName.Invoke(openFileDialog)), false);
+            // The history is linked to this group only, with the other link arguments null. Its
+            // type is None, and start and end are both the current time.
+            History history = a.HistoryFactory.Create.Invoke(a.HistoryManagerReader.GetHistoryManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), null, a.GroupListFactory.Create.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group), null, Guid.Empty, new HistoryType(SystemHistoryType.None), false, DateTime.Now, DateTime.Now, a.StringTable.Lookup.Invoke(245), a.StringTable.Lookup.Invoke(246), attachment);
+            try
+            {
+                a.TreeActions.UpdateHistory.Invoke(history);
+            }
+            catch (Exception ex)
+            {
+                // A failed save is shown to the user with the exception message.
+                a.MessageDialogs.Show.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(247), a.ValueConverter.GetMessage.Invoke(ex)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
+        }
+        #endregion
+
+        #region ShowHistoryItem_Click
+        private void ShowHistoryItem_Click(object c, EventArgs e)
+        {
+            a.TreeActions.ShowHistory.Invoke(a.GroupViewReader.GetGroupView.Invoke(Application));
+        }
+        #endregion
+
+        #region SetAccessItem_Click
+        /// <summary>
+        /// This edits the group's members. The dialog opens on the group's current contacts, and
+        /// nothing is written unless the dialog reports a change.
+        /// </summary>
+        private void SetAccessItem_Click(object c, EventArgs e)
+        {
+            Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(415));
+            if (group == null)
+            {
+                return;
+            }
+            Act.UI.Groups.AddRemoveContactsDialog dialog = new Act.UI.Groups.AddRemoveContactsDialog(Application, a.ContactReader.GetContacts.Invoke(group, null), (Act.Framework.Lookups.Criteria[])null);
+            a.MessageDisplayer.Show2.Invoke(dialog);
+            if (a.CheckEditReader.GetChanged.Invoke(dialog))
+            {
+                // The contacts are set and saved with Update before the view is switched.
+                a.GroupContactsWriter.SetContacts.Invoke(group, a.ContactSelectionReader.GetSelectedContacts.Invoke(dialog));
+                a.TreeActions.Update.Invoke(group);
+                a.TextSetter.ShowView.Invoke(Application, a.StringTable.Lookup.Invoke(178));
+            }
+        }
+        #endregion
+
+        #region SetReadOnlyItem_Click
+        /// <summary>
+        /// Sets the application panel read-only. Nothing in this control sets it back.
+        /// </summary>
+        private void SetReadOnlyItem_Click(object c, EventArgs e)
+        {
+            a.CheckEditWriter.SetReadOnly.Invoke(a.PanelReader.GetPanel.Invoke(Application), true);
+        }
+        #endregion
+
+        #region RefreshTreeItem_Click
+        private void RefreshTreeItem_Click(object c, EventArgs e)
+        {
+            a.TreeActions.Refresh.Invoke(GroupTree);
+        }
+        #endregion
+
+        #region GroupTree_CustomDrawNodeCell
+        private void GroupTree_CustomDrawNodeCell(object c, CustomDrawNodeCellEventArgs e)
+        {
+            // Tinting is off unless Preferences.SettingThree is set, and the tree then draws with
+            // its defaults.
+            if (!Preferences.SettingThree)
+            {
+                return;
+            }
+            // && binds tighter than ||. A cell is skipped if it is on the selected node but not in
+            // the focused column, or if its node or column is missing. This keeps the selection
+            // look on the selected node's other cells.
+            if (a.NodeReader.GetCellNode.Invoke(e) == a.NodeReader.GetSelectedNode.Invoke(GroupTree) && a.ColumnReader.GetColumn.Invoke(e) != a.ColumnReader.GetFocusedColumn.Invoke(GroupTree) || (a.NodeReader.GetCellNode.Invoke(e) == null || a.ColumnReader.GetColumn.Invoke(e) == null))
+            {
+                return;
+            }
+            // Only a DBNull tag turns the cell light yellow. AddAllGroupsRow stores an empty
+            // string in that column instead, so that row is never tinted.
+            if (a.ObjectComparer.AreEqual.Invoke(a.NodeFieldReader.GetFieldValue.Invoke(a.NodeReader.GetCellNode.Invoke(e), a.StringTable.Lookup.Invoke(194)), DBNull.Value))
+            {
+                a.AppearanceWriter.SetBackColor.Invoke(a.AppearanceReader.GetAppearance.Invoke(e), Color.LightYellow);
+            }
+        }
+        #endregion
+
+        #region OkButton_Click
+        /// <summary>
+        /// Cancel keeps the current settings. Otherwise they are reloaded from the registry and the
+        /// tree is rebuilt, so the new settings take effect.
+        /// </summary>
+        private void OkButton_Click(object c, EventArgs e)
+        {
+            Preferences_ACT dialog = new Preferences_ACT(a.ApplicationReader.GetFramework.Invoke(Application), AppInfo.sharedC, PluginHelper.SecureLicense);
+            if (DialogResult.Cancel == a.MessageDisplayer.Show2.Invoke(dialog))
+            {
+                return;
+            }
+            LoadPreferences();
+            RefreshTree();
+        }
+        #endregion
+
+        #region Dispose
+        /// <summary>
+        /// Components owns the binding source, the look-and-feel and both context menus created in
+        /// InitializeComponent.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && Components != null)
+            {
+                a.TreeActions.Dispose.Invoke(Components);
+            }
+            base.Dispose(disposing);
+        }
+        #endregion
+
+        #region InitializeComponent
+        /// <summary>
+        /// Each BeginInit or SuspendLayout at the start is matched by EndInit or ResumeLayout at
+        /// the end, and new setup goes between them. ClearAttachmentsItem is wired to
+        /// RefreshTreeItem_Click.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            Components = new Container();
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(OutlookDropTabGroups));
+            ButtonPanel = new Panel();
+            OkButton = new SimpleButton();
+            CancelButton = new SimpleButton();
+            GroupsBindingSource = new BindingSource(Components);
+            AttachmentGrid = new GridControl();
+            AttachmentView = new GridView();
+            LookAndFeel = new DefaultLookAndFeel(Components);
+            TreePanel = new Panel();
+            GroupTree = new TreeList();
+            GroupContextMenu = new ContextMenuStrip(Components);
+            ExpandAllItem = new ToolStripMenuItem();
+            CollapseAllItem = new ToolStripMenuItem();
+            TreeMenuSeparator1 = new ToolStripSeparator();
+            ShowMembersItem = new ToolStripMenuItem();
+            ShowDetailsItem = new ToolStripMenuItem();
+            TreeMenuSeparator3 = new ToolStripSeparator();
+            AddGroupItem = new ToolStripMenuItem();
+            AddSubgroupItem = new ToolStripMenuItem();
+            TreeMenuSeparator4 = new ToolStripSeparator();
+            ManageGroupItem = new ToolStripMenuItem();
+            LockGroupItem = new ToolStripMenuItem();
+            UnlockGroupItem = new ToolStripMenuItem();
+            TreeMenuSeparator9 = new ToolStripSeparator();
+            EditAccessorsItem = new ToolStripMenuItem();
+            TreeMenuSeparator5 = new ToolStripSeparator();
+            AddContactsItem = new ToolStripMenuItem();
+            AssignCategoryItem = new ToolStripMenuItem();
+            CopyGroupItem = new ToolStripMenuItem();
+            PasteGroupItem = new ToolStripMenuItem();
+            AttachFileItem = new ToolStripMenuItem();
+            TreeMenuSeparator6 = new ToolStripSeparator();
+            MoveGroupItem = new ToolStripMenuItem();
+            ShowHistoryItem = new ToolStripMenuItem();
+            TreeMenuSeparator7 = new ToolStripSeparator();
+            AccessMenuItem = new ToolStripMenuItem();
+            SetAccessItem = new ToolStripMenuItem();
+            TreeMenuSeparator8 = new ToolStripSeparator();
+            SetReadOnlyItem = new ToolStripMenuItem();
+            TreeMenuSeparator2 = new ToolStripSeparator();
+            RefreshTreeItem = new ToolStripMenuItem();
+            AttachmentContextMenu = new ContextMenuStrip(Components);
+            AttachExpandItem = new ToolStripMenuItem();
+            AttachCollapseItem = new ToolStripMenuItem();
+            AttachMenuSeparator1 = new ToolStripSeparator();
+            OpenAttachmentItem = new ToolStripMenuItem();
+            SaveAttachmentItem = new ToolStripMenuItem();
+            AttachMenuSeparator2 = new ToolStripSeparator();
+            DeleteAttachmentItem = new ToolStripMenuItem();
+            RenameAttachmentItem = new ToolStripMenuItem();
+            AttachMenuSeparator3 = new ToolStripSeparator();
+            ViewMenuItem = new ToolStripMenuItem();
+            ViewDetailsItem = new ToolStripMenuItem();
+            ViewListItem = new ToolStripMenuItem();
+            AttachMenuSeparator4 = new ToolStripSeparator();
+            ViewGridItem = new ToolStripMenuItem();
+            AttachMenuSeparator5 = new ToolStripSeparator();
+            ExportMenuItem = new ToolStripMenuItem();
+            ExportCsvItem = new ToolStripMenuItem();
+            ExportXmlItem = new ToolStripMenuItem();
+            PrintItem = new ToolStripMenuItem();
+            SendItem = new ToolStripMenuItem();
+            AttachMenuSeparator6 = new ToolStripSeparator();
+            FilterItem = new ToolStripMenuItem();
+            AttachMenuSeparator7 = new ToolStripSeparator();
+            SortMenuItem = new ToolStripMenuItem();
+            SortAscendingItem = new ToolStripMenuItem();
+            AttachMenuSeparator8 = new ToolStripSeparator();
+            RefreshAttachmentsItem = new ToolStripMenuItem();
+            AttachMenuSeparator9 = new ToolStripSeparator();
+            ClearAttachmentsItem = new ToolStripMenuItem();
+            a.TreeActions.SuspendLayout.Invoke(ButtonPanel);
+            a.TreeActions.BeginInit.Invoke(GroupsBindingSource);
+            a.TreeActions.BeginInit.Invoke(AttachmentGrid);
+            a.TreeActions.BeginInit.Invoke(AttachmentView);
+            a.TreeActions.SuspendLayout.Invoke(TreePanel);
+            a.TreeActions.BeginInit.Invoke(GroupTree);
+            a.TreeActions.SuspendLayout.Invoke(GroupContextMenu);
+            a.TreeActions.SuspendLayout.Invoke(AttachmentContextMenu);
+            SuspendLayout();
+            a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(ButtonPanel), OkButton);
+            a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(ButtonPanel), CancelButton);
+            a.ResourceApplier.ApplyResources.Invoke(resources, ButtonPanel, a.StringTable.Lookup.Invoke(268));
+            a.TextSetter.SetControlName.Invoke(ButtonPanel, a.StringTable.Lookup.Invoke(268));
+            a.ResourceApplier.ApplyResources.Invoke(resources, OkButton, a.StringTable.Lookup.Invoke(269));
+            a.TextSetter.SetControlName.Invoke(OkButton, a.StringTable.Lookup.Invoke(269));
+            a.EventBinder.AddButtonClick.Invoke(OkButton, new EventHandler(OkButton_Click));
+            a.ResourceApplier.ApplyResources.Invoke(resources, CancelButton, a.StringTable.Lookup.Invoke(270));
+            a.TextSetter.SetControlName.Invoke(CancelButton, a.StringTable.Lookup.Invoke(270));
+            a.EventBinder.AddButtonClick.Invoke(CancelButton, new EventHandler(CancelButton_Click));
+            a.CheckEditWriter.SetAllowDrop.Invoke(AttachmentGrid, true);
+            a.ResourceApplier.ApplyResources.Invoke(resources, AttachmentGrid, a.StringTable.Lookup.Invoke(271));
+            a.TextSetter.SetSkinName.Invoke(a.LookAndFeelReader.GetGridLookAndFeel.Invoke(AttachmentGrid), a.StringTable.Lookup.Invoke(72));
+            a.CheckEditWriter.SetUseDefaultLookAndFeel.Invoke(a.LookAndFeelReader.GetGridLookAndFeel.Invoke(AttachmentGrid), false);
+            a.MainViewWriter.SetMainView.Invoke(AttachmentGrid, AttachmentView);
+            a.TextSetter.SetControlName.Invoke(AttachmentGrid, a.StringTable.Lookup.Invoke(271));
+            a.ViewCollection.AddRange.Invoke(a.ViewCollectionReader.GetViewCollection.Invoke(AttachmentGrid), new BaseView[] { AttachmentView });
+            a.DragEvents.AddDragDrop.Invoke(AttachmentGrid, new DragEventHandler(AttachmentGrid_DragDrop));
+            a.DragEvents.AddDragEnter.Invoke(AttachmentGrid, new DragEventHandler(AttachmentGrid_DragEnter));
+            a.FocusStyleWriter.SetFocusRectStyle.Invoke(AttachmentView, DrawFocusRectStyle.CellFocus);
+            a.GridControlWriter.SetGridControl.Invoke(AttachmentView, AttachmentGrid);
+            a.TextSetter.SetViewName.Invoke(AttachmentView, a.StringTable.Lookup.Invoke(272));
+            a.CheckEditWriter.SetEditable.Invoke(a.BehaviorOptionsReader.GetOptionsBehavior.Invoke(AttachmentView), false);
+            a.CheckEditWriter.SetAllowGroup.Invoke(a.CustomizationOptionsReader.GetOptionsCustomization.Invoke(AttachmentView), false);
+            a.CheckEditWriter.SetShowGroupPanel.Invoke(a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView), false);
+            a.CheckEditWriter.SetShowIndicator.Invoke(a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView), false);
+            a.CheckEditWriter.SetShowHorzLines.Invoke(a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView), false);
+            a.CheckEditWriter.SetColumnAutoWidth.Invoke(a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView), true);
+            a.CheckEditWriter.SetEnableColumnMenu.Invoke(a.MenuOptionsReader.GetOptionsMenu.Invoke(AttachmentView), false);
+            a.RowStyleEvents.AddRowStyle.Invoke(AttachmentView, new RowStyleEventHandler(AttachmentView_RowStyle));
+            a.EventBinder.AddDoubleClick.Invoke(AttachmentView, new EventHandler(AttachmentView_DoubleClick));
+            a.EventBinder.AddSelectionChanged.Invoke(AttachmentView, new EventHandler(AttachmentView_SelectionChanged));
+            a.TextSetter.SetSkinName.Invoke(a.LookAndFeelReader.GetLookAndFeel.Invoke(LookAndFeel), a.StringTable.Lookup.Invoke(72));
+            a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(TreePanel), AttachmentGrid);
+            a.ResourceApplier.ApplyResources.Invoke(resources, TreePanel, a.StringTable.Lookup.Invoke(273));
+            a.TextSetter.SetControlName.Invoke(TreePanel, a.StringTable.Lookup.Invoke(273));
+            a.CheckEditWriter.SetAllowDrop.Invoke(GroupTree, true);
+            a.ContextMenuWriter.SetContextMenuStrip.Invoke(GroupTree, GroupContextMenu);
+            a.DragModeWriter.SetDragNodesMode.Invoke(GroupTree, TreeListDragNodesMode.Advanced);
+            a.ResourceApplier.ApplyResources.Invoke(resources, GroupTree, a.StringTable.Lookup.Invoke(416));
+            a.TextSetter.SetControlName.Invoke(GroupTree, a.StringTable.Lookup.Invoke(416));
+            a.CheckEditWriter.SetShowColumns.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
+            a.CheckEditWriter.SetShowIndicatorColumn.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
+            a.CheckEditWriter.SetAutoWidth.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), true);
+            a.CheckEditWriter.SetShowHorizontalLines.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
+            a.CheckEditWriter.SetShowVerticalLines.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
+            a.CheckEditWriter.SetShowRoot.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
+            a.CheckEditWriter.SetShowButtons.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
+            a.CheckEditWriter.SetAllowEdit.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
+            a.CheckEditWriter.SetAllowMove.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
+            a.CheckEditWriter.SetAllowHide.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
+            a.CheckEditWriter.SetAllowSort.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
+            a.FocusEvents.AddFocusedNodeChanged.Invoke(GroupTree, new FocusedNodeChangedEventHandler(GroupTree_FocusedNodeChanged));
+            a.DrawEvents.AddCustomDrawNodeCell.Invoke(GroupTree, new CustomDrawNodeCellEventHandler(GroupTree_CustomDrawNodeCell));
+            a.DragEvents.AddDragDrop.Invoke(GroupTree, new DragEventHandler(GroupTree_DragDrop));
+            a.DragEvents.AddDragEnter.Invoke(GroupTree, new DragEventHandler(GroupTree_DragEnter));
+            a.DragEvents.AddDragOver.Invoke(GroupTree, new DragEventHandler(GroupTree_DragOver));
+            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetItems.Invoke(GroupContextMenu), new ToolStripItem[] { ExpandAllItem, CollapseAllItem, TreeMenuSeparator1, ShowMembersItem, ShowDetailsItem, TreeMenuSeparator3, AddGroupItem, AddSubgroupItem, TreeMenuSeparator4, ManageGroupItem, TreeMenuSeparator5, AddContactsItem, AssignCategoryItem, CopyGroupItem, PasteGroupItem, AttachFileItem, TreeMenuSeparator6, MoveGroupItem, ShowHistoryItem, TreeMenuSeparator7, AccessMenuItem, TreeMenuSeparator8, SetReadOnlyItem, TreeMenuSeparator2, RefreshTreeItem });
+            a.TextSetter.SetControlName.Invoke(GroupContextMenu, a.StringTable.Lookup.Invoke(275));
+            a.ResourceApplier.ApplyResources.Invoke(resources, GroupContextMenu, a.StringTable.Lookup.Invoke(417));
+            a.ImageWriter.SetImage.Invoke(ExpandAllItem, Resources.expand);
+            a.TextSetter.SetItemName.Invoke(ExpandAllItem, a.StringTable.Lookup.Invoke(418));
+            a.ResourceApplier.ApplyResources.Invoke(resources, ExpandAllItem, a.StringTable.Lookup.Invoke(418));
+            a.EventBinder.AddItemClick.Invoke(ExpandAllItem, new EventHandler(ExpandAllItem_Click));
+            a.ImageWriter.SetImage.Invoke(CollapseAllItem, Resources.collapse);
+            a.TextSetter.SetItemName.Invoke(CollapseAllItem, a.StringTable.Lookup.Invoke(419));
+            a.ResourceApplier.ApplyResources.Invoke(resources, CollapseAllItem, a.StringTable.Lookup.Invoke(419));
+            a.EventBinder.AddItemClick.Invoke(CollapseAllItem, new EventHandler(CollapseAllItem_Click));
+            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator1, a.StringTable.Lookup.Invoke(420));
+            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator1, a.StringTable.Lookup.Invoke(420));
+            a.TextSetter.SetItemName.Invoke(ShowMembersItem, a.StringTable.Lookup.Invoke(421));
+            a.ResourceApplier.ApplyResources.Invoke(resources, ShowMembersItem, a.StringTable.Lookup.Invoke(421));
+            a.EventBinder.AddItemClick.Invoke(ShowMembersItem, new EventHandler(ShowMembersItem_Click));
+            a.TextSetter.SetItemName.Invoke(ShowDetailsItem, a.StringTable.Lookup.Invoke(422));
+            a.ResourceApplier.ApplyResources.Invoke(resources, ShowDetailsItem, a.StringTable.Lookup.Invoke(422));
+            a.EventBinder.AddItemClick.Invoke(ShowDetailsItem, new EventHandler(ShowDetailsItem_Click));
+            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator3, a.StringTable.Lookup.Invoke(423));
+            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator3, a.StringTable.Lookup.Invoke(423));
+            a.TextSetter.SetItemName.Invoke(AddGroupItem, a.StringTable.Lookup.Invoke(424));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AddGroupItem, a.StringTable.Lookup.Invoke(424));
+            a.EventBinder.AddItemClick.Invoke(AddGroupItem, new EventHandler(AddGroupItem_Click));
+            a.TextSetter.SetItemName.Invoke(AddSubgroupItem, a.StringTable.Lookup.Invoke(425));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AddSubgroupItem, a.StringTable.Lookup.Invoke(425));
+            a.EventBinder.AddItemClick.Invoke(AddSubgroupItem, new EventHandler(AddSubgroupItem_Click));
+            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator4, a.StringTable.Lookup.Invoke(426));
+            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator4, a.StringTable.Lookup.Invoke(426));
+            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(ManageGroupItem), new ToolStripItem[] { LockGroupItem, UnlockGroupItem, TreeMenuSeparator9, EditAccessorsItem });
+            a.TextSetter.SetItemName.Invoke(ManageGroupItem, a.StringTable.Lookup.Invoke(427));
+            a.ResourceApplier.ApplyResources.Invoke(resources, ManageGroupItem, a.StringTable.Lookup.Invoke(427));
+            a.TextSetter.SetItemName.Invoke(LockGroupItem, a.StringTable.Lookup.Invoke(428));
+            a.ResourceApplier.ApplyResources.Invoke(resources, LockGroupItem, a.StringTable.Lookup.Invoke(428));
+            a.EventBinder.AddItemClick.Invoke(LockGroupItem, new EventHandler(LockGroupItem_Click));
+            a.TextSetter.SetItemName.Invoke(UnlockGroupItem, a.StringTable.Lookup.Invoke(429));
+            a.ResourceApplier.ApplyResources.Invoke(resources, UnlockGroupItem, a.StringTable.Lookup.Invoke(429));
+            a.EventBinder.AddItemClick.Invoke(UnlockGroupItem, new EventHandler(UnlockGroupItem_Click));
+            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator9, a.StringTable.Lookup.Invoke(430));
+            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator9, a.StringTable.Lookup.Invoke(430));
+            a.TextSetter.SetItemName.Invoke(EditAccessorsItem, a.StringTable.Lookup.Invoke(431));
+            a.ResourceApplier.ApplyResources.Invoke(resources, EditAccessorsItem, a.StringTable.Lookup.Invoke(431));
+            a.EventBinder.AddItemClick.Invoke(EditAccessorsItem, new EventHandler(EditAccessorsItem_Click));
+            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator5, a.StringTable.Lookup.Invoke(432));
+            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator5, a.StringTable.Lookup.Invoke(432));
+            a.TextSetter.SetItemName.Invoke(AddContactsItem, a.StringTable.Lookup.Invoke(433));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AddContactsItem, a.StringTable.Lookup.Invoke(433));
+            a.EventBinder.AddItemClick.Invoke(AddContactsItem, new EventHandler(AddContactsItem_Click));
+            a.TextSetter.SetItemName.Invoke(AssignCategoryItem, a.StringTable.Lookup.Invoke(434));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AssignCategoryItem, a.StringTable.Lookup.Invoke(434));
+            a.EventBinder.AddItemClick.Invoke(AssignCategoryItem, new EventHandler(AssignCategoryItem_Click));
+            a.TextSetter.SetItemName.Invoke(CopyGroupItem, a.StringTable.Lookup.Invoke(435));
+            a.ResourceApplier.ApplyResources.Invoke(resources, CopyGroupItem, a.StringTable.Lookup.Invoke(435));
+            a.EventBinder.AddItemClick.Invoke(CopyGroupItem, new EventHandler(CopyGroupItem_Click));
+            a.TextSetter.SetItemName.Invoke(PasteGroupItem, a.StringTable.Lookup.Invoke(436));
+            a.ResourceApplier.ApplyResources.Invoke(resources, PasteGroupItem, a.StringTable.Lookup.Invoke(436));
+            a.EventBinder.AddItemClick.Invoke(PasteGroupItem, new EventHandler(PasteGroupItem_Click));
+            a.TextSetter.SetItemName.Invoke(AttachFileItem, a.StringTable.Lookup.Invoke(437));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AttachFileItem, a.StringTable.Lookup.Invoke(437));
+            a.EventBinder.AddItemClick.Invoke(AttachFileItem, new EventHandler(AttachFileItem_Click));
+            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator6, a.StringTable.Lookup.Invoke(438));
+            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator6, a.StringTable.Lookup.Invoke(438));
+            a.TextSetter.SetItemName.Invoke(MoveGroupItem, a.StringTable.Lookup.Invoke(439));
+            a.ResourceApplier.ApplyResources.Invoke(resources, MoveGroupItem, a.StringTable.Lookup.Invoke(439));
+            a.EventBinder.AddItemClick.Invoke(MoveGroupItem, new EventHandler(MoveGroupItem_Click));
+            a.TextSetter.SetItemName.Invoke(ShowHistoryItem, a.StringTable.Lookup.Invoke(440));
+            a.ResourceApplier.ApplyResources.Invoke(resources, ShowHistoryItem, a.StringTable.Lookup.Invoke(440));
+            a.EventBinder.AddItemClick.Invoke(ShowHistoryItem, new EventHandler(ShowHistoryItem_Click));
+            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator7, a.StringTable.Lookup.Invoke(441));
+            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator7, a.StringTable.Lookup.Invoke(441));
+            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(AccessMenuItem), new ToolStripItem[] { SetAccessItem });
+            a.TextSetter.SetItemName.Invoke(AccessMenuItem, a.StringTable.Lookup.Invoke(442));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AccessMenuItem, a.StringTable.Lookup.Invoke(442));
+            a.TextSetter.SetItemName.Invoke(SetAccessItem, a.StringTable.Lookup.Invoke(443));
+            a.ResourceApplier.ApplyResources.Invoke(resources, SetAccessItem, a.StringTable.Lookup.Invoke(443));
+            a.EventBinder.AddItemClick.Invoke(SetAccessItem, new EventHandler(SetAccessItem_Click));
+            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator8, a.StringTable.Lookup.Invoke(444));
+            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator8, a.StringTable.Lookup.Invoke(444));
+            a.TextSetter.SetItemName.Invoke(SetReadOnlyItem, a.StringTable.Lookup.Invoke(445));
+            a.ResourceApplier.ApplyResources.Invoke(resources, SetReadOnlyItem, a.StringTable.Lookup.Invoke(445));
+            a.EventBinder.AddItemClick.Invoke(SetReadOnlyItem, new EventHandler(SetReadOnlyItem_Click));
+            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator2, a.StringTable.Lookup.Invoke(446));
+            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator2, a.StringTable.Lookup.Invoke(446));
+            a.TextSetter.SetItemName.Invoke(RefreshTreeItem, a.StringTable.Lookup.Invoke(447));
+            a.ResourceApplier.ApplyResources.Invoke(resources, RefreshTreeItem, a.StringTable.Lookup.Invoke(447));
+            a.EventBinder.AddItemClick.Invoke(RefreshTreeItem, new EventHandler(RefreshTreeItem_Click));
+            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetItems.Invoke(AttachmentContextMenu), new ToolStripItem[] { AttachExpandItem, AttachCollapseItem, AttachMenuSeparator1, OpenAttachmentItem, SaveAttachmentItem, AttachMenuSeparator2, DeleteAttachmentItem, RenameAttachmentItem, AttachMenuSeparator3, ViewMenuItem, AttachMenuSeparator5, ExportMenuItem, ExportCsvItem, ExportXmlItem, PrintItem, SendItem, AttachMenuSeparator6, FilterItem, AttachMenuSeparator7, SortMenuItem, AttachMenuSeparator8, RefreshAttachmentsItem, AttachMenuSeparator9, ClearAttachmentsItem });
+            a.TextSetter.SetControlName.Invoke(AttachmentContextMenu, a.StringTable.Lookup.Invoke(275));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AttachmentContextMenu, a.StringTable.Lookup.Invoke(276));
+            a.ImageWriter.SetImage.Invoke(AttachExpandItem, Resources.expand);
+            a.TextSetter.SetItemName.Invoke(AttachExpandItem, a.StringTable.Lookup.Invoke(277));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AttachExpandItem, a.StringTable.Lookup.Invoke(277));
+            a.EventBinder.AddItemClick.Invoke(AttachExpandItem, new EventHandler(ExpandAllItem_Click));
+            a.ImageWriter.SetImage.Invoke(AttachCollapseItem, Resources.collapse);
+            a.TextSetter.SetItemName.Invoke(AttachCollapseItem, a.StringTable.Lookup.Invoke(278));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AttachCollapseItem, a.StringTable.Lookup.Invoke(278));
+            a.EventBinder.AddItemClick.Invoke(AttachCollapseItem, new EventHandler(CollapseAllItem_Click));
+            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator1, a.StringTable.Lookup.Invoke(279));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator1, a.StringTable.Lookup.Invoke(279));
+            a.TextSetter.SetItemName.Invoke(OpenAttachmentItem, a.StringTable.Lookup.Invoke(280));
+            a.ResourceApplier.ApplyResources.Invoke(resources, OpenAttachmentItem, a.StringTable.Lookup.Invoke(280));
+            a.TextSetter.SetItemName.Invoke(SaveAttachmentItem, a.StringTable.Lookup.Invoke(281));
+            a.ResourceApplier.ApplyResources.Invoke(resources, SaveAttachmentItem, a.StringTable.Lookup.Invoke(281));
+            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator2, a.StringTable.Lookup.Invoke(282));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator2, a.StringTable.Lookup.Invoke(282));
+            a.TextSetter.SetItemName.Invoke(DeleteAttachmentItem, a.StringTable.Lookup.Invoke(283));
+            a.ResourceApplier.ApplyResources.Invoke(resources, DeleteAttachmentItem, a.StringTable.Lookup.Invoke(283));
+            a.TextSetter.SetItemName.Invoke(RenameAttachmentItem, a.StringTable.Lookup.Invoke(284));
+            a.ResourceApplier.ApplyResources.Invoke(resources, RenameAttachmentItem, a.StringTable.Lookup.Invoke(284));
+            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator3, a.StringTable.Lookup.Invoke(285));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator3, a.StringTable.Lookup.Invoke(285));
+            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(ViewMenuItem), new ToolStripItem[] { ViewDetailsItem, ViewListItem, AttachMenuSeparator4, ViewGridItem });
+            a.TextSetter.SetItemName.Invoke(ViewMenuItem, a.StringTable.Lookup.Invoke(286));
+            a.ResourceApplier.ApplyResources.Invoke(resources, ViewMenuItem, a.StringTable.Lookup.Invoke(286));
+            a.TextSetter.SetItemName.Invoke(ViewDetailsItem, a.StringTable.Lookup.Invoke(287));
+            a.ResourceApplier.ApplyResources.Invoke(resources, ViewDetailsItem, a.StringTable.Lookup.Invoke(287));
+            a.TextSetter.SetItemName.Invoke(ViewListItem, a.StringTable.Lookup.Invoke(288));
+            a.ResourceApplier.ApplyResources.Invoke(resources, ViewListItem, a.StringTable.Lookup.Invoke(288));
+            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator4, a.StringTable.Lookup.Invoke(289));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator4, a.StringTable.Lookup.Invoke(289));
+            a.TextSetter.SetItemName.Invoke(ViewGridItem, a.StringTable.Lookup.Invoke(290));
+            a.ResourceApplier.ApplyResources.Invoke(resources, ViewGridItem, a.StringTable.Lookup.Invoke(290));
+            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator5, a.StringTable.Lookup.Invoke(291));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator5, a.StringTable.Lookup.Invoke(291));
+            a.TextSetter.SetItemName.Invoke(ExportMenuItem, a.StringTable.Lookup.Invoke(292));
+            a.ResourceApplier.ApplyResources.Invoke(resources, ExportMenuItem, a.StringTable.Lookup.Invoke(292));
+            a.TextSetter.SetItemName.Invoke(ExportCsvItem, a.StringTable.Lookup.Invoke(293));
+            a.ResourceApplier.ApplyResources.Invoke(resources, ExportCsvItem, a.StringTable.Lookup.Invoke(293));
+            a.TextSetter.SetItemName.Invoke(ExportXmlItem, a.StringTable.Lookup.Invoke(294));
+            a.ResourceApplier.ApplyResources.Invoke(resources, ExportXmlItem, a.StringTable.Lookup.Invoke(294));
+            a.TextSetter.SetItemName.Invoke(PrintItem, a.StringTable.Lookup.Invoke(295));
+            a.ResourceApplier.ApplyResources.Invoke(resources, PrintItem, a.StringTable.Lookup.Invoke(295));
+            a.TextSetter.SetItemName.Invoke(SendItem, a.StringTable.Lookup.Invoke(296));
+            a.ResourceApplier.ApplyResources.Invoke(resources, SendItem, a.StringTable.Lookup.Invoke(296));
+            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator6, a.StringTable.Lookup.Invoke(297));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator6, a.StringTable.Lookup.Invoke(297));
+            a.TextSetter.SetItemName.Invoke(FilterItem, a.StringTable.Lookup.Invoke(298));
+            a.ResourceApplier.ApplyResources.Invoke(resources, FilterItem, a.StringTable.Lookup.Invoke(298));
+            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator7, a.StringTable.Lookup.Invoke(299));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator7, a.StringTable.Lookup.Invoke(299));
+            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(SortMenuItem), new ToolStripItem[] { SortAscendingItem });
+            a.TextSetter.SetItemName.Invoke(SortMenuItem, a.StringTable.Lookup.Invoke(300));
+            a.ResourceApplier.ApplyResources.Invoke(resources, SortMenuItem, a.StringTable.Lookup.Invoke(300));
+            a.TextSetter.SetItemName.Invoke(SortAscendingItem, a.StringTable.Lookup.Invoke(301));
+            a.ResourceApplier.ApplyResources.Invoke(resources, SortAscendingItem, a.StringTable.Lookup.Invoke(301));
+            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator8, a.StringTable.Lookup.Invoke(302));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator8, a.StringTable.Lookup.Invoke(302));
+            a.TextSetter.SetItemName.Invoke(RefreshAttachmentsItem, a.StringTable.Lookup.Invoke(303));
+            a.ResourceApplier.ApplyResources.Invoke(resources, RefreshAttachmentsItem, a.StringTable.Lookup.Invoke(303));
+            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator9, a.StringTable.Lookup.Invoke(304));
+            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator9, a.StringTable.Lookup.Invoke(304));
+            a.TextSetter.SetItemName.Invoke(ClearAttachmentsItem, a.StringTable.Lookup.Invoke(305));
+            a.ResourceApplier.ApplyResources.Invoke(resources, ClearAttachmentsItem, a.StringTable.Lookup.Invoke(305));
+            a.EventBinder.AddItemClick.Invoke(ClearAttachmentsItem, new EventHandler(RefreshTreeItem_Click));
+            a.ResourceApplier.ApplyResources.Invoke(resources, this, a.StringTable.Lookup.Invoke(306));
+            AutoScaleMode = AutoScaleMode.Font;
+            a.ControlCollection.Add.Invoke(Controls, TreePanel);
+            a.ControlCollection.Add.Invoke(Controls, ButtonPanel);
+            a.ControlCollection.Add.Invoke(Controls, GroupTree);
+            Name = a.StringTable.Lookup.Invoke(448);
+            Load += new EventHandler(OutlookDropTabGroups_Load);
+            a.CheckEditWriter.ResumeLayout.Invoke(ButtonPanel, false);
+            a.TreeActions.EndInit.Invoke(GroupsBindingSource);
+            a.TreeActions.EndInit.Invoke(AttachmentGrid);
+            a.TreeActions.EndInit.Invoke(AttachmentView);
+            a.CheckEditWriter.ResumeLayout.Invoke(TreePanel, false);
+            a.TreeActions.EndInit.Invoke(GroupTree);
+            a.CheckEditWriter.ResumeLayout.Invoke(GroupContextMenu, false);
+            a.CheckEditWriter.ResumeLayout.Invoke(AttachmentContextMenu, false);
+            ResumeLayout(false);
+        }
+        #endregion
+
+        #endregion
+
+        #region PROPERTIES
+
+        #region TraceSwitch
+        /// <summary>
+        /// Created on first use and shared by all instances through the static field.
+        /// </summary>
+        private static Act.Shared.Diagnostics.TraceSwitch TraceSwitch
+        {
+            get
+            {
+                if (DiagnosticSwitch == null)
+                {
+                    DiagnosticSwitch = new Act.Shared.Diagnostics.TraceSwitch(typeof(OutlookDropTabGroups));
+                }
+                return DiagnosticSwitch;
+            }
+        }
+        #endregion
+
+        #endregion
+
+        #region GroupNodeData
+        /// <summary>
+        /// Holds one tree node's fields and is filled by GetNodeData. The row built by
+        /// AddAllGroupsRow gives Guid.Empty for both ids.
+        /// </summary>
+        internal class GroupNodeData
+        {
+            internal string NameText;
+            internal Guid IdValue;
+            internal Guid ParentIdValue;
+            internal object TagValue;
+
+            public GroupNodeData()
+            {
+            }
+
+            internal string Name
+            {
+                get
+                {
+                    return NameText;
+                }
+                set
+                {
+                    NameText = value;
+                }
+            }
+
+            internal Guid GroupId
+            {
+                get
+                {
+                    return IdValue;
+                }
+                set
+                {
+                    IdValue = value;
+                }
+            }
+
+            internal Guid ParentGroupId
+            {
+                get
+                {
+                    return ParentIdValue;
+                }
+                set
+                {
+                    ParentIdValue = value;
+                }
+            }
+
+            internal object Tag
+            {
+                get
+                {
+                    return TagValue;
+                }
+                set
+                {
+                    TagValue = value;
+                }
+            }
+        }
+        #endregion
+    }
+}
