@@ -76,7 +76,7 @@ namespace RENROZA.OutlookDrop
         /// <param name="actApp"></param>
         public void OnLoad(ActApplication actApp)
         {
-            if (!ActCore.VersionCheck(AppInfo.VersionMin, AppInfo.VersionMax))
+            if (!VersionCheck.IsACTVersionOK(AppInfo.VersionMin, AppInfo.VersionMax))
             {
                 return;
             }
@@ -85,15 +85,15 @@ namespace RENROZA.OutlookDrop
 
             // licence_valid() also assigns licenseHelper, and the next line reads
             // licenseHelper._license from it, so this call has to stay before that read.
-            actPluginHelper.Licensed = (licence_valid());
+            actPluginHelper.IsLicensed = (licence_valid());
 
-            if (!this.actPluginHelper.Licensed)
+            if (!this.actPluginHelper.IsLicensed)
             {
                 return;
             }
 
 
-            actPluginHelper.Userlicense = licenseHelper._license;
+            actPluginHelper.SecureLicense = licenseHelper._license;
 
             logger = new Logger();
 
@@ -121,7 +121,7 @@ namespace RENROZA.OutlookDrop
         /// This overload takes no arguments and is not a host event handler. It builds the command
         /// loader and the SQL helper for the database that was just opened. It runs only after the
         /// subscription to the loader's members has been set up, and sqlFunctions must exist before
-        /// actPluginHelper.GetCMDProc reads it.
+        /// it is handed to actPluginHelper.SQLFunctions.
         /// </summary>
         private void OnDatabaseChanged()
         {
@@ -129,7 +129,7 @@ namespace RENROZA.OutlookDrop
 
             // If getCmdLoader returns null because the host's field is not a CommandLoader, this
             // line throws. The caller catches that and only traces it.
-            sqlFunctions = new SQLFunctions(commandLoader.Connection, commandLoader.Transaction, ACTTable.CustomSQL, commandLoader.RecordManager);
+            sqlFunctions = new SQLFunctions { Connection = commandLoader.Connection };
 
         }
 
@@ -201,8 +201,8 @@ namespace RENROZA.OutlookDrop
         /// </summary>
         private void OnDatabaseChanged(object sender, EventArgs e)
         {
-            ACTTable opportunityAct_OutlookDropTable = new ACTTable(this.actApplication);
-            CustomEntityData ed = opportunityAct_OutlookDropTable.TSCustomEntityData;
+            ACTTable opportunityAct_OutlookDropTable = new ACTTable(this.actApplication.ActFramework);
+            CustomEntityData ed = opportunityAct_OutlookDropTable.GetEntityData();
             if (ed == null)
             {
                 return;
@@ -211,7 +211,7 @@ namespace RENROZA.OutlookDrop
             // entitiesReady is set before the descriptor is checked for null. This means
             // hookLayout can later call the insert methods with a null subEntityManager.
             entitiesReady = true;
-            entityDescriptor = ed.customEntityDescriptor;
+            entityDescriptor = ed.CSE_Descriptor;
             try
             {
                 if (entityDescriptor != null)
@@ -223,13 +223,13 @@ namespace RENROZA.OutlookDrop
                     actApplication.State.Layout.OnLayoutFinish += new ActApplicationState.LayoutChangeHandler(hookLayout);
                     this.subEntityManager = CustomSubEntityManager<CSE_CLASS>.GetCustomSubEntityManager(this.actApplication.Databases.Current.Lookups.GetCustomEntityDescriptors(), entityDescriptor);
                     // Order matters here. The command loader and sqlFunctions must exist before
-                    // GetCMDProc, and subEntityManager must be set before GetEntityTable.
+                    // they are handed on, and subEntityManager must be set before GetEntityTable.
                     OnDatabaseChanged();
-                    actPluginHelper.GetCMDProc(sqlFunctions);
+                    actPluginHelper.SQLFunctions = sqlFunctions;
 
                     GetEntityTable();
-                    actPluginHelper.EntityTable = GetEntityTable();
-                    Utils.ErrorData sqlerr = opportunityAct_OutlookDropTable.SQLerrorData;
+                    actPluginHelper.htCustomEntityFields = GetEntityTable();
+                    Common.Utils.ErrorData sqlerr = opportunityAct_OutlookDropTable.SQLerrorData;
 
                     // Setup SQL errors only produce a warning. Loading continues and
                     // startLayoutFileInfo still runs.
@@ -274,12 +274,12 @@ namespace RENROZA.OutlookDrop
 
                 if (sqlFunctions != null)
                 {
-                    sqlFunctions.Dispose();
+                    sqlFunctions.Disconnect();
                 }
 
                 // logger is only created when the licence check passes. It is disposed on every
                 // close but never recreated when another database opens.
-                logger.regLogger.Dispose();
+                logger.CloseLog();
 
             }
             catch (Exception ex)
@@ -489,7 +489,7 @@ namespace RENROZA.OutlookDrop
         /// </summary>
         internal Hashtable GetEntityTable()
         {
-            return subEntityManager.getCustomHashTable();
+            return CustomEntityFieldnames.GetCustomEntityFields(subEntityManager);
         }
 
         /// <summary>

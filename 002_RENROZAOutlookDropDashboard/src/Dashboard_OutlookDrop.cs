@@ -380,8 +380,8 @@ namespace RENROZA.OutlookDrop.Dashboard
             }
 
 
-            // Restores each box from the "<Tag>_default" setting, defaulting to false. Setting
-            // Checked fires CheckedChanged, which writes the value back under the plain Tag key.
+            // Restores each box from the setting under its Tag, defaulting to false. Setting
+            // Checked fires CheckedChanged, which writes the value back under the same Tag key.
             this.ShowNames = get_params(this.ShowNamesCheck);
             this.ShowContacts = get_params(this.ShowContactsCheck);
             this.ShowNotes = get_params(this.ShowNotesCheck);
@@ -397,17 +397,17 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.HelperFound = false;
 
             // Scans the shared object collection for the first object whose string form names the
-            // common-actions task; only that first match is inspected.
+            // plug-in (ACTPlugin); only that first match is inspected.
             IEnumerator enumerator = this.DashboardComponent.GetSharedActObjectCollection().GetEnumerator();
             enumerator.Reset();
             while (enumerator.MoveNext())
             {
-                if (string.Equals(Helper.makeString(enumerator.Current), "Act.Library.CustomEntities.CommonActions.ActCommonActionsTask"))
+                if (string.Equals(Helper.makeString(enumerator.Current), "RENROZA.OutlookDrop.ACTPlugin"))
                 {
-                    // The helper is read by reflection from a non-public instance field of the
-                    // shared common-actions task; if that field is absent, HelperFound stays false
+                    // The helper is read by reflection from the instance field actPluginHelper of the
+                    // shared plug-in; if that field is absent, HelperFound stays false
                     // and the panel stays inert.
-                    this.HelperField = enumerator.Current.GetType().GetField("m_creatingTask", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    this.HelperField = enumerator.Current.GetType().GetField("actPluginHelper", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (this.HelperField == null)
                     {
                         break;
@@ -436,7 +436,7 @@ namespace RENROZA.OutlookDrop.Dashboard
 
         private void btnPreferences_ItemClick(object sender, EventArgs e)
         {
-            Preferences_ACT form = new Preferences_ACT(this.Application.ActFramework, AppInfo.sharedC, (ACTPluginHelper)this.PluginHelper);
+            Preferences_ACT form = new Preferences_ACT(this.Application.ActFramework, AppInfo.sharedC, this.PluginHelper.SecureLicense);
 
             if (DialogResult.Cancel == form.ShowDialog())
             {
@@ -450,7 +450,7 @@ namespace RENROZA.OutlookDrop.Dashboard
         {
             // Re-reads preferences only after the dialog was confirmed; Cancel keeps the current
             // object.
-            this.Preferences = Prefs.read(this.Preferences);
+            this.Preferences = this.Preferences.LoadFromRegistry();
         }
 
         private void btn_del_drop_Click(object sender, EventArgs e)
@@ -559,13 +559,13 @@ namespace RENROZA.OutlookDrop.Dashboard
                 Guid[] rg = { new Guid(Helper.makeString(this.DataView.GetRowCellValue(this.DataView.FocusedRowHandle, ("RowID")))) };
                 string path = Helper.makeString(this.EntityManager.GetCustomEntities(null, rg)[0].Fields["fromEmail", FieldNameType.DisplayName], "");
                 // An empty "fromEmail" field means there is nothing to open, so the user is told
-                // instead of passing an empty path to Run.go.
+                // instead of passing an empty path to Process.Start.
                 if (string.Equals(path, ""))
                 {
                     MessageBox.Show("Invalid id!", AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return;
                 }
-                Run.go(path);
+                Process.Start(path);
             }
             catch (Exception ex)
             {
@@ -743,15 +743,14 @@ namespace RENROZA.OutlookDrop.Dashboard
 
         private bool set_params(CheckEdit checkBox)
         {
-            // Saves under the Tag as the key, while get_params reads "<Tag>_default"; the two keys
-            // differ, so a click here does not change what is restored on the next connect.
-            Settings.set_setting(Helper.makeString(checkBox.Tag), checkBox.Checked.ToString());
+            // Saves under the Tag as the key, the same key get_params reads on the next connect.
+            RENROZA.OutlookDrop.Common.Utils.Registry.SetRegistry(Helper.makeString(checkBox.Tag), checkBox.Checked.ToString());
             return checkBox.Checked;
         }
 
         private bool get_params(CheckEdit param)
         {
-            bool set = Settings.get_setting_bool(string.Concat(Helper.makeString(param.Tag), "_default"), false);
+            bool set = RENROZA.OutlookDrop.Common.Utils.Parser.GetBoolValue(RENROZA.OutlookDrop.Common.Utils.Registry.GetRegistry(Helper.makeString(param.Tag), "False"), false);
             param.Checked = set;
             return set;
         }
@@ -785,12 +784,12 @@ namespace RENROZA.OutlookDrop.Dashboard
             }
             catch (Exception ex)
             {
-                MessageBox.Show("" + Helper.getExceptionMessage(ex), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("" + ex.Message, AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return;
             }
 
             // Opens the exported file right away; this is not reached when the export failed.
-            Run.go(Helper.makeString(resultFile.FileName));
+            Process.Start(Helper.makeString(resultFile.FileName));
         }
 
         #endregion

@@ -23,7 +23,7 @@ namespace RENROZA.OutlookDrop.ACT
 	/// Finds or creates the custom entity for dropped e-mail details, removes it, and copies the
 	/// add-in DLL into the Act! Plugins folder.
 	/// </summary>
-	public class ACTTable
+	public partial class ACTTable
 	{
         #region VARIABLES
 
@@ -116,7 +116,7 @@ namespace RENROZA.OutlookDrop.ACT
 
 	                        entityData.CSE_Descriptor = descriptorRENROZA;
 
-	                        entityData.CSE_Manager = this.actFramework.CustomEntities.GetManager(descriptorRENROZA);
+	                        entityData.CSE_Manager = this.actFramework.CustomEntities.GetSubEntityManager<CSE_CLASS>(descriptorRENROZA);
 
 	                        this.managerRENROZA = entityData.CSE_Manager;
 
@@ -144,7 +144,7 @@ namespace RENROZA.OutlookDrop.ACT
 
 	            entityData.CSE_Descriptor = descriptorRENROZA;
 
-	            entityData.CSE_Manager = this.actFramework.CustomEntities.GetManager(descriptorRENROZA);
+	            entityData.CSE_Manager = this.actFramework.CustomEntities.GetSubEntityManager<CSE_CLASS>(descriptorRENROZA);
 
 	            this.managerRENROZA = entityData.CSE_Manager;
 
@@ -186,7 +186,6 @@ namespace RENROZA.OutlookDrop.ACT
 
             form.StopMarquee();
             form.Close();
-            form.CloseForm();
 
             // database is now locked
 
@@ -229,14 +228,12 @@ namespace RENROZA.OutlookDrop.ACT
                 progress.UpdateProgressPosition(12, true);
 
                 progress.Close();
-                progress.CloseForm();
 
                 new MessageBoxEx("The custom entities and fields for this database have been created.", true).ShowDialog();
             }
             catch (Exception ex)
             {
                 progress.Close();
-                progress.CloseForm();
                 MessageBox.Show(string.Format("There was a problem creating the database tables." + Environment.NewLine
                 + "{0} will behave as best it can, but you will need to create the database tables "
                 + "before you can enter data." + Environment.NewLine + "Error: {1}", AppInfo.AppnameShort, ex.Message),
@@ -260,8 +257,8 @@ namespace RENROZA.OutlookDrop.ACT
 
         /// <summary>
         /// customOptions rules: "AxB" sets decimal precision (A, B), e.g. "10x2" gives (10, 2).
-        /// "true/false value" sets neither precision nor length. Anything else must parse as an int
-        /// length, or int.Parse throws FormatException. Phone types add a phone to recordType and
+        /// "true/false value" sets neither precision nor length. Anything else sets the length when it
+        /// parses as an int, and nothing otherwise (e.g. "Number of Attachment"). Phone types add a phone to recordType and
         /// ignore descriptor and options. A null descriptor puts the field on recordType instead of
         /// the entity.
         /// </summary>
@@ -293,9 +290,9 @@ namespace RENROZA.OutlookDrop.ACT
                     string[] arrSplit = opts.Split(new string[1] { "x" }, StringSplitOptions.None);
                     ufd.Properties.Set(FieldProperty.DecimalPrecision, new DecimalPrecisionAttribute(int.Parse(arrSplit[0]), int.Parse(arrSplit[1])));
                 }
-                else if (opts != "true/false value")
+                else if (int.TryParse(opts, out int len))
                 {
-                    ufd.Properties.Set(FieldProperty.Length, new LengthAttribute(int.Parse(opts)));
+                    ufd.Properties.Set(FieldProperty.Length, new LengthAttribute(len));
                 }
 
                 ufd.Validation = true;

@@ -2,6 +2,7 @@ using System.Collections;
 
 using DeployLX.Licensing.v5;
 using RENROZA.OutlookDrop.SQL;
+using RENROZA.OutlookDrop.Common.Utils;
 
 namespace RENROZA.OutlookDrop.Common
 {
@@ -42,6 +43,15 @@ namespace RENROZA.OutlookDrop.Common
         {
             get { return customEntityFields; }
             set { customEntityFields = value; }
+        }
+
+        /// <summary>
+        /// The column name the field map holds for a field label; the label itself when the map is
+        /// not set or has no such key.
+        /// </summary>
+        public string getActColumnName(string key)
+        {
+            return Parser.GetStringValue(customEntityFields == null ? null : customEntityFields[key], key);
         }
 
         internal Logger logger;

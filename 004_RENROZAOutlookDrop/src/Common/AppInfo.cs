@@ -1,3 +1,8 @@
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("OutlookDrop.Tests")]
+[assembly: InternalsVisibleTo("RENROZA.OutlookDrop.Dashboard")]
+
 namespace RENROZA.OutlookDrop.Common
 {
     /// <summary>
@@ -13,9 +18,9 @@ namespace RENROZA.OutlookDrop.Common
 
         public static string AppnameShort = "Outlook Drop for ACT! 2013";
 
-        public static string RegPath = "Software//Vendor Integration//RENROZA//Outlook Drop for ACT! 2013";
+        public static string RegPath = @"Software\Vendor Integration\RENROZA\Outlook Drop for ACT! 2013";
 
-        public static string RegPathShort = "Software//Vendor Integration//RENROZA";
+        public static string RegPathShort = @"Software\Vendor Integration\RENROZA";
 
         public static string HelpName = @"OutlookDrop_UG.pdf";
 

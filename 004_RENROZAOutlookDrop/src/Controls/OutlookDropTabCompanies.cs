@@ -36,6 +36,7 @@ using RENROZA.OutlookDrop.Enums;
 using RENROZA.OutlookDrop.Forms;
 using RENROZA.OutlookDrop.Outlook;
 using RENROZA.OutlookDrop.Preferences;
+using a;
 
 namespace RENROZA.OutlookDrop.Controls
 {
@@ -174,7 +175,7 @@ namespace RENROZA.OutlookDrop.Controls
 
       this.App.ApplicationState.LayoutUnloaded += new ActApplicationState.LayoutChangeHandler( this.OutlookDropTabCompanies_ViewUnregistering );
       this.App.ApplicationState.LayoutLoaded += new ActApplicationState.LayoutChangeHandler( this.OutlookDropTabCompanies_gridControlFiles_ViewRegistered );
-      this.App.ActivePanelChanged += new ActivePanelChange( this.LoadData );
+      this.App.ActivePanelChanged += new ActivePanelChange( this.ShowItemInGridView );
 
       this.LoadPrefs();
       this.OutlookDropTabCompanies_VisibleChanged();
@@ -233,7 +234,7 @@ namespace RENROZA.OutlookDrop.Controls
 
     private void LoadPrefs()
     {
-      this.Preferences = this.Preferences.Load();
+      this.Preferences = this.Preferences.LoadFromRegistry();
     }
 
     private Boolean InitPreferences()
@@ -248,7 +249,7 @@ namespace RENROZA.OutlookDrop.Controls
         return false;
       }
 
-      if( !this.OutlookPath.StartsWith( StringTable.Lookup( 170 ) ) )
+      if( !this.OutlookPath.EndsWith( StringTable.Lookup( 170 ) ) )
       {
         this.OutlookPath = this.OutlookPath + StringTable.Lookup( 170 );
       }
@@ -363,7 +364,7 @@ namespace RENROZA.OutlookDrop.Controls
     {
       this.OutlookFolderPath = this.App.ActFramework.SupplementalFileManager.RepositoryFolder.FullName;
 
-      if( !this.OutlookFolderPath.StartsWith( StringTable.Lookup( 170 ) ) )
+      if( !this.OutlookFolderPath.EndsWith( StringTable.Lookup( 170 ) ) )
       {
         this.OutlookFolderPath = this.OutlookFolderPath + StringTable.Lookup( 170 );
       }
@@ -736,9 +737,9 @@ namespace RENROZA.OutlookDrop.Controls
     private void DoDragDrop( IDataObject tempDragDropData, Company theCompany )
     {
         OutlookDataObject doDragDropData = new OutlookDataObject( tempDragDropData );
-        // FileNameW and FileContents are read as parallel arrays; the stream at each index belongs
+        // The file names and FileContents are read as parallel arrays; the stream at each index belongs
         // to the name at the same index.
-        string[] filenames = (string[])doDragDropData.GetData( "FileNameW" );
+        string[] filenames = (string[])doDragDropData.GetData( StringTable.Lookup( 55 ) );
 
         if( filenames != null )
         {
@@ -1041,7 +1042,7 @@ namespace RENROZA.OutlookDrop.Controls
         return;
 
       // Ask for confirmation
-      if( DialogResult.Cancel ==
+      if( DialogResult.No ==
           MessageBox.Show( string.Format( StringTable.Lookup( 255 ),
                     company.Name ),
                     AppInfo.AppnameShort,
@@ -1064,7 +1065,7 @@ namespace RENROZA.OutlookDrop.Controls
         return;
 
       // Ask for confirmation.
-      if( DialogResult.Cancel ==
+      if( DialogResult.No ==
           MessageBox.Show( string.Format( StringTable.Lookup( 256 ),
                      company.Name ),
                     AppInfo.AppnameShort,
@@ -1275,7 +1276,7 @@ namespace RENROZA.OutlookDrop.Controls
     private void UltraTreeControl_CustomDrawNodeCell( object sender, DevExpress.XtraTreeList.CustomDrawNodeCellEventArgs e )
     {
       // Highlighting is off unless the grey-out preference is set.
-      if( !this.Preferences.blnGreyOut )
+      if( !this.Preferences.SettingThree )
       {
         return;
       }

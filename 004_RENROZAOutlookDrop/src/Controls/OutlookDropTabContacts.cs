@@ -138,9 +138,9 @@ namespace RENROZA.OutlookDrop.Controls
       
       void LoadPreferences()
       {
-         // Reload returns the instance that is kept. The earlier object is replaced, not updated
+         // LoadFromRegistry returns the instance that is kept. The earlier object is replaced, not updated
          // in place.
-         CurrentPreferences = CurrentPreferences.Reload();
+         CurrentPreferences = CurrentPreferences.LoadFromRegistry();
       }
 
       bool ConnectToOutlook()
@@ -263,6 +263,11 @@ namespace RENROZA.OutlookDrop.Controls
       }
 
       void OnRefreshRequested(object sender, EventArgs e)
+      {
+         RefreshContacts(StringTable.Lookup(309));
+      }
+
+      void OnRefreshRequested()
       {
          RefreshContacts(StringTable.Lookup(309));
       }
@@ -653,6 +658,12 @@ namespace RENROZA.OutlookDrop.Controls
             // The pending text is reset whether or not any file names were found.
             PendingDropText = "";
             PluginHelper.Logger.WriteLog(false, StringTable.Lookup(343), false);
+        }
+
+        void AttachFileToContact(string filePath, Contact contact)
+        {
+            // The mail fields of a .msg file are read only when Outlook was found at start-up.
+            AttachmentStore.Attach(CustomEntityManager, contact, filePath, FieldNameType.Personalized, IsOutlookReady ? OutlookSession : null);
         }
 
         private string GetAttachmentPath(string fileName)

@@ -191,7 +191,7 @@ namespace RENROZA.OutlookDrop.Controls
             a.EventBinder.AddClosing.Invoke(Application, new EventHandler(Application_Closing));
             a.LayoutEvents.AddLayoutClosed.Invoke(a.ApplicationStateReader.GetState.Invoke(Application), new ActApplicationState.LayoutChangeHandler(Layout_Closed));
             a.LayoutEvents.AddLayoutLoaded.Invoke(a.ApplicationStateReader.GetState.Invoke(Application), new ActApplicationState.LayoutChangeHandler(Layout_Loaded));
-            a.PanelEvents.AddActivePanelChanged.Invoke(Application, new Act.UI.ProxyClasses.ActivePanelChange(DetachCurrentGroup));
+            a.PanelEvents.AddActivePanelChanged.Invoke(Application, new Act.UI.ProxyClasses.ActivePanelChange(HandleItemType));
             LoadPreferences();
             InitializeExportFolder();
             BuildTables();
@@ -278,7 +278,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return false;
             }
-            if (!a.StringSearcher.StartsWith.Invoke(OutlookPath, a.StringTable.Lookup.Invoke(170)))
+            if (!a.StringSearcher.EndsWith.Invoke(OutlookPath, a.StringTable.Lookup.Invoke(170)))
             {
                 OutlookPath = a.StringJoiner.Concat.Invoke(OutlookPath, a.StringTable.Lookup.Invoke(170));
             }
@@ -423,7 +423,7 @@ namespace RENROZA.OutlookDrop.Controls
         private void InitializeExportFolder()
         {
             ExportFolder = a.ValueConverter.ToPath.Invoke(a.FolderReader.GetRootFolder.Invoke(a.SupplementalFilesReader.GetSupplementalFiles.Invoke(a.ApplicationReader.GetFramework.Invoke(Application))));
-            if (!a.StringSearcher.StartsWith.Invoke(ExportFolder, a.StringTable.Lookup.Invoke(170)))
+            if (!a.StringSearcher.EndsWith.Invoke(ExportFolder, a.StringTable.Lookup.Invoke(170)))
             {
                 ExportFolder = a.StringJoiner.Concat.Invoke(ExportFolder, a.StringTable.Lookup.Invoke(170));
             }
@@ -1151,7 +1151,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            if (DialogResult.Cancel == a.QuestionDialogs.Ask.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(404), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            if (DialogResult.No == a.QuestionDialogs.Ask.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(404), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
                 return;
             }
@@ -1169,7 +1169,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            if (DialogResult.Cancel == a.QuestionDialogs.Ask.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(405), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            if (DialogResult.No == a.QuestionDialogs.Ask.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(405), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
                 return;
             }

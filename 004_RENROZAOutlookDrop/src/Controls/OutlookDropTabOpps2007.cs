@@ -110,7 +110,7 @@ namespace RENROZA.OutlookDrop.Controls
         #region private methods
         private void actApplication_ActiveSlideChanged()
         {
-            Preferences = Preferences.GetPreferences();
+            Preferences = Preferences.LoadFromRegistry();
         }
 
         private bool checkOutlook()
@@ -384,7 +384,7 @@ namespace RENROZA.OutlookDrop.Controls
                     MessageBox.Show(StringTable.Lookup(207), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
-                OutlookItem.OpenInOutlook(viewItem);
+                System.Diagnostics.Process.Start(viewItem);
 
             }
             catch (Exception ex)
@@ -470,6 +470,11 @@ namespace RENROZA.OutlookDrop.Controls
             }
             DroppedText = "";
         }
+        private void saveFile(string fullPathname, Opportunity opportunity)
+        {
+            // The mail fields of a .msg file are read only when Outlook was found at start-up.
+            AttachmentStore.Attach(CustomEntityManager, opportunity, fullPathname, FieldNameType.Logical, outlookAccessible ? OutlookClient : null);
+        }
         private void grvContacts_DragEnter(object sender, DragEventArgs e)
         {
             // The drop is accepted only when the dragged data offers this format; otherwise the
@@ -485,7 +490,7 @@ namespace RENROZA.OutlookDrop.Controls
             // Preferences are reloaded only when the dialog is confirmed; cancelling keeps the
             // values already loaded.
             if (DialogResult.Cancel == preferenceForm.ShowDialog()) return;
-            Preferences = Preferences.GetPreferences();
+            Preferences = Preferences.LoadFromRegistry();
         }
         protected override void Dispose(bool disposing)
         {

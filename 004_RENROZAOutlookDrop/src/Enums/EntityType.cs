@@ -9,5 +9,6 @@ namespace RENROZA.OutlookDrop.Enums
 		Company,
 		Group,
 		Opportunity,
+		ResidenceBuild, Residence, Insurance, InsuranceBuild,
 	}
 }

@@ -1,6 +1,7 @@
 using DeployLX.Licensing.v5;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
+using a;
 namespace RENROZA.OutlookDrop.Forms
 {
 	/// <summary>

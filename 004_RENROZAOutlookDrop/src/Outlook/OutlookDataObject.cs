@@ -81,20 +81,18 @@ namespace RENROZA.OutlookDrop.Outlook
 					Marshal.Copy(tmp, 0, mem, tmp.Length);
 					// Only Count is read from the group structure; each descriptor is read
 					// separately below.
-					OleInterop.FileGroupDescriptorA fdl = (OleInterop.FileGroupDescriptorA)Marshal.PtrToStructure(mem, typeof(OleInterop.FileGroupDescriptorA));
+					OleInterop.FileGroupDescriptorW fdl = (OleInterop.FileGroupDescriptorW)Marshal.PtrToStructure(mem, typeof(OleInterop.FileGroupDescriptorW));
 					// A Count of zero gives an empty array.
 					string[] filenames = new string[fdl.Count];
-					// Marshal.SizeOf(mem) is the size of an IntPtr. In a 32-bit process that is 4
-					// bytes, the size of the uint Count, so the first descriptor starts at mem +
-					// 4.
-					IntPtr fdsAddr = (IntPtr)((int)mem + Marshal.SizeOf(mem));
+					// The first descriptor starts right after the uint Count, at mem + 4.
+					IntPtr fdsAddr = IntPtr.Add(mem, Marshal.SizeOf(typeof(uint)));
 					for (int i = 0; i < fdl.Count; i++)
 					{
-						OleInterop.FileDescriptorA fd = (OleInterop.FileDescriptorA)Marshal.PtrToStructure(fdsAddr, typeof(OleInterop.FileDescriptorA));
+						OleInterop.FileDescriptorW fd = (OleInterop.FileDescriptorW)Marshal.PtrToStructure(fdsAddr, typeof(OleInterop.FileDescriptorW));
 						filenames[i] = fd.FileName;
-						// Steps by one marshaled descriptor: 4+16+8+8+4+3*8+4+4+260 = 332 bytes
-						// here, and 592 for the W form, whose name takes 520 bytes.
-						fdsAddr = (IntPtr)((int)fdsAddr + Marshal.SizeOf(fd));
+						// Steps by one marshaled descriptor: 4+16+8+8+4+3*8+4+4+520 = 592 bytes
+						// here, and 332 for the A form, whose name takes 260 bytes.
+						fdsAddr = IntPtr.Add(fdsAddr, Marshal.SizeOf(fd));
 					}
 					return filenames;
 				}
@@ -118,14 +116,14 @@ namespace RENROZA.OutlookDrop.Outlook
 					stream.Close();
 					mem = Marshal.AllocHGlobal(tmp.Length);
 					Marshal.Copy(tmp, 0, mem, tmp.Length);
-					OleInterop.FileGroupDescriptorW fdl = (OleInterop.FileGroupDescriptorW)Marshal.PtrToStructure(mem, typeof(OleInterop.FileGroupDescriptorW));
+					OleInterop.FileGroupDescriptorA fdl = (OleInterop.FileGroupDescriptorA)Marshal.PtrToStructure(mem, typeof(OleInterop.FileGroupDescriptorA));
 					string[] filenames = new string[fdl.Count];
-					IntPtr fdsAddr = (IntPtr)((int)mem + Marshal.SizeOf(mem));
+					IntPtr fdsAddr = IntPtr.Add(mem, Marshal.SizeOf(typeof(uint)));
 					for (int i = 0; i < fdl.Count; i++)
 					{
-						OleInterop.FileDescriptorW fd = (OleInterop.FileDescriptorW)Marshal.PtrToStructure(fdsAddr, typeof(OleInterop.FileDescriptorW));
+						OleInterop.FileDescriptorA fd = (OleInterop.FileDescriptorA)Marshal.PtrToStructure(fdsAddr, typeof(OleInterop.FileDescriptorA));
 						filenames[i] = fd.FileName;
-						fdsAddr = (IntPtr)((int)fdsAddr + Marshal.SizeOf(fd));
+						fdsAddr = IntPtr.Add(fdsAddr, Marshal.SizeOf(fd));
 					}
 					return filenames;
 				}

@@ -26,5 +26,7 @@ namespace RENROZA.OutlookDrop.SQL
 			set { MessageValue = value; }
 			get { return MessageValue; }
 		}
+		internal bool inError() { return !Success; }
+		internal DataTable getDataSet() { return Table; }
 	}
 }

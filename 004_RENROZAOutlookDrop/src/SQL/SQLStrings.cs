@@ -9,6 +9,8 @@ namespace RENROZA.OutlookDrop.SQL
 		internal static string SqlStringOne;
 		internal static string SqlStringTwo;
 		internal static string SqlStringThree;
+
+		internal static string formStats;
 		
 		static SQLStrings()
 		{
@@ -21,6 +23,12 @@ namespace RENROZA.OutlookDrop.SQL
 			// A condition fragment, not a complete statement.
 			SqlStringFive = "RIGHT(LEFT(email_people_id,9),6) IS NOT NULL";
 			SqlStringSix = "";
+
+			// The dashboard's rows of one group of the OutlookDrop entity: {0} the group (an EntityType
+			// name), {1} "Residence" or "Insurance", {2}..{9} the bracketed columns of uid,
+			// carrierExists, fromEmail, builderName, receivedFrom, clientName, lastReceived and
+			// closingID. RowID is the record's ID (a uniqueidentifier).
+			formStats = "SELECT [ID] AS RowID, '{1}' AS InsuranceOrResidence, [IsNew], [WebObjectID], {2} AS uid, {3} AS carrierExists, {4} AS fromEmail, {5} AS builderName, {6} AS receivedFrom, {7} AS clientName, {8} AS lastReceived, {9} AS closingID FROM [OutlookDrop] WHERE [EntityType] = '{0}'";
 		}
 	}
 }
