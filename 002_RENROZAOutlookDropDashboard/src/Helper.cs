@@ -1,3 +1,5 @@
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("OutlookDrop.Tests")]
+
 namespace RENROZA.OutlookDrop.Dashboard
 {
     using System.Diagnostics;

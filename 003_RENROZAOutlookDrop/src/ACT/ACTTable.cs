@@ -17,7 +17,7 @@ namespace RENROZA.OutlookDrop.ACT
     /// Finds, creates or deletes the custom sub-entity table through one ActFramework instance and
     /// keeps its descriptor and manager.
     /// </summary>
-    public class ACTTable
+    public partial class ACTTable
     {
         public CustomEntityDescriptor descriptorRENROZA;
         public CustomSubEntityManager<CSE_CLASS> managerRENROZA;
@@ -48,7 +48,7 @@ namespace RENROZA.OutlookDrop.ACT
         #region RENROZA_InitializeCSE
 
         // Initialize the CustomSubEntity data
-        internal CustomEntityData LoadEntityData()
+        internal CustomEntityData GetEntityData()
         {
 
             // initialize all the data for the holder
@@ -122,9 +122,9 @@ namespace RENROZA.OutlookDrop.ACT
 
                         case DialogResult.Ignore:
 
-                            // Writes under the same key and value name that is read at the start,
+                            // Writes "True" under the same value name that is read at the start,
                             // so later loads return before looking for the entity.
-                            Registry.SetRegistry(_regKey, AppInfo.AppnameShort);
+                            Registry.SetRegistry(_regKey, Parser.GetTrueFalse(true));
                             return entityData;
 
                     }
@@ -197,7 +197,7 @@ namespace RENROZA.OutlookDrop.ACT
             {
                 progress.UpdateProgressPosition(counter++, true);
                 progress.UpdateProgressPosition(counter++, true);
-                // This assigns the class field. LoadEntityData checks it after this method
+                // This assigns the class field. GetEntityData checks it after this method
                 // returns, and if creation throws, the field keeps its earlier value.
                 descriptorRENROZA = Feature.EntityProvider_CustomEntity.CreateEntityDescriptor
                     (ActFramework.GetCustomEntityProviderService(framework), EntityNames.ENTITY_OutlookDrop, AppInfo.AppnameShort, ParentEntity.Accounts, true);
@@ -295,15 +295,11 @@ namespace RENROZA.OutlookDrop.ACT
             string _fieldGUIProp2 = _fieldGUIProp;
             // A value in the form "precision/scale", such as "10/2", gives
             // DecimalPrecisionAttribute(10, 2). int.Parse throws FormatException on a non-numeric
-            // part, and values such as "Hidden" add no property.
+            // part, and values such as "Hidden" or "Common" add no property.
             if (_fieldGUIProp2.Contains("/"))
             {
                 string[] _precSize = _fieldGUIProp2.Split(new string[] { "/" }, StringSplitOptions.None);
                 Field.Properties.AddProperty(FieldProperty.DecimalPrecision, new DecimalPrecisionAttribute(int.Parse(_precSize[0]), int.Parse(_precSize[1])));
-            }
-            else if (_fieldGUIProp2.Equals("Common"))
-            {
-                Field.Properties.AddProperty(FieldProperty.StringLength, new LengthAttribute(int.Parse(_fieldGUIProp2)));
             }
 
             //Update the database

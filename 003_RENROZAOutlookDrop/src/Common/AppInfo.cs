@@ -1,3 +1,5 @@
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("OutlookDrop2011.Tests")]
+
 namespace RENROZA.OutlookDrop.Common
 {
     // app and proc information class
@@ -19,6 +21,11 @@ namespace RENROZA.OutlookDrop.Common
         public static string RegPath = "Software\\Sample Vendor\\OutlookDrop 2011";
         public static string RegPathShort = "Software\\Sample Vendor\\OD2011";
         public static string HelpName = "OutlookDrop2011_Help.chm";
+        /// <summary>
+        /// AppId of the 2011 installer, with braces; its uninstall key ends in "_is1". The value is
+        /// not in the sources.
+        /// </summary>
+        public static string GuidStr = "{APPID_PLACEHOLDER}";
 
         /// <summary>
         /// Passed as the shared secret for Crypto; changing it makes previously encrypted strings

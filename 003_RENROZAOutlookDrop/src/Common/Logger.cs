@@ -71,7 +71,7 @@ namespace RENROZA.OutlookDrop.Common
         private void checkLoggingOn()
         {
             // Opened writable although only read; a missing key means logging stays off.
-            RegistryKey objKey = Registry.CurrentUser.OpenSubKey(AppInfo.RegPath, true);
+            RegistryKey objKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(AppInfo.RegPath, true);
 
             if (objKey == null)
             {

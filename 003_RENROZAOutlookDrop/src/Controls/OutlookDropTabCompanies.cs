@@ -241,7 +241,7 @@ namespace RENROZA.OutlookDrop.Controls
 
         void UpdatePreferences()
         {
-            Preferences = Preferences.Get();
+            Preferences = Preferences.LoadFromRegistry();
         }
 
         /// <summary>
@@ -453,6 +453,30 @@ namespace RENROZA.OutlookDrop.Controls
         }
 
         /// <summary>
+        /// Rebuilds the tree from the summary row and one row per company of the company list,
+        /// under its parent company or, at top level, under the summary row. The tree is keyed by
+        /// company ID, so FindNodeByKeyID finds a company's node.
+        /// </summary>
+        private void RefreshCompanyTree()
+        {
+            AddAllCompaniesRow();
+
+            foreach (Company company in app.State.CompanyList)
+            {
+                DataRow tDR = CompanyTable.NewRow();
+                tDR[ResourceStrings.Get(106)] = company.Name;
+                tDR[ResourceStrings.Get(107)] = company.ID;
+                tDR[ResourceStrings.Get(108)] = (company.ParentCompany != null) ? company.ParentCompany.ID : Guid.Empty;
+                CompanyTable.Rows.Add(tDR);
+            }
+
+            CompanyTable.AcceptChanges();
+            TreeList.KeyFieldName = ResourceStrings.Get(107);
+            TreeList.ParentFieldName = ResourceStrings.Get(108);
+            TreeList.DataSource = CompanyTable;
+        }
+
+        /// <summary>
         /// Runs after the control is sited. Three levels of parent must exist, and the grandparent
         /// must be an ActTabControl or the cast throws. Initializing is cleared only after the tree
         /// has been placed.
@@ -522,17 +546,18 @@ namespace RENROZA.OutlookDrop.Controls
 
         #region Plugin Panel
         /// <summary>
-        /// Rebuilds the item grid for the current company. The whole body is in a try, so any
-        /// failure is traced and the grid keeps its previous content.
+        /// Rebuilds the item grid for the given company, or for the current company when none is
+        /// given. The whole body is in a try, so any failure is traced and the grid keeps its
+        /// previous content.
         /// </summary>
-        private void UpdatePluginPanel()
+        private void UpdatePluginPanel(Company company = null)
         {
             try
             {
                 if ((app != null) && app.ActFramework.IsLoggedOn)
                 {
                     // Save the current element state.
-                    CurrentEntity = app.State.CurrentCompany;
+                    CurrentEntity = (company != null) ? company : app.State.CurrentCompany;
 
                     if ((CurrentEntity != null) && (CustomEntityManager != null))
                     {
@@ -751,6 +776,19 @@ namespace RENROZA.OutlookDrop.Controls
         }
 
         /// <summary>
+        /// Records the saved file under the company: one row with its path, its name and the time
+        /// it was dropped, in the fields UpdatePluginPanel reads back.
+        /// </summary>
+        private void AttachFileToCompany(string filePath, Company co)
+        {
+            CSE_CLASS attachment = CustomEntityManager.CreateCustomEntity(co);
+            attachment.Fields[ResourceStrings.Get(30), FieldNameType.Alias] = filePath;
+            attachment.Fields[ResourceStrings.Get(28), FieldNameType.Alias] = Path.GetFileName(filePath);
+            attachment.Fields[ResourceStrings.Get(34), FieldNameType.Alias] = DateTime.Now;
+            attachment.Update();
+        }
+
+        /// <summary>
         /// Drops on the grid are attached to the company current in the host, not to the company
         /// focused in the tree.
         /// </summary>
@@ -839,7 +877,7 @@ namespace RENROZA.OutlookDrop.Controls
         {
             InputDialog frmFileName = new InputDialog();
             frmFileName.ShowDialog();
-            return frmFileName.InputText;
+            return frmFileName.EnteredText;
         }
 
 
@@ -986,6 +1024,67 @@ namespace RENROZA.OutlookDrop.Controls
             nifo.Tag = node.GetValue(ResourceStrings.Get(109));
 
             return nifo;
+        }
+
+        /// <summary>
+        /// The company of a node, found by the company ID that getNodeInformation reads. Gives
+        /// null for no node and for the summary row, whose ID is empty.
+        /// </summary>
+        private Company GetNodeCompany(TreeListNode node)
+        {
+            CompanyNodeData nifo = getNodeInformation(node);
+
+            if (nifo == null || nifo.CompanyId == Guid.Empty)
+            {
+                return null;
+            }
+
+            return app.ActFramework.Companies.GetCompany(nifo.CompanyId);
+        }
+
+        /// <summary>
+        /// The company of the focused node, or null. The action text is a format with the company
+        /// name as {0}; it goes to the log.
+        /// </summary>
+        private Company GetFocusedCompany(string action)
+        {
+            Company company = GetNodeCompany(FocusedNode);
+
+            if (company != null)
+            {
+                PluginHelper.Logger.WriteLog(false, string.Format(action, company.Name), false);
+            }
+
+            return company;
+        }
+
+        /// <summary>
+        /// Shows the items of the node's company in the grid. No node, or the summary row, leaves
+        /// the grid as it is.
+        /// </summary>
+        private void LoadNodeDetails(TreeListNode node)
+        {
+            Company company = GetNodeCompany(node);
+
+            if (company != null)
+            {
+                UpdatePluginPanel(company);
+            }
+        }
+
+        /// <summary>
+        /// Outlook items dropped on a company node are attached to that company, as a drop on the
+        /// grid attaches them to the current one. Other drag types are not handled.
+        /// </summary>
+        private void TreeListDragDrop(object sender, DragEventArgs e)
+        {
+            if (CurrentDragType != RENROZA.OutlookDrop.Enums.DragType.Outlook)
+            {
+                return;
+            }
+
+            Point pt = TreeList.PointToClient(new Point(e.X, e.Y));
+            ProcessOutlookDrop(e.Data, GetNodeCompany(TreeList.CalcHitInfo(pt).Node));
         }
 
         /// <summary>
@@ -1352,7 +1451,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void TreeList_CustomDrawNodeCell(object sender, CustomDrawNodeCellEventArgs e)
         {
-            if (!Preferences.HighlightNodes)
+            if (!Preferences.RegistryFlagThree)
             {
                 return;
             }

@@ -110,8 +110,8 @@ namespace RENROZA.OutlookDrop.Controls
 			subEntityManager = managerOutlookDrop;
 			pluginHelper = actPluginhelper;
 
-			// Clearing the state attaches current-group handlers. Setting the state or changing
-			// the active panel detaches them.
+			// Clearing the state attaches current-group handlers. Setting the state detaches them.
+			// A panel change reloads the tree through actApplication__ApplicationStateSet.
 			application.ApplicationStateCleared += new System.EventHandler(this.actApplication__ApplicationStateCleared);
 			application.ApplicationStateSet += new System.EventHandler(this.OutlookDropTabGroups__LeaveAllTabs);
 			application.ExtensionLoaded += new System.EventHandler(this.ActApplication__ExtensionLoaded);
@@ -121,7 +121,7 @@ namespace RENROZA.OutlookDrop.Controls
 			application.ExtensionUnloaded += new System.EventHandler(OutlookDropTabGroups_ExtensionUnloaded);
 			application.ApplicationState.LayoutLoading += new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutLoading);
 			application.ApplicationState.LayoutSaving += new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutSaving);
-			application.ActivePanelChanged += new ActivePanelChange(this.OutlookDropTabGroups__LeaveAllTabs);
+			application.ActivePanelChanged += new ActivePanelChange(this.actApplication__ApplicationStateSet);
 			// Preferences and the data folder are set up before the license check, which alone
 			// decides outlookAvailable.
 			SetPreferences();
@@ -134,8 +134,8 @@ namespace RENROZA.OutlookDrop.Controls
 		#region Current group tracking
 
 		/// <summary>
-		/// Shared by ApplicationStateSet and ActivePanelChanged. It detaches the current-group
-		/// handlers that actApplication__ApplicationStateCleared attached.
+		/// Handles ApplicationStateSet. It detaches the current-group handlers that
+		/// actApplication__ApplicationStateCleared attached.
 		/// </summary>
 		private void OutlookDropTabGroups__LeaveAllTabs(object c, EventArgs e)
 		{
@@ -348,6 +348,28 @@ namespace RENROZA.OutlookDrop.Controls
 		}
 
 		/// <summary>
+		/// Rebuilds the tree from the summary row and one row per group, under its parent group or,
+		/// at top level, under the summary row. The tree is keyed by group ID, so FindNodeByKeyID
+		/// finds a group's node.
+		/// </summary>
+		private void RebuildOutLookAlready()
+		{
+			ResetGroupsTable();
+			foreach (Group group in application.ApplicationState.Groups)
+			{
+				DataRow row = groupsTable.NewRow();
+				row[ResourceStrings.GetString(290)] = group.Name;
+				row[ResourceStrings.GetString(107)] = group.ID;
+				row[ResourceStrings.GetString(108)] = (group.ParentGroup != null) ? group.ParentGroup.ID : Guid.Empty;
+				groupsTable.Rows.Add(row);
+			}
+			groupsTable.AcceptChanges();
+			groupTree.KeyFieldName = ResourceStrings.GetString(107);
+			groupTree.ParentFieldName = ResourceStrings.GetString(108);
+			groupTree.DataSource = groupsTable;
+		}
+
+		/// <summary>
 		/// Must run after the control has been parented, because it reads Parent chains. The
 		/// grandparent must be an ActTabControl or the cast throws. Clearing isInitializing last
 		/// lets state-set handling start only once setup is done.
@@ -413,16 +435,17 @@ namespace RENROZA.OutlookDrop.Controls
 
 		#region UI support routines
 		/// <summary>
-		/// Needs a logged-on framework, a current group and a sub-entity manager. Otherwise the
-		/// table is left untouched. All exceptions are traced and never rethrown.
+		/// Needs a logged-on framework, a group (the given one, or else the current one) and a
+		/// sub-entity manager. Otherwise the table is left untouched. All exceptions are traced and
+		/// never rethrown.
 		/// </summary>
-		private void RebuildMaketable()  // rebuilds the main data table, it is populated with the data needed for the current configured applicationstate
+		private void RebuildMaketable(Group group = null)  // rebuilds the main data table, it is populated with the data needed for the current configured applicationstate
 		{
 			try
 			{
 				if ((this.application != null) && application.ActFramework.IsLoggedOn)
 				{
-					currentEntity = application.ApplicationState.CurrentGroup;
+					currentEntity = (group != null) ? group : application.ApplicationState.CurrentGroup;
 
 					if ((currentEntity != null) && (subEntityManager != null))
 					{
@@ -599,6 +622,19 @@ namespace RENROZA.OutlookDrop.Controls
 		{
 		}
 
+		/// <summary>
+		/// Records the saved file under the group: one row with its path, its name and the time it
+		/// was dropped, in the fields RebuildMaketable reads back.
+		/// </summary>
+		private void AttachFileToGroup(string filePath, Group group)
+		{
+			CSE_CLASS attachment = subEntityManager.CreateCustomEntity(group);
+			attachment.Fields[ResourceStrings.GetString(30), FieldNameType.InSchemaAlias] = filePath;
+			attachment.Fields[ResourceStrings.GetString(28), FieldNameType.InSchemaAlias] = Path.GetFileName(filePath);
+			attachment.Fields[ResourceStrings.GetString(34), FieldNameType.InSchemaAlias] = DateTime.Now;
+			attachment.Update();
+		}
+
 		private void gridControl_DragDrop(object sender, DragEventArgs e)
 		{
 			DropOutlookItems(e.Data, application.ApplicationState.CurrentGroup);
@@ -654,7 +690,7 @@ namespace RENROZA.OutlookDrop.Controls
 		{
 			InputDialog inputDialog = new InputDialog();
 			inputDialog.ShowDialog();
-			return inputDialog.InputText;
+			return inputDialog.EnteredText;
 		}
 
 		#region layout split/tri-tabs
@@ -789,6 +825,49 @@ namespace RENROZA.OutlookDrop.Controls
 		}
 
 		/// <summary>
+		/// The group of a node, found by the group ID that GetGuidInfoFromNode reads. Null for no
+		/// node and for the summary row, whose ID is empty.
+		/// </summary>
+		private Group GetNodeGroup(TreeListNode node)
+		{
+			GroupNodeInfo info = GetGuidInfoFromNode(node);
+			if ((info == null) || (info.GroupId == Guid.Empty)) return null;
+			return application.ActFramework.Groups.GetGroup(info.GroupId);
+		}
+
+		/// <summary>
+		/// The group of the focused node, or null. The action text is a format with the group name
+		/// as {0}; it goes to the log.
+		/// </summary>
+		private Group getCurrentGroup(string action)
+		{
+			Group group = GetNodeGroup(focusedNode);
+			if (group != null) pluginHelper.Logger.WriteLog(false, string.Format(action, group.Name), false);
+			return group;
+		}
+
+		/// <summary>
+		/// Shows the items of the node's group in the grid. No node, or the summary row, leaves the
+		/// grid as it is.
+		/// </summary>
+		private void currGroupChanged(TreeListNode node)
+		{
+			Group group = GetNodeGroup(node);
+			if (group != null) RebuildMaketable(group);
+		}
+
+		/// <summary>
+		/// Outlook items dropped on a group node are attached to that group, as a drop on the grid
+		/// attaches them to the current one. Other drag types are not handled.
+		/// </summary>
+		private void tree__DragDrop(object sender, DragEventArgs e)
+		{
+			if (dragType != DragType.Outlook) return;
+			Point dropPoint = groupTree.PointToClient(new Point(e.X, e.Y));
+			DropOutlookItems(e.Data, GetNodeGroup(groupTree.CalcHitInfo(dropPoint).Node));
+		}
+
+		/// <summary>
 		/// When the first root node takes focus, the previously focused node is kept instead. That
 		/// node may be null if nothing had focus before.
 		/// </summary>
@@ -876,7 +955,7 @@ namespace RENROZA.OutlookDrop.Controls
 		{
 			Group currentGroup = getCurrentGroup(ResourceStrings.GetString(322));
 			if (currentGroup == null) return;
-			if (DialogResult.Cancel == MessageBox.Show(string.Format(ResourceStrings.GetString(323), currentGroup.Name), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2)) return;
+			if (DialogResult.No == MessageBox.Show(string.Format(ResourceStrings.GetString(323), currentGroup.Name), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2)) return;
 			currentGroup.AccessType = AccessType.Private;
 			currentGroup.Update();
 		}
@@ -885,7 +964,7 @@ namespace RENROZA.OutlookDrop.Controls
 		{
 			Group currentGroup = getCurrentGroup(ResourceStrings.GetString(322));
 			if (currentGroup == null) return;
-			if (DialogResult.Cancel == MessageBox.Show(string.Format(ResourceStrings.GetString(324), currentGroup.Name), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2)) return;
+			if (DialogResult.No == MessageBox.Show(string.Format(ResourceStrings.GetString(324), currentGroup.Name), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2)) return;
 			currentGroup.AccessType = AccessType.Public;
 			currentGroup.Update();
 			// The access type is saved before the accessors are cleared, and the group is updated

@@ -106,7 +106,7 @@ namespace RENROZA.OutlookDrop.Controls
 
         private void LoadPreferences()
         {
-            this.UserPrefs = this.UserPrefs.SetPrefs();
+            this.UserPrefs = this.UserPrefs.LoadFromRegistry();
         }
 
         private bool InitializeOutlook()
@@ -181,7 +181,7 @@ namespace RENROZA.OutlookDrop.Controls
 
         private void InitializeSavePath()
         {
-            this.SavePath = new Utils().strLetters(
+            this.SavePath = Utils.strLetters(
                 Act.Framework.Global.Settings.DataServerPhysicalHome);
 
             // For example, a home of D:\ActData gives D:\ActData\attachments.
@@ -202,11 +202,11 @@ namespace RENROZA.OutlookDrop.Controls
             this.FileTable.Columns.Add("OD_D_FUB");
             this.FileTable.Columns.Add("OD_T_ATTACH");
             this.FileTable.Columns.Add("OD_T_SUBJECT");
-            // The Int32 type is set right after the column is added, while the table has no rows.
-            // A DataColumn's type cannot be changed once it holds data.
-            this.FileTable.Columns["OD_T_SUBJECT"].DataType = System.Type.GetType("System.Int32");
+            // The DateTime type is set right after the column is added, while the table has no
+            // rows. A DataColumn's type cannot be changed once it holds data.
+            this.FileTable.Columns["OD_T_SUBJECT"].DataType = System.Type.GetType("System.DateTime");
             this.FileTable.Columns.Add("OD_C_TYPE");
-            this.FileTable.Columns["OD_C_TYPE"].DataType = System.Type.GetType("System.Int32");
+            this.FileTable.Columns["OD_C_TYPE"].DataType = System.Type.GetType("System.DateTime");
             this.FileTable.Columns.Add("OD_T_TO");
             this.FileTable.Columns.Add("OD_T_CC");
             this.FileTable.Columns.Add("OD_T_FROM");
@@ -536,6 +536,19 @@ namespace RENROZA.OutlookDrop.Controls
             this.LastDropTarget = "";
         }
 
+        /// <summary>
+        /// Records the saved e-mail under the opportunity: one row with its path, its name and the
+        /// time it was dropped, which RefreshAttachments reads back.
+        /// </summary>
+        private void AddEmailToActHistory(string strFilePath, Opportunity opportunity)
+        {
+            CSE_CLASS email = this.EntityManager.CreateCustomEntity(opportunity);
+            email.Fields["OD_T_ATTACH", FieldNameType.ObjectEngine] = strFilePath;
+            email.Fields["OD_D_FUB", FieldNameType.ObjectEngine] = Path.GetFileName(strFilePath);
+            email.Fields["OD_C_TYPE", FieldNameType.ObjectEngine] = System.DateTime.Now;
+            email.Update();
+        }
+
         private void OutlookDropTab_DragOver(object sender, DragEventArgs e)
         {
             // Only drags that carry FileContents are accepted. For any other drag the effect stays
@@ -552,7 +565,7 @@ namespace RENROZA.OutlookDrop.Controls
             inputDialog.ShowDialog();
             // Returns whatever text the dialog holds after it closes, whichever way it was
             // dismissed.
-            return inputDialog.InputText;
+            return inputDialog.EnteredText;
         }
 
         private void PreferencesButton_Click(Object sender, EventArgs e)

@@ -115,7 +115,7 @@ namespace RENROZA.OutlookDrop.Controls {
         }
         
         private void LoadPreferences() {
-            this.preferences = this.preferences.bho();
+            this.preferences = this.preferences.LoadFromRegistry();
         }
         
         private bool InitializeOutlook() {
@@ -258,7 +258,7 @@ namespace RENROZA.OutlookDrop.Controls {
                             this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.LoadAttachments. Getting attachment list.", false);
                             SortCriteria[] sortCriteria = new SortCriteria[] {
                                     new SortCriteria(inkey, ListSortDirection.Ascending)};
-                            CustomEntityList<ACT.CSE_CLASS> customentities = TypedCustomEntitiesHelpers.GetCustomEntities(this.subEntityManager, this.outlookEntity, sortCriteria);
+                            CustomEntityList<ACT.CSE_CLASS> customentities = this.subEntityManager.GetSubEntities(this.outlookEntity, sortCriteria);
                             this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.LoadAttachments. Attachment list acquired.", false);
                             this.contactTable.Rows.Clear();
                             this.pluginHelper.Logger.WriteLog(false, ("Debug >> OutlookDropTabContacts.LoadAttachments. Attachments count = " + customentities.Count.ToString()), false);
@@ -363,7 +363,7 @@ namespace RENROZA.OutlookDrop.Controls {
             try {
                 Guid[] guidArray = new Guid[] {
                         new Guid(this.contactGridView.GetRowCellValue(this.contactGridView.FocusedRowHandle, "Ordinal").ToString())};
-                CustomEntityList<ACT.CSE_CLASS> customEntityList = TypedCustomEntitiesHelpers.GetCustomEntities(this.subEntityManager, null, guidArray);
+                CustomEntityList<ACT.CSE_CLASS> customEntityList = this.subEntityManager.GetCustomEntities(null, guidArray);
                 string text = Parser.GetStringValue(customEntityList[0].Fields["AttachmentSpecKey", FieldNameType.Expression], "");
                 if ((text == "")) {
                     MessageBox.Show("Attachment not saved to a file yet. Please wait a few seconds and try again.", RENROZA.OutlookDrop.Common.AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -386,7 +386,7 @@ namespace RENROZA.OutlookDrop.Controls {
                 }
                 Guid[] guidArray = new Guid[] {
                         new Guid(obj1.ToString())};
-                CustomEntityList<ACT.CSE_CLASS> customEntityList = TypedCustomEntitiesHelpers.GetCustomEntities(this.subEntityManager, null, guidArray);
+                CustomEntityList<ACT.CSE_CLASS> customEntityList = this.subEntityManager.GetCustomEntities(null, guidArray);
                 string text1 = Parser.GetStringValue(customEntityList[0].Edited, "File Data");
                 string text = Parser.GetStringValue(customEntityList[0].Fields["FileName", FieldNameType.Expression], "File Name");
                 string text2 = string.Format("Deleting this attachment will also cause the {0} record to be updated.{1}{1}Are you sure you want to delete the attachment?", text1, text);
@@ -414,7 +414,7 @@ namespace RENROZA.OutlookDrop.Controls {
             this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. Getting data from ExtDataObject.", false);
             OutlookDataObject outlookDataObject = new OutlookDataObject(data);
             this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. FileName was acquired.", false);
-            string[] strArray = ((string[])(outlookDataObject.GetData("FileName")));
+            string[] strArray = ((string[])(outlookDataObject.GetData("FileGroupDescriptorW")));
             this.pluginHelper.Logger.WriteLog(false, ("Debug >> OutlookDropTabContacts.AcceptDroppedFiles. fileName count = " + ((strArray != null) ? strArray.Length.ToString() : "0")), false);
             if ((strArray != null)) {
                 this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. Getting Byte Arrays.", false);
@@ -450,8 +450,20 @@ namespace RENROZA.OutlookDrop.Controls {
             this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. End.", false);
         }
         
+        /// <summary>
+        /// Records the saved file under the contact: one row with its path, its name and the time
+        /// it was dropped, which LoadAttachments reads back.
+        /// </summary>
+        private void AddAttachment(string filePath, Contact contact) {
+            ACT.CSE_CLASS attachment = this.subEntityManager.CreateCustomEntity(contact);
+            attachment.Fields["AttachmentSpecKey", FieldNameType.Expression] = filePath;
+            attachment.Fields["FileName", FieldNameType.Expression] = System.IO.Path.GetFileName(filePath);
+            attachment.Fields["Data", FieldNameType.Expression] = DateTime.Now;
+            attachment.Update();
+        }
+        
         private void OnGridDragOver(object sender, DragEventArgs e) {
-            if ((e.Data.GetDataPresent("FileName") == true)) {
+            if ((e.Data.GetDataPresent("FileContents") == true)) {
                 this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.OnDragOverLink. DragDropEffects.All", false);
                 e.Effect = DragDropEffects.All;
             }
@@ -464,7 +476,7 @@ namespace RENROZA.OutlookDrop.Controls {
             this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.RequestedNotes. Requesting NOTE for attachment.", false);
             InputDialog inaFrm = new InputDialog();
             inaFrm.ShowDialog();
-            return inaFrm.InputText;
+            return inaFrm.EnteredText;
         }
         
         private void OnPrefsButtonClick(object sender, EventArgs e) {

@@ -12,6 +12,7 @@ using Act.UI;
 using RENROZA.OutlookDrop.Common;
 using DeployLX.Licensing.v5;
 using RENROZA.OutlookDrop.Common.Utils;
+using ResourceStrings = RuntimeGuard.ResourceStrings;
 namespace RENROZA.OutlookDrop.Forms
 {
 

@@ -31,6 +31,14 @@ namespace RENROZA.OutlookDrop.SQL {
 		}
 		
 		/// <summary>
+		/// Closes the connection and frees it.
+		/// </summary>
+		internal void Disconnect() {
+			Connection.Close();
+			Connection.Dispose();
+		}
+		
+		/// <summary>
 		/// Returns an empty string on success, and otherwise the message of the exception from
 		/// opening or executing. Those exceptions are not rethrown.
 		/// </summary>

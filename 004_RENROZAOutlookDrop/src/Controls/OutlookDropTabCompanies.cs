@@ -423,6 +423,42 @@ namespace RENROZA.OutlookDrop.Controls
       this.TreeTable.Rows.Add( row );
     }
 
+    private void RefreshTree()
+    {
+      // The root row comes first; each company of the current list hangs under its parent
+      // company, or under the root (Guid.Empty) when it is a top-level company.
+      this.AddRootRow();
+
+      int companies = 0;
+      int divisions = 0;
+      foreach( Company company in this.App.ApplicationState.CompanyList )
+      {
+        Company parent = company.ParentCompany;
+
+        DataRow row = this.TreeTable.NewRow();
+        row[ StringTable.Lookup( 191 ) ] = company.Name;
+        row[ StringTable.Lookup( 192 ) ] = company.ID;
+        row[ StringTable.Lookup( 193 ) ] = ( parent == null ) ? Guid.Empty : parent.ID;
+        // A private company gets no tag, so the grey-out preference tints it.
+        row[ StringTable.Lookup( 194 ) ] = ( company.AccessType == AccessType.Private ) ? (object)DBNull.Value : "";
+        this.TreeTable.Rows.Add( row );
+
+        if( parent == null )
+          companies++;
+        else
+          divisions++;
+      }
+
+      this.TreeTable.Rows[ 0 ][ StringTable.Lookup( 191 ) ] = string.Format( StringTable.Lookup( 195 ), StringTable.Lookup( 196 ), companies, divisions );
+      this.TreeTable.AcceptChanges();
+
+      this.CompanyTree.KeyFieldName = StringTable.Lookup( 192 );
+      this.CompanyTree.ParentFieldName = StringTable.Lookup( 193 );
+      this.CompanyTree.DataSource = this.TreeTable;
+
+      this.RefreshNodesActions();
+    }
+
     private void OutlookDropTabCompanies_Load( object sender,
                                                EventArgs e )
     {
@@ -778,6 +814,12 @@ namespace RENROZA.OutlookDrop.Controls
        this.PendingDropText = "";
     }
 
+    private void AddAttachmentToCompany( string filePath, Company company )
+    {
+      // The mail fields of a .msg file are read only when Outlook was found at start-up.
+      AttachmentStore.Attach( this.CustomEntityManager, company, filePath, FieldNameType.Database, this.IsOutlookAvailable ? this.OutlookConnection : null );
+    }
+
     private void tabPage1_DragEnter( object sender,
                                      DragEventArgs e )
     {
@@ -929,6 +971,77 @@ namespace RENROZA.OutlookDrop.Controls
 
             return data;
         }
+    }
+
+    private Company GetNodeCompany( CompanyRow data )
+    {
+      // The root row and an empty tree stand for no company.
+      if( ( data == null ) || ( data.CompanyId == Guid.Empty ) )
+      {
+        return null;
+      }
+
+      return this.App.ActFramework.Companies.GetCompany( data.CompanyId );
+    }
+
+    private void ActiveNodeChanged( DevExpress.XtraTreeList.Nodes.TreeListNode node )
+    {
+      Company company = this.GetNodeCompany( this.GetActiveNodeData( node ) );
+      Company current = this.App.ApplicationState.CurrentCompany;
+
+      // Making a company current rebuilds the tree (CompanyListCurrentChangeHandler), which
+      // focuses the same company again; that second call stops here.
+      if( ( company == null ) || ( ( current != null ) && ( current.ID == company.ID ) ) )
+      {
+        return;
+      }
+
+      // The tree stands in for the host's company tree, so its choice becomes the current
+      // company and the grid lists that company's items.
+      this.App.ApplicationState.CurrentCompany = company;
+      this.RefreshNodesActions();
+    }
+
+    private Company GetTreeCompany( string action )
+    {
+      Company company = this.GetNodeCompany( this.GetActiveNodeData( this.CompanyTree.FocusedNode ) );
+
+      if( company == null )
+      {
+        MessageBox.Show( action + ": please select a company in the tree first.", AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Information );
+      }
+
+      return company;
+    }
+
+    private void UltraTreeControl_DragDrop( object sender, DragEventArgs e )
+    {
+      Point point = this.CompanyTree.PointToClient( new Point( e.X, e.Y ) );
+      CompanyRow target = this.GetActiveNodeData( this.CompanyTree.CalcHitInfo( point ).Node );
+
+      // Mail is stored under the company it is dropped on; files, HTML and text have no store.
+      if( this.CurrentDragType == DragType.Outlook )
+      {
+        this.DoDragDrop( e.Data, this.GetNodeCompany( target ) );
+      }
+      else if( this.CurrentDragType == DragType.Node )
+      {
+        Company company = this.GetNodeCompany( this.GetActiveNodeData( this.GetDropNode( e.Data ) ) );
+
+        if( ( company == null ) || ( target == null ) || ( target.CompanyId == company.ID ) )
+        {
+          return;
+        }
+
+        // Dropped on the root the company becomes top level, otherwise a division of the target.
+        if( target.CompanyId == Guid.Empty )
+          company.MakeTopLevel();
+        else
+          company.SetParentCompany( this.GetNodeCompany( target ) );
+
+        company.Update();
+        RefreshTree();
+      }
     }
 
     //when the active node has changed.

@@ -490,6 +490,44 @@ namespace RENROZA.OutlookDrop.Controls
         }
         #endregion
 
+        #region RefreshTree
+        /// <summary>
+        /// Rebuilds GroupEditTable: the all-groups row first, then one row per group of the
+        /// current list under its parent group, or under that row (Guid.Empty) at top level.
+        /// </summary>
+        private void RefreshTree()
+        {
+            AddAllGroupsRow();
+            int groups = 0;
+            int subgroups = 0;
+            foreach (Act.Framework.Groups.Group group in Application.ApplicationState.GroupList)
+            {
+                Act.Framework.Groups.Group parent = group.ParentGroup;
+                DataRow row = GroupEditTable.NewRow();
+                row[a.StringTable.Lookup.Invoke(371)] = group.Name;
+                row[a.StringTable.Lookup.Invoke(192)] = group.ID;
+                row[a.StringTable.Lookup.Invoke(193)] = parent == null ? Guid.Empty : parent.ID;
+                // A private group gets no tag, so the SettingThree preference tints it.
+                row[a.StringTable.Lookup.Invoke(194)] = group.AccessType == AccessType.Private ? (object)DBNull.Value : "";
+                GroupEditTable.Rows.Add(row);
+                if (parent == null)
+                {
+                    groups++;
+                }
+                else
+                {
+                    subgroups++;
+                }
+            }
+            GroupEditTable.Rows[0][a.StringTable.Lookup.Invoke(371)] = a.TextFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), groups, subgroups);
+            a.TreeActions.AcceptChanges.Invoke(GroupEditTable);
+            GroupTree.KeyFieldName = a.StringTable.Lookup.Invoke(192);
+            GroupTree.ParentFieldName = a.StringTable.Lookup.Invoke(193);
+            GroupTree.DataSource = GroupEditTable;
+            LoadAttachments();
+        }
+        #endregion
+
         #region OutlookDropTabGroups_Load
         /// <summary>
         /// AttachToHost needs the parent chain, which exists only once the control is sited.
@@ -833,6 +871,16 @@ namespace RENROZA.OutlookDrop.Controls
         }
         #endregion
 
+        #region SaveAssociation
+        /// <summary>
+        /// The mail fields of a .msg file are read only when Outlook was found at start-up.
+        /// </summary>
+        private void SaveAssociation(string c, Act.Framework.Groups.Group e)
+        {
+            AttachmentStore.Attach(CustomEntityManager, e, c, FieldNameType.Display, OutlookAvailable ? OutlookAccess : null);
+        }
+        #endregion
+
         #region AttachmentGrid_DragEnter
         /// <summary>
         /// The grid accepts only the Outlook data that GroupTree_DragEnter also tests for first.
@@ -1028,6 +1076,88 @@ namespace RENROZA.OutlookDrop.Controls
             data.ParentGroupId = Parser.GetGuidFromObject(a.NodeFieldReader.GetValue.Invoke(c, a.StringTable.Lookup.Invoke(193)));
             data.Tag = a.NodeFieldReader.GetValue.Invoke(c, a.StringTable.Lookup.Invoke(194));
             return data;
+        }
+        #endregion
+
+        #region GetNodeGroup
+        /// <summary>
+        /// The all-groups row and a missing node stand for no group.
+        /// </summary>
+        private Act.Framework.Groups.Group GetNodeGroup(GroupNodeData c)
+        {
+            if (c == null || c.GroupId == Guid.Empty)
+            {
+                return null;
+            }
+            return Application.ActFramework.Groups.GetGroup(c.GroupId);
+        }
+        #endregion
+
+        #region SelectNode
+        /// <summary>
+        /// GroupTree stands in for the host's group tree, so its choice becomes the current group
+        /// and the grid lists that group's items.
+        /// </summary>
+        private void SelectNode(TreeListNode c)
+        {
+            Act.Framework.Groups.Group group = GetNodeGroup(GetNodeData(c));
+            if (group == null)
+            {
+                return;
+            }
+            Application.ApplicationState.CurrentGroup = group;
+            LoadAttachments();
+        }
+        #endregion
+
+        #region GetSelectedGroup
+        /// <summary>
+        /// The group of the focused node. Without one the user is told which action needs it,
+        /// and null is returned.
+        /// </summary>
+        private Act.Framework.Groups.Group GetSelectedGroup(string c)
+        {
+            Act.Framework.Groups.Group group = GetNodeGroup(GetNodeData(GroupTree.FocusedNode));
+            if (group == null)
+            {
+                a.MessageDialogs.Show.Invoke(c + ": please select a group in the tree first.", AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            }
+            return group;
+        }
+        #endregion
+
+        #region GroupTree_DragDrop
+        /// <summary>
+        /// Acts on the kind GroupTree_DragEnter recorded. Outlook items are stored under the group
+        /// they are dropped on; a dragged node's group moves under the target node's group, or to
+        /// the top level on the all-groups row. Files, HTML and text have no store.
+        /// </summary>
+        private void GroupTree_DragDrop(object c, DragEventArgs e)
+        {
+            Point point = GroupTree.PointToClient(new Point(e.X, e.Y));
+            GroupNodeData target = GetNodeData(GroupTree.CalcHitInfo(point).Node);
+            if (CurrentDragType == DragType.Outlook)
+            {
+                ImportOutlookItems(e.Data, GetNodeGroup(target));
+            }
+            else if (CurrentDragType == DragType.Node)
+            {
+                Act.Framework.Groups.Group group = GetNodeGroup(GetNodeData(GetDragNode(e.Data)));
+                if (group == null || target == null || target.GroupId == group.ID)
+                {
+                    return;
+                }
+                if (target.GroupId == Guid.Empty)
+                {
+                    group.MakeTopLevel();
+                }
+                else
+                {
+                    group.SetParentGroup(GetNodeGroup(target));
+                }
+                group.Update();
+                RefreshTree();
+            }
         }
         #endregion
 

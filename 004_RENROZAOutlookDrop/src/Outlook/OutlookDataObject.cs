@@ -192,8 +192,8 @@ namespace RENROZA.OutlookDrop.Outlook
 						// Get the size of the IStream object
 						System.Runtime.InteropServices.ComTypes.STATSTG iStreamInfo = new System.Runtime.InteropServices.ComTypes.STATSTG();
 						// Only cbSize is used. Because it is cast to int, the stream must be under
-						// 2 GB.
-						iStream.Stat(out iStreamInfo, (int)System.Runtime.InteropServices.ComTypes.STATFLAG.STATFLAG_DEFAULT);
+						// 2 GB. 0 is STATFLAG_DEFAULT.
+						iStream.Stat(out iStreamInfo, 0);
 
 						// Allocate a byte buffer for read
 						byte[] buffer = new byte[(int)iStreamInfo.cbSize];

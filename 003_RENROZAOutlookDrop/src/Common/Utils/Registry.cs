@@ -37,13 +37,11 @@ namespace RENROZA.OutlookDrop.Common.Utils
             if (rootRegistry == null)
             {
                 //Es la primera vez que ejecutamos el programa. Creamos la entrada
-                //     SOFTWARE\\RENROZA\\OutlookDrop\\....
+                //     AppInfo.RegPath
 
-                rootRegistry = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE", true);
-                // CreateSubKey opens a level that already exists, so the path is built one level
-                // at a time under SOFTWARE.
-                rootRegistry = rootRegistry.CreateSubKey("RENROZA");
-                rootRegistry = rootRegistry.CreateSubKey(AppInfo.RegPathShort);
+                // CreateSubKey opens the levels that already exist and creates the rest, so this
+                // is the key that every read and write opens.
+                rootRegistry = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(AppInfo.RegPath);
 
             }
 
@@ -51,7 +49,7 @@ namespace RENROZA.OutlookDrop.Common.Utils
             {
                 // Falls back to defValue only when reading throws; a value missing from an
                 // existing key goes to the parser.
-                return Parser.ToParserString(rootRegistry.GetValue(defString));
+                return Parser.GetStringValue(rootRegistry.GetValue(defString), null);
             }
             catch (Exception)
             {
@@ -70,26 +68,23 @@ namespace RENROZA.OutlookDrop.Common.Utils
             if (rootRegistry == null)
             {
                 //Es la primera vez que ejecutamos el programa. Creamos la entrada
-                //     SOFTWARE\\RENROZA\\OutlookDrop\\....
-                //En 64 bits será: HKLM\\SOFTWARE\\Wow6432Node\\RENROZA\\OutlookDrop\\....
-
-                rootRegistry = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE", true);
+                //     AppInfo.RegPath
+                //En 64 bits será: HKLM\\SOFTWARE\\Wow6432Node\\... (AppInfo.RegPath)
 
                 // Creating keys under HKLM\SOFTWARE needs administrative rights.
-                rootRegistry = rootRegistry.CreateSubKey("RENROZA");
-                rootRegistry = rootRegistry.CreateSubKey(AppInfo.RegPathShort);
+                rootRegistry = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(AppInfo.RegPath);
 
             }
 
             try
             {
-                return Parser.ToParserString(rootRegistry.GetValue(defString));
+                return Parser.GetStringValue(rootRegistry.GetValue(defString), null);
             }
             catch (Exception ex)
             {
                 // Unlike the HKCU reader, a failed read here shows an error box before falling
                 // back.
-                AppStatus.ErrorBox(ex.Message, AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(ex.Message, AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return defValue;
 
             }
@@ -117,7 +112,7 @@ namespace RENROZA.OutlookDrop.Common.Utils
                     return defaultValue;
                 }
 
-                return Parser.ToParserString(o);
+                return Parser.GetStringValue(o, null);
             }
             catch
             {
@@ -133,7 +128,7 @@ namespace RENROZA.OutlookDrop.Common.Utils
             // Any failure, including a key not yet created, is swallowed and nothing is stored.
             try
             {
-                rootRegistry.SetValue(defString, Parser.ToParserString(defValue));
+                rootRegistry.SetValue(defString, Parser.GetStringValue(defValue, null));
             }
             catch (Exception)
             {
@@ -141,6 +136,16 @@ namespace RENROZA.OutlookDrop.Common.Utils
 
         }
 
+
+        /// <summary>
+        /// Act!'s data folder for the framework's open database, under the user's application
+        /// data folder. ACTTable also uses it as the registry value name that keeps that
+        /// database's setup choice.
+        /// </summary>
+        public static string GetRegAct(Act.Framework.ActFramework framework)
+        {
+            return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ACT", framework.Database.ToString());
+        }
 
         public static string[] GetSubKeysHKLM(string keyRoot)
         {
@@ -168,7 +173,7 @@ namespace RENROZA.OutlookDrop.Common.Utils
             }
 
 
-            string s2 = Parser.ToParserString(c.Tag);
+            string s2 = Parser.GetStringValue(c.Tag, null);
             string s1 = s2;
             // Only controls tagged CHECKEDIT yield a value, "True" or "False"; the cast relies on
             // the tag matching the control type.
@@ -188,7 +193,7 @@ namespace RENROZA.OutlookDrop.Common.Utils
                 return;
             }
 
-            string s = Parser.ToParserString(c.Tag);
+            string s = Parser.GetStringValue(c.Tag, null);
 
             if (s != null)
             {

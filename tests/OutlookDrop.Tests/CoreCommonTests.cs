@@ -1,0 +1,101 @@
+// The 2013 edition's common services: the file log, the host version check, the settings cipher and the .msg reader.
+using System;
+using System.IO;
+using Microsoft.Win32;
+using RENROZA.OutlookDrop.Common;
+using RENROZA.OutlookDrop.Common.Utils;
+using RENROZA.OutlookDrop.Forms;
+using RENROZA.OutlookDrop.Outlook;
+using Xunit;
+
+namespace OutlookDrop.Tests
+{
+    public class CoreCommonTests
+    {
+        internal static void RecordHostVersion(string version)
+        {
+            using (RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\ACT!"))
+            {
+                key.SetValue("appPath", Path.GetTempPath());
+                key.SetValue("Version", version);
+            }
+        }
+
+        [Fact]
+        public void Logger_WritesMessagesOnlyWhenSwitchedOn_ErrorsAlways()
+        {
+            using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(AppInfo.RegPath))
+            {
+                try
+                {
+                    key.SetValue("DoLogging", "true");
+                    Logger on = new Logger();
+                    on.WriteLog(false, "switched on", true);
+                    on.CloseLog();
+                    Assert.Contains("Message: switched on", File.ReadAllText(on.logPath));
+
+                    key.SetValue("DoLogging", "false");
+                    Logger off = new Logger();
+                    off.WriteLog(false, "switched off", true);
+                    off.WriteLog(true, "failure", true);
+                    off.CloseLog();
+                    string text = File.ReadAllText(off.logPath);
+                    Assert.DoesNotContain("switched off", text);
+                    Assert.Contains("Message: failure", text);
+                }
+                finally
+                {
+                    key.DeleteValue("DoLogging", false);
+                }
+            }
+        }
+
+        [Fact]
+        public void VersionCheck_Accepts15To21_RefusesOutside()
+        {
+            foreach (string version in new[] { "14.0", "15.0", "21.2", "22.0" })
+            {
+                RecordHostVersion(version);
+                bool ok = false;
+                Dialogs.Run(() => ok = VersionCheck.IsACTVersionOK(AppInfo.VersionMin, AppInfo.VersionMax), f => f is MessageBoxEx && Dialogs.Click(f, "OK"));
+                bool inRange = version == "15.0" || version == "21.2";
+                Assert.Equal(inRange, ok);
+                Assert.Equal(inRange ? 0 : 1, Dialogs.Seen.Count);
+            }
+        }
+
+        [Fact]
+        public void Crypto_RoundTrips_WithAFreshIvEachTime()
+        {
+            Crypto crypto = new Crypto(AppInfo.sharedC);
+
+            string first = crypto.EncryptStringAES("licence holder: Example Ltd");
+            string second = crypto.EncryptStringAES("licence holder: Example Ltd");
+
+            Assert.NotEqual(first, second);
+            Assert.Equal("licence holder: Example Ltd", new Crypto(AppInfo.sharedC).DecryptStringAES(first));
+        }
+
+        [Fact]
+        public void MsgFileReader_ReadsSenderRecipientsSubjectDateAndBody()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "CoreTests-" + Guid.NewGuid().ToString("N") + ".msg");
+            DateTime sent = new DateTime(2024, 3, 5, 10, 30, 0, DateTimeKind.Local);
+            using (MsgKit.Email email = new MsgKit.Email(new MsgKit.Sender("anna@example.com", "Anna Sender"), "Quarterly figures"))
+            {
+                email.Recipients.AddTo("ben@example.com", "Ben Receiver");
+                email.BodyText = "The figures are attached.";
+                email.SentOn = sent;
+                email.Save(path);
+            }
+
+            MailSummary mail = new MsgFileReader("unused").ReadMessage(path);
+
+            Assert.Equal("anna@example.com", mail.SenderAddress);
+            Assert.Contains("ben@example.com", mail.Recipients);
+            Assert.Equal("Quarterly figures", mail.Subject);
+            Assert.Equal(sent, mail.SentOn);
+            Assert.Contains("The figures are attached.", mail.Body);
+        }
+    }
+}
