@@ -28,7 +28,8 @@ namespace OutlookDrop.Tests
         [InlineData("Opps")]
         public void Tab_PreparesItsFolder_ThenStopsAtTheHiddenColumnType(string tab)
         {
-            Global.Settings.DataServerPhysicalHome = Path.Combine(Path.GetTempPath(), "TabTests-" + Guid.NewGuid().ToString("N"));
+            string home = Path.Combine(Path.GetTempPath(), "TabTests-" + Guid.NewGuid().ToString("N"));
+            Global.Settings.DataServerPhysicalHome = home;
             ActFramework fw = new ActFramework();
             ActApplication app = new ActApplication(fw);
             app.OpenDatabase("Tabs", "Tester");
@@ -54,6 +55,7 @@ namespace OutlookDrop.Tests
             finally
             {
                 helper.Logger.CloseLog();
+                Directory.Delete(home, true);
             }
         }
     }

@@ -57,6 +57,8 @@ namespace RENROZA.OutlookDrop.Outlook {
 				
 				internal uint Count;
 				
+				// Only Count is marshalled; the descriptors after it are read one at a time.
+				[MarshalAs(UnmanagedType.ByValArray, SizeConst=0)]
 				private FileDescriptor[] Descriptors;
 			}
 			
@@ -92,6 +94,7 @@ namespace RENROZA.OutlookDrop.Outlook {
 				
 				internal uint Count;
 				
+				[MarshalAs(UnmanagedType.ByValArray, SizeConst=0)]
 				private FileDescriptorW[] Descriptors;
 			}
 			
@@ -250,7 +253,8 @@ namespace RENROZA.OutlookDrop.Outlook {
 						OutlookDataObject.NativeMethods.FileGroupDescriptor structure = (OutlookDataObject.NativeMethods.FileGroupDescriptor) obj5;
 						// A Count of zero yields an empty array, and the loop does not run.
 						string[] strArray = new string[structure.Count];
-						IntPtr ptr = ((IntPtr) (zero.ToInt64() + ((long) Marshal.SizeOf(zero))));
+						// The first descriptor starts right after the uint Count.
+						IntPtr ptr = ((IntPtr) (zero.ToInt64() + ((long) Marshal.SizeOf(typeof(uint)))));
 						for (int num = 0; num < structure.Count; num++) {
 							OutlookDataObject.NativeMethods.FileDescriptor fileDescriptor = (OutlookDataObject.NativeMethods.FileDescriptor) Marshal.PtrToStructure(ptr, typeof(OutlookDataObject.NativeMethods.FileDescriptor));
 							strArray[num] = fileDescriptor.FileName;
@@ -281,7 +285,7 @@ namespace RENROZA.OutlookDrop.Outlook {
 						object obj6 = Marshal.PtrToStructure(zero2, typeof(OutlookDataObject.NativeMethods.FileGroupDescriptorW));
 						OutlookDataObject.NativeMethods.FileGroupDescriptorW fileGroupDescriptorW = (OutlookDataObject.NativeMethods.FileGroupDescriptorW) obj6;
 						string[] strArray2 = new string[fileGroupDescriptorW.Count];
-						IntPtr ptr3 = ((IntPtr) (zero2.ToInt64() + ((long) Marshal.SizeOf(zero2))));
+						IntPtr ptr3 = ((IntPtr) (zero2.ToInt64() + ((long) Marshal.SizeOf(typeof(uint)))));
 						for (int num4 = 0; num4 < fileGroupDescriptorW.Count; num4++) {
 							OutlookDataObject.NativeMethods.FileDescriptorW fileDescriptorW = (OutlookDataObject.NativeMethods.FileDescriptorW) Marshal.PtrToStructure(ptr3, typeof(OutlookDataObject.NativeMethods.FileDescriptorW));
 							strArray2[num4] = fileDescriptorW.FileName;
