@@ -104,6 +104,12 @@ namespace OleDrag
                 Marshal.FreeHGlobal(block);
                 return new MemoryStream(bytes);
             }
+
+            // The same read under the name the 2011 edition asks for.
+            private MemoryStream GetNativeData(string format, IntPtr block)
+            {
+                return GetFileStream(format, block);
+            }
         }
     }
 

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Act.Framework.Contacts;
 using Act.Framework.CustomEntities;
 using Act.Framework.Opportunities;
+using Act.Shared.Collections;
 using Act.UI;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
@@ -23,7 +24,8 @@ namespace OutlookDrop.Tests
 {
     public class TabTests2011
     {
-        /// <summary>A Contacts or Opportunities tab on its view, with the current record set; the table has both tabs' sort fields.</summary>
+        /// <summary>A Contacts or Opportunities tab on its view, with the current record set. The table has both tabs' sort
+        /// fields ("FileName", "OD_D_FUB"), as the tabs need; the add-in's own setup does not make them.</summary>
         private sealed class Tab
         {
             internal Host2011 Host;
@@ -84,6 +86,93 @@ namespace OutlookDrop.Tests
                     .Select(row => (string)row.Fields[tab.Path, FieldNameType.Expression]).ToArray();
                 Assert.Equal(new[] { "mail.msg", "notes.txt" }, stored.Select(Path.GetFileName).OrderBy(n => n));
                 Assert.Equal("message", File.ReadAllText(stored.Single(p => p.EndsWith(".msg"))));
+            }
+        }
+
+        [Theory]
+        [InlineData("Contacts")]
+        [InlineData("Opportunities")]
+        public void DoubleClick_OpensTheFocusedItem(string kind)
+        {
+            Tab tab = new Tab(kind);
+            using (tab.Host)
+            {
+                string opened = Path.Combine(Path.GetTempPath(), "opened-" + Guid.NewGuid().ToString("N"));
+                tab.DropItems(Host2011.File("open.sh", "#!/bin/sh\ntouch '" + opened + "'\n"));
+                string stored = (string)tab.Host.Manager.GetCustomEntities(null, new[] { new Guid(tab.View.GetFocusedRowCellValue(tab.Id).ToString()) })[0]
+                    .Fields[tab.Path, FieldNameType.Expression];
+                // The stored path has '\' separators (MONO_IOMAP maps them); chmod gets it with '/'.
+                Process.Start(new ProcessStartInfo("chmod", "+x \"" + stored.Replace('\\', '/') + "\"") { UseShellExecute = false }).WaitForExit();
+
+                tab.View.RaiseDoubleClick();
+
+                for (int i = 0; i < 50 && !File.Exists(opened); i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.True(File.Exists(opened));
+            }
+        }
+
+        [Theory]
+        [InlineData("Contacts")]
+        [InlineData("Opportunities")]
+        public void Delete_RemovesTheFocusedItemOnlyWhenConfirmed(string kind)
+        {
+            Tab tab = new Tab(kind);
+            using (tab.Host)
+            {
+                tab.DropItems(Host2011.File("a.txt", "a"), Host2011.File("b.txt", "b"));
+
+                Dialogs.Run(() => tab.Delete.PerformClick(), f => Dialogs.Click(f, "No"));
+                Assert.Equal(2, tab.View.DataRowCount);
+                Dialogs.Run(() => tab.Delete.PerformClick(), f => Dialogs.Click(f, "Yes"));
+
+                Assert.Single(Dialogs.Seen);
+                Assert.Equal(1, tab.View.DataRowCount);
+                Assert.Equal(2, tab.Host.Manager.GetCustomEntities(null, (SortCriteria[])null).Count);
+            }
+        }
+
+        // The dialog opens and its OK is taken, but the check boxes are tagged with hidden strings (Get(458) ...), and the
+        // registry helpers store only controls tagged CHECKEDIT: no setting reaches the registry.
+        [Theory]
+        [InlineData("Contacts")]
+        [InlineData("Opportunities")]
+        public void Preferences_OpensTheDialog_WhoseHiddenTagsStoreNothing(string kind)
+        {
+            Tab tab = new Tab(kind);
+            using (tab.Host)
+            {
+                Preferences_ACT shown = null;
+                Dialogs.Run(() => tab.Prefs.PerformClick(), f =>
+                {
+                    shown = f as Preferences_ACT;
+                    if (shown == null) return false;
+                    shown.OptionCheck1.Checked = true;
+                    return Dialogs.Click(f, shown.OkButton.Text);
+                });
+
+                Assert.Equal(DialogResult.OK, shown.DialogResult);
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(AppInfo.RegPath))
+                    Assert.Null(key.GetValue(shown.OptionCheck1.Tag.ToString()));
+            }
+        }
+
+        // Both tabs prepare their data folder, then type two grid columns with Type.GetType(ResourceStrings.Get(105)):
+        // the type name is a hidden string, so the type is null and DataColumn refuses it. The tabs stop in their
+        // constructors, before their tree, grid, drop, open, remove, Preferences or tree menu actions can run.
+        [Theory]
+        [InlineData("Companies")]
+        [InlineData("Groups")]
+        public void CompaniesAndGroups_StopInTheConstructorAtTheHiddenColumnType(string kind)
+        {
+            using (Host2011 host = new Host2011())
+            {
+                ArgumentException stop = Assert.Throws<ArgumentException>(() =>
+                {
+                    if (kind == "Companies") new OutlookDropTabCompanies(host.App, host.Manager, host.Helper);
+                    else new OutlookDropTabGroups(host.App, host.Manager, host.Helper);
+                });
+                Assert.Contains("set_DataType", stop.StackTrace);
             }
         }
     }

@@ -1,0 +1,92 @@
+// The 2011 edition's ACTTable on the stand-in Act! framework: finding or setting up the custom entity when a database
+// opens, and removing it.
+using System;
+using System.IO;
+using System.Linq;
+using Act.Framework;
+using Act.Framework.CustomEntities;
+using Act.Framework.Database;
+using Microsoft.Win32;
+using RENROZA.OutlookDrop.ACT;
+using RENROZA.OutlookDrop.Common;
+using RENROZA.OutlookDrop.Common.Utils;
+using RENROZA.OutlookDrop.Forms;
+using Xunit;
+
+namespace OutlookDrop.Tests
+{
+    public class EntitySetupTests2011
+    {
+        private static ActFramework Open(string database)
+        {
+            Global.Settings.DataServerPhysicalHome = Path.Combine(Path.GetTempPath(), "Tests2011-" + Guid.NewGuid().ToString("N"));
+            ActFramework fw = new ActFramework();
+            fw.LogOn(database + Guid.NewGuid().ToString("N"), "Tester");
+            return fw;
+        }
+
+        // The entity is made under the lock. Its fields are not all made: the second field repeats the first one's name
+        // (Strings.LinkedEntityID_Name, once as Integer, once as Boolean), the stand-in refuses a second field of one
+        // name, and the setup ends in its error message with the entity and its first field.
+        [Fact]
+        public void GetEntityData_Yes_CreatesTheEntityUnderTheLock()
+        {
+            ActFramework fw = Open("Setup");
+            bool locked = false;
+            fw.DatabaseConnection.DatabaseLocked += delegate { locked = true; };
+            CustomEntityData data = null;
+
+            Dialogs.Run(() => data = new ACTTable(fw).GetEntityData(), f => f is DatabaseSetup && Dialogs.Click(f, "Yes"), f => Dialogs.Click(f, "OK"));
+
+            Assert.True(locked);
+            Assert.False(fw.DatabaseConnection.IsLocked);
+            Assert.True(data.CSE_IsValid);
+            Assert.Same(fw.CustomEntities.GetDescriptor(EntityNames.ENTITY_OutlookDrop), data.CSE_Descriptor);
+            Assert.Equal(new[] { Strings.LinkedEntityID_Name }, data.CSE_Manager.Fields.Select(f => f.Name));
+            Assert.Equal(2, Dialogs.Seen.Count);
+        }
+
+        [Fact]
+        public void GetEntityData_NoLeavesItInvalid_IgnoreIsRememberedForTheDatabase()
+        {
+            ActFramework fw = Open("Ignored");
+            string remembered = Parser.GetCorrectPath(RENROZA.OutlookDrop.Common.Utils.Registry.GetRegAct(fw));
+            CustomEntityData data = null;
+            try
+            {
+                Dialogs.Run(() => data = new ACTTable(fw).GetEntityData(), f => f is DatabaseSetup && Dialogs.Click(f, "Cancel"));
+                Assert.Single(Dialogs.Seen);
+                Assert.False(data.CSE_IsValid);
+                Assert.Null(fw.CustomEntities.GetDescriptor(EntityNames.ENTITY_OutlookDrop));
+
+                Dialogs.Run(() => data = new ACTTable(fw).GetEntityData(), f => f is DatabaseSetup && Dialogs.Click(f, "No Database"));
+                Assert.Single(Dialogs.Seen);
+                Dialogs.Run(() => data = new ACTTable(fw).GetEntityData());
+                Assert.Empty(Dialogs.Seen);
+                Assert.False(data.CSE_IsValid);
+
+                fw.LogOn("Other" + Guid.NewGuid().ToString("N"), "Tester");
+                Dialogs.Run(() => new ACTTable(fw).GetEntityData(), f => f is DatabaseSetup && Dialogs.Click(f, "Cancel"));
+                Assert.Single(Dialogs.Seen);
+            }
+            finally
+            {
+                using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(AppInfo.RegPath, true))
+                    key.DeleteValue(remembered, false);
+            }
+        }
+
+        [Fact]
+        public void RemoveDatabase_DeletesTheEntityAndReleasesTheLock()
+        {
+            ActFramework fw = Open("Remove");
+            fw.CustomEntities.Add(EntityNames.ENTITY_OutlookDrop, "Drops", ParentEntity.Accounts, true);
+
+            Dialogs.Run(() => new ACTTable(fw).RemoveDatabase(), f => Dialogs.Click(f, "OK"));
+
+            Assert.Single(Dialogs.Seen);
+            Assert.Null(fw.CustomEntities.GetDescriptor(EntityNames.ENTITY_OutlookDrop));
+            Assert.False(fw.DatabaseConnection.IsLocked);
+        }
+    }
+}
