@@ -122,9 +122,17 @@ namespace OutlookDrop.Tests
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(AppInfo.RegPath))
                 key.SetValue(@"Act.exe\Shell\Open\Command", Path.GetDirectoryName(typeof(ACTTable).Assembly.Location));
             ACTTable table = new ACTTable(fw);
-
-            RENROZA.OutlookDrop.Common.Utils.ErrorData first = table.CopyProgramFiles();
-            RENROZA.OutlookDrop.Common.Utils.ErrorData second = table.CopyProgramFiles();
+            RENROZA.OutlookDrop.Common.Utils.ErrorData first, second;
+            try
+            {
+                first = table.CopyProgramFiles();
+                second = table.CopyProgramFiles();
+            }
+            finally
+            {
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(AppInfo.RegPath, true))
+                    key.DeleteValue(@"Act.exe\Shell\Open\Command", false);
+            }
 
             Assert.False(first.isError, first.ErrorString);
             Assert.True(File.Exists(Path.Combine(fw.GeneralPreferences.ProgramLocation, "Plugins", "RENROZA.OutlookDrop.dll")));

@@ -8,6 +8,9 @@ using RENROZA.OutlookDrop.Forms;
 using RENROZA.OutlookDrop.Outlook;
 using Xunit;
 
+// Dialogs.Run watches every open form and the tests share the registry, so the test classes must not run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace OutlookDrop.Tests
 {
     public class CoreCommonTests
