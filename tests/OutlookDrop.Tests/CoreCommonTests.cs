@@ -1,4 +1,5 @@
-// The 2013 edition's common services: the file log, the host version check, the settings cipher and the .msg reader.
+// The 2013 edition's common services: the file log, the host version check, the settings cipher, the .msg reader and
+// Outlook's drag data.
 using System;
 using System.IO;
 using Microsoft.Win32;
@@ -99,6 +100,23 @@ namespace OutlookDrop.Tests
             Assert.Equal("Quarterly figures", mail.Subject);
             Assert.Equal(sent, mail.SentOn);
             Assert.Contains("The figures are attached.", mail.Body);
+        }
+
+        [Fact]
+        public void OutlookDataObject_ReadsTheNamesAndContentsOfDraggedItems()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "CoreTests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string first = Path.Combine(folder, "Re: figures.msg"), second = Path.Combine(folder, "notes.txt");
+            File.WriteAllText(first, "first item");
+            File.WriteAllText(second, "second item");
+
+            OutlookDataObject data = new OutlookDataObject(new OleDrag.OutlookDragData(first, second));
+
+            Assert.Equal(new[] { "Re: figures.msg", "notes.txt" }, (string[])data.GetData("FileGroupDescriptorW"));
+            Assert.Equal(new[] { "Re: figures.msg", "notes.txt" }, (string[])data.GetData("FileGroupDescriptor"));
+            MemoryStream[] contents = (MemoryStream[])data.GetData("FileContents");
+            Assert.Equal("second item", System.Text.Encoding.UTF8.GetString(contents[1].ToArray()));
         }
     }
 }

@@ -370,6 +370,8 @@ namespace RENROZA.OutlookDrop.Outlook
 			public sealed class FileGroupDescriptorA
 			{
 				internal uint Count;
+				// Only Count is marshalled; the descriptors after it are read one at a time.
+				[MarshalAs(UnmanagedType.ByValArray, SizeConst = 0)]
 				private FileDescriptorA[] descriptors;
 			}
 
@@ -398,6 +400,7 @@ namespace RENROZA.OutlookDrop.Outlook
 			public sealed class FileGroupDescriptorW
 			{
 				internal uint Count;
+				[MarshalAs(UnmanagedType.ByValArray, SizeConst = 0)]
 				private FileDescriptorW[] descriptors;
 			}
 
