@@ -88,5 +88,34 @@ namespace OutlookDrop.Tests
             Assert.Null(fw.CustomEntities.GetDescriptor(EntityNames.ENTITY_OutlookDrop));
             Assert.False(fw.DatabaseConnection.IsLocked);
         }
+
+        // The add-in's files, left by the installer in the folder recorded under HKLM, move into the host's folder for
+        // the open database; once they are there, they are not moved again.
+        [Fact]
+        public void CopyRequiredFile_MovesTheInstalledFilesIntoTheDatabasesFolderOnce()
+        {
+            ActFramework fw = Open("Copy");
+            string installed = Path.Combine(Path.GetTempPath(), "Tests2011-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(installed + "AppDataPath");
+            string target = RENROZA.OutlookDrop.Common.Utils.Registry.GetRegAct(fw);
+            Directory.CreateDirectory(target);
+            using (RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(AppInfo.RegPath))
+                key.SetValue("AppData", installed);
+            try
+            {
+                ErrorData first = new ACTTable(fw).CopyRequiredFile();
+                ErrorData second = new ACTTable(fw).CopyRequiredFile();
+
+                Assert.False(first.isError, first.ErrorMsg);
+                Assert.StartsWith("Success!", first.ErrorMsg);
+                Assert.True(Directory.Exists(Path.Combine(target, AppInfo.AppnameShort) + "AppDataPath"));
+                Assert.False(Directory.Exists(installed + "AppDataPath"));
+                Assert.DoesNotContain("Success!", second.ErrorMsg);
+            }
+            finally
+            {
+                Directory.Delete(target, true);
+            }
+        }
     }
 }

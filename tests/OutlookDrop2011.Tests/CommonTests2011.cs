@@ -1,0 +1,68 @@
+// The 2011 edition's common services: the file log, the settings cipher and the .msg reader.
+using System;
+using System.IO;
+using Microsoft.Win32;
+using RENROZA.OutlookDrop.Common;
+using RENROZA.OutlookDrop.Common.Utils;
+using RENROZA.OutlookDrop.Outlook;
+using Xunit;
+
+namespace OutlookDrop.Tests
+{
+    public class CommonTests2011
+    {
+        [Fact]
+        public void Logger_WritesMessagesOnlyWhenSwitchedOn_ErrorsAlways()
+        {
+            using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(AppInfo.RegPath))
+            {
+                key.SetValue(AppInfo.RegPathShort + "LogTool", "True");
+                Logger on = new Logger();
+                on.WriteLog(false, "switched on", true);
+                on.CloseLog();
+                Assert.Contains("switched on", File.ReadAllText(on.logPath));
+
+                key.SetValue(AppInfo.RegPathShort + "LogTool", "False");
+                Logger off = new Logger();
+                off.WriteLog(false, "switched off", true);
+                off.WriteLog(true, "failure", true);
+                off.CloseLog();
+                string text = File.ReadAllText(off.logPath);
+                Assert.DoesNotContain("switched off", text);
+                Assert.Contains("failure", text);
+            }
+        }
+
+        [Fact]
+        public void Crypto_RoundTrips()
+        {
+            Crypto crypto = new Crypto(AppInfo.sharedC);
+            string secret = crypto.EncryptStringAES("serial 1234");
+
+            Assert.NotEqual("serial 1234", secret);
+            Assert.Equal("serial 1234", new Crypto(AppInfo.sharedC).DecryptStringAES(secret));
+        }
+
+        [Fact]
+        public void MessageReader_ReadsSenderSubjectDateAndBody()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "Tests2011-" + Guid.NewGuid().ToString("N") + ".msg");
+            DateTime sent = new DateTime(2024, 3, 5, 10, 30, 0, DateTimeKind.Local);
+            using (MsgKit.Email email = new MsgKit.Email(new MsgKit.Sender("anna@example.com", "Anna Sender"), "Quarterly figures"))
+            {
+                email.Recipients.AddTo("ben@example.com", "Ben Receiver");
+                email.BodyText = "The figures are attached.";
+                email.SentOn = sent;
+                email.Save(path);
+            }
+
+            MessageInfo mail = new MessageReader("unused").ReadMessage(path);
+
+            Assert.Equal("Anna Sender", mail.SenderName);
+            Assert.Equal("anna@example.com", mail.SenderAddress);
+            Assert.Equal("Quarterly figures", mail.Subject);
+            Assert.Equal(sent, mail.ReceivedTime);
+            Assert.Contains("The figures are attached.", mail.Body);
+        }
+    }
+}
