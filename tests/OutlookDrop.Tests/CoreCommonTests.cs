@@ -83,22 +83,12 @@ namespace OutlookDrop.Tests
         [Fact]
         public void MsgFileReader_ReadsSenderRecipientsSubjectDateAndBody()
         {
-            string path = Path.Combine(Path.GetTempPath(), "CoreTests-" + Guid.NewGuid().ToString("N") + ".msg");
-            DateTime sent = new DateTime(2024, 3, 5, 10, 30, 0, DateTimeKind.Local);
-            using (MsgKit.Email email = new MsgKit.Email(new MsgKit.Sender("anna@example.com", "Anna Sender"), "Quarterly figures"))
-            {
-                email.Recipients.AddTo("ben@example.com", "Ben Receiver");
-                email.BodyText = "The figures are attached.";
-                email.SentOn = sent;
-                email.Save(path);
-            }
-
-            MailSummary mail = new MsgFileReader("unused").ReadMessage(path);
+            MailSummary mail = new MsgFileReader("unused").ReadMessage(Mail.Save());
 
             Assert.Equal("anna@example.com", mail.SenderAddress);
             Assert.Contains("ben@example.com", mail.Recipients);
             Assert.Equal("Quarterly figures", mail.Subject);
-            Assert.Equal(sent, mail.SentOn);
+            Assert.Equal(Mail.Sent, mail.SentOn);
             Assert.Contains("The figures are attached.", mail.Body);
         }
 

@@ -46,22 +46,12 @@ namespace OutlookDrop.Tests
         [Fact]
         public void MessageReader_ReadsSenderSubjectDateAndBody()
         {
-            string path = Path.Combine(Path.GetTempPath(), "Tests2011-" + Guid.NewGuid().ToString("N") + ".msg");
-            DateTime sent = new DateTime(2024, 3, 5, 10, 30, 0, DateTimeKind.Local);
-            using (MsgKit.Email email = new MsgKit.Email(new MsgKit.Sender("anna@example.com", "Anna Sender"), "Quarterly figures"))
-            {
-                email.Recipients.AddTo("ben@example.com", "Ben Receiver");
-                email.BodyText = "The figures are attached.";
-                email.SentOn = sent;
-                email.Save(path);
-            }
-
-            MessageInfo mail = new MessageReader("unused").ReadMessage(path);
+            MessageInfo mail = new MessageReader("unused").ReadMessage(Mail.Save());
 
             Assert.Equal("Anna Sender", mail.SenderName);
             Assert.Equal("anna@example.com", mail.SenderAddress);
             Assert.Equal("Quarterly figures", mail.Subject);
-            Assert.Equal(sent, mail.ReceivedTime);
+            Assert.Equal(Mail.Sent, mail.ReceivedTime);
             Assert.Contains("The figures are attached.", mail.Body);
         }
     }
