@@ -130,8 +130,6 @@ namespace Act.Framework.CustomEntities
             return new CustomSubEntityManager<T>(descriptor);
         }
 
-        public static implicit operator CustomSubEntityManager<T>(CustomEntityManager manager) => new CustomSubEntityManager<T>(manager.Descriptor);
-
         public IEnumerable<CustomEntityFieldDescriptor> Descriptors => descriptor.fields.ToArray();
         public IEnumerable<CustomEntityFieldDescriptor> Fields => Descriptors;
         public CustomSubEntityManager<T> CustomEntityHelper => this;
@@ -178,13 +176,6 @@ namespace Act.Framework.CustomEntities
         private IEnumerable<T> Rows() => descriptor.framework.rows.Where(r => r.descriptor == descriptor).OfType<T>();
     }
 
-    /// <summary>A manager without its row class (CustomEntities.GetManager); it converts to CustomSubEntityManager&lt;T&gt;.</summary>
-    public class CustomEntityManager
-    {
-        internal CustomEntityManager(CustomEntityDescriptor descriptor) { Descriptor = descriptor; }
-        internal CustomEntityDescriptor Descriptor { get; private set; }
-    }
-
     /// <summary>The framework's custom entities (ActFramework.CustomEntities).</summary>
     public class CustomEntityProvider
     {
@@ -212,7 +203,6 @@ namespace Act.Framework.CustomEntities
         }
         public void DeleteTable(CustomEntityDescriptor descriptor) { Remove(descriptor); }
 
-        public CustomEntityManager GetManager(CustomEntityDescriptor descriptor) => new CustomEntityManager(descriptor);
         public CustomSubEntityManager<T> GetSubEntityManager<T>(CustomEntityDescriptor descriptor) where T : CustomSubEntity => new CustomSubEntityManager<T>(descriptor);
         public CustomSubEntityManager<T> GetCustomSubEntityManager<T>(CustomEntityDescriptor descriptor) where T : CustomSubEntity => GetSubEntityManager<T>(descriptor);
     }

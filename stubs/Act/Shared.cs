@@ -106,14 +106,11 @@ namespace Act.Data
     /// <summary>Runs the database's SQL commands over a SqlConnection built from the framework's connection string.</summary>
     public class CommandLoader
     {
-        internal CommandLoader(string connectionString, object recordManager)
+        internal CommandLoader(string connectionString)
         {
             Connection = new SqlConnection(connectionString);
-            RecordManager = recordManager;
         }
         public SqlConnection Connection { get; private set; }
-        public SqlTransaction Transaction { get; internal set; }
-        public object RecordManager { get; private set; }
     }
 
     /// <summary>The user's own lookups. Its record manager holds the command loader.</summary>
@@ -126,6 +123,6 @@ namespace Act.Data
     internal class RecordManager
     {
         private readonly CommandLoader _cmds;
-        internal RecordManager(string connectionString) { _cmds = new CommandLoader(connectionString, this); }
+        internal RecordManager(string connectionString) { _cmds = new CommandLoader(connectionString); }
     }
 }

@@ -179,12 +179,6 @@ namespace Act.UI
             if (activePanelChanged != null) activePanelChanged(panelName);
         }
 
-        public void RaiseLayoutLoaded(LayoutFileInfo info)
-        {
-            State.Layout.RaiseLayoutFinish(info);
-            State.RaiseLayoutLoaded(info);
-        }
-
         /// <summary>Creates a host dialog by type name ("Act.UI.MoveCompanyDialog, Act.UI"); null when there is none.</summary>
         public object GetDialog(string typeName)
         {
@@ -263,19 +257,16 @@ namespace Act.UI
         public void SetCurrentContactList(ContactList contacts, object lookupCriteria, bool keepSort) { app.ContactListView.Items = contacts; }
         public void ShowContactList(ContactList contacts, object lookupCriteria, bool keepSort) { SetCurrentContactList(contacts, lookupCriteria, keepSort); }
 
-        public event LayoutChangeHandler LayoutLoaded;
         // Raised by a real Act! for layout work this host does not do.
-        public event LayoutChangeHandler BeforeLayoutChange, AfterLayoutChange, LayoutUnloaded, LayoutChanging, LayoutChanged, LayoutDefaultChanged,
+        public event LayoutChangeHandler LayoutLoaded, BeforeLayoutChange, AfterLayoutChange, LayoutUnloaded, LayoutChanging, LayoutChanged, LayoutDefaultChanged,
             AfterImportLayout, AfterResetLayout, LayoutChange, LayoutModified, LayoutLoading, LayoutSaving;
 
-        internal void RaiseLayoutLoaded(LayoutFileInfo info) { if (LayoutLoaded != null) LayoutLoaded(info); }
         private ActFramework Framework => app.ActFramework;
     }
 
     public class LayoutManager
     {
         public event ActApplicationState.LayoutChangeHandler OnLayoutFinish;
-        internal void RaiseLayoutFinish(LayoutFileInfo info) { if (OnLayoutFinish != null) OnLayoutFinish(info); }
     }
 
     /// <summary>ActApplication.Databases: the open database and the database's supporting files.</summary>

@@ -290,19 +290,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public int[] GetSelectedRows() { return selected.Select(r => rows.IndexOf(r)).OrderBy(i => i).ToArray(); }
 
-        // Selects a row as a user's click does: alone, or in addition when MultiSelect is on.
-        public void SelectRow(int rowHandle)
-        {
-            if (!IsValid(rowHandle)) return;
-            if (!OptionsSelection.MultiSelect)
-            {
-                FocusedRowHandle = rowHandle;
-                return;
-            }
-            if (!selected.Contains(rows[rowHandle])) SetSelection(selected.Concat(new[] { rows[rowHandle] }).ToList());
-            ShowFocus();
-        }
-
         public void BestFitColumns() { }
 
         // Re-reads the rows from the data source (sorted by the sorted columns) and redraws.
