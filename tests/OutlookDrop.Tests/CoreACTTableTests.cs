@@ -70,7 +70,7 @@ namespace OutlookDrop.Tests
         [Fact]
         public void GetEntityData_NoLeavesItInvalid_IgnoreIsRememberedPerDatabaseAndUser()
         {
-            Registry.CurrentUser.CreateSubKey(AppInfo.RegPath).Close();
+            Registry.CurrentUser.DeleteSubKeyTree(AppInfo.RegPath, false);
             string database = "Ignored" + Guid.NewGuid().ToString("N");
             ActFramework fw = Open(database, "Tester");
             CustomEntityData data = null;
@@ -95,8 +95,7 @@ namespace OutlookDrop.Tests
             }
             finally
             {
-                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(AppInfo.RegPath, true))
-                    key.DeleteValue("NoDataCheck_" + database + "_Tester", false);
+                Registry.CurrentUser.DeleteSubKeyTree(AppInfo.RegPath, false);
             }
         }
 

@@ -128,6 +128,7 @@ namespace OutlookDrop.Tests
         [Fact]
         public void CheckBoxes_AreRememberedAcrossAReload()
         {
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(AppInfo.RegPath, false);
             Dashboard_OutlookDrop first = Connect();
             Dialogs.Run(() => first.ShowContactsCheck.Checked = true, f => Dialogs.Close(f, DialogResult.OK));
             Assert.Single(Dialogs.Seen); // the load it started ended in its error message

@@ -16,18 +16,16 @@ namespace RENROZA.OutlookDrop.Common.Utils
         {
         }
         /// <summary>
-        /// Reads a value from the add-in's key under HKCU, creating Software\ACT and the short path
-        /// if the key is missing; returns defValue when the value is absent, since ToString on a
-        /// null value throws.
+        /// Reads a value from the add-in's key under HKCU, creating that key if it is missing, so the
+        /// key that is read is the key SetRegistry writes; returns defValue when the value is absent,
+        /// since ToString on a null value throws.
         /// </summary>
         public static string GetRegistry(string defString, string defValue)
         {
             Microsoft.Win32.RegistryKey registry = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(AppInfo.RegPath, true);
             if (registry == null)
             {
-                registry = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software", true);
-                registry = registry.CreateSubKey("ACT");
-                registry = registry.CreateSubKey(AppInfo.RegPathShort);
+                registry = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(AppInfo.RegPath);
             }
             try
             {
