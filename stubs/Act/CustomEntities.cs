@@ -240,7 +240,7 @@ namespace Act.Framework.CustomFields
 namespace Act.Framework.Database
 {
     public enum RecordType { Contact, Company, Group, Opportunity, CustomSubEntity }
-    public enum FieldDataType { Text, Integer, Boolean, Note, Phone }
+    public enum FieldDataType { Text, Integer, Boolean, Note, Phone, Date }
     public enum FieldProperty { DecimalPrecision, Length, StringLength }
     public enum DatabaseLockReason { BatchModification, AutomaticallyMadeChanges }
 

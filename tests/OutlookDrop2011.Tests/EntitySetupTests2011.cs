@@ -25,11 +25,9 @@ namespace OutlookDrop.Tests
             return fw;
         }
 
-        // The entity is made under the lock. Its fields are not all made: the second field repeats the first one's name
-        // (Strings.LinkedEntityID_Name, once as Integer, once as Boolean), the stand-in refuses a second field of one
-        // name, and the setup ends in its error message with the entity and its first field.
+        // The entity and its fields, those the Contacts and Opportunities tabs store among them, are made under the lock.
         [Fact]
-        public void GetEntityData_Yes_CreatesTheEntityUnderTheLock()
+        public void GetEntityData_Yes_CreatesTheEntityAndItsFieldsUnderTheLock()
         {
             ActFramework fw = Open("Setup");
             bool locked = false;
@@ -42,8 +40,11 @@ namespace OutlookDrop.Tests
             Assert.False(fw.DatabaseConnection.IsLocked);
             Assert.True(data.CSE_IsValid);
             Assert.Same(fw.CustomEntities.GetDescriptor(EntityNames.ENTITY_OutlookDrop), data.CSE_Descriptor);
-            Assert.Equal(new[] { Strings.LinkedEntityID_Name }, data.CSE_Manager.Fields.Select(f => f.Name));
+            Assert.Equal(new[] { Strings.LinkedEntityID_Name, Strings.LinkedEntityTypeID_Name, Strings.LinkedNoteID_Name, Strings.LinkedEntityTypeCaption1_Name,
+                Strings.LinkedEntityTypeCaption2_Name, "AttachmentSpecKey", "FileName", "OD_T_ATTACH", "OD_D_FUB", "Data", "OD_C_TYPE" },
+                data.CSE_Manager.Fields.Select(f => f.Name));
             Assert.Equal(2, Dialogs.Seen.Count);
+            Assert.EndsWith("[MessageBoxEx]", Dialogs.Seen[1]);
         }
 
         [Fact]

@@ -1,5 +1,5 @@
-// The stand-in Act! application with an open database holding the add-on's entity, as the 2011 edition's tabs get it,
-// and a drag of Outlook items or files onto a control.
+// The stand-in Act! application with an open database holding the add-on's entity as its own setup makes it, as the
+// 2011 edition's tabs get it, and a drag of Outlook items or files onto a control.
 using System;
 using System.IO;
 using System.Reflection;
@@ -11,6 +11,7 @@ using Act.UI;
 using DeployLX.Licensing.v5;
 using RENROZA.OutlookDrop.ACT;
 using RENROZA.OutlookDrop.Common;
+using RENROZA.OutlookDrop.Forms;
 using Xunit;
 
 // The tabs and dialogs are Windows Forms on one display: run the tests one at a time.
@@ -26,17 +27,16 @@ namespace OutlookDrop.Tests
         internal readonly ACTPluginHelper Helper;
         private ActDetailView view;
 
-        /// <summary>Opens a new database whose entity table has the given fields, and finds it through ACTTable.</summary>
-        internal Host2011(params string[] fields)
+        /// <summary>Opens a new database and sets the entity up through ACTTable, answering Yes.</summary>
+        internal Host2011()
         {
             Global.Settings.DataServerPhysicalHome = Path.Combine(Path.GetTempPath(), "Tests2011-" + Guid.NewGuid().ToString("N"));
             Fw = new ActFramework();
             App = new ActApplication(Fw);
             App.OpenDatabase("Db" + Guid.NewGuid().ToString("N"), "Tester");
-            CustomEntityDescriptor entity = Fw.CustomEntities.Add(EntityNames.ENTITY_OutlookDrop, "Drops", ParentEntity.Accounts, true);
-            foreach (string field in fields)
-                Fw.Fields.CreateField(new FieldDescriptor(field, field, entity, FieldDataType.Text));
-            Manager = new ACTTable(Fw).GetEntityData().CSE_Manager;
+            CustomEntityData data = null;
+            Dialogs.Run(() => data = new ACTTable(Fw).GetEntityData(), f => f is DatabaseSetup && Dialogs.Click(f, "Yes"), f => Dialogs.Click(f, "OK"));
+            Manager = data.CSE_Manager;
             Helper = new ACTPluginHelper { Logger = new Logger(), SecureLicense = SecureLicenseManager.Unlicensed };
         }
 

@@ -24,19 +24,18 @@ namespace OutlookDrop.Tests
 {
     public class TabTests2011
     {
-        /// <summary>A Contacts or Opportunities tab on its view, with the current record set. The table has both tabs' sort
-        /// fields ("FileName", "OD_D_FUB"), as the tabs need; the add-in's own setup does not make them.</summary>
+        /// <summary>A Contacts or Opportunities tab on its view, with the current record set.</summary>
         private sealed class Tab
         {
             internal Host2011 Host;
             internal GridControl Grid;
             internal GridView View;
             internal SimpleButton Delete, Prefs;
-            internal string Id, Path;
+            internal string Id, Path, Name;
 
             internal Tab(string kind)
             {
-                Host = new Host2011("FileName", "OD_D_FUB");
+                Host = new Host2011();
                 if (kind == "Contacts")
                 {
                     Contact other = Host.Fw.AddContact("Other");
@@ -45,7 +44,7 @@ namespace OutlookDrop.Tests
                     OutlookDropTabContacts tab = new OutlookDropTabContacts(Host.App, Host.Manager, Host.Helper);
                     Host.Show(new ContactDetailView(), tab);
                     Grid = tab.contactGrid; View = tab.contactGridView; Delete = tab.deleteButton; Prefs = tab.addButton;
-                    Id = "Ordinal"; Path = "AttachmentSpecKey";
+                    Id = "Ordinal"; Path = "AttachmentSpecKey"; Name = "Name";
                 }
                 else
                 {
@@ -55,7 +54,7 @@ namespace OutlookDrop.Tests
                     OutlookDropTabOpps tab = new OutlookDropTabOpps(Host.App, Host.Manager, Host.Helper);
                     Host.Show(new OpportunityDetailView(), tab);
                     Grid = tab.FilesGrid; View = tab.FilesGridView; Delete = tab.DeleteButton; Prefs = tab.PreferencesButton;
-                    Id = "OPP_ID"; Path = "OD_T_ATTACH";
+                    Id = "OPP_ID"; Path = "OD_T_ATTACH"; Name = "OD_D_FUB";
                 }
             }
 
@@ -80,7 +79,7 @@ namespace OutlookDrop.Tests
                 Assert.False(Host2011.Drop(tab.Grid, OutlookDragData.FileDrop(file)));
                 tab.DropItems(file, mail);
 
-                Assert.Equal(2, tab.View.DataRowCount);
+                Assert.Equal(new[] { "mail.msg", "notes.txt" }, Enumerable.Range(0, tab.View.DataRowCount).Select(i => tab.View.GetRowCellValue(i, tab.Name)).OrderBy(n => n));
                 string[] stored = Enumerable.Range(0, 2)
                     .Select(i => tab.Host.Manager.GetCustomEntities(null, new[] { new Guid(tab.View.GetRowCellValue(i, tab.Id).ToString()) })[0])
                     .Select(row => (string)row.Fields[tab.Path, FieldNameType.Expression]).ToArray();

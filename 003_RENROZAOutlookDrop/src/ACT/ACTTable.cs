@@ -186,7 +186,7 @@ namespace RENROZA.OutlookDrop.ACT
 
             //Create progress bar - to hook up with the number of columns etc.
             int counter = 0;
-            // The bar runs from 0 to 12. The ten counter steps below report positions 0 to 9, and
+            // The bar runs from 0 to 12. The twelve counter steps below report positions 0 to 11, and
             // the last update jumps straight to 12.
             Progress progress = new Progress(0, 12, 1, "Please wait whilst \r\n database is created.....");
             progress.Show();
@@ -206,13 +206,7 @@ namespace RENROZA.OutlookDrop.ACT
                 AddNewFieldToDatabase(RecordType.CustomSubEntity, descriptorRENROZA, Strings.LinkedEntityID_Name, FieldDataType.Integer, "Hidden");
                 progress.UpdateProgressPosition(counter++, true);
 
-                AddNewFieldToDatabase(RecordType.CustomSubEntity, descriptorRENROZA, Strings.LinkedEntityID_Name, FieldDataType.Boolean, "Common");
-                progress.UpdateProgressPosition(counter++, true);
-
                 AddNewFieldToDatabase(RecordType.CustomSubEntity, descriptorRENROZA, Strings.LinkedEntityTypeID_Name, FieldDataType.Integer, "Hidden");
-                progress.UpdateProgressPosition(counter++, true);
-
-                AddNewFieldToDatabase(RecordType.CustomSubEntity, descriptorRENROZA, Strings.LinkedEntityTypeID_Name, FieldDataType.Boolean, "Common");
                 progress.UpdateProgressPosition(counter++, true);
 
                 AddNewFieldToDatabase(RecordType.CustomSubEntity, descriptorRENROZA, Strings.LinkedNoteID_Name, FieldDataType.Note, "Common");
@@ -221,10 +215,17 @@ namespace RENROZA.OutlookDrop.ACT
                 AddNewFieldToDatabase(RecordType.CustomSubEntity, descriptorRENROZA, Strings.LinkedEntityTypeCaption1_Name, FieldDataType.Integer, "Hidden");
                 progress.UpdateProgressPosition(counter++, true);
 
-                AddNewFieldToDatabase(RecordType.CustomSubEntity, descriptorRENROZA, Strings.LinkedEntityTypeCaption1_Name, FieldDataType.Boolean, "Common");
+                AddNewFieldToDatabase(RecordType.CustomSubEntity, descriptorRENROZA, Strings.LinkedEntityTypeCaption2_Name, FieldDataType.Integer, "Hidden");
                 progress.UpdateProgressPosition(counter++, true);
 
-                AddNewFieldToDatabase(RecordType.CustomSubEntity, descriptorRENROZA, Strings.LinkedEntityTypeCaption2_Name, FieldDataType.Integer, "Hidden");
+                // The fields the Contacts and Opportunities tabs write, read back and sort by.
+                foreach (string field in new string[] { "AttachmentSpecKey", "FileName", "OD_T_ATTACH", "OD_D_FUB" })
+                {
+                    AddNewFieldToDatabase(RecordType.CustomSubEntity, descriptorRENROZA, field, FieldDataType.Text, "Common");
+                    progress.UpdateProgressPosition(counter++, true);
+                }
+                AddNewFieldToDatabase(RecordType.CustomSubEntity, descriptorRENROZA, "Data", FieldDataType.Date, "Common");
+                AddNewFieldToDatabase(RecordType.CustomSubEntity, descriptorRENROZA, "OD_C_TYPE", FieldDataType.Date, "Common");
 
                 progress.UpdateProgressPosition(12, true);
 

@@ -537,12 +537,13 @@ namespace RENROZA.OutlookDrop.Controls
         }
 
         /// <summary>
-        /// Records the saved e-mail under the opportunity: one row with its path, its name and the
-        /// time it was dropped, which RefreshAttachments reads back.
+        /// Records the saved e-mail under the opportunity: one row named after the file, with its
+        /// path, its name and the time it was dropped, which RefreshAttachments reads back.
         /// </summary>
         private void AddEmailToActHistory(string strFilePath, Opportunity opportunity)
         {
             CSE_CLASS email = this.EntityManager.CreateCustomEntity(opportunity);
+            email.Name = Path.GetFileName(strFilePath);
             email.Fields["OD_T_ATTACH", FieldNameType.ObjectEngine] = strFilePath;
             email.Fields["OD_D_FUB", FieldNameType.ObjectEngine] = Path.GetFileName(strFilePath);
             email.Fields["OD_C_TYPE", FieldNameType.ObjectEngine] = System.DateTime.Now;

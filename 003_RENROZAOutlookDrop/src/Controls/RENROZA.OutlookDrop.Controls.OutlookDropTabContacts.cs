@@ -451,11 +451,12 @@ namespace RENROZA.OutlookDrop.Controls {
         }
         
         /// <summary>
-        /// Records the saved file under the contact: one row with its path, its name and the time
-        /// it was dropped, which LoadAttachments reads back.
+        /// Records the saved file under the contact: one row named after the file, with its path, its
+        /// name and the time it was dropped, which LoadAttachments reads back.
         /// </summary>
         private void AddAttachment(string filePath, Contact contact) {
             ACT.CSE_CLASS attachment = this.subEntityManager.CreateCustomEntity(contact);
+            attachment.Name = System.IO.Path.GetFileName(filePath);
             attachment.Fields["AttachmentSpecKey", FieldNameType.Expression] = filePath;
             attachment.Fields["FileName", FieldNameType.Expression] = System.IO.Path.GetFileName(filePath);
             attachment.Fields["Data", FieldNameType.Expression] = DateTime.Now;
