@@ -312,6 +312,7 @@ namespace RENROZA.OutlookDrop
                 {
                     insertContactsTab();
                 }
+                actApplication.OnActivePanelChange -= new ActivePanelChange(hookEmbeddedForm);
                 actApplication.OnActivePanelChange += new ActivePanelChange(hookEmbeddedForm);
             }
             else if (Utils.compareString(fn, ACTTable.CompanyDetailView))
@@ -320,6 +321,7 @@ namespace RENROZA.OutlookDrop
                 {
                     insertCompaniesTab();
                 }
+                actApplication.OnActivePanelChange -= new ActivePanelChange(hookEmbeddedForm);
                 actApplication.OnActivePanelChange += new ActivePanelChange(hookEmbeddedForm);
             }
             else if (Utils.compareString(fn, ACTTable.GroupDetailView))
@@ -328,6 +330,7 @@ namespace RENROZA.OutlookDrop
                 {
                     insertGroupsTab();
                 }
+                actApplication.OnActivePanelChange -= new ActivePanelChange(hookEmbeddedForm);
                 actApplication.OnActivePanelChange += new ActivePanelChange(hookEmbeddedForm);
             }
             else if (Utils.compareString(fn, ACTTable.OpportunityForm))
@@ -336,6 +339,7 @@ namespace RENROZA.OutlookDrop
                 {
                     insertOppsTab();
                 }
+                actApplication.OnActivePanelChange -= new ActivePanelChange(hookEmbeddedForm);
                 actApplication.OnActivePanelChange += new ActivePanelChange(hookEmbeddedForm);
             }
         }

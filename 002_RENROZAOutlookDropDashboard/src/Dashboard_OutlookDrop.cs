@@ -301,6 +301,10 @@ namespace RENROZA.OutlookDrop.Dashboard
                         {
                             this.DashboardComponent.Connected -= new ActFrameworkComponent.ConnectedHandler(this.frameworkComponent_Connected);
                             this.DashboardComponent.Display -= new ActFrameworkDashboardComponent.DisplayHandler(this.frameworkComponent_Display);
+                            if (this.Application != null)
+                            {
+                                this.Application.RefreshCompleted -= new EventHandler(this.act_RefreshCompleted);
+                            }
 
                             // Only detaches when a component was attached; passing null with none
                             // attached leaves the field unchanged.
@@ -362,6 +366,7 @@ namespace RENROZA.OutlookDrop.Dashboard
                 return;
             }
 
+            this.Application.RefreshCompleted -= new EventHandler(this.act_RefreshCompleted);
             this.Application.RefreshCompleted += new EventHandler(this.act_RefreshCompleted);
 
             this.Framework = (ActFramework)this.DashboardComponent.GetProject();
@@ -597,7 +602,7 @@ namespace RENROZA.OutlookDrop.Dashboard
                     // table for the grid.
                     if (ShowNames)
                     {
-                        DataReturn res = ACCESS.go(this.PluginHelper, selectFormType(EntityType.ResidenceBuild));
+                        DataReturn res = ACCESS.go(this.PluginHelper, selectFormType(EntityType.Insurance));
                         if (res.inError())
                         {
                             MessageBox.Show(res.Message, AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -628,7 +633,7 @@ namespace RENROZA.OutlookDrop.Dashboard
                     }
                     if (ShowNotes)
                     {
-                        DataReturn res = ACCESS.go(this.PluginHelper, selectFormType(EntityType.Insurance));
+                        DataReturn res = ACCESS.go(this.PluginHelper, selectFormType(EntityType.ResidenceBuild));
                         if (res.inError())
                         {
                             MessageBox.Show(res.Message, AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
