@@ -198,7 +198,8 @@ namespace RENROZA.OutlookDrop.ACT
                 progress.UpdateProgressPosition(counter++, true);
                 progress.UpdateProgressPosition(counter++, true);
                 // This assigns the class field. GetEntityData checks it after this method
-                // returns, and if creation throws, the field keeps its earlier value.
+                // returns; if creating the entity or any of its fields throws, the catch sets it
+                // back to null.
                 descriptorRENROZA = Feature.EntityProvider_CustomEntity.CreateEntityDescriptor
                     (ActFramework.GetCustomEntityProviderService(framework), EntityNames.ENTITY_OutlookDrop, AppInfo.AppnameShort, ParentEntity.Accounts, true);
                 progress.UpdateProgressPosition(counter++, true);
@@ -244,6 +245,7 @@ namespace RENROZA.OutlookDrop.ACT
                 //Close, Dispose!
                 progress.Close();
                 progress.Dispose();
+                descriptorRENROZA = null;
 
                 MessageBox.Show("Error - Contact Alex. Exception Log: " + ex.Message, AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
@@ -327,6 +329,12 @@ namespace RENROZA.OutlookDrop.ACT
             ActFramework.GetMyDatabaseConnectionService(framework).OnDatabaseLocked += new DatabaseLockHandler(ACT_CreateCustomEntityTable_Complete);
             ActFramework.TryAttemptToGetDatabaseLock(framework, DatabaseLockReason.AutomaticallyMadeChanges);
             
+            // As in SetupDatabase, the table is deleted only after the lock event has arrived.
+            while (databaseUnlocked == false)
+            {
+                Application.DoEvents();
+            }
+
             descriptorRENROZA = Feature.EntityProvider_CustomEntity.GetCustomEntityDescriptorByName
                                 (ActFramework.GetCustomEntityProviderService(framework), EntityNames.ENTITY_OutlookDrop);
 
