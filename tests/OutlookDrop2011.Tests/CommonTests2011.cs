@@ -14,23 +14,23 @@ namespace OutlookDrop.Tests
         [Fact]
         public void Logger_WritesMessagesOnlyWhenSwitchedOn_ErrorsAlways()
         {
+            // Under Mono, closing one handle of a key spoils its other open handles: the key is closed before Logger reads it.
             using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(AppInfo.RegPath))
-            {
                 key.SetValue(AppInfo.RegPathShort + "LogTool", "True");
-                Logger on = new Logger();
-                on.WriteLog(false, "switched on", true);
-                on.CloseLog();
-                Assert.Contains("switched on", File.ReadAllText(on.logPath));
+            Logger on = new Logger();
+            on.WriteLog(false, "switched on", true);
+            on.CloseLog();
+            Assert.Contains("switched on", File.ReadAllText(on.logPath));
 
+            using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(AppInfo.RegPath))
                 key.SetValue(AppInfo.RegPathShort + "LogTool", "False");
-                Logger off = new Logger();
-                off.WriteLog(false, "switched off", true);
-                off.WriteLog(true, "failure", true);
-                off.CloseLog();
-                string text = File.ReadAllText(off.logPath);
-                Assert.DoesNotContain("switched off", text);
-                Assert.Contains("failure", text);
-            }
+            Logger off = new Logger();
+            off.WriteLog(false, "switched off", true);
+            off.WriteLog(true, "failure", true);
+            off.CloseLog();
+            string text = File.ReadAllText(off.logPath);
+            Assert.DoesNotContain("switched off", text);
+            Assert.Contains("failure", text);
         }
 
         [Fact]

@@ -94,6 +94,10 @@ namespace RENROZA.OutlookDrop.Common
                 logEnabled = false;                
                 return;
             }
+            finally
+            {
+                objKey.Close();
+            }
         }
         #endregion
 

@@ -37,11 +37,12 @@ namespace RENROZA.OutlookDrop.Common
                 //old assemblies are stored <32 on 64 bit machine
                 try
                 {
-                    // An install path that already contains "(x86)" is left as is. Otherwise a
-                    // path under Program Files is redirected to Program Files (x86). The match is
+                    // On a 64-bit system, an install path that already contains "(x86)" is left as
+                    // is. Otherwise a path under Program Files is redirected to Program Files (x86);
+                    // a 32-bit system has no such folder and keeps the path. The match is
                     // case-insensitive, but Replace is case-sensitive, so a differently cased path
                     // passes the check and stays unchanged.
-                    if (installpath.ToLower().Contains("(x86)") == false)//check the string by this test
+                    if (Environment.Is64BitOperatingSystem && installpath.ToLower().Contains("(x86)") == false)//check the string by this test
                         if (installpath.ToLower().Contains("Program Files".ToLower()))//check the 64bit location
                             installpath = installpath.Replace(@"Program Files",@"Program Files (x86)");//if we are in the 64bit location, load old items
                 }
@@ -54,6 +55,7 @@ namespace RENROZA.OutlookDrop.Common
                 
 
                 string actframework = (string)regkey.GetValue(@"actframework");
+                regkey.Close();
 
                 //Declare file information object for retrieving version
                 FileVersionInfo actversion;

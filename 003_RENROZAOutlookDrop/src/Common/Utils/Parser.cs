@@ -187,12 +187,12 @@ namespace RENROZA.OutlookDrop.Common.Utils
         }
 
         /// <summary>
-        /// Fields are not zero-padded, e.g. 5 Mar 2021 09:07:03 gives "2021-3-5_9-73", where minute
-        /// and second run together.
+        /// Fields after the year are zero-padded to two digits, e.g. 5 Mar 2021 09:07:03 gives
+        /// "2021-03-05_09-0703", so distinct times give distinct strings.
         /// </summary>
         static public string GetFileDateTime(DateTime dateTimeIn)
         {
-            return string.Format("{0}-{1}-{2}_{3}-{4}{5}", dateTimeIn.Year,
+            return string.Format("{0}-{1:00}-{2:00}_{3:00}-{4:00}{5:00}", dateTimeIn.Year,
                 dateTimeIn.Month,
                 dateTimeIn.Day,
                 dateTimeIn.Hour,

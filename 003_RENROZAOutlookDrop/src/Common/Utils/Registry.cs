@@ -55,6 +55,10 @@ namespace RENROZA.OutlookDrop.Common.Utils
             {
                 return defValue;
             }
+            finally
+            {
+                rootRegistry.Close();
+            }
 
         }
 
@@ -63,30 +67,37 @@ namespace RENROZA.OutlookDrop.Common.Utils
         /// </summary>
         public static string GetRegistryHKLM(string defString, string defValue)
         {
-            RegistryKey rootRegistry = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(AppInfo.RegPath, false);
-
-            if (rootRegistry == null)
-            {
-                //Es la primera vez que ejecutamos el programa. Creamos la entrada
-                //     AppInfo.RegPath
-                //En 64 bits será: HKLM\\SOFTWARE\\Wow6432Node\\... (AppInfo.RegPath)
-
-                // Creating keys under HKLM\SOFTWARE needs administrative rights.
-                rootRegistry = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(AppInfo.RegPath);
-
-            }
+            RegistryKey rootRegistry = null;
 
             try
             {
+                rootRegistry = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(AppInfo.RegPath, false);
+
+                if (rootRegistry == null)
+                {
+                    //Es la primera vez que ejecutamos el programa. Creamos la entrada
+                    //     AppInfo.RegPath
+                    //En 64 bits será: HKLM\\SOFTWARE\\Wow6432Node\\... (AppInfo.RegPath)
+
+                    // Creating keys under HKLM\SOFTWARE needs administrative rights.
+                    rootRegistry = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(AppInfo.RegPath);
+
+                }
+
                 return Parser.GetStringValue(rootRegistry.GetValue(defString), null);
             }
             catch (Exception ex)
             {
-                // Unlike the HKCU reader, a failed read here shows an error box before falling
-                // back.
+                // Unlike the HKCU reader, a failed open, create or read here shows an error box
+                // before falling back.
                 MessageBox.Show(ex.Message, AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return defValue;
 
+            }
+            finally
+            {
+                if (rootRegistry != null)
+                    rootRegistry.Close();
             }
 
         }
@@ -118,6 +129,10 @@ namespace RENROZA.OutlookDrop.Common.Utils
             {
                 return defaultValue;
             }
+            finally
+            {
+                rootRegistry.Close();
+            }
 
         }
 
@@ -132,6 +147,11 @@ namespace RENROZA.OutlookDrop.Common.Utils
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                if (rootRegistry != null)
+                    rootRegistry.Close();
             }
 
         }
@@ -158,7 +178,10 @@ namespace RENROZA.OutlookDrop.Common.Utils
                 return null;
             }
 
-            return rootRegistry.GetSubKeyNames();
+            using (rootRegistry)
+            {
+                return rootRegistry.GetSubKeyNames();
+            }
 
 
         }
