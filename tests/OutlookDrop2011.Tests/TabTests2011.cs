@@ -63,6 +63,14 @@ namespace OutlookDrop.Tests
             {
                 Assert.True(Host2011.Drop(Grid, new OutlookDragData(paths)));
             }
+
+            /// <summary>The saved file path of each listed item.</summary>
+            internal string[] StoredPaths()
+            {
+                return Enumerable.Range(0, View.DataRowCount)
+                    .Select(i => Host.Manager.GetCustomEntities(null, new[] { new Guid(View.GetRowCellValue(i, Id).ToString()) })[0])
+                    .Select(row => (string)row.Fields[Path, FieldNameType.Expression]).ToArray();
+            }
         }
 
         [Theory]
@@ -80,11 +88,24 @@ namespace OutlookDrop.Tests
                 tab.DropItems(file, mail);
 
                 Assert.Equal(new[] { "mail.msg", "notes.txt" }, Enumerable.Range(0, tab.View.DataRowCount).Select(i => tab.View.GetRowCellValue(i, tab.Name)).OrderBy(n => n));
-                string[] stored = Enumerable.Range(0, 2)
-                    .Select(i => tab.Host.Manager.GetCustomEntities(null, new[] { new Guid(tab.View.GetRowCellValue(i, tab.Id).ToString()) })[0])
-                    .Select(row => (string)row.Fields[tab.Path, FieldNameType.Expression]).ToArray();
+                string[] stored = tab.StoredPaths();
                 Assert.Equal(new[] { "mail.msg", "notes.txt" }, stored.Select(Path.GetFileName).OrderBy(n => n));
                 Assert.Equal("message", File.ReadAllText(stored.Single(p => p.EndsWith(".msg"))));
+            }
+        }
+
+        [Theory]
+        [InlineData("Contacts")]
+        [InlineData("Opportunities")]
+        public void Drop_OfAFileNamedAsAnEarlierOne_KeepsBothFiles(string kind)
+        {
+            Tab tab = new Tab(kind);
+            using (tab.Host)
+            {
+                tab.DropItems(Host2011.File("same.msg", "first"));
+                tab.DropItems(Host2011.File("same.msg", "second"));
+
+                Assert.Equal(new[] { "first", "second" }, tab.StoredPaths().Select(File.ReadAllText).OrderBy(t => t));
             }
         }
 

@@ -191,9 +191,9 @@ namespace RENROZA.OutlookDrop.Controls
 
         #region Events
         /// <summary>
-        /// Detaches the handlers from the company that was current before logoff. A new delegate
-        /// for the same instance method compares equal to the one that was added, so the removal
-        /// works.
+        /// Detaches the handlers from the company that was current before logoff or before the
+        /// current company changed. A new delegate for the same instance method compares equal to
+        /// the one that was added, so the removal works.
         /// </summary>
         void OwnerDeactiveChange(object sender, EventArgs e)
         {
@@ -205,12 +205,12 @@ namespace RENROZA.OutlookDrop.Controls
         }
 
         /// <summary>
-        /// Each time the current company changes, handlers are added to the new company. Those on
-        /// the previous company are only removed in OwnerDeactiveChange, which acts on the company
-        /// current at logoff.
+        /// Each time the current company changes, the handlers move from the previous company to
+        /// the new one.
         /// </summary>
         void OwnerActiveChange(object sender, EventArgs e)
         {
+            OwnerDeactiveChange(sender, e);
             // Assumes the host always reports a non-null current company here.
             SelectedCompany = app.State.CurrentCompany;
             SelectedCompany.Changed += new MutableEntity.UpdatedEventHandler(OwnerRecordChanged);
@@ -490,7 +490,8 @@ namespace RENROZA.OutlookDrop.Controls
 
         /// <summary>
         /// Recreates the grid and view when a layout is modified after State_LayoutChange has
-        /// disposed them. The new instances are not connected to each other or added to a panel.
+        /// disposed and cleared them. The new instances are not connected to each other or added to
+        /// a panel.
         /// </summary>
         void State_LayoutModified(LayoutFileInfo i)
         {
@@ -506,7 +507,8 @@ namespace RENROZA.OutlookDrop.Controls
         }
 
         /// <summary>
-        /// Only panel layouts dispose the grid; other layout types leave it untouched.
+        /// Only panel layouts dispose the grid; other layout types leave it untouched. The fields
+        /// are cleared so that State_LayoutModified creates new ones.
         /// </summary>
         void State_LayoutChange(LayoutFileInfo i)
         {
@@ -514,6 +516,8 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 Grid.Dispose();
                 GridView.Dispose();
+                Grid = null;
+                GridView = null;
             }
         }
 
@@ -527,6 +531,7 @@ namespace RENROZA.OutlookDrop.Controls
             if (CompanyList != null)
             {
                 CompanyList.DataListChanged -= new DataListChangeEventHandler(OnCompanyDataListChanged);
+                CompanyList.DataListRemoved -= new DataListChangeEventHandler(OnCompanyDataListRemoved);
             }
 
             app.CurrentCompanyChanged -= new EventHandler(OwnerActiveChange);
@@ -830,16 +835,20 @@ namespace RENROZA.OutlookDrop.Controls
                         continue;
                     }
 
-                    // file name
+                    // file name; a name already taken gets a number, e.g. "mail (1).msg", so no
+                    // earlier file is overwritten.
                     string strFullOutlookPath = DataFolderPath + strOutlookFile;
-                    // File.Create overwrites an existing file of the same name.
-                    FileStream fsDest = File.Create(strFullOutlookPath);
+                    for (int n = 1; File.Exists(strFullOutlookPath); n++)
+                        strFullOutlookPath = DataFolderPath + Path.GetFileNameWithoutExtension(strOutlookFile) + " (" + n + ")" + Path.GetExtension(strOutlookFile);
 
-                    // write data
-                    mfsStream.WriteTo(fsDest);
+                    using (FileStream fsDest = File.Create(strFullOutlookPath))
+                    {
+                        // write data
+                        mfsStream.WriteTo(fsDest);
 
-                    // close the file
-                    fsDest.Close();
+                        // close the file
+                        fsDest.Close();
+                    }
 
                     // With no company the file is still written to disk but not attached.
                     if (co != null)
@@ -1472,10 +1481,11 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void PreferencesClick(object sender, EventArgs e)
         {
-            Preferences_ACT diagPref = new Preferences_ACT(app.ActFramework, AppInfo.sharedC, PluginHelper.SecureLicense);
-
-            if (DialogResult.Cancel == diagPref.ShowDialog())
-                return;
+            using (Preferences_ACT diagPref = new Preferences_ACT(app.ActFramework, AppInfo.sharedC, PluginHelper.SecureLicense))
+            {
+                if (DialogResult.Cancel == diagPref.ShowDialog())
+                    return;
+            }
 
             UpdatePreferences();
             RefreshCompanyTree();

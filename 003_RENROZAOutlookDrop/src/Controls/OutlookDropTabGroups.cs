@@ -394,8 +394,8 @@ namespace RENROZA.OutlookDrop.Controls
 		}
 
 		/// <summary>
-		/// Disposes the grid and view only for group layouts. LayoutSaving recreates them only when
-		/// the fields are null.
+		/// Disposes the grid and view only for group layouts and clears the fields, so that
+		/// LayoutSaving, which recreates them only when the fields are null, creates new ones.
 		/// </summary>
 		private void OutlookDrop_LayoutLoading(LayoutFileInfo c)
 		{
@@ -403,21 +403,30 @@ namespace RENROZA.OutlookDrop.Controls
 			{
 				gridControl.Dispose();
 				gridView.Dispose();
+				gridControl = null;
+				gridView = null;
 			}
 		}
 
 		/// <summary>
 		/// Detaches the handlers subscribed elsewhere, including this one, so a later unload does
-		/// not run it again.
+		/// not run it again and no host event keeps the control alive.
 		/// </summary>
 		void OutlookDropTabGroups_ExtensionUnloaded(object sender, EventArgs e)
 		{
 			if (groupList != null)
 			{
 				groupList.ItemAdded -= new DataListChangeEventHandler(this.groupList_ItemAdded);
+				groupList.ItemRemoved -= new DataListChangeEventHandler(this.groupList_ItemRemoved);
 			}
 			application.ApplicationStateCleared -= new System.EventHandler(this.actApplication__ApplicationStateCleared);
+			application.ApplicationStateSet -= new System.EventHandler(this.OutlookDropTabGroups__LeaveAllTabs);
+			application.ExtensionLoaded -= new System.EventHandler(this.ActApplication__ExtensionLoaded);
+			application.ApplicationState.Groups.ItemAdded -= new DataListChangeEventHandler(this.OutlookDropGroupSplitter__GroupAdded);
 			application.ExtensionUnloaded -= new System.EventHandler(OutlookDropTabGroups_ExtensionUnloaded);
+			application.ApplicationState.LayoutLoading -= new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutLoading);
+			application.ApplicationState.LayoutSaving -= new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutSaving);
+			application.ActivePanelChanged -= new ActivePanelChange(this.actApplication__ApplicationStateSet);
 			VisibleChanged -= new System.EventHandler(OutlookDropTabGroups__VisibleChanged);
 		}
 
@@ -643,9 +652,9 @@ namespace RENROZA.OutlookDrop.Controls
 		/// <summary>
 		/// Dropped file names and their contents are parallel arrays matched by index, so
 		/// contents[i] must belong to fileNames[i]. Each name is cut to its last path segment and
-		/// written straight into the data folder. File.Create overwrites any earlier file of the
-		/// same name. Rebuilding and switching to this tab happen only when file names were
-		/// present, but dragPayloadPath is always reset.
+		/// written straight into the data folder; a name already taken there gets a number, e.g.
+		/// "mail (1).msg", so no earlier file is overwritten. Rebuilding and switching to this tab
+		/// happen only when file names were present, but dragPayloadPath is always reset.
 		/// </summary>
 		private void DropOutlookItems(IDataObject data, Group group)
 		{
@@ -660,9 +669,13 @@ namespace RENROZA.OutlookDrop.Controls
 					if (string.IsNullOrEmpty(fileName) || fileName == "." || fileName == "..") continue;
 					MemoryStream content = contents[i];
 					string filePath = dataFolderPath + fileName;
-					FileStream stream = File.Create(filePath);
-					content.WriteTo(stream);
-					stream.Close();
+					for (int n = 1; File.Exists(filePath); n++)
+						filePath = dataFolderPath + Path.GetFileNameWithoutExtension(fileName) + " (" + n + ")" + Path.GetExtension(fileName);
+					using (FileStream stream = File.Create(filePath))
+					{
+						content.WriteTo(stream);
+						stream.Close();
+					}
 					if (group != null)
 					{
 						AttachFileToGroup(filePath, group);
@@ -1131,8 +1144,10 @@ namespace RENROZA.OutlookDrop.Controls
 
 		private void changePreferences(object sender, EventArgs e)
 		{
-			Preferences_ACT selectionDialog = new Preferences_ACT(application.ActFramework, AppInfo.sharedC, pluginHelper.SecureLicense);
-			if (DialogResult.Cancel == selectionDialog.ShowDialog()) return;
+			using (Preferences_ACT selectionDialog = new Preferences_ACT(application.ActFramework, AppInfo.sharedC, pluginHelper.SecureLicense))
+			{
+				if (DialogResult.Cancel == selectionDialog.ShowDialog()) return;
+			}
 			SetPreferences();
 			RebuildOutLookAlready();
 		}

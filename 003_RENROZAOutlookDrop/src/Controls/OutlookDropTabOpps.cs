@@ -151,9 +151,12 @@ namespace RENROZA.OutlookDrop.Controls
         private void HostApplication_AfterLogOut(object sender, EventArgs e)
         {
             // The current opportunity list is captured at logout so that its inserts and deletes
-            // are tracked.
+            // are tracked. Each handler is removed before it is added, so repeated logouts attach
+            // it once.
             this.Opportunities = this.HostApplication.ApplicationState.CurrentOpportunityList;
+            this.Opportunities.AfterInsert -= new Act.Shared.Collections.DataListChangeEventHandler(this.Opportunities_AfterInsert);
             this.Opportunities.AfterInsert += new Act.Shared.Collections.DataListChangeEventHandler(this.Opportunities_AfterInsert);
+            this.Opportunities.AfterDelete -= new Act.Shared.Collections.DataListChangeEventHandler(this.Opportunities_AfterDelete);
             this.Opportunities.AfterDelete += new Act.Shared.Collections.DataListChangeEventHandler(this.Opportunities_AfterDelete);
         }
 
@@ -508,13 +511,18 @@ namespace RENROZA.OutlookDrop.Controls
                     // of at least equal length.
                     MemoryStream pODIinter = pODInternet[i];
                     // Only the file-name part of the dropped item's name is kept, so any folder
-                    // part in it cannot place the file outside SavePath. File.Create overwrites an
-                    // existing file of the same name in the shared folder.
+                    // part in it cannot place the file outside SavePath. A name already taken in
+                    // the shared folder gets a number, e.g. "mail (1).msg", so no earlier file is
+                    // overwritten.
                     string strFilePath = Path.Combine(this.SavePath, Path.GetFileName(pSubject));
+                    for (int n = 1; File.Exists(strFilePath); n++)
+                        strFilePath = Path.Combine(this.SavePath, Path.GetFileNameWithoutExtension(pSubject) + " (" + n + ")" + Path.GetExtension(pSubject));
 
-                    FileStream fstream = File.Create(strFilePath);
-                    pODIinter.WriteTo(fstream);
-                    fstream.Close();
+                    using (FileStream fstream = File.Create(strFilePath))
+                    {
+                        pODIinter.WriteTo(fstream);
+                        fstream.Close();
+                    }
 
                     // The file is written even when no opportunity is current; only the history
                     // record needs one.
@@ -571,10 +579,11 @@ namespace RENROZA.OutlookDrop.Controls
 
         private void PreferencesButton_Click(Object sender, EventArgs e)
         {
-            RENROZA.OutlookDrop.Forms.Preferences_ACT pref = new RENROZA.OutlookDrop.Forms.Preferences_ACT(this.HostApplication.ActFramework, AppInfo.sharedC, this.PluginHelper.SecureLicense);
-
-            // Cancelling the dialog keeps the current preferences without reloading them.
-            if (DialogResult.Cancel == pref.ShowDialog()) return;
+            using (RENROZA.OutlookDrop.Forms.Preferences_ACT pref = new RENROZA.OutlookDrop.Forms.Preferences_ACT(this.HostApplication.ActFramework, AppInfo.sharedC, this.PluginHelper.SecureLicense))
+            {
+                // Cancelling the dialog keeps the current preferences without reloading them.
+                if (DialogResult.Cancel == pref.ShowDialog()) return;
+            }
 
             this.LoadPreferences();
         }

@@ -219,6 +219,8 @@ namespace RENROZA.OutlookDrop.Controls {
             if ((layoutInfo.layoutType == LayoutType.ACTMenu)) {
                 this.contactGrid.Dispose();
                 this.contactGridView.Dispose();
+                this.contactGrid = null;
+                this.contactGridView = null;
             }
         }
         
@@ -297,7 +299,9 @@ namespace RENROZA.OutlookDrop.Controls {
                                 this.contactGridView.Columns["FileName"].Visible = false;
                                 this.contactGridView.Columns["Company"].Visible = false;
                                 this.contactGridView.Columns["Data"].Caption = "File Size";
-                                this.contactGridView.Columns["Data"].ColumnEdit.NullText = "Unknown";
+                                if ((this.contactGridView.Columns["Data"].ColumnEdit != null)) {
+                                    this.contactGridView.Columns["Data"].ColumnEdit.NullText = "Unknown";
+                                }
                                 this.contactGridView.Columns["Data"].SortIndex = 0;
                                 this.contactGridView.Columns["Data"].SortOrder = ColumnSortOrder.Descending;
                                 this.contactGridView.Columns["FileName"].Caption = "File Name";
@@ -389,8 +393,8 @@ namespace RENROZA.OutlookDrop.Controls {
                 CustomEntityList<ACT.CSE_CLASS> customEntityList = this.subEntityManager.GetCustomEntities(null, guidArray);
                 string text1 = Parser.GetStringValue(customEntityList[0].Edited, "File Data");
                 string text = Parser.GetStringValue(customEntityList[0].Fields["FileName", FieldNameType.Expression], "File Name");
-                string text2 = string.Format("Deleting this attachment will also cause the {0} record to be updated.{1}{1}Are you sure you want to delete the attachment?", text1, text);
-                if ((MessageBox.Show(("Debug YESNO,c-d >> OutlookDropTabContacts.btn_DropDel. " + text2), RENROZA.OutlookDrop.Common.AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)) {
+                string text2 = string.Format("Deleting this attachment will also cause the {0} record to be updated.{1}{1}Are you sure you want to delete the attachment?", "contact", Environment.NewLine);
+                if ((MessageBox.Show((text + " (" + text1 + ")" + Environment.NewLine + text2), RENROZA.OutlookDrop.Common.AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)) {
                     this.subEntityManager.Delete(customEntityList[0]);
                     this.LoadAttachments("btn_DropDel");
                 }
@@ -424,12 +428,16 @@ namespace RENROZA.OutlookDrop.Controls {
                     string item = strArray[num];
                     MemoryStream user = memoryStreamArray[num];
                     string text = System.IO.Path.Combine(this.attachmentFolderPath, System.IO.Path.GetFileName(item));
+                    for (int n = 1; File.Exists(text); n = (n + 1)) {
+                        text = System.IO.Path.Combine(this.attachmentFolderPath, (System.IO.Path.GetFileNameWithoutExtension(item) + " (" + n + ")" + System.IO.Path.GetExtension(item)));
+                    }
                     this.pluginHelper.Logger.WriteLog(false, ("Debug >> OutlookDropTabContacts.AcceptDroppedFiles. filePathName = " + text), false);
-                    FileStream fileStream = File.Create(text);
-                    this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. Writing data in file.", false);
-                    user.WriteTo(fileStream);
-                    this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. Closing file.", false);
-                    fileStream.Close();
+                    using (FileStream fileStream = File.Create(text)) {
+                        this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. Writing data in file.", false);
+                        user.WriteTo(fileStream);
+                        this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. Closing file.", false);
+                        fileStream.Close();
+                    }
                     if ((contact != null)) {
                         this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. Adding attachment.", false);
                         this.AddAttachment(text, contact);
@@ -481,9 +489,10 @@ namespace RENROZA.OutlookDrop.Controls {
         }
         
         private void OnPrefsButtonClick(object sender, EventArgs e) {
-            Preferences_ACT preferences_ACT = new Preferences_ACT(this.application.ActFramework, RENROZA.OutlookDrop.Common.AppInfo.sharedC, this.pluginHelper.SecureLicense);
-            if ((DialogResult.Cancel == preferences_ACT.ShowDialog())) {
-                return;
+            using (Preferences_ACT preferences_ACT = new Preferences_ACT(this.application.ActFramework, RENROZA.OutlookDrop.Common.AppInfo.sharedC, this.pluginHelper.SecureLicense)) {
+                if ((DialogResult.Cancel == preferences_ACT.ShowDialog())) {
+                    return;
+                }
             }
             this.LoadPreferences();
         }
