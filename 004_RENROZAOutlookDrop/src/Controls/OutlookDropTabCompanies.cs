@@ -201,9 +201,16 @@ namespace RENROZA.OutlookDrop.Controls
     private void CurrentEntity_UpdatedHandler( object sender,
                                                System.EventArgs e )
     {
-      // The company is re-subscribed on every layout change; LoadData drops both handlers again
-      // when the current entity changes.
+      // On every layout change both handlers move from the company hooked before to the current
+      // one; LoadData drops them, here and when the current entity changes. Without a current
+      // company nothing is hooked.
+      this.LoadData( sender, e );
       this.SelectedCompany = this.App.ApplicationState.CurrentCompany;
+
+      if( this.SelectedCompany == null )
+      {
+        return;
+      }
 
       this.SelectedCompany.Deleted += new Act.Framework.MutableEntities.MutableEntity.UpdatedEventHandler( this.LoadData );
       this.SelectedCompanyName = this.SelectedCompany.Name;
@@ -285,6 +292,8 @@ namespace RENROZA.OutlookDrop.Controls
       this.expandMenuItem.Text = StringTable.Lookup( 173 );
       this.expandMenuItem.Name = StringTable.Lookup( 174 );
 
+      this.expandMenuItem.Click += new EventHandler( this.expandMenuItem_Click );
+
       this.RefreshMenuItem = new MenuItem();
       this.RefreshMenuItem.Text = StringTable.Lookup( 175 );
       this.RefreshMenuItem.Name = StringTable.Lookup( 176 );
@@ -314,6 +323,14 @@ namespace RENROZA.OutlookDrop.Controls
     private void AttachCompanyListHandlers( object sender,
                                             EventArgs e )
     {
+      // The handlers move from the list hooked before to the current one, so they are never
+      // doubled.
+      if( this.CompanyList != null )
+      {
+        this.CompanyList.ItemChanged -= new DataListChangeEventHandler( this.CompanyItemChangeHandler );
+        this.CompanyList.CurrentChanged -= new DataListChangeEventHandler( this.CompanyListCurrentChangeHandler );
+      }
+
       this.CompanyList = this.App.ApplicationState.CompanyList;
       this.CompanyList.ItemChanged += new DataListChangeEventHandler( this.CompanyItemChangeHandler );
       this.CompanyList.CurrentChanged += new DataListChangeEventHandler( this.CompanyListCurrentChangeHandler );
@@ -330,9 +347,12 @@ namespace RENROZA.OutlookDrop.Controls
     void CompanyItemChangeHandler( object sender,
                                    DataListChangeEventArgs e )
     {
-      this.ModifiedCompany = (Company)e.CurrentItem;
       // ChangesMade removes this handler again once it runs, so each item change leads to at most
-      // one refresh for that company.
+      // one refresh for that company. A company changed before is let go first, as ChangesMade
+      // only ever unhooks the last one.
+      if( this.ModifiedCompany != null )
+        this.ModifiedCompany.Updated -= new Act.Framework.MutableEntities.MutableEntity.UpdatedEventHandler( this.ChangesMade );
+      this.ModifiedCompany = (Company)e.CurrentItem;
       this.ModifiedCompany.Updated += new Act.Framework.MutableEntities.MutableEntity.UpdatedEventHandler( this.ChangesMade );
     }
 
@@ -356,6 +376,8 @@ namespace RENROZA.OutlookDrop.Controls
     void CompanyListChangeHandler( object sender,
                                    DataListChangeEventArgs e )
     {
+      if( this.ModifiedCompany != null )
+        this.ModifiedCompany.Updated -= new Act.Framework.MutableEntities.MutableEntity.UpdatedEventHandler( this.ChangesMade );
       this.ModifiedCompany = (Company)e.CurrentItem;
       this.ModifiedCompany.Updated += new Act.Framework.MutableEntities.MutableEntity.UpdatedEventHandler( this.ChangesMade );
     }
@@ -486,12 +508,14 @@ namespace RENROZA.OutlookDrop.Controls
 
     private void OutlookDropTabCompanies_ViewUnregistering( LayoutFileInfo layoutFileInfo )
     {
-      // Only a company layout unload disposes the grid; ViewRegistered recreates the grid and view
-      // only when the fields are null.
+      // Only a company layout unload disposes the grid; the fields are cleared, so ViewRegistered
+      // recreates the grid and view.
       if( layoutFileInfo.layoutType == LayoutType.Company )
       {
         this.DetailGrid.Dispose();
         this.DetailGridView.Dispose();
+        this.DetailGrid = null;
+        this.DetailGridView = null;
       }
     } //OutlookDropTabCompanies_ViewUnregistering
 
@@ -503,9 +527,18 @@ namespace RENROZA.OutlookDrop.Controls
       if( this.CompanyList != null )
       {
         this.CompanyList.ItemChanged -= new DataListChangeEventHandler( this.CompanyItemChangeHandler );
+        this.CompanyList.CurrentChanged -= new DataListChangeEventHandler( this.CompanyListCurrentChangeHandler );
       }
 
+      // The plug-in adds a new tab once a database is open again, so this one lets go of every
+      // application and list event it hooked.
       this.App.LayoutChanged -= new EventHandler( this.CurrentEntity_UpdatedHandler );
+      this.App.CurrentEntityChanged -= new EventHandler( this.LoadData );
+      this.App.RefreshNonDatabaseInfo -= new EventHandler( this.AttachCompanyListHandlers );
+      this.App.ApplicationState.CurrentCompanyList.ItemChanged -= new DataListChangeEventHandler( this.CompanyListChangeHandler );
+      this.App.ApplicationState.LayoutUnloaded -= new ActApplicationState.LayoutChangeHandler( this.OutlookDropTabCompanies_ViewUnregistering );
+      this.App.ApplicationState.LayoutLoaded -= new ActApplicationState.LayoutChangeHandler( this.OutlookDropTabCompanies_gridControlFiles_ViewRegistered );
+      this.App.ActivePanelChanged -= new ActivePanelChange( this.ShowItemInGridView );
       this.App.BeforeLogoff -= new EventHandler( this.OutlookDropTabCompanies_Unregister );
       this.VisibleChanged -= new System.EventHandler( OutlookDropTabCompanies_refreshNonDatabaseInfo );
     }
@@ -791,10 +824,18 @@ namespace RENROZA.OutlookDrop.Controls
                     continue;
                 }
                 string filePath = this.OutlookFolderPath + filename;
-                // File.Create overwrites an existing file of the same name in the drop folder.
-                FileStream fileStream = File.Create( filePath );
-                filestreams[fileCount].WriteTo( fileStream );
-                fileStream.Close();
+                // A name already in the drop folder gets a number, "name (1).msg", so an earlier
+                // dropped file is never overwritten.
+                for( int copy = 1; File.Exists( filePath ); copy++ )
+                {
+                    filePath = this.OutlookFolderPath + Path.GetFileNameWithoutExtension( filename ) + " (" + copy + ")" + Path.GetExtension( filename );
+                }
+                // The stream is closed also when the write fails.
+                using( FileStream fileStream = File.Create( filePath ) )
+                {
+                    filestreams[fileCount].WriteTo( fileStream );
+                    fileStream.Close();
+                }
 
                 // With no current company the file is still saved to disk but not linked to
                 // anything.
@@ -1411,13 +1452,15 @@ namespace RENROZA.OutlookDrop.Controls
 
     private void preferencesToolStripMenu_Click( object sender, EventArgs e )
     {
-      Form dialog = new Preferences_ACT( this.App.ActFramework, AppInfo.sharedC, this.PluginHelper.SecureLicense );
-      // Preferences are reloaded and the tree rebuilt only when the dialog was not cancelled.
-      if( DialogResult.Cancel == dialog.ShowDialog() )
-        return;
+      using( Form dialog = new Preferences_ACT( this.App.ActFramework, AppInfo.sharedC, this.PluginHelper.SecureLicense ) )
+      {
+        // Preferences are reloaded and the tree rebuilt only when the dialog was not cancelled.
+        if( DialogResult.Cancel == dialog.ShowDialog() )
+          return;
 
-      LoadPrefs();
-      RefreshTree();
+        LoadPrefs();
+        RefreshTree();
+      }
     }
 
     protected override void Dispose( bool disposing )

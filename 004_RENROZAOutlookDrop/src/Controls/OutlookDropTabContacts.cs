@@ -286,20 +286,33 @@ namespace RENROZA.OutlookDrop.Controls
       void OnLayoutChanged(LayoutFileInfo layoutFile)
       {
          // The grid is disposed only for contact layouts. Other layout types leave it untouched.
+         // The fields are cleared, so OnLayoutChanging creates them again.
          if (layoutFile.layoutType == LayoutType.Contact)
          {
             ContactGrid.Dispose();
             ContactGridView.Dispose();
+            ContactGrid = null;
+            ContactGridView = null;
          }
       }
    
       void OnBeforeLogoff(object sender, EventArgs e)
       {
-         // Both handlers are detached once at logoff. A later logon does not reattach
-         // VisibleChanged.
+         // The plug-in adds a new tab once a database is open again, so this one lets go of every
+         // application and list event it hooked, once, at logoff.
          ActHost.BeforeLogoff -= new EventHandler(OnBeforeLogoff);
       
          VisibleChanged -= new EventHandler(OnVisibleChanged);
+         ActHost.CurrentContactChanged -= new EventHandler(OnRefreshRequested);
+         ActHost.AfterLogon -= new EventHandler(AttachContactListEvents);
+         ActHost.ApplicationState.BeforeLayoutChange -= new ActApplicationState.LayoutChangeHandler(OnLayoutChanging);
+         ActHost.ApplicationState.AfterLayoutChange -= new ActApplicationState.LayoutChangeHandler(OnLayoutChanged);
+         ActHost.ActivePanelChanged -= new ActivePanelChange(OnActivePanelChanged);
+         if (ContactItems != null)
+         {
+            ContactItems.ItemAdded -= new DataListChangeEventHandler(OnContactAdded);
+            ContactItems.ItemChanged -= new DataListChangeEventHandler(OnContactChanged);
+         }
       }
    
       void OnVisibleChanged(object sender, EventArgs e)
@@ -617,18 +630,23 @@ namespace RENROZA.OutlookDrop.Controls
                         continue;
                     }
 
+                    // A name already in the attachment folder gets a number, "name (1).msg", so an
+                    // earlier dropped file is never overwritten.
+                    for (int copy = 1; File.Exists(filePath); copy++)
+                        filePath = GetAttachmentPath(Path.GetFileNameWithoutExtension(fileName) + " (" + copy + ")" + Path.GetExtension(fileName));
+
                     PluginHelper.Logger.WriteLog(false, StringTable.Lookup(336) + filePath, false);
-                    // File.Create overwrites an existing file of the same name in the attachment
-                    // folder.
-                    FileStream fileStream = File.Create(filePath);
+                    using (FileStream fileStream = File.Create(filePath))
+                    {
+                        PluginHelper.Logger.WriteLog(false, "Writing File...", false);
+                        content.WriteTo(fileStream);
 
-                    PluginHelper.Logger.WriteLog(false, "Writing File...", false);
-                    content.WriteTo(fileStream);
-
-                    PluginHelper.Logger.WriteLog(false, StringTable.Lookup(338), false);
-                    // The stream is closed before the file is attached, so the written content is
-                    // complete and the file is no longer held open at that point.
-                    fileStream.Close();
+                        PluginHelper.Logger.WriteLog(false, StringTable.Lookup(338), false);
+                        // The stream is closed before the file is attached, also when the write
+                        // fails, so the written content is complete and the file is no longer held
+                        // open at that point.
+                        fileStream.Close();
+                    }
 
                     // With no current contact, the file is still saved to the folder but is not
                     // attached to anything.
@@ -716,13 +734,14 @@ namespace RENROZA.OutlookDrop.Controls
    
       void PreferencesButton_Click(object sender, EventArgs e)
       {
-         Preferences_ACT form = new Preferences_ACT(ActHost.ActFramework, AppInfo.sharedC, PluginHelper.SecureLicense);
+         using (Preferences_ACT form = new Preferences_ACT(ActHost.ActFramework, AppInfo.sharedC, PluginHelper.SecureLicense))
+         {
+            // Cancelling leaves the current preferences as they are. Any other result reloads them.
+            if (DialogResult.Cancel == form.ShowDialog())
+               return;
 
-         // Cancelling leaves the current preferences as they are. Any other result reloads them.
-         if (DialogResult.Cancel == form.ShowDialog())
-            return;
-
-         LoadPreferences();
+            LoadPreferences();
+         }
       }
 
       protected override void Dispose(bool disposing)

@@ -356,6 +356,13 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void SubscribeGroupList(object c, EventArgs e)
         {
+            // The handlers move from the list hooked before to the current one, so they are never
+            // doubled.
+            if (GroupItems != null)
+            {
+                a.ListEvents.RemoveItemAdded.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemAdded));
+                GroupItems.ItemRemoved -= new DataListChangeEventHandler(GroupItems_ItemRemoved);
+            }
             GroupItems = a.StateReader.GetGroups.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
             a.ListEvents.AddItemAdded.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemAdded));
             a.ListEvents.AddItemRemoved.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemRemoved));
@@ -378,10 +385,15 @@ namespace RENROZA.OutlookDrop.Controls
         #region GroupItems_ItemAdded
         /// <summary>
         /// Hooks the new group's next update. EditedGroup_Updated unhooks itself, so the handler
-        /// runs once per added group.
+        /// runs once per added group. A group added before is unhooked first, as EditedGroup_Updated
+        /// only ever unhooks the last one.
         /// </summary>
         private void GroupItems_ItemAdded(object c, DataListChangeEventArgs e)
         {
+            if (EditedGroup != null)
+            {
+                a.EntityEvents.RemoveUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+            }
             EditedGroup = (Act.Framework.Groups.Group)a.ControlFinder.GetChangedItem.Invoke(e);
             a.EntityEvents.AddUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
         }
@@ -409,6 +421,10 @@ namespace RENROZA.OutlookDrop.Controls
         #region LayoutFiles_ItemChanged
         private void LayoutFiles_ItemChanged(object c, DataListChangeEventArgs e)
         {
+            if (EditedGroup != null)
+            {
+                a.EntityEvents.RemoveUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+            }
             EditedGroup = (Act.Framework.Groups.Group)a.ControlFinder.GetChangedItem.Invoke(e);
             a.EntityEvents.AddUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
         }
@@ -545,7 +561,8 @@ namespace RENROZA.OutlookDrop.Controls
 
         #region Layout_Loaded
         /// <summary>
-        /// Creates the grid or view only when the field is null. Existing instances are kept.
+        /// Creates the grid or view only when the field is null, as Layout_Closed leaves it.
+        /// Existing instances are kept.
         /// </summary>
         private void Layout_Loaded(LayoutFileInfo c)
         {
@@ -563,28 +580,40 @@ namespace RENROZA.OutlookDrop.Controls
         #region Layout_Closed
         private void Layout_Closed(LayoutFileInfo c)
         {
-            // Only closing a group layout disposes the grid and view.
+            // Only closing a group layout disposes the grid and view. The fields are cleared, so
+            // Layout_Loaded creates them again.
             if (c.layoutType == LayoutType.Group)
             {
                 a.TreeActions.DisposeObject.Invoke(AttachmentGrid);
                 a.TreeActions.DisposeObject.Invoke(AttachmentView);
+                AttachmentGrid = null;
+                AttachmentView = null;
             }
         }
         #endregion
 
         #region Application_Closing
         /// <summary>
-        /// Unhooks its own Closing handler, so it runs once.
+        /// Unhooks its own Closing handler, so it runs once. The plug-in adds a new tab once a
+        /// database is open again, so this one lets go of every application and list event it
+        /// hooked.
         /// </summary>
         private void Application_Closing(object c, EventArgs e)
         {
             if (GroupItems != null)
             {
                 a.ListEvents.RemoveItemAdded.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemAdded));
+                GroupItems.ItemRemoved -= new DataListChangeEventHandler(GroupItems_ItemRemoved);
             }
             a.EventBinder.RemoveCurrentGroupChanged.Invoke(Application, new EventHandler(AttachCurrentGroup));
             a.EventBinder.RemoveClosing.Invoke(Application, new EventHandler(Application_Closing));
             VisibleChanged -= new EventHandler(OutlookDropTabGroups_VisibleChanged);
+            Application.CurrentEntityChanged -= new EventHandler(DetachCurrentGroup);
+            Application.RefreshNonDatabaseInfo -= new EventHandler(SubscribeGroupList);
+            Application.ApplicationState.CurrentGroupList.ItemAdded -= new DataListChangeEventHandler(LayoutFiles_ItemChanged);
+            Application.ApplicationState.LayoutUnloaded -= new ActApplicationState.LayoutChangeHandler(Layout_Closed);
+            Application.ApplicationState.LayoutLoaded -= new ActApplicationState.LayoutChangeHandler(Layout_Loaded);
+            Application.ActivePanelChanged -= new Act.UI.ProxyClasses.ActivePanelChange(HandleItemType);
         }
         #endregion
 
@@ -826,9 +855,10 @@ namespace RENROZA.OutlookDrop.Controls
 
         #region ImportOutlookItems
         /// <summary>
-        /// Saves each dragged item into ExportFolder under its own file name and, when a group is
-        /// given, links the file to that group. Names and bodies arrive as two parallel arrays, so
-        /// contents[i] is the body of fileNames[i]. A null name array saves nothing.
+        /// Saves each dragged item into ExportFolder under its own file name, numbered when that
+        /// name is taken, and, when a group is given, links the file to that group. Names and
+        /// bodies arrive as two parallel arrays, so contents[i] is the body of fileNames[i]. A null
+        /// name array saves nothing.
         /// </summary>
         private void ImportOutlookItems(IDataObject c, Act.Framework.Groups.Group e)
         {
@@ -849,11 +879,19 @@ namespace RENROZA.OutlookDrop.Controls
                     // No separator is added here. The name is appended straight to the prefix
                     // built in InitializeExportFolder.
                     string path = a.StringJoiner.Concat.Invoke(ExportFolder, fileName);
-                    FileStream fileStream = a.FileCreator.Create.Invoke(path);
-                    a.StreamCopier.Copy.Invoke(contents[i], fileStream);
-                    // The stream is closed before SaveAssociation, so the file is fully written
-                    // when it is linked.
-                    a.TreeActions.Close.Invoke(fileStream);
+                    // A name already in the folder gets a number, "name (1).msg", so an earlier
+                    // dropped file is never overwritten.
+                    for (int copy = 1; a.FileSystem.FileExists.Invoke(path); copy++)
+                    {
+                        path = a.StringJoiner.Concat.Invoke(ExportFolder, Path.GetFileNameWithoutExtension(fileName) + " (" + copy + ")" + Path.GetExtension(fileName));
+                    }
+                    using (FileStream fileStream = a.FileCreator.Create.Invoke(path))
+                    {
+                        a.StreamCopier.Copy.Invoke(contents[i], fileStream);
+                        // The stream is closed before SaveAssociation, also when the copy fails,
+                        // so the file is fully written when it is linked.
+                        a.TreeActions.Close.Invoke(fileStream);
+                    }
                     // Without a group the file is still written, just not linked.
                     if (e != null)
                     {
@@ -1540,13 +1578,15 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void OkButton_Click(object c, EventArgs e)
         {
-            Preferences_ACT dialog = new Preferences_ACT(a.ApplicationReader.GetFramework.Invoke(Application), AppInfo.sharedC, PluginHelper.SecureLicense);
-            if (DialogResult.Cancel == a.MessageDisplayer.Show2.Invoke(dialog))
+            using (Preferences_ACT dialog = new Preferences_ACT(a.ApplicationReader.GetFramework.Invoke(Application), AppInfo.sharedC, PluginHelper.SecureLicense))
             {
-                return;
+                if (DialogResult.Cancel == a.MessageDisplayer.Show2.Invoke(dialog))
+                {
+                    return;
+                }
+                LoadPreferences();
+                RefreshTree();
             }
-            LoadPreferences();
-            RefreshTree();
         }
         #endregion
 

@@ -168,18 +168,20 @@ namespace RENROZA.OutlookDrop.Controls
         private void OnLayoutChanging(LayoutFileInfo file)
         {
             // Only a Details layout change disposes the grid and its view; other layout types
-            // leave them alone.
+            // leave them alone. The fields are cleared, so OnLayoutChanged creates them again.
             if (file.layoutType == LayoutType.Details)
             {
                 OpportunityGrid.Dispose();
                 OpportunityGridView.Dispose();
+                OpportunityGrid = null;
+                OpportunityGridView = null;
             }
         }
 
         private void OnAfterLogon(object sender, EventArgs e)
         {
             Opportunities = Application.ApplicationState.CurrentOpportunityList;
-            // These handlers are attached at every logon, and OnBeforeLogoff does not remove them.
+            // OnBeforeLogoff removes these handlers and this one, so they are never doubled.
             Opportunities.ItemChanged += new DataListChangeEventHandler(Actapp_ContactChanged);
             Opportunities.ItemAdded += new DataListChangeEventHandler(lpevent_opportunityChanged);
         }
@@ -261,6 +263,18 @@ namespace RENROZA.OutlookDrop.Controls
         {
             this.Application.BeforeLogoff -= new EventHandler(OnBeforeLogoff);
             this.VisibleChanged -= new EventHandler(OutlookDropTab2_VisibleChanged);
+            // The plug-in adds a new tab once a database is open again, so this one lets go of
+            // every application and list event it hooked.
+            this.Application.CurrentOpportunityChanged -= new EventHandler(OnCurrentOpportunityChanged);
+            this.Application.AfterLogon -= new EventHandler(OnAfterLogon);
+            this.Application.ApplicationState.LayoutChanging -= new Act.UI.ActApplicationState.LayoutChangeHandler(this.OnLayoutChanging);
+            this.Application.ApplicationState.LayoutChanged -= new Act.UI.ActApplicationState.LayoutChangeHandler(this.OnLayoutChanged);
+            this.Application.ActivePanelChanging -= new Act.UI.ProxyClasses.ActivePanelChange(OnActivePanelChanging);
+            if (Opportunities != null)
+            {
+                Opportunities.ItemChanged -= new DataListChangeEventHandler(Actapp_ContactChanged);
+                Opportunities.ItemAdded -= new DataListChangeEventHandler(lpevent_opportunityChanged);
+            }
         }
         private void OutlookDropTab2_Load(object sender, EventArgs e)
         {
@@ -455,12 +469,18 @@ namespace RENROZA.OutlookDrop.Controls
                     MemoryStream filestream = filestreams[fileIndex];
 
                     string fullPathname = string.Concat(AttachmentFolder, filename);
+                    // A name already in the folder gets a number, "name (1).msg", so an earlier
+                    // dropped file is never overwritten.
+                    for (int copy = 1; File.Exists(fullPathname); copy++) fullPathname = string.Concat(AttachmentFolder, Path.GetFileNameWithoutExtension(filename), " (", copy, ")", Path.GetExtension(filename));
 
-                    // Writes the whole memory stream to the new file and closes it before the link
-                    // is made, so the file is complete when saveFile reads the path.
-                    FileStream outputStream = File.Create(fullPathname);
-                    filestream.WriteTo(outputStream);
-                    outputStream.Close();
+                    // Writes the whole memory stream to the new file and closes it (also when the
+                    // write fails) before the link is made, so the file is complete when saveFile
+                    // reads the path.
+                    using (FileStream outputStream = File.Create(fullPathname))
+                    {
+                        filestream.WriteTo(outputStream);
+                        outputStream.Close();
+                    }
                     if (opportunity != null) this.saveFile(fullPathname, opportunity);
                 }
                 SetGridView();
@@ -486,11 +506,13 @@ namespace RENROZA.OutlookDrop.Controls
         }
         private void cmdPreferences_Click(object sender, EventArgs e)
         {
-            Preferences_ACT preferenceForm = new Preferences_ACT(Application.ActFramework, AppInfo.sharedC, PluginHelper.SecureLicense);
-            // Preferences are reloaded only when the dialog is confirmed; cancelling keeps the
-            // values already loaded.
-            if (DialogResult.Cancel == preferenceForm.ShowDialog()) return;
-            Preferences = Preferences.LoadFromRegistry();
+            using (Preferences_ACT preferenceForm = new Preferences_ACT(Application.ActFramework, AppInfo.sharedC, PluginHelper.SecureLicense))
+            {
+                // Preferences are reloaded only when the dialog is confirmed; cancelling keeps the
+                // values already loaded.
+                if (DialogResult.Cancel == preferenceForm.ShowDialog()) return;
+                Preferences = Preferences.LoadFromRegistry();
+            }
         }
         protected override void Dispose(bool disposing)
         {
