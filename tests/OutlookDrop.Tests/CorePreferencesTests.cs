@@ -1,5 +1,7 @@
 // The 2013 edition's Preferences dialog, opened as the tabs open it, with the stand-in framework and the not-valid licence.
 using System;
+using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using DeployLX.Licensing.v5;
@@ -35,6 +37,22 @@ namespace OutlookDrop.Tests
             Dialogs.Run(() => typeof(Preferences_ACT).GetMethod("activateButton_Click", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(prefs, new object[] { prefs.activateButton, EventArgs.Empty }));
             Assert.Empty(Dialogs.Seen);
+        }
+
+        [Fact]
+        public void DropBox_ListsAnImage_AndTextWithItsLocale_AndAcceptsBoth()
+        {
+            Preferences_ACT prefs = new Preferences_ACT(CoreACTTableTests.Open("Prefs", "Tester"), AppInfo.sharedC, SecureLicenseManager.Unlicensed);
+            MethodInfo dragEnter = typeof(Preferences_ACT).GetMethod("dropTextBox_DragEnter", BindingFlags.Instance | BindingFlags.NonPublic);
+            DataObject text = new DataObject(DataFormats.UnicodeText, "Hello");
+            text.SetData(DataFormats.Locale, new MemoryStream(BitConverter.GetBytes(1033)));
+            foreach (DataObject data in new[] { new DataObject(DataFormats.Bitmap, new Bitmap(1, 1)), text })
+            {
+                DragEventArgs e = new DragEventArgs(data, 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
+                dragEnter.Invoke(prefs, new object[] { prefs.dropTextBox, e });
+                Assert.Equal(DragDropEffects.All, e.Effect);
+            }
+            Assert.Contains("Hello", prefs.dropTextBox.Text);
         }
 
         // SaveSettings writes each general check box under its Tag, but the Tags are hidden strings ("46", "48" to "51"):

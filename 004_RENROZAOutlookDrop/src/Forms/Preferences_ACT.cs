@@ -214,7 +214,7 @@ namespace RENROZA.OutlookDrop.Forms
 		{
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.Bitmap))
 			{
-				this.AppendDropText(string.Concat(StringTable.Lookup(99), (string)e.Data.GetData(System.Windows.Forms.DataFormats.Bitmap)));
+				this.AppendDropText(string.Concat(StringTable.Lookup(99), e.Data.GetData(System.Windows.Forms.DataFormats.Bitmap)));
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.CommaSeparatedValue))
 			{
@@ -222,15 +222,15 @@ namespace RENROZA.OutlookDrop.Forms
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.Dib))
 			{
-				this.AppendDropText(string.Concat(StringTable.Lookup(101), (string)e.Data.GetData(System.Windows.Forms.DataFormats.Dib)));
+				this.AppendDropText(string.Concat(StringTable.Lookup(101), e.Data.GetData(System.Windows.Forms.DataFormats.Dib)));
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.Dif))
 			{
-				this.AppendDropText(string.Concat(StringTable.Lookup(102), (string)e.Data.GetData(System.Windows.Forms.DataFormats.Dif)));
+				this.AppendDropText(string.Concat(StringTable.Lookup(102), e.Data.GetData(System.Windows.Forms.DataFormats.Dif)));
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.EnhancedMetafile))
 			{
-				this.AppendDropText(string.Concat(StringTable.Lookup(103), (string)e.Data.GetData(System.Windows.Forms.DataFormats.EnhancedMetafile)));
+				this.AppendDropText(string.Concat(StringTable.Lookup(103), e.Data.GetData(System.Windows.Forms.DataFormats.EnhancedMetafile)));
 			}
 			// A file drop adds one line per path, and an empty array adds nothing.
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.FileDrop))
@@ -254,11 +254,11 @@ namespace RENROZA.OutlookDrop.Forms
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.Locale))
 			{
-				this.AppendDropText(string.Concat(StringTable.Lookup(107), (string)e.Data.GetData(System.Windows.Forms.DataFormats.Locale)));
+				this.AppendDropText(string.Concat(StringTable.Lookup(107), e.Data.GetData(System.Windows.Forms.DataFormats.Locale)));
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.MetafilePict))
 			{
-				this.AppendDropText(string.Concat(StringTable.Lookup(108), (string)e.Data.GetData(System.Windows.Forms.DataFormats.MetafilePict)));
+				this.AppendDropText(string.Concat(StringTable.Lookup(108), e.Data.GetData(System.Windows.Forms.DataFormats.MetafilePict)));
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.OemText))
 			{
@@ -266,15 +266,15 @@ namespace RENROZA.OutlookDrop.Forms
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.Palette))
 			{
-				this.AppendDropText(string.Concat(StringTable.Lookup(110), (string)e.Data.GetData(System.Windows.Forms.DataFormats.Palette)));
+				this.AppendDropText(string.Concat(StringTable.Lookup(110), e.Data.GetData(System.Windows.Forms.DataFormats.Palette)));
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.PenData))
 			{
-				this.AppendDropText(string.Concat(StringTable.Lookup(111), (string)e.Data.GetData(System.Windows.Forms.DataFormats.PenData)));
+				this.AppendDropText(string.Concat(StringTable.Lookup(111), e.Data.GetData(System.Windows.Forms.DataFormats.PenData)));
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.Riff))
 			{
-				this.AppendDropText(string.Concat(StringTable.Lookup(112), (string)e.Data.GetData(System.Windows.Forms.DataFormats.Riff)));
+				this.AppendDropText(string.Concat(StringTable.Lookup(112), e.Data.GetData(System.Windows.Forms.DataFormats.Riff)));
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.Rtf))
 			{
@@ -282,7 +282,7 @@ namespace RENROZA.OutlookDrop.Forms
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.Serializable))
 			{
-				this.AppendDropText(string.Concat(StringTable.Lookup(114), (string)e.Data.GetData(System.Windows.Forms.DataFormats.Serializable)));
+				this.AppendDropText(string.Concat(StringTable.Lookup(114), e.Data.GetData(System.Windows.Forms.DataFormats.Serializable)));
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.StringFormat))
 			{
@@ -290,7 +290,7 @@ namespace RENROZA.OutlookDrop.Forms
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.SymbolicLink))
 			{
-				this.AppendDropText(string.Concat(StringTable.Lookup(116), (string)e.Data.GetData(System.Windows.Forms.DataFormats.SymbolicLink)));
+				this.AppendDropText(string.Concat(StringTable.Lookup(116), e.Data.GetData(System.Windows.Forms.DataFormats.SymbolicLink)));
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.Text))
 			{
@@ -298,7 +298,7 @@ namespace RENROZA.OutlookDrop.Forms
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.Tiff))
 			{
-				this.AppendDropText(string.Concat(StringTable.Lookup(118), (string)e.Data.GetData(System.Windows.Forms.DataFormats.Tiff)));
+				this.AppendDropText(string.Concat(StringTable.Lookup(118), e.Data.GetData(System.Windows.Forms.DataFormats.Tiff)));
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.UnicodeText))
 			{
@@ -306,7 +306,7 @@ namespace RENROZA.OutlookDrop.Forms
 			}
 			if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.WaveAudio))
 			{
-				this.AppendDropText(string.Concat(StringTable.Lookup(120), (string)e.Data.GetData(System.Windows.Forms.DataFormats.WaveAudio)));
+				this.AppendDropText(string.Concat(StringTable.Lookup(120), e.Data.GetData(System.Windows.Forms.DataFormats.WaveAudio)));
 			}
 			// Allowing every effect means any drag is accepted as it enters the box.
 			e.Effect = System.Windows.Forms.DragDropEffects.All;
