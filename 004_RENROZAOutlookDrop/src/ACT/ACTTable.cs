@@ -248,7 +248,7 @@ namespace RENROZA.OutlookDrop.ACT
 
         void CreateNotesDatabaseCustomEntities(object sender, DatabaseLockInformation information)
         {
-            // Releases the wait loop in RunDatabaseSetup.
+            // Releases the wait loop in RunDatabaseSetup and UninstallEntity.
             this.lockAcquired = true;
             // Unsubscribes so the handler fires once per request. A new delegate instance removes
             // the old one because delegates compare by target and method.
@@ -303,7 +303,7 @@ namespace RENROZA.OutlookDrop.ACT
         }
 
         /// <summary>
-        /// Requests the batch lock, removes the entity if it exists, and reports the outcome to the
+        /// Requests the batch lock and waits for it, removes the entity if it exists, and reports the outcome to the
         /// user before unlocking.
         /// </summary>
         internal void UninstallEntity()
@@ -312,6 +312,12 @@ namespace RENROZA.OutlookDrop.ACT
 
             this.actFramework.DatabaseConnection.DatabaseLocked += new DatabaseLockHandler(this.CreateNotesDatabaseCustomEntities);
             this.actFramework.DatabaseConnection.LockDatabase(DatabaseLockReason.BatchModification);
+
+            // The lock is granted through the DatabaseLocked event; wait for it as RunDatabaseSetup does.
+            while (!this.lockAcquired)
+            {
+                Application.DoEvents();
+            }
 
 	        this.descriptorRENROZA = this.actFramework.CustomEntities.GetDescriptor(EntityNames.ENTITY_OutlookDrop);
 
