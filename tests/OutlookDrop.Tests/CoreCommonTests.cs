@@ -28,29 +28,27 @@ namespace OutlookDrop.Tests
         [Fact]
         public void Logger_WritesMessagesOnlyWhenSwitchedOn_ErrorsAlways()
         {
-            using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(AppInfo.RegPath))
+            // Each change through its own handle: under Mono, closing one handle to a key (as the Logger does) ends them all.
+            try
             {
-                try
-                {
-                    key.SetValue("DoLogging", "true");
-                    Logger on = new Logger();
-                    on.WriteLog(false, "switched on", true);
-                    on.CloseLog();
-                    Assert.Contains("Message: switched on", File.ReadAllText(on.logPath));
+                using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(AppInfo.RegPath)) key.SetValue("DoLogging", "true");
+                Logger on = new Logger();
+                on.WriteLog(false, "switched on", true);
+                on.CloseLog();
+                Assert.Contains("Message: switched on", File.ReadAllText(on.logPath));
 
-                    key.SetValue("DoLogging", "false");
-                    Logger off = new Logger();
-                    off.WriteLog(false, "switched off", true);
-                    off.WriteLog(true, "failure", true);
-                    off.CloseLog();
-                    string text = File.ReadAllText(off.logPath);
-                    Assert.DoesNotContain("switched off", text);
-                    Assert.Contains("Message: failure", text);
-                }
-                finally
-                {
-                    key.DeleteValue("DoLogging", false);
-                }
+                using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(AppInfo.RegPath)) key.SetValue("DoLogging", "false");
+                Logger off = new Logger();
+                off.WriteLog(false, "switched off", true);
+                off.WriteLog(true, "failure", true);
+                off.CloseLog();
+                string text = File.ReadAllText(off.logPath);
+                Assert.DoesNotContain("switched off", text);
+                Assert.Contains("Message: failure", text);
+            }
+            finally
+            {
+                using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(AppInfo.RegPath)) key.DeleteValue("DoLogging", false);
             }
         }
 

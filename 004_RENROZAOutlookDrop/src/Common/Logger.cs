@@ -102,6 +102,10 @@ namespace RENROZA.OutlookDrop.Common
             {
                 loggingEnabled = false;
             }
+            finally
+            {
+                keyLog.Close();
+            }
         }
         #endregion
     }

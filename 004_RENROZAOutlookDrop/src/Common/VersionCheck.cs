@@ -20,21 +20,23 @@ namespace RENROZA.OutlookDrop.Common
             int idecimalversion = 0;
             try
             {
-                Microsoft.Win32.RegistryKey regkey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\ACT!");
-                if (regkey == null)
+                using (Microsoft.Win32.RegistryKey regkey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\ACT!"))
                 {
-                    idecimalversion = -1;
+                    if (regkey == null)
+                    {
+                        idecimalversion = -1;
+                    }
+                    // With no ACT! key this throws, and the catch sets -1.
+                    string apppath = regkey.GetValue("appPath").ToString();
+                    if (!apppath.EndsWith("\\"))
+                    {
+                        apppath = apppath + "\\";
+                    }
+                    string sversion = regkey.GetValue("Version").ToString();
+                    // The converter gets the application folder and version string joined, so the
+                    // folder must end in a backslash.
+                    idecimalversion = DecimalVersionConverter.ConvertACTVersionToDecimal(apppath + sversion);
                 }
-                // With no ACT! key this throws, and the catch sets -1.
-                string apppath = regkey.GetValue("appPath").ToString();
-                if (!apppath.EndsWith("\\"))
-                {
-                    apppath = apppath + "\\";
-                }
-                string sversion = regkey.GetValue("Version").ToString();
-                // The converter gets the application folder and version string joined, so the
-                // folder must end in a backslash.
-                idecimalversion = DecimalVersionConverter.ConvertACTVersionToDecimal(apppath + sversion);
             }
             catch 
             {

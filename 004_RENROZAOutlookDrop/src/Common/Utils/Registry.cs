@@ -35,28 +35,39 @@ namespace RENROZA.OutlookDrop.Common.Utils
             {
                 return defValue;
             }
+            finally
+            {
+                registry.Close();
+            }
         }
         /// <summary>
-        /// Same read under HKLM, but a failed read also shows the error to the user before
-        /// returning defValue.
+        /// Same read under HKLM, but a failed read, or a key that cannot be created (no rights),
+        /// also shows the error to the user before returning defValue.
         /// </summary>
         public static string GetRegistryHKLM(string defString, string defValue)
         {
             Microsoft.Win32.RegistryKey registry = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(AppInfo.RegPath, false);
-            if (registry == null)
-            {
-                registry = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software", true);
-                registry = registry.CreateSubKey("ACT");
-                registry = registry.CreateSubKey(AppInfo.RegPathShort);
-            }
             try
             {
+                if (registry == null)
+                {
+                    using (Microsoft.Win32.RegistryKey software = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software", true))
+                    using (Microsoft.Win32.RegistryKey act = software.CreateSubKey("ACT"))
+                    {
+                        registry = act.CreateSubKey(AppInfo.RegPathShort);
+                    }
+                }
                 return registry.GetValue(defString).ToString();
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return defValue;
+            }
+            finally
+            {
+                if (registry != null)
+                    registry.Close();
             }
         }
         /// <summary>
@@ -83,6 +94,10 @@ namespace RENROZA.OutlookDrop.Common.Utils
             {
                 return defaultValue;
             }
+            finally
+            {
+                registry.Close();
+            }
         }
         /// <summary>
         /// Writes only if the add-in's HKCU key already exists; otherwise the write is silently
@@ -98,6 +113,11 @@ namespace RENROZA.OutlookDrop.Common.Utils
             catch (Exception)
             {
             }
+            finally
+            {
+                if (registry != null)
+                    registry.Close();
+            }
         }
         /// <summary>
         /// Returns null rather than an empty array when the key does not exist.
@@ -109,7 +129,8 @@ namespace RENROZA.OutlookDrop.Common.Utils
             if (registry == null)
                 return null;
 
-            return registry.GetSubKeyNames();
+            using (registry)
+                return registry.GetSubKeyNames();
         }
         /// <summary>
         /// Only controls tagged with a tag starting "CHECKBOX" have a stored value, and they must
