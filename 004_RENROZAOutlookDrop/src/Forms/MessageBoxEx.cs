@@ -28,8 +28,8 @@ namespace RENROZA.OutlookDrop.Forms
         internal global::DevExpress.XtraEditors.SimpleButton OkButton;
         
         /// <summary>
-        /// With isOKButtonOnly false all three buttons stay visible, and OK overlaps No at the same
-        /// location.
+        /// With isOKButtonOnly false only Yes and No are shown; OK, which shares No's location, is
+        /// hidden.
         /// </summary>
         internal MessageBoxEx(string messageText, bool isOKButtonOnly)
         {
@@ -41,6 +41,10 @@ namespace RENROZA.OutlookDrop.Forms
             {
                 this.NoButton.Visible = false;
                 this.YesButton.Visible = false;
+            }
+            else
+            {
+                this.OkButton.Visible = false;
             }
         }
         

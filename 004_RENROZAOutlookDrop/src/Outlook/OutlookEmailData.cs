@@ -75,8 +75,8 @@ namespace RENROZA.OutlookDrop.Outlook
             MessageItem oItemFromMsg = MapiUtils.GetItemFromMsgFile( filepath, false );
 
             item.SentOn = oItemFromMsg.SentOn;
-            // Sender is dereferenced directly, so a message with no sender fails here.
-            item.SenderAddress = oItemFromMsg.Sender.Address;
+            // A message with no sender, such as a draft, gives no sender address.
+            item.SenderAddress = oItemFromMsg.Sender != null ? oItemFromMsg.Sender.Address : null;
             // Recipients holds only the To line as one string; Cc and Bcc are not read.
             item.Recipients = oItemFromMsg.To;
             item.Subject = oItemFromMsg.Subject;

@@ -8,14 +8,14 @@ namespace RENROZA.OutlookDrop.Common.Utils
     public class Parser    
     {
         /// <summary>
-        /// Method for stripping out all but allowed chars - 1234567890+()-n/a,ext.extenSion: (/) [ \  | ] for phone numbers
+        /// Method for stripping out all but allowed chars - 1234567890+()-n/a,ext.extension: (/) [ \  | ] for phone numbers
         /// </summary>
         public static string StripCharsFromRawPhoneNumber(string Raw)
         {
 
             // Each character is lowered before lookup but copied in its original case. E.g.
             // "Ph#1x2" gives "1x2". A null Raw throws NullReferenceException.
-            string strAllowedChars = @"1234567890+()-n/a,ext.extenSion \/ []:";
+            string strAllowedChars = @"1234567890+()-n/a,ext.extension \/ []:";
 
             string strClean = string.Empty;
 
@@ -229,9 +229,8 @@ namespace RENROZA.OutlookDrop.Common.Utils
         /// </summary>
         public static string GetFileDateTime(DateTime dateTimeIn)
         {
-            // Parts are not zero-padded, so the length varies: month 1 gives "1", month 11 gives
-            // "11".
-            return string.Format("{0}{1}{2}{3}{4}{5}", dateTimeIn.Year
+            // Parts are zero-padded to a fixed length (yyyyMMddHHmmss), so names sort by time.
+            return string.Format("{0:0000}{1:00}{2:00}{3:00}{4:00}{5:00}", dateTimeIn.Year
                  , dateTimeIn.Month, dateTimeIn.Day, dateTimeIn.Hour, dateTimeIn.Minute, dateTimeIn.Second);
         }
     }
