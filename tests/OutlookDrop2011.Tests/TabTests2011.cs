@@ -4,12 +4,14 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Act.Framework.Contacts;
 using Act.Framework.CustomEntities;
 using Act.Framework.Opportunities;
 using Act.Shared.Collections;
 using Act.UI;
+using Act.UI.LayoutDesigner;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
@@ -193,6 +195,33 @@ namespace OutlookDrop.Tests
                     else new OutlookDropTabGroups(host.App, host.Manager, host.Helper);
                 });
                 Assert.Contains("set_DataType", stop.StackTrace);
+            }
+        }
+
+        // The layout handlers the tab hooked before it stopped still run: a layout of its kind going disposes the grid
+        // and its view, and the next layout event creates them anew, so the tab has a live grid again.
+        [Theory]
+        [InlineData("Companies", "LayoutChange", "LayoutModified", LayoutType.Panel, "Grid", "GridView")]
+        [InlineData("Groups", "LayoutLoading", "LayoutSaving", LayoutType.Group, "gridControl", "gridView")]
+        public void CompaniesAndGroups_LayoutGoneAndBack_HaveALiveGridAgain(string kind, string going, string coming, LayoutType type, string grid, string view)
+        {
+            using (Host2011 host = new Host2011())
+            {
+                Assert.Throws<ArgumentException>(() =>
+                {
+                    if (kind == "Companies") new OutlookDropTabCompanies(host.App, host.Manager, host.Helper);
+                    else new OutlookDropTabGroups(host.App, host.Manager, host.Helper);
+                });
+                Func<string, Delegate> hooked = name => (Delegate)typeof(ActApplicationState).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(host.App.State);
+                object tab = hooked(going).Target;
+                Func<string, object> field = name => tab.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(tab);
+                object oldView = field(view);
+
+                hooked(going).DynamicInvoke(new LayoutFileInfo(type));
+                hooked(coming).DynamicInvoke(new LayoutFileInfo(type));
+
+                Assert.False(((Control)field(grid)).IsDisposed);
+                Assert.NotSame(oldView, field(view));
             }
         }
     }
