@@ -195,9 +195,10 @@ namespace Act.Framework.CustomEntities
             return d;
         }
 
-        /// <summary>Removes the entity with its fields and rows.</summary>
+        /// <summary>Removes the entity with its fields and rows; only under the database lock.</summary>
         public void Remove(CustomEntityDescriptor descriptor)
         {
+            if (!fw.DatabaseConnection.IsLocked) throw new InvalidOperationException("The database is not locked.");
             fw.rows.RemoveAll(r => r.descriptor == descriptor);
             fw.descriptors.Remove(descriptor);
         }
@@ -325,7 +326,8 @@ namespace Act.Framework.Database
         public DatabaseLockReason Reason { get; private set; }
     }
 
-    /// <summary>The database lock: LockDatabase takes it and raises DatabaseLocked; UnlockDatabase releases it.</summary>
+    /// <summary>The database lock: LockDatabase asks for it and returns at once; the host grants it from its message loop
+    /// and then raises DatabaseLocked. UnlockDatabase releases it.</summary>
     public class DatabaseConnection
     {
         private DatabaseLockHandler locked;
@@ -336,8 +338,14 @@ namespace Act.Framework.Database
         public void LockDatabase(DatabaseLockReason reason)
         {
             if (IsLocked) throw new InvalidOperationException("The database is already locked.");
-            IsLocked = true;
-            if (locked != null) locked(this, new DatabaseLockInformation(reason));
+            System.Windows.Forms.Timer grant = new System.Windows.Forms.Timer { Interval = 1 };
+            grant.Tick += delegate
+            {
+                grant.Dispose();
+                IsLocked = true;
+                if (locked != null) locked(this, new DatabaseLockInformation(reason));
+            };
+            grant.Start();
         }
         public void UnlockDatabase() { IsLocked = false; }
         public void ReleaseLock() { UnlockDatabase(); }
