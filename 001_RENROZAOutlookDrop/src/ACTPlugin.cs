@@ -268,8 +268,8 @@ namespace RENROZA.OutlookDrop
 
                 actApplication.State.Layout.OnLayoutFinish -= new ActApplicationState.LayoutChangeHandler(hookLayout);
 
-                // hookLayout adds this handler on each matching view load, but it is removed only
-                // once here. Repeated loads leave extra copies subscribed.
+                // hookLayout removes this handler before adding it on each matching view load, so
+                // it is subscribed once and one removal here is enough.
                 actApplication.OnActivePanelChange -= new ActivePanelChange(hookEmbeddedForm);
 
                 if (sqlFunctions != null)
