@@ -837,9 +837,7 @@ namespace RENROZA.OutlookDrop.Controls
 
                     // file name; a name already taken gets a number, e.g. "mail (1).msg", so no
                     // earlier file is overwritten.
-                    string strFullOutlookPath = DataFolderPath + strOutlookFile;
-                    for (int n = 1; File.Exists(strFullOutlookPath); n++)
-                        strFullOutlookPath = DataFolderPath + Path.GetFileNameWithoutExtension(strOutlookFile) + " (" + n + ")" + Path.GetExtension(strOutlookFile);
+                    string strFullOutlookPath = Parser.GetFreeFilePath(strOutlookFile, name => DataFolderPath + name);
 
                     using (FileStream fsDest = File.Create(strFullOutlookPath))
                     {

@@ -668,9 +668,7 @@ namespace RENROZA.OutlookDrop.Controls
 					string fileName = Path.GetFileName(fileNames[i]);
 					if (string.IsNullOrEmpty(fileName) || fileName == "." || fileName == "..") continue;
 					MemoryStream content = contents[i];
-					string filePath = dataFolderPath + fileName;
-					for (int n = 1; File.Exists(filePath); n++)
-						filePath = dataFolderPath + Path.GetFileNameWithoutExtension(fileName) + " (" + n + ")" + Path.GetExtension(fileName);
+					string filePath = Common.Utils.Parser.GetFreeFilePath(fileName, name => dataFolderPath + name);
 					using (FileStream stream = File.Create(filePath))
 					{
 						content.WriteTo(stream);

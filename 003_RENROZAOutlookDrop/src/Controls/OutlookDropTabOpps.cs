@@ -514,9 +514,7 @@ namespace RENROZA.OutlookDrop.Controls
                     // part in it cannot place the file outside SavePath. A name already taken in
                     // the shared folder gets a number, e.g. "mail (1).msg", so no earlier file is
                     // overwritten.
-                    string strFilePath = Path.Combine(this.SavePath, Path.GetFileName(pSubject));
-                    for (int n = 1; File.Exists(strFilePath); n++)
-                        strFilePath = Path.Combine(this.SavePath, Path.GetFileNameWithoutExtension(pSubject) + " (" + n + ")" + Path.GetExtension(pSubject));
+                    string strFilePath = Parser.GetFreeFilePath(Path.GetFileName(pSubject), name => Path.Combine(this.SavePath, name));
 
                     using (FileStream fstream = File.Create(strFilePath))
                     {

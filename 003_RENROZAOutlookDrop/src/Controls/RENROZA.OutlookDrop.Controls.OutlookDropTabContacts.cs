@@ -427,10 +427,7 @@ namespace RENROZA.OutlookDrop.Controls {
                 while ((num < strArray.Length)) {
                     string item = strArray[num];
                     MemoryStream user = memoryStreamArray[num];
-                    string text = System.IO.Path.Combine(this.attachmentFolderPath, System.IO.Path.GetFileName(item));
-                    for (int n = 1; File.Exists(text); n = (n + 1)) {
-                        text = System.IO.Path.Combine(this.attachmentFolderPath, (System.IO.Path.GetFileNameWithoutExtension(item) + " (" + n + ")" + System.IO.Path.GetExtension(item)));
-                    }
+                    string text = RENROZA.OutlookDrop.Common.Utils.Parser.GetFreeFilePath(System.IO.Path.GetFileName(item), name => System.IO.Path.Combine(this.attachmentFolderPath, name));
                     this.pluginHelper.Logger.WriteLog(false, ("Debug >> OutlookDropTabContacts.AcceptDroppedFiles. filePathName = " + text), false);
                     using (FileStream fileStream = File.Create(text)) {
                         this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. Writing data in file.", false);

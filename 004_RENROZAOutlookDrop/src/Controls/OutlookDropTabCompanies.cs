@@ -823,13 +823,9 @@ namespace RENROZA.OutlookDrop.Controls
                 {
                     continue;
                 }
-                string filePath = this.OutlookFolderPath + filename;
                 // A name already in the drop folder gets a number, "name (1).msg", so an earlier
                 // dropped file is never overwritten.
-                for( int copy = 1; File.Exists( filePath ); copy++ )
-                {
-                    filePath = this.OutlookFolderPath + Path.GetFileNameWithoutExtension( filename ) + " (" + copy + ")" + Path.GetExtension( filename );
-                }
+                string filePath = Parser.GetFreeFilePath( filename, name => this.OutlookFolderPath + name );
                 // The stream is closed also when the write fails.
                 using( FileStream fileStream = File.Create( filePath ) )
                 {

@@ -632,8 +632,7 @@ namespace RENROZA.OutlookDrop.Controls
 
                     // A name already in the attachment folder gets a number, "name (1).msg", so an
                     // earlier dropped file is never overwritten.
-                    for (int copy = 1; File.Exists(filePath); copy++)
-                        filePath = GetAttachmentPath(Path.GetFileNameWithoutExtension(fileName) + " (" + copy + ")" + Path.GetExtension(fileName));
+                    filePath = Parser.GetFreeFilePath(fileName, GetAttachmentPath);
 
                     PluginHelper.Logger.WriteLog(false, StringTable.Lookup(336) + filePath, false);
                     using (FileStream fileStream = File.Create(filePath))

@@ -878,13 +878,9 @@ namespace RENROZA.OutlookDrop.Controls
                     }
                     // No separator is added here. The name is appended straight to the prefix
                     // built in InitializeExportFolder.
-                    string path = a.StringJoiner.Concat.Invoke(ExportFolder, fileName);
                     // A name already in the folder gets a number, "name (1).msg", so an earlier
                     // dropped file is never overwritten.
-                    for (int copy = 1; a.FileSystem.FileExists.Invoke(path); copy++)
-                    {
-                        path = a.StringJoiner.Concat.Invoke(ExportFolder, Path.GetFileNameWithoutExtension(fileName) + " (" + copy + ")" + Path.GetExtension(fileName));
-                    }
+                    string path = Parser.GetFreeFilePath(fileName, name => a.StringJoiner.Concat.Invoke(ExportFolder, name));
                     using (FileStream fileStream = a.FileCreator.Create.Invoke(path))
                     {
                         a.StreamCopier.Copy.Invoke(contents[i], fileStream);

@@ -468,10 +468,9 @@ namespace RENROZA.OutlookDrop.Controls
                     string filename = Path.GetFileName(filenames[fileIndex]);
                     MemoryStream filestream = filestreams[fileIndex];
 
-                    string fullPathname = string.Concat(AttachmentFolder, filename);
                     // A name already in the folder gets a number, "name (1).msg", so an earlier
                     // dropped file is never overwritten.
-                    for (int copy = 1; File.Exists(fullPathname); copy++) fullPathname = string.Concat(AttachmentFolder, Path.GetFileNameWithoutExtension(filename), " (", copy, ")", Path.GetExtension(filename));
+                    string fullPathname = Parser.GetFreeFilePath(filename, name => string.Concat(AttachmentFolder, name));
 
                     // Writes the whole memory stream to the new file and closes it (also when the
                     // write fails) before the link is made, so the file is complete when saveFile

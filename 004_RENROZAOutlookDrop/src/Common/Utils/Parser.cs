@@ -233,5 +233,18 @@ namespace RENROZA.OutlookDrop.Common.Utils
             return string.Format("{0:0000}{1:00}{2:00}{3:00}{4:00}{5:00}", dateTimeIn.Year
                  , dateTimeIn.Month, dateTimeIn.Day, dateTimeIn.Hour, dateTimeIn.Minute, dateTimeIn.Second);
         }
+
+        /// <summary>
+        /// The path pathOf gives for fileName, or, when a file is already there, for
+        /// "name (1).ext", "name (2).ext" and so on, the first that is free. A dropped file thus
+        /// never overwrites an earlier one of the same name.
+        /// </summary>
+        public static string GetFreeFilePath(string fileName, Func<string, string> pathOf)
+        {
+            string path = pathOf(fileName);
+            for (int n = 1; System.IO.File.Exists(path); n++)
+                path = pathOf(System.IO.Path.GetFileNameWithoutExtension(fileName) + " (" + n + ")" + System.IO.Path.GetExtension(fileName));
+            return path;
+        }
     }
 }
