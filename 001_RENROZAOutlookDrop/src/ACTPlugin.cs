@@ -118,12 +118,11 @@ namespace RENROZA.OutlookDrop
         }
 
         /// <summary>
-        /// This overload takes no arguments and is not a host event handler. It builds the command
-        /// loader and the SQL helper for the database that was just opened. It runs only after the
-        /// subscription to the loader's members has been set up, and sqlFunctions must exist before
-        /// it is handed to actPluginHelper.SQLFunctions.
+        /// Builds the command loader and the SQL helper for the database that was just opened. It
+        /// runs only after the subscription to the loader's members has been set up, and
+        /// sqlFunctions must exist before it is handed to actPluginHelper.SQLFunctions.
         /// </summary>
-        private void OnDatabaseChanged()
+        private void createSQLFunctions()
         {
             commandLoader = getCmdLoader();
 
@@ -158,16 +157,16 @@ namespace RENROZA.OutlookDrop
         }
 
         /// <summary>
-        /// Picks the supporting file whose lowercased dashboard name matches ACTTable.CampaignsTab.
+        /// Picks the supporting file whose lowercased dashboard name matches ACTTable.DashboardName.
         /// If several files match, the last one wins. If none match, dashboardFile keeps its
         /// earlier value.
         /// </summary>
-        private void startLayoutFileInfo()
+        private void findDashboardFile()
         {
             foreach (DashboardFileInfo info in actApplication.Databases.GetSupportingFilesInfo())
             {
                 string fn = info.dashboardName.ToLower();
-                if (Utils.compareString(fn, ACTTable.CampaignsTab))
+                if (Utils.compareString(fn, ACTTable.DashboardName))
                 {
                     dashboardFile = info;
                 }
@@ -201,8 +200,8 @@ namespace RENROZA.OutlookDrop
         /// </summary>
         private void OnDatabaseChanged(object sender, EventArgs e)
         {
-            ACTTable opportunityAct_OutlookDropTable = new ACTTable(this.actApplication.ActFramework);
-            CustomEntityData ed = opportunityAct_OutlookDropTable.GetEntityData();
+            ACTTable outlookDropTable = new ACTTable(this.actApplication.ActFramework);
+            CustomEntityData ed = outlookDropTable.GetEntityData();
             if (ed == null)
             {
                 return;
@@ -224,21 +223,20 @@ namespace RENROZA.OutlookDrop
                     this.subEntityManager = CustomSubEntityManager<CSE_CLASS>.GetCustomSubEntityManager(this.actApplication.Databases.Current.Lookups.GetCustomEntityDescriptors(), entityDescriptor);
                     // Order matters here. The command loader and sqlFunctions must exist before
                     // they are handed on, and subEntityManager must be set before GetEntityTable.
-                    OnDatabaseChanged();
+                    createSQLFunctions();
                     actPluginHelper.SQLFunctions = sqlFunctions;
 
-                    GetEntityTable();
                     actPluginHelper.htCustomEntityFields = GetEntityTable();
-                    Common.Utils.ErrorData sqlerr = opportunityAct_OutlookDropTable.SQLerrorData;
+                    Common.Utils.ErrorData sqlerr = outlookDropTable.SQLerrorData;
 
                     // Setup SQL errors only produce a warning. Loading continues and
-                    // startLayoutFileInfo still runs.
+                    // findDashboardFile still runs.
                     if (Utils.isErrorData(sqlerr))
                     {
                         MessageBox.Show(Stringtable.setErrorData(Resource.SQL_not_run, AppInfo.AppnameShort, Utils.getErrorData(sqlerr)), Stringtable.setString(AppInfo.AppnameShort, Resource.Warning), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
 
-                    startLayoutFileInfo();
+                    findDashboardFile();
                 }
             }
             catch (Exception ex)
@@ -333,7 +331,7 @@ namespace RENROZA.OutlookDrop
                 actApplication.OnActivePanelChange -= new ActivePanelChange(hookEmbeddedForm);
                 actApplication.OnActivePanelChange += new ActivePanelChange(hookEmbeddedForm);
             }
-            else if (Utils.compareString(fn, ACTTable.OpportunityForm))
+            else if (Utils.compareString(fn, ACTTable.OpportunityDetailView))
             {
                 if (Utils.getForm(form) is IOpportunityDetailView && !oppsShown)
                 {
@@ -414,15 +412,15 @@ namespace RENROZA.OutlookDrop
                 if (form is IGroupDetailView)
                 {
                     // Create a new tabpage.
-                    TabPage tabCampaigns = new TabPage(Resource.Campaigns);
+                    TabPage tabPage = new TabPage(Resource.TabCaption);
                     // Create controls and add to form here
                     groupsTab = new OutlookDropTabGroups(actApplication, subEntityManager, actPluginHelper);
                     
                     groupsTab.Dock = System.Windows.Forms.DockStyle.Fill;
-                    tabCampaigns.Controls.Add(groupsTab);
+                    tabPage.Controls.Add(groupsTab);
                     // The control fills the tab page and is added before the page reaches the
                     // form.
-                    form.AddPersonalTab(tabCampaigns);
+                    form.AddPersonalTab(tabPage);
                     groupsShown = true;
                 }
             }
@@ -436,12 +434,12 @@ namespace RENROZA.OutlookDrop
                 if (form is IOpportunityDetailView)
                 {
                     // Create a new tabpage.
-                    TabPage tabCampaigns = new TabPage(Resource.Campaigns);
+                    TabPage tabPage = new TabPage(Resource.TabCaption);
                     // Create controls and add to form here
                     oppsTab = new OutlookDropTabOpps(actApplication, subEntityManager, actPluginHelper);
                     oppsTab.Dock = System.Windows.Forms.DockStyle.Fill;
-                    tabCampaigns.Controls.Add(oppsTab);
-                    form.AddPersonalTab(tabCampaigns);
+                    tabPage.Controls.Add(oppsTab);
+                    form.AddPersonalTab(tabPage);
                     oppsShown = true;
                 }
             }
@@ -456,12 +454,12 @@ namespace RENROZA.OutlookDrop
                 if (form is ICompanyDetailView)
                 {
                     // Create a new tabpage.
-                    TabPage tabCampaigns = new TabPage(Resource.Campaigns);
+                    TabPage tabPage = new TabPage(Resource.TabCaption);
                     // Create controls and add to form here
                     companiesTab = new OutlookDropTabCompanies(actApplication, subEntityManager, actPluginHelper);
                     companiesTab.Dock = System.Windows.Forms.DockStyle.Fill;
-                    tabCampaigns.Controls.Add(companiesTab);
-                    form.AddPersonalTab(tabCampaigns);
+                    tabPage.Controls.Add(companiesTab);
+                    form.AddPersonalTab(tabPage);
                     companiesShown = true;
                 }
             }
@@ -476,12 +474,12 @@ namespace RENROZA.OutlookDrop
                 if (form is IContactDetailView)
                 {
                     // Create a new tabpage.
-                    TabPage tabCampaigns = new TabPage(Resource.Campaigns);
+                    TabPage tabPage = new TabPage(Resource.TabCaption);
                     // Create controls and add to form here
                     contactsTab = new OutlookDropTabContacts(actApplication, subEntityManager, actPluginHelper);
                     contactsTab.Dock = System.Windows.Forms.DockStyle.Fill;
-                    tabCampaigns.Controls.Add(contactsTab);
-                    form.AddPersonalTab(tabCampaigns);
+                    tabPage.Controls.Add(contactsTab);
+                    form.AddPersonalTab(tabPage);
                     contactsShown = true;
                 }
             }
@@ -505,10 +503,10 @@ namespace RENROZA.OutlookDrop
         {
             Personal personal = actApplication.Databases.Current.Lookups.personal;
 
-            object record_mgr = personal.GetType().GetField("recordManager", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(personal);
+            object recordManager = personal.GetType().GetField("recordManager", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(personal);
 
-            object ld = record_mgr.GetType().GetField("_cmds", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(record_mgr);
-            return ld as CommandLoader;
+            object cmds = recordManager.GetType().GetField("_cmds", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(recordManager);
+            return cmds as CommandLoader;
         }
     }
 }

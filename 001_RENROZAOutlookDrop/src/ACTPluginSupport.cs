@@ -76,10 +76,7 @@ namespace RENROZA.OutlookDrop
     {
         internal static string SQL_not_run = "{0}: the database SQL could not be run." + Environment.NewLine + "{1}";
         internal static string Warning = "Warning";
-        /// <summary>
-        /// Caption of the tab page added to each detail view.
-        /// </summary>
-        internal static string Campaigns = "Outlook Drop";
+        internal static string TabCaption = "Outlook Drop";
     }
 }
 
@@ -92,11 +89,11 @@ namespace RENROZA.OutlookDrop.ACT
     public partial class ACTTable
     {
         public static string actApp_connection_error = "No valid licence was found. Outlook Drop is not loaded.";
-        public static string CampaignsTab = "outlookdrop";
+        public static string DashboardName = "outlookdrop";
         public static string ContactDetailView = "ContactDetailView";
         public static string CompanyDetailView = "CompanyDetailView";
         public static string GroupDetailView = "GroupDetailView";
-        public static string OpportunityForm = "OpportunityDetailView";
+        public static string OpportunityDetailView = "OpportunityDetailView";
         public static string GroupView = "Groups";
         public static string CompanyView = "Companies";
         public static string ContactView = "Contacts";
