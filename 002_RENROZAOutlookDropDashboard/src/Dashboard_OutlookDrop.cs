@@ -87,10 +87,10 @@ namespace RENROZA.OutlookDrop.Dashboard
         internal DataTable Data;
 
 
-        internal CheckEdit ShowNamesCheck;
-        internal CheckEdit ShowTasksCheck;
-        internal CheckEdit ShowContactsCheck;
-        internal CheckEdit ShowNotesCheck;
+        internal CheckEdit InsuranceCheck;
+        internal CheckEdit InsuranceBuildCheck;
+        internal CheckEdit ResidenceCheck;
+        internal CheckEdit ResidenceBuildCheck;
         internal SimpleButton ExportButton;
 
         internal bool ShowNotes;
@@ -142,10 +142,10 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.LookAndFeel = new DefaultLookAndFeel(this.Components);
             this.ButtonPanel = new Panel();
             this.ExportButton = new SimpleButton();
-            this.ShowNamesCheck = new CheckEdit();
-            this.ShowTasksCheck = new CheckEdit();
-            this.ShowContactsCheck = new CheckEdit();
-            this.ShowNotesCheck = new CheckEdit();
+            this.InsuranceCheck = new CheckEdit();
+            this.InsuranceBuildCheck = new CheckEdit();
+            this.ResidenceCheck = new CheckEdit();
+            this.ResidenceBuildCheck = new CheckEdit();
             this.PreferencesButton = new SimpleButton();
             this.DeleteButton = new SimpleButton();
             this.GridPanel = new Panel();
@@ -154,10 +154,10 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.HeaderPanel.SuspendLayout();
             this.Logo.Properties.BeginInit();
             this.ButtonPanel.SuspendLayout();
-            this.ShowNamesCheck.Properties.BeginInit();
-            this.ShowTasksCheck.Properties.BeginInit();
-            this.ShowContactsCheck.Properties.BeginInit();
-            this.ShowNotesCheck.Properties.BeginInit();
+            this.InsuranceCheck.Properties.BeginInit();
+            this.InsuranceBuildCheck.Properties.BeginInit();
+            this.ResidenceCheck.Properties.BeginInit();
+            this.ResidenceBuildCheck.Properties.BeginInit();
             this.GridPanel.SuspendLayout();
             this.Grid.BeginInit();
             this.DataView.BeginInit();
@@ -180,10 +180,10 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.LookAndFeel.LookAndFeel.SkinName = "Darkroom";
             this.ButtonPanel.BorderStyle = BorderStyle.FixedSingle;
             this.ButtonPanel.Controls.Add(this.ExportButton);
-            this.ButtonPanel.Controls.Add(this.ShowNamesCheck);
-            this.ButtonPanel.Controls.Add(this.ShowTasksCheck);
-            this.ButtonPanel.Controls.Add(this.ShowContactsCheck);
-            this.ButtonPanel.Controls.Add(this.ShowNotesCheck);
+            this.ButtonPanel.Controls.Add(this.InsuranceCheck);
+            this.ButtonPanel.Controls.Add(this.InsuranceBuildCheck);
+            this.ButtonPanel.Controls.Add(this.ResidenceCheck);
+            this.ButtonPanel.Controls.Add(this.ResidenceBuildCheck);
             this.ButtonPanel.Controls.Add(this.PreferencesButton);
             this.ButtonPanel.Controls.Add(this.DeleteButton);
             this.ButtonPanel.Dock = DockStyle.Top;
@@ -198,34 +198,34 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.ExportButton.TabIndex = 13;
             this.ExportButton.Text = "Go To Selected";
             this.ExportButton.Click += new EventHandler(this.btnExport_Click);
-            this.ShowNamesCheck.Location = new Point(0xfd, 0x19);
-            this.ShowNamesCheck.Name = "ceIns1";
-            this.ShowNamesCheck.Properties.Caption = "Count INS";
-            this.ShowNamesCheck.Size = new Size(0x80, 0x13);
-            this.ShowNamesCheck.TabIndex = 12;
-            this.ShowNamesCheck.Tag = "ShowNames";
-            this.ShowNamesCheck.CheckedChanged += new EventHandler(this.ShowNamesCheck_CheckedChanged);
-            this.ShowTasksCheck.Location = new Point(0xfd, 4);
-            this.ShowTasksCheck.Name = "ceIns2";
-            this.ShowTasksCheck.Properties.Caption = "Count INS (on build)";
-            this.ShowTasksCheck.Size = new Size(0x80, 0x13);
-            this.ShowTasksCheck.TabIndex = 11;
-            this.ShowTasksCheck.Tag = "ShowTasks";
-            this.ShowTasksCheck.CheckedChanged += new EventHandler(this.ShowTasksCheck_CheckedChanged);
-            this.ShowContactsCheck.Location = new Point(0x85, 0x19);
-            this.ShowContactsCheck.Name = "ceRes1";
-            this.ShowContactsCheck.Properties.Caption = "Count RES";
-            this.ShowContactsCheck.Size = new Size(0x72, 0x13);
-            this.ShowContactsCheck.TabIndex = 10;
-            this.ShowContactsCheck.Tag = "ShowContacts";
-            this.ShowContactsCheck.CheckedChanged += new EventHandler(this.ShowContactsCheck_CheckedChanged);
-            this.ShowNotesCheck.Location = new Point(0x85, 4);
-            this.ShowNotesCheck.Name = "ceRes2";
-            this.ShowNotesCheck.Properties.Caption = "Count RES (on build)";
-            this.ShowNotesCheck.Size = new Size(0x72, 0x13);
-            this.ShowNotesCheck.TabIndex = 9;
-            this.ShowNotesCheck.Tag = "ShowNotes";
-            this.ShowNotesCheck.CheckedChanged += new EventHandler(this.ShowNotesCheck_CheckedChanged);
+            this.InsuranceCheck.Location = new Point(0xfd, 0x19);
+            this.InsuranceCheck.Name = "ceIns1";
+            this.InsuranceCheck.Properties.Caption = "Count INS";
+            this.InsuranceCheck.Size = new Size(0x80, 0x13);
+            this.InsuranceCheck.TabIndex = 12;
+            this.InsuranceCheck.Tag = "ShowNames";
+            this.InsuranceCheck.CheckedChanged += new EventHandler(this.ShowNamesCheck_CheckedChanged);
+            this.InsuranceBuildCheck.Location = new Point(0xfd, 4);
+            this.InsuranceBuildCheck.Name = "ceIns2";
+            this.InsuranceBuildCheck.Properties.Caption = "Count INS (on build)";
+            this.InsuranceBuildCheck.Size = new Size(0x80, 0x13);
+            this.InsuranceBuildCheck.TabIndex = 11;
+            this.InsuranceBuildCheck.Tag = "ShowTasks";
+            this.InsuranceBuildCheck.CheckedChanged += new EventHandler(this.ShowTasksCheck_CheckedChanged);
+            this.ResidenceCheck.Location = new Point(0x85, 0x19);
+            this.ResidenceCheck.Name = "ceRes1";
+            this.ResidenceCheck.Properties.Caption = "Count RES";
+            this.ResidenceCheck.Size = new Size(0x72, 0x13);
+            this.ResidenceCheck.TabIndex = 10;
+            this.ResidenceCheck.Tag = "ShowContacts";
+            this.ResidenceCheck.CheckedChanged += new EventHandler(this.ShowContactsCheck_CheckedChanged);
+            this.ResidenceBuildCheck.Location = new Point(0x85, 4);
+            this.ResidenceBuildCheck.Name = "ceRes2";
+            this.ResidenceBuildCheck.Properties.Caption = "Count RES (on build)";
+            this.ResidenceBuildCheck.Size = new Size(0x72, 0x13);
+            this.ResidenceBuildCheck.TabIndex = 9;
+            this.ResidenceBuildCheck.Tag = "ShowNotes";
+            this.ResidenceBuildCheck.CheckedChanged += new EventHandler(this.ShowNotesCheck_CheckedChanged);
             this.PreferencesButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.PreferencesButton.Location = new Point(0x383, 5);
             this.PreferencesButton.Name = "btnExport";
@@ -275,10 +275,10 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.HeaderPanel.ResumeLayout(false);
             this.Logo.Properties.EndInit();
             this.ButtonPanel.ResumeLayout(false);
-            this.ShowNamesCheck.Properties.EndInit();
-            this.ShowTasksCheck.Properties.EndInit();
-            this.ShowContactsCheck.Properties.EndInit();
-            this.ShowNotesCheck.Properties.EndInit();
+            this.InsuranceCheck.Properties.EndInit();
+            this.InsuranceBuildCheck.Properties.EndInit();
+            this.ResidenceCheck.Properties.EndInit();
+            this.ResidenceBuildCheck.Properties.EndInit();
             this.GridPanel.ResumeLayout(false);
             this.Grid.EndInit();
             this.DataView.EndInit();
@@ -387,10 +387,10 @@ namespace RENROZA.OutlookDrop.Dashboard
 
             // Restores each box from the setting under its Tag, defaulting to false. Setting
             // Checked fires CheckedChanged, which writes the value back under the same Tag key.
-            this.ShowNames = get_params(this.ShowNamesCheck);
-            this.ShowContacts = get_params(this.ShowContactsCheck);
-            this.ShowNotes = get_params(this.ShowNotesCheck);
-            this.ShowTasks = get_params(this.ShowTasksCheck);
+            this.ShowNames = get_params(this.InsuranceCheck);
+            this.ShowContacts = get_params(this.ResidenceCheck);
+            this.ShowNotes = get_params(this.ResidenceBuildCheck);
+            this.ShowTasks = get_params(this.InsuranceBuildCheck);
 
 
             displayToolpop();
@@ -712,7 +712,7 @@ namespace RENROZA.OutlookDrop.Dashboard
 
         private void ShowNotesCheck_CheckedChanged(object sender, EventArgs e)
         {
-            this.ShowNotes = set_params(this.ShowNotesCheck);
+            this.ShowNotes = set_params(this.ResidenceBuildCheck);
             if (!IsLoading)
             {
                 displayToolpop();
@@ -721,7 +721,7 @@ namespace RENROZA.OutlookDrop.Dashboard
 
         private void ShowContactsCheck_CheckedChanged(object sender, EventArgs e)
         {
-            this.ShowContacts = set_params(this.ShowContactsCheck);
+            this.ShowContacts = set_params(this.ResidenceCheck);
             if (!IsLoading)
             {
                 displayToolpop();
@@ -730,7 +730,7 @@ namespace RENROZA.OutlookDrop.Dashboard
 
         private void ShowTasksCheck_CheckedChanged(object sender, EventArgs e)
         {
-            this.ShowTasks = set_params(this.ShowTasksCheck);
+            this.ShowTasks = set_params(this.InsuranceBuildCheck);
             if (!IsLoading)
             {
                 displayToolpop();
@@ -739,7 +739,7 @@ namespace RENROZA.OutlookDrop.Dashboard
 
         private void ShowNamesCheck_CheckedChanged(object sender, EventArgs e)
         {
-            this.ShowNames = set_params(this.ShowNamesCheck);
+            this.ShowNames = set_params(this.InsuranceCheck);
             if (!IsLoading)
             {
                 displayToolpop();

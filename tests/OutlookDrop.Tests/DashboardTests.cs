@@ -130,14 +130,14 @@ namespace OutlookDrop.Tests
         {
             Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(AppInfo.RegPath, false);
             Dashboard_OutlookDrop first = Connect();
-            Dialogs.Run(() => first.ShowContactsCheck.Checked = true, f => Dialogs.Close(f, DialogResult.OK));
+            Dialogs.Run(() => first.ResidenceCheck.Checked = true, f => Dialogs.Close(f, DialogResult.OK));
             Assert.Single(Dialogs.Seen); // the load it started ended in its error message
 
             Dashboard_OutlookDrop second = Connect();
 
-            Assert.True(second.ShowContactsCheck.Checked);
+            Assert.True(second.ResidenceCheck.Checked);
             Assert.True(second.ShowContacts);
-            Assert.False(second.ShowNamesCheck.Checked);
+            Assert.False(second.InsuranceCheck.Checked);
         }
 
         [Fact]
