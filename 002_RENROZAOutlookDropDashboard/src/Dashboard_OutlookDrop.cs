@@ -93,10 +93,10 @@ namespace RENROZA.OutlookDrop.Dashboard
         internal CheckEdit ResidenceBuildCheck;
         internal SimpleButton ExportButton;
 
-        internal bool ShowNotes;
-        internal bool ShowContacts;
-        internal bool ShowTasks;
-        internal bool ShowNames;
+        internal bool ShowResidenceBuild;
+        internal bool ShowResidence;
+        internal bool ShowInsuranceBuild;
+        internal bool ShowInsurance;
 
         private static Act.Shared.Diagnostics.TraceSwitch TraceSwitch
         {
@@ -387,10 +387,10 @@ namespace RENROZA.OutlookDrop.Dashboard
 
             // Restores each box from the setting under its Tag, defaulting to false. Setting
             // Checked fires CheckedChanged, which writes the value back under the same Tag key.
-            this.ShowNames = get_params(this.InsuranceCheck);
-            this.ShowContacts = get_params(this.ResidenceCheck);
-            this.ShowNotes = get_params(this.ResidenceBuildCheck);
-            this.ShowTasks = get_params(this.InsuranceBuildCheck);
+            this.ShowInsurance = get_params(this.InsuranceCheck);
+            this.ShowResidence = get_params(this.ResidenceCheck);
+            this.ShowResidenceBuild = get_params(this.ResidenceBuildCheck);
+            this.ShowInsuranceBuild = get_params(this.InsuranceBuildCheck);
 
 
             displayToolpop();
@@ -600,7 +600,7 @@ namespace RENROZA.OutlookDrop.Dashboard
                     // The first enabled group replaces Data with its own result set, and later
                     // groups merge into it. The groups' result sets are combined this way into one
                     // table for the grid.
-                    if (ShowNames)
+                    if (ShowInsurance)
                     {
                         DataReturn res = ACCESS.go(this.PluginHelper, selectFormType(EntityType.Insurance));
                         if (res.inError())
@@ -613,7 +613,7 @@ namespace RENROZA.OutlookDrop.Dashboard
 
                         Data = res.getDataSet();
                     }
-                    if (ShowContacts)
+                    if (ShowResidence)
                     {
                         DataReturn res = ACCESS.go(this.PluginHelper, selectFormType(EntityType.Residence));
                         if (res.inError())
@@ -631,7 +631,7 @@ namespace RENROZA.OutlookDrop.Dashboard
                             Data.Merge(res.getDataSet());
                         }
                     }
-                    if (ShowNotes)
+                    if (ShowResidenceBuild)
                     {
                         DataReturn res = ACCESS.go(this.PluginHelper, selectFormType(EntityType.ResidenceBuild));
                         if (res.inError())
@@ -649,7 +649,7 @@ namespace RENROZA.OutlookDrop.Dashboard
                             Data.Merge(res.getDataSet());
                         }
                     }
-                    if (ShowTasks)
+                    if (ShowInsuranceBuild)
                     {
                         DataReturn res = ACCESS.go(this.PluginHelper, selectFormType(EntityType.InsuranceBuild));
                         if (res.inError())
@@ -712,7 +712,7 @@ namespace RENROZA.OutlookDrop.Dashboard
 
         private void ShowNotesCheck_CheckedChanged(object sender, EventArgs e)
         {
-            this.ShowNotes = set_params(this.ResidenceBuildCheck);
+            this.ShowResidenceBuild = set_params(this.ResidenceBuildCheck);
             if (!IsLoading)
             {
                 displayToolpop();
@@ -721,7 +721,7 @@ namespace RENROZA.OutlookDrop.Dashboard
 
         private void ShowContactsCheck_CheckedChanged(object sender, EventArgs e)
         {
-            this.ShowContacts = set_params(this.ResidenceCheck);
+            this.ShowResidence = set_params(this.ResidenceCheck);
             if (!IsLoading)
             {
                 displayToolpop();
@@ -730,7 +730,7 @@ namespace RENROZA.OutlookDrop.Dashboard
 
         private void ShowTasksCheck_CheckedChanged(object sender, EventArgs e)
         {
-            this.ShowTasks = set_params(this.InsuranceBuildCheck);
+            this.ShowInsuranceBuild = set_params(this.InsuranceBuildCheck);
             if (!IsLoading)
             {
                 displayToolpop();
@@ -739,7 +739,7 @@ namespace RENROZA.OutlookDrop.Dashboard
 
         private void ShowNamesCheck_CheckedChanged(object sender, EventArgs e)
         {
-            this.ShowNames = set_params(this.InsuranceCheck);
+            this.ShowInsurance = set_params(this.InsuranceCheck);
             if (!IsLoading)
             {
                 displayToolpop();

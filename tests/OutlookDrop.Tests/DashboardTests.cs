@@ -136,7 +136,7 @@ namespace OutlookDrop.Tests
             Dashboard_OutlookDrop second = Connect();
 
             Assert.True(second.ResidenceCheck.Checked);
-            Assert.True(second.ShowContacts);
+            Assert.True(second.ShowResidence);
             Assert.False(second.InsuranceCheck.Checked);
         }
 
