@@ -350,10 +350,10 @@ namespace RENROZA.OutlookDrop.Dashboard
 
             if (this.Application != null)
             {
-                updateForm();
+                findPluginHelper();
             }
 
-            // Without the helper found by updateForm, the control never subscribes to refresh
+            // Without the helper found by findPluginHelper, the control never subscribes to refresh
             // events and never loads the entity manager, so IsReady stays false and the panel
             // disposes itself on Display.
             if (!this.HelperFound)
@@ -397,7 +397,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             IsLoading = false;
         }
 
-        private void updateForm()
+        private void findPluginHelper()
         {
             this.HelperFound = false;
 
