@@ -393,7 +393,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.ShowInsuranceBuild = get_params(this.InsuranceBuildCheck);
 
 
-            displayToolpop();
+            reloadGrid();
             IsLoading = false;
         }
 
@@ -424,7 +424,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             }
         }
 
-        private void displayToolpop()
+        private void reloadGrid()
         {
             fillGrid();
         }
@@ -435,7 +435,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             // refreshes on other entities leave the grid as it was.
             if (this.Application.ActiveEntityName.Equals("Task"))
             {
-                displayToolpop();
+                reloadGrid();
             }
         }
 
@@ -715,7 +715,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.ShowResidenceBuild = set_params(this.ResidenceBuildCheck);
             if (!IsLoading)
             {
-                displayToolpop();
+                reloadGrid();
             }
         }
 
@@ -724,7 +724,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.ShowResidence = set_params(this.ResidenceCheck);
             if (!IsLoading)
             {
-                displayToolpop();
+                reloadGrid();
             }
         }
 
@@ -733,7 +733,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.ShowInsuranceBuild = set_params(this.InsuranceBuildCheck);
             if (!IsLoading)
             {
-                displayToolpop();
+                reloadGrid();
             }
         }
 
@@ -742,7 +742,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.ShowInsurance = set_params(this.InsuranceCheck);
             if (!IsLoading)
             {
-                displayToolpop();
+                reloadGrid();
             }
         }
 
