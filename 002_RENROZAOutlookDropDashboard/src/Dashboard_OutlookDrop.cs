@@ -464,28 +464,28 @@ namespace RENROZA.OutlookDrop.Dashboard
             {
                 // FocusedRowHandle with no focused row yields null here, and the method returns
                 // without prompting.
-                object obj = this.DataView.GetRowCellValue(this.DataView.FocusedRowHandle, ("RowID"));
-                if (obj == null)
+                object rowId = this.DataView.GetRowCellValue(this.DataView.FocusedRowHandle, ("RowID"));
+                if (rowId == null)
                 {
                     return;
                 }
 
-                Guid[] rg = { (Guid)obj };
+                Guid[] ids = { (Guid)rowId };
 
                 // Looks the record up again by its RowID Guid so the prompt and the delete work on
-                // the live entity. If nothing comes back, z[0] throws and the catch below only
+                // the live entity. If nothing comes back, drops[0] throws and the catch below only
                 // logs it.
-                CustomEntityList<CSE_CLASS> z = this.EntityManager.GetCustomEntities(null, rg);
+                CustomEntityList<CSE_CLASS> drops = this.EntityManager.GetCustomEntities(null, ids);
 
-                string opid = Helper.makeString(z[0].ID, "");
-                string userName = Helper.makeString(z[0].Fields["carrierExists", FieldNameType.DisplayName], "");
+                string opid = Helper.makeString(drops[0].ID, "");
+                string userName = Helper.makeString(drops[0].Fields["carrierExists", FieldNameType.DisplayName], "");
 
                 string msgtext = string.Format("Are you sure to delete object {0}, created by {1}", opid, userName);
                 // Pokazujemem pitanje potvrde (Yes/No dugmice)
                 if (MessageBox.Show("" + msgtext, AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
                     // Kod za brisanje objekta
-                    this.EntityManager.Delete(z[0]);
+                    this.EntityManager.Delete(drops[0]);
 
                     // Reloads from the queries instead of removing the grid row, so the list
                     // matches what is stored.
@@ -561,8 +561,8 @@ namespace RENROZA.OutlookDrop.Dashboard
             {
                 // The RowID cell is turned into a string and back into a Guid; an empty or
                 // malformed value throws a FormatException that the catch only logs.
-                Guid[] rg = { new Guid(Helper.makeString(this.DataView.GetRowCellValue(this.DataView.FocusedRowHandle, ("RowID")))) };
-                string path = Helper.makeString(this.EntityManager.GetCustomEntities(null, rg)[0].Fields["fromEmail", FieldNameType.DisplayName], "");
+                Guid[] ids = { new Guid(Helper.makeString(this.DataView.GetRowCellValue(this.DataView.FocusedRowHandle, ("RowID")))) };
+                string path = Helper.makeString(this.EntityManager.GetCustomEntities(null, ids)[0].Fields["fromEmail", FieldNameType.DisplayName], "");
                 // An empty "fromEmail" field means there is nothing to open, so the user is told
                 // instead of passing an empty path to Process.Start.
                 if (string.Equals(path, ""))
