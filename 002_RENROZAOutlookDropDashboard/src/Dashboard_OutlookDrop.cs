@@ -464,7 +464,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             {
                 // FocusedRowHandle with no focused row yields null here, and the method returns
                 // without prompting.
-                object rowId = this.DataView.GetRowCellValue(this.DataView.FocusedRowHandle, ("RowID"));
+                object rowId = this.DataView.GetRowCellValue(this.DataView.FocusedRowHandle, "RowID");
                 if (rowId == null)
                 {
                     return;
@@ -482,7 +482,7 @@ namespace RENROZA.OutlookDrop.Dashboard
 
                 string msgtext = string.Format("Are you sure to delete object {0}, created by {1}", opid, userName);
                 // Pokazujemem pitanje potvrde (Yes/No dugmice)
-                if (MessageBox.Show("" + msgtext, AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
+                if (MessageBox.Show(msgtext, AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
                     // Kod za brisanje objekta
                     this.EntityManager.Delete(drops[0]);
@@ -561,7 +561,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             {
                 // The RowID cell is turned into a string and back into a Guid; an empty or
                 // malformed value throws a FormatException that the catch only logs.
-                Guid[] ids = { new Guid(Helper.makeString(this.DataView.GetRowCellValue(this.DataView.FocusedRowHandle, ("RowID")))) };
+                Guid[] ids = { new Guid(Helper.makeString(this.DataView.GetRowCellValue(this.DataView.FocusedRowHandle, "RowID"))) };
                 string path = Helper.makeString(this.EntityManager.GetCustomEntities(null, ids)[0].Fields["fromEmail", FieldNameType.DisplayName], "");
                 // An empty "fromEmail" field means there is nothing to open, so the user is told
                 // instead of passing an empty path to Process.Start.
@@ -763,7 +763,7 @@ namespace RENROZA.OutlookDrop.Dashboard
         private void btnExport_Click(object sender, EventArgs e)
         {
             SaveFileDialog resultFile = new SaveFileDialog();
-            resultFile.Filter = string.Concat("Excel Output| *.xlsx");
+            resultFile.Filter = "Excel Output| *.xlsx";
             if (DialogResult.Cancel == resultFile.ShowDialog())
             {
                 return;
@@ -789,7 +789,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             }
             catch (Exception ex)
             {
-                MessageBox.Show("" + ex.Message, AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(ex.Message, AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return;
             }
 
