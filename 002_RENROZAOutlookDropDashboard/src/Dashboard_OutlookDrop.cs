@@ -762,9 +762,9 @@ namespace RENROZA.OutlookDrop.Dashboard
 
         private void btnExport_Click(object sender, EventArgs e)
         {
-            SaveFileDialog resultFile = new SaveFileDialog();
-            resultFile.Filter = "Excel Output| *.xlsx";
-            if (DialogResult.Cancel == resultFile.ShowDialog())
+            SaveFileDialog saveDialog = new SaveFileDialog();
+            saveDialog.Filter = "Excel Output| *.xlsx";
+            if (DialogResult.Cancel == saveDialog.ShowDialog())
             {
                 return;
             }
@@ -778,13 +778,13 @@ namespace RENROZA.OutlookDrop.Dashboard
             {
                 // The filter only offers *.xlsx, but a typed name with another extension goes to
                 // the older .xls writer.
-                if (Helper.makeString(Path.GetExtension(resultFile.FileName)).ToLower().Equals(".xlsx"))
+                if (Helper.makeString(Path.GetExtension(saveDialog.FileName)).ToLower().Equals(".xlsx"))
                 {
-                    this.DataView.ExportToXlsx(resultFile.FileName);
+                    this.DataView.ExportToXlsx(saveDialog.FileName);
                 }
                 else
                 {
-                    this.DataView.ExportToXls(resultFile.FileName);
+                    this.DataView.ExportToXls(saveDialog.FileName);
                 }
             }
             catch (Exception ex)
@@ -794,7 +794,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             }
 
             // Opens the exported file right away; this is not reached when the export failed.
-            Process.Start(Helper.makeString(resultFile.FileName));
+            Process.Start(Helper.makeString(saveDialog.FileName));
         }
 
         #endregion
