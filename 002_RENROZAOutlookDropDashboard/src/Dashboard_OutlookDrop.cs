@@ -232,7 +232,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.PreferencesButton.Size = new Size(0x6f, 0x17);
             this.PreferencesButton.TabIndex = 8;
             this.PreferencesButton.Text = "Export";
-            this.PreferencesButton.Click += new EventHandler(this.btnPreferences_ItemClick);
+            this.PreferencesButton.Click += new EventHandler(this.btnPreferences_Click);
             this.DeleteButton.Location = new Point(3, 5);
             this.DeleteButton.Name = "btnRun";
             this.DeleteButton.Size = new Size(0x6f, 0x17);
@@ -439,7 +439,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             }
         }
 
-        private void btnPreferences_ItemClick(object sender, EventArgs e)
+        private void btnPreferences_Click(object sender, EventArgs e)
         {
             Preferences_ACT form = new Preferences_ACT(this.Application.ActFramework, AppInfo.sharedC, this.PluginHelper.SecureLicense);
 
