@@ -753,11 +753,11 @@ namespace RENROZA.OutlookDrop.Dashboard
             return checkBox.Checked;
         }
 
-        private bool get_params(CheckEdit param)
+        private bool get_params(CheckEdit checkBox)
         {
-            bool set = RENROZA.OutlookDrop.Common.Utils.Parser.GetBoolValue(RENROZA.OutlookDrop.Common.Utils.Registry.GetRegistry(Helper.makeString(param.Tag), "False"), false);
-            param.Checked = set;
-            return set;
+            bool isChecked = RENROZA.OutlookDrop.Common.Utils.Parser.GetBoolValue(RENROZA.OutlookDrop.Common.Utils.Registry.GetRegistry(Helper.makeString(checkBox.Tag), "False"), false);
+            checkBox.Checked = isChecked;
+            return isChecked;
         }
 
         private void btnExport_Click(object sender, EventArgs e)
