@@ -26,6 +26,7 @@ namespace RENROZA.OutlookDrop.Dashboard
     using System.Windows.Forms;
     using RENROZA.OutlookDrop.ACT;
     using RENROZA.OutlookDrop.Common;
+    using RENROZA.OutlookDrop.Common.Utils;
     using RENROZA.OutlookDrop.Enums;
     using RENROZA.OutlookDrop.Forms;
     using RENROZA.OutlookDrop.Preferences;
@@ -749,13 +750,13 @@ namespace RENROZA.OutlookDrop.Dashboard
         private bool set_params(CheckEdit checkBox)
         {
             // Saves under the Tag as the key, the same key get_params reads on the next connect.
-            RENROZA.OutlookDrop.Common.Utils.Registry.SetRegistry(Helper.makeString(checkBox.Tag), checkBox.Checked.ToString());
+            Registry.SetRegistry(Helper.makeString(checkBox.Tag), checkBox.Checked.ToString());
             return checkBox.Checked;
         }
 
         private bool get_params(CheckEdit checkBox)
         {
-            bool isChecked = RENROZA.OutlookDrop.Common.Utils.Parser.GetBoolValue(RENROZA.OutlookDrop.Common.Utils.Registry.GetRegistry(Helper.makeString(checkBox.Tag), "False"), false);
+            bool isChecked = Parser.GetBoolValue(Registry.GetRegistry(Helper.makeString(checkBox.Tag), "False"), false);
             checkBox.Checked = isChecked;
             return isChecked;
         }
