@@ -520,14 +520,12 @@ namespace RENROZA.OutlookDrop.Dashboard
                 res,
                 Helper.buildActColName(this.PluginHelper.getActColumnName("uid")),
                 Helper.buildActColName(this.PluginHelper.getActColumnName("carrierExists")),
-                   Helper.buildActColName(this.PluginHelper.getActColumnName("fromEmail")),
+                Helper.buildActColName(this.PluginHelper.getActColumnName("fromEmail")),
                 Helper.buildActColName(this.PluginHelper.getActColumnName("builderName")),
                 Helper.buildActColName(this.PluginHelper.getActColumnName("receivedFrom")),
                 Helper.buildActColName(this.PluginHelper.getActColumnName("clientName")),
                 Helper.buildActColName(this.PluginHelper.getActColumnName("lastReceived")),
                 Helper.buildActColName(this.PluginHelper.getActColumnName("closingID")),
-
-
             });
         }
 
