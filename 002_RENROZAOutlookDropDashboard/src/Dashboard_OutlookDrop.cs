@@ -205,28 +205,28 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.InsuranceCheck.Size = new Size(0x80, 0x13);
             this.InsuranceCheck.TabIndex = 12;
             this.InsuranceCheck.Tag = "ShowNames";
-            this.InsuranceCheck.CheckedChanged += new EventHandler(this.ShowNamesCheck_CheckedChanged);
+            this.InsuranceCheck.CheckedChanged += new EventHandler(this.InsuranceCheck_CheckedChanged);
             this.InsuranceBuildCheck.Location = new Point(0xfd, 4);
             this.InsuranceBuildCheck.Name = "ceIns2";
             this.InsuranceBuildCheck.Properties.Caption = "Count INS (on build)";
             this.InsuranceBuildCheck.Size = new Size(0x80, 0x13);
             this.InsuranceBuildCheck.TabIndex = 11;
             this.InsuranceBuildCheck.Tag = "ShowTasks";
-            this.InsuranceBuildCheck.CheckedChanged += new EventHandler(this.ShowTasksCheck_CheckedChanged);
+            this.InsuranceBuildCheck.CheckedChanged += new EventHandler(this.InsuranceBuildCheck_CheckedChanged);
             this.ResidenceCheck.Location = new Point(0x85, 0x19);
             this.ResidenceCheck.Name = "ceRes1";
             this.ResidenceCheck.Properties.Caption = "Count RES";
             this.ResidenceCheck.Size = new Size(0x72, 0x13);
             this.ResidenceCheck.TabIndex = 10;
             this.ResidenceCheck.Tag = "ShowContacts";
-            this.ResidenceCheck.CheckedChanged += new EventHandler(this.ShowContactsCheck_CheckedChanged);
+            this.ResidenceCheck.CheckedChanged += new EventHandler(this.ResidenceCheck_CheckedChanged);
             this.ResidenceBuildCheck.Location = new Point(0x85, 4);
             this.ResidenceBuildCheck.Name = "ceRes2";
             this.ResidenceBuildCheck.Properties.Caption = "Count RES (on build)";
             this.ResidenceBuildCheck.Size = new Size(0x72, 0x13);
             this.ResidenceBuildCheck.TabIndex = 9;
             this.ResidenceBuildCheck.Tag = "ShowNotes";
-            this.ResidenceBuildCheck.CheckedChanged += new EventHandler(this.ShowNotesCheck_CheckedChanged);
+            this.ResidenceBuildCheck.CheckedChanged += new EventHandler(this.ResidenceBuildCheck_CheckedChanged);
             this.PreferencesButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.PreferencesButton.Location = new Point(0x383, 5);
             this.PreferencesButton.Name = "btnExport";
@@ -709,7 +709,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             } 
         }
 
-        private void ShowNotesCheck_CheckedChanged(object sender, EventArgs e)
+        private void ResidenceBuildCheck_CheckedChanged(object sender, EventArgs e)
         {
             this.ShowResidenceBuild = set_params(this.ResidenceBuildCheck);
             if (!IsLoading)
@@ -718,7 +718,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             }
         }
 
-        private void ShowContactsCheck_CheckedChanged(object sender, EventArgs e)
+        private void ResidenceCheck_CheckedChanged(object sender, EventArgs e)
         {
             this.ShowResidence = set_params(this.ResidenceCheck);
             if (!IsLoading)
@@ -727,7 +727,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             }
         }
 
-        private void ShowTasksCheck_CheckedChanged(object sender, EventArgs e)
+        private void InsuranceBuildCheck_CheckedChanged(object sender, EventArgs e)
         {
             this.ShowInsuranceBuild = set_params(this.InsuranceBuildCheck);
             if (!IsLoading)
@@ -736,7 +736,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             }
         }
 
-        private void ShowNamesCheck_CheckedChanged(object sender, EventArgs e)
+        private void InsuranceCheck_CheckedChanged(object sender, EventArgs e)
         {
             this.ShowInsurance = set_params(this.InsuranceCheck);
             if (!IsLoading)
