@@ -26,6 +26,7 @@ namespace RENROZA.OutlookDrop.Dashboard
     using System.Windows.Forms;
     using RENROZA.OutlookDrop.ACT;
     using RENROZA.OutlookDrop.Common;
+    using RENROZA.OutlookDrop.Common.Utils;
     using RENROZA.OutlookDrop.Enums;
     using RENROZA.OutlookDrop.Forms;
     using RENROZA.OutlookDrop.Preferences;
@@ -87,16 +88,16 @@ namespace RENROZA.OutlookDrop.Dashboard
         internal DataTable Data;
 
 
-        internal CheckEdit ShowNamesCheck;
-        internal CheckEdit ShowTasksCheck;
-        internal CheckEdit ShowContactsCheck;
-        internal CheckEdit ShowNotesCheck;
+        internal CheckEdit InsuranceCheck;
+        internal CheckEdit InsuranceBuildCheck;
+        internal CheckEdit ResidenceCheck;
+        internal CheckEdit ResidenceBuildCheck;
         internal SimpleButton ExportButton;
 
-        internal bool ShowNotes;
-        internal bool ShowContacts;
-        internal bool ShowTasks;
-        internal bool ShowNames;
+        internal bool ShowResidenceBuild;
+        internal bool ShowResidence;
+        internal bool ShowInsuranceBuild;
+        internal bool ShowInsurance;
 
         private static Act.Shared.Diagnostics.TraceSwitch TraceSwitch
         {
@@ -142,10 +143,10 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.LookAndFeel = new DefaultLookAndFeel(this.Components);
             this.ButtonPanel = new Panel();
             this.ExportButton = new SimpleButton();
-            this.ShowNamesCheck = new CheckEdit();
-            this.ShowTasksCheck = new CheckEdit();
-            this.ShowContactsCheck = new CheckEdit();
-            this.ShowNotesCheck = new CheckEdit();
+            this.InsuranceCheck = new CheckEdit();
+            this.InsuranceBuildCheck = new CheckEdit();
+            this.ResidenceCheck = new CheckEdit();
+            this.ResidenceBuildCheck = new CheckEdit();
             this.PreferencesButton = new SimpleButton();
             this.DeleteButton = new SimpleButton();
             this.GridPanel = new Panel();
@@ -154,10 +155,10 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.HeaderPanel.SuspendLayout();
             this.Logo.Properties.BeginInit();
             this.ButtonPanel.SuspendLayout();
-            this.ShowNamesCheck.Properties.BeginInit();
-            this.ShowTasksCheck.Properties.BeginInit();
-            this.ShowContactsCheck.Properties.BeginInit();
-            this.ShowNotesCheck.Properties.BeginInit();
+            this.InsuranceCheck.Properties.BeginInit();
+            this.InsuranceBuildCheck.Properties.BeginInit();
+            this.ResidenceCheck.Properties.BeginInit();
+            this.ResidenceBuildCheck.Properties.BeginInit();
             this.GridPanel.SuspendLayout();
             this.Grid.BeginInit();
             this.DataView.BeginInit();
@@ -180,10 +181,10 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.LookAndFeel.LookAndFeel.SkinName = "Darkroom";
             this.ButtonPanel.BorderStyle = BorderStyle.FixedSingle;
             this.ButtonPanel.Controls.Add(this.ExportButton);
-            this.ButtonPanel.Controls.Add(this.ShowNamesCheck);
-            this.ButtonPanel.Controls.Add(this.ShowTasksCheck);
-            this.ButtonPanel.Controls.Add(this.ShowContactsCheck);
-            this.ButtonPanel.Controls.Add(this.ShowNotesCheck);
+            this.ButtonPanel.Controls.Add(this.InsuranceCheck);
+            this.ButtonPanel.Controls.Add(this.InsuranceBuildCheck);
+            this.ButtonPanel.Controls.Add(this.ResidenceCheck);
+            this.ButtonPanel.Controls.Add(this.ResidenceBuildCheck);
             this.ButtonPanel.Controls.Add(this.PreferencesButton);
             this.ButtonPanel.Controls.Add(this.DeleteButton);
             this.ButtonPanel.Dock = DockStyle.Top;
@@ -198,41 +199,41 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.ExportButton.TabIndex = 13;
             this.ExportButton.Text = "Go To Selected";
             this.ExportButton.Click += new EventHandler(this.btnExport_Click);
-            this.ShowNamesCheck.Location = new Point(0xfd, 0x19);
-            this.ShowNamesCheck.Name = "ceIns1";
-            this.ShowNamesCheck.Properties.Caption = "Count INS";
-            this.ShowNamesCheck.Size = new Size(0x80, 0x13);
-            this.ShowNamesCheck.TabIndex = 12;
-            this.ShowNamesCheck.Tag = "ShowNames";
-            this.ShowNamesCheck.CheckedChanged += new EventHandler(this.ShowNamesCheck_CheckedChanged);
-            this.ShowTasksCheck.Location = new Point(0xfd, 4);
-            this.ShowTasksCheck.Name = "ceIns2";
-            this.ShowTasksCheck.Properties.Caption = "Count INS (on build)";
-            this.ShowTasksCheck.Size = new Size(0x80, 0x13);
-            this.ShowTasksCheck.TabIndex = 11;
-            this.ShowTasksCheck.Tag = "ShowTasks";
-            this.ShowTasksCheck.CheckedChanged += new EventHandler(this.ShowTasksCheck_CheckedChanged);
-            this.ShowContactsCheck.Location = new Point(0x85, 0x19);
-            this.ShowContactsCheck.Name = "ceRes1";
-            this.ShowContactsCheck.Properties.Caption = "Count RES";
-            this.ShowContactsCheck.Size = new Size(0x72, 0x13);
-            this.ShowContactsCheck.TabIndex = 10;
-            this.ShowContactsCheck.Tag = "ShowContacts";
-            this.ShowContactsCheck.CheckedChanged += new EventHandler(this.ShowContactsCheck_CheckedChanged);
-            this.ShowNotesCheck.Location = new Point(0x85, 4);
-            this.ShowNotesCheck.Name = "ceRes2";
-            this.ShowNotesCheck.Properties.Caption = "Count RES (on build)";
-            this.ShowNotesCheck.Size = new Size(0x72, 0x13);
-            this.ShowNotesCheck.TabIndex = 9;
-            this.ShowNotesCheck.Tag = "ShowNotes";
-            this.ShowNotesCheck.CheckedChanged += new EventHandler(this.ShowNotesCheck_CheckedChanged);
+            this.InsuranceCheck.Location = new Point(0xfd, 0x19);
+            this.InsuranceCheck.Name = "ceIns1";
+            this.InsuranceCheck.Properties.Caption = "Count INS";
+            this.InsuranceCheck.Size = new Size(0x80, 0x13);
+            this.InsuranceCheck.TabIndex = 12;
+            this.InsuranceCheck.Tag = "ShowNames";
+            this.InsuranceCheck.CheckedChanged += new EventHandler(this.InsuranceCheck_CheckedChanged);
+            this.InsuranceBuildCheck.Location = new Point(0xfd, 4);
+            this.InsuranceBuildCheck.Name = "ceIns2";
+            this.InsuranceBuildCheck.Properties.Caption = "Count INS (on build)";
+            this.InsuranceBuildCheck.Size = new Size(0x80, 0x13);
+            this.InsuranceBuildCheck.TabIndex = 11;
+            this.InsuranceBuildCheck.Tag = "ShowTasks";
+            this.InsuranceBuildCheck.CheckedChanged += new EventHandler(this.InsuranceBuildCheck_CheckedChanged);
+            this.ResidenceCheck.Location = new Point(0x85, 0x19);
+            this.ResidenceCheck.Name = "ceRes1";
+            this.ResidenceCheck.Properties.Caption = "Count RES";
+            this.ResidenceCheck.Size = new Size(0x72, 0x13);
+            this.ResidenceCheck.TabIndex = 10;
+            this.ResidenceCheck.Tag = "ShowContacts";
+            this.ResidenceCheck.CheckedChanged += new EventHandler(this.ResidenceCheck_CheckedChanged);
+            this.ResidenceBuildCheck.Location = new Point(0x85, 4);
+            this.ResidenceBuildCheck.Name = "ceRes2";
+            this.ResidenceBuildCheck.Properties.Caption = "Count RES (on build)";
+            this.ResidenceBuildCheck.Size = new Size(0x72, 0x13);
+            this.ResidenceBuildCheck.TabIndex = 9;
+            this.ResidenceBuildCheck.Tag = "ShowNotes";
+            this.ResidenceBuildCheck.CheckedChanged += new EventHandler(this.ResidenceBuildCheck_CheckedChanged);
             this.PreferencesButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.PreferencesButton.Location = new Point(0x383, 5);
             this.PreferencesButton.Name = "btnExport";
             this.PreferencesButton.Size = new Size(0x6f, 0x17);
             this.PreferencesButton.TabIndex = 8;
             this.PreferencesButton.Text = "Export";
-            this.PreferencesButton.Click += new EventHandler(this.btnPreferences_ItemClick);
+            this.PreferencesButton.Click += new EventHandler(this.btnPreferences_Click);
             this.DeleteButton.Location = new Point(3, 5);
             this.DeleteButton.Name = "btnRun";
             this.DeleteButton.Size = new Size(0x6f, 0x17);
@@ -275,10 +276,10 @@ namespace RENROZA.OutlookDrop.Dashboard
             this.HeaderPanel.ResumeLayout(false);
             this.Logo.Properties.EndInit();
             this.ButtonPanel.ResumeLayout(false);
-            this.ShowNamesCheck.Properties.EndInit();
-            this.ShowTasksCheck.Properties.EndInit();
-            this.ShowContactsCheck.Properties.EndInit();
-            this.ShowNotesCheck.Properties.EndInit();
+            this.InsuranceCheck.Properties.EndInit();
+            this.InsuranceBuildCheck.Properties.EndInit();
+            this.ResidenceCheck.Properties.EndInit();
+            this.ResidenceBuildCheck.Properties.EndInit();
             this.GridPanel.ResumeLayout(false);
             this.Grid.EndInit();
             this.DataView.EndInit();
@@ -350,10 +351,10 @@ namespace RENROZA.OutlookDrop.Dashboard
 
             if (this.Application != null)
             {
-                updateForm();
+                findPluginHelper();
             }
 
-            // Without the helper found by updateForm, the control never subscribes to refresh
+            // Without the helper found by findPluginHelper, the control never subscribes to refresh
             // events and never loads the entity manager, so IsReady stays false and the panel
             // disposes itself on Display.
             if (!this.HelperFound)
@@ -387,17 +388,17 @@ namespace RENROZA.OutlookDrop.Dashboard
 
             // Restores each box from the setting under its Tag, defaulting to false. Setting
             // Checked fires CheckedChanged, which writes the value back under the same Tag key.
-            this.ShowNames = get_params(this.ShowNamesCheck);
-            this.ShowContacts = get_params(this.ShowContactsCheck);
-            this.ShowNotes = get_params(this.ShowNotesCheck);
-            this.ShowTasks = get_params(this.ShowTasksCheck);
+            this.ShowInsurance = get_params(this.InsuranceCheck);
+            this.ShowResidence = get_params(this.ResidenceCheck);
+            this.ShowResidenceBuild = get_params(this.ResidenceBuildCheck);
+            this.ShowInsuranceBuild = get_params(this.InsuranceBuildCheck);
 
 
-            displayToolpop();
+            reloadGrid();
             IsLoading = false;
         }
 
-        private void updateForm()
+        private void findPluginHelper()
         {
             this.HelperFound = false;
 
@@ -424,7 +425,7 @@ namespace RENROZA.OutlookDrop.Dashboard
             }
         }
 
-        private void displayToolpop()
+        private void reloadGrid()
         {
             fillGrid();
         }
@@ -435,11 +436,11 @@ namespace RENROZA.OutlookDrop.Dashboard
             // refreshes on other entities leave the grid as it was.
             if (this.Application.ActiveEntityName.Equals("Task"))
             {
-                displayToolpop();
+                reloadGrid();
             }
         }
 
-        private void btnPreferences_ItemClick(object sender, EventArgs e)
+        private void btnPreferences_Click(object sender, EventArgs e)
         {
             Preferences_ACT form = new Preferences_ACT(this.Application.ActFramework, AppInfo.sharedC, this.PluginHelper.SecureLicense);
 
@@ -464,28 +465,28 @@ namespace RENROZA.OutlookDrop.Dashboard
             {
                 // FocusedRowHandle with no focused row yields null here, and the method returns
                 // without prompting.
-                object obj = this.DataView.GetRowCellValue(this.DataView.FocusedRowHandle, ("RowID"));
-                if (obj == null)
+                object rowId = this.DataView.GetRowCellValue(this.DataView.FocusedRowHandle, "RowID");
+                if (rowId == null)
                 {
                     return;
                 }
 
-                Guid[] rg = { (Guid)obj };
+                Guid[] ids = { (Guid)rowId };
 
                 // Looks the record up again by its RowID Guid so the prompt and the delete work on
-                // the live entity. If nothing comes back, z[0] throws and the catch below only
+                // the live entity. If nothing comes back, drops[0] throws and the catch below only
                 // logs it.
-                CustomEntityList<CSE_CLASS> z = this.EntityManager.GetCustomEntities(null, rg);
+                CustomEntityList<CSE_CLASS> drops = this.EntityManager.GetCustomEntities(null, ids);
 
-                string opid = Helper.makeString(z[0].ID, "");
-                string userName = Helper.makeString(z[0].Fields["carrierExists", FieldNameType.DisplayName], "");
+                string opid = Helper.makeString(drops[0].ID, "");
+                string userName = Helper.makeString(drops[0].Fields["carrierExists", FieldNameType.DisplayName], "");
 
                 string msgtext = string.Format("Are you sure to delete object {0}, created by {1}", opid, userName);
                 // Pokazujemem pitanje potvrde (Yes/No dugmice)
-                if (MessageBox.Show("" + msgtext, AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
+                if (MessageBox.Show(msgtext, AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
                     // Kod za brisanje objekta
-                    this.EntityManager.Delete(z[0]);
+                    this.EntityManager.Delete(drops[0]);
 
                     // Reloads from the queries instead of removing the grid row, so the list
                     // matches what is stored.
@@ -519,14 +520,12 @@ namespace RENROZA.OutlookDrop.Dashboard
                 res,
                 Helper.buildActColName(this.PluginHelper.getActColumnName("uid")),
                 Helper.buildActColName(this.PluginHelper.getActColumnName("carrierExists")),
-                   Helper.buildActColName(this.PluginHelper.getActColumnName("fromEmail")),
+                Helper.buildActColName(this.PluginHelper.getActColumnName("fromEmail")),
                 Helper.buildActColName(this.PluginHelper.getActColumnName("builderName")),
                 Helper.buildActColName(this.PluginHelper.getActColumnName("receivedFrom")),
                 Helper.buildActColName(this.PluginHelper.getActColumnName("clientName")),
                 Helper.buildActColName(this.PluginHelper.getActColumnName("lastReceived")),
                 Helper.buildActColName(this.PluginHelper.getActColumnName("closingID")),
-
-
             });
         }
 
@@ -561,8 +560,8 @@ namespace RENROZA.OutlookDrop.Dashboard
             {
                 // The RowID cell is turned into a string and back into a Guid; an empty or
                 // malformed value throws a FormatException that the catch only logs.
-                Guid[] rg = { new Guid(Helper.makeString(this.DataView.GetRowCellValue(this.DataView.FocusedRowHandle, ("RowID")))) };
-                string path = Helper.makeString(this.EntityManager.GetCustomEntities(null, rg)[0].Fields["fromEmail", FieldNameType.DisplayName], "");
+                Guid[] ids = { new Guid(Helper.makeString(this.DataView.GetRowCellValue(this.DataView.FocusedRowHandle, "RowID"))) };
+                string path = Helper.makeString(this.EntityManager.GetCustomEntities(null, ids)[0].Fields["fromEmail", FieldNameType.DisplayName], "");
                 // An empty "fromEmail" field means there is nothing to open, so the user is told
                 // instead of passing an empty path to Process.Start.
                 if (string.Equals(path, ""))
@@ -600,7 +599,7 @@ namespace RENROZA.OutlookDrop.Dashboard
                     // The first enabled group replaces Data with its own result set, and later
                     // groups merge into it. The groups' result sets are combined this way into one
                     // table for the grid.
-                    if (ShowNames)
+                    if (ShowInsurance)
                     {
                         DataReturn res = ACCESS.go(this.PluginHelper, selectFormType(EntityType.Insurance));
                         if (res.inError())
@@ -613,7 +612,7 @@ namespace RENROZA.OutlookDrop.Dashboard
 
                         Data = res.getDataSet();
                     }
-                    if (ShowContacts)
+                    if (ShowResidence)
                     {
                         DataReturn res = ACCESS.go(this.PluginHelper, selectFormType(EntityType.Residence));
                         if (res.inError())
@@ -631,7 +630,7 @@ namespace RENROZA.OutlookDrop.Dashboard
                             Data.Merge(res.getDataSet());
                         }
                     }
-                    if (ShowNotes)
+                    if (ShowResidenceBuild)
                     {
                         DataReturn res = ACCESS.go(this.PluginHelper, selectFormType(EntityType.ResidenceBuild));
                         if (res.inError())
@@ -649,7 +648,7 @@ namespace RENROZA.OutlookDrop.Dashboard
                             Data.Merge(res.getDataSet());
                         }
                     }
-                    if (ShowTasks)
+                    if (ShowInsuranceBuild)
                     {
                         DataReturn res = ACCESS.go(this.PluginHelper, selectFormType(EntityType.InsuranceBuild));
                         if (res.inError())
@@ -710,61 +709,61 @@ namespace RENROZA.OutlookDrop.Dashboard
             } 
         }
 
-        private void ShowNotesCheck_CheckedChanged(object sender, EventArgs e)
+        private void ResidenceBuildCheck_CheckedChanged(object sender, EventArgs e)
         {
-            this.ShowNotes = set_params(this.ShowNotesCheck);
+            this.ShowResidenceBuild = set_params(this.ResidenceBuildCheck);
             if (!IsLoading)
             {
-                displayToolpop();
+                reloadGrid();
             }
         }
 
-        private void ShowContactsCheck_CheckedChanged(object sender, EventArgs e)
+        private void ResidenceCheck_CheckedChanged(object sender, EventArgs e)
         {
-            this.ShowContacts = set_params(this.ShowContactsCheck);
+            this.ShowResidence = set_params(this.ResidenceCheck);
             if (!IsLoading)
             {
-                displayToolpop();
+                reloadGrid();
             }
         }
 
-        private void ShowTasksCheck_CheckedChanged(object sender, EventArgs e)
+        private void InsuranceBuildCheck_CheckedChanged(object sender, EventArgs e)
         {
-            this.ShowTasks = set_params(this.ShowTasksCheck);
+            this.ShowInsuranceBuild = set_params(this.InsuranceBuildCheck);
             if (!IsLoading)
             {
-                displayToolpop();
+                reloadGrid();
             }
         }
 
-        private void ShowNamesCheck_CheckedChanged(object sender, EventArgs e)
+        private void InsuranceCheck_CheckedChanged(object sender, EventArgs e)
         {
-            this.ShowNames = set_params(this.ShowNamesCheck);
+            this.ShowInsurance = set_params(this.InsuranceCheck);
             if (!IsLoading)
             {
-                displayToolpop();
+                reloadGrid();
             }
         }
 
         private bool set_params(CheckEdit checkBox)
         {
             // Saves under the Tag as the key, the same key get_params reads on the next connect.
-            RENROZA.OutlookDrop.Common.Utils.Registry.SetRegistry(Helper.makeString(checkBox.Tag), checkBox.Checked.ToString());
+            Registry.SetRegistry(Helper.makeString(checkBox.Tag), checkBox.Checked.ToString());
             return checkBox.Checked;
         }
 
-        private bool get_params(CheckEdit param)
+        private bool get_params(CheckEdit checkBox)
         {
-            bool set = RENROZA.OutlookDrop.Common.Utils.Parser.GetBoolValue(RENROZA.OutlookDrop.Common.Utils.Registry.GetRegistry(Helper.makeString(param.Tag), "False"), false);
-            param.Checked = set;
-            return set;
+            bool isChecked = Parser.GetBoolValue(Registry.GetRegistry(Helper.makeString(checkBox.Tag), "False"), false);
+            checkBox.Checked = isChecked;
+            return isChecked;
         }
 
         private void btnExport_Click(object sender, EventArgs e)
         {
-            SaveFileDialog resultFile = new SaveFileDialog();
-            resultFile.Filter = string.Concat("Excel Output| *.xlsx");
-            if (DialogResult.Cancel == resultFile.ShowDialog())
+            SaveFileDialog saveDialog = new SaveFileDialog();
+            saveDialog.Filter = "Excel Output| *.xlsx";
+            if (DialogResult.Cancel == saveDialog.ShowDialog())
             {
                 return;
             }
@@ -778,23 +777,23 @@ namespace RENROZA.OutlookDrop.Dashboard
             {
                 // The filter only offers *.xlsx, but a typed name with another extension goes to
                 // the older .xls writer.
-                if (Helper.makeString(Path.GetExtension(resultFile.FileName)).ToLower().Equals(".xlsx"))
+                if (Helper.makeString(Path.GetExtension(saveDialog.FileName)).ToLower().Equals(".xlsx"))
                 {
-                    this.DataView.ExportToXlsx(resultFile.FileName);
+                    this.DataView.ExportToXlsx(saveDialog.FileName);
                 }
                 else
                 {
-                    this.DataView.ExportToXls(resultFile.FileName);
+                    this.DataView.ExportToXls(saveDialog.FileName);
                 }
             }
             catch (Exception ex)
             {
-                MessageBox.Show("" + ex.Message, AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(ex.Message, AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return;
             }
 
             // Opens the exported file right away; this is not reached when the export failed.
-            Process.Start(Helper.makeString(resultFile.FileName));
+            Process.Start(Helper.makeString(saveDialog.FileName));
         }
 
         #endregion
