@@ -183,15 +183,15 @@ namespace RENROZA.OutlookDrop.Controls
             ApplicationId = a.IdReader.GetDatabaseId.Invoke(a.FrameworkReader.GetDatabase.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)));
             CustomEntityManager = managerOutlookDrop;
             PluginHelper = actPluginhelper;
-            a.EventBinder.AddCurrentGroupChanged.Invoke(Application, new EventHandler(AttachCurrentGroup));
-            a.EventBinder.AddCurrentGroupClosing.Invoke(Application, new EventHandler(DetachCurrentGroup));
-            a.EventBinder.AddCustomLoad.Invoke(Application, new EventHandler(SubscribeGroupList));
-            a.ListEvents.AddItemAdded.Invoke(a.StateReader.GetLayoutFiles.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)), new DataListChangeEventHandler(LayoutFiles_ItemChanged));
+            Application.CurrentGroupChanged += new EventHandler(AttachCurrentGroup);
+            Application.CurrentEntityChanged += new EventHandler(DetachCurrentGroup);
+            Application.RefreshNonDatabaseInfo += new EventHandler(SubscribeGroupList);
+            a.StateReader.GetLayoutFiles.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)).ItemAdded += new DataListChangeEventHandler(LayoutFiles_ItemChanged);
             VisibleChanged += new EventHandler(OutlookDropTabGroups_VisibleChanged);
-            a.EventBinder.AddClosing.Invoke(Application, new EventHandler(Application_Closing));
-            a.LayoutEvents.AddLayoutClosed.Invoke(a.ApplicationStateReader.GetState.Invoke(Application), new ActApplicationState.LayoutChangeHandler(Layout_Closed));
-            a.LayoutEvents.AddLayoutLoaded.Invoke(a.ApplicationStateReader.GetState.Invoke(Application), new ActApplicationState.LayoutChangeHandler(Layout_Loaded));
-            a.PanelEvents.AddActivePanelChanged.Invoke(Application, new Act.UI.ProxyClasses.ActivePanelChange(HandleItemType));
+            Application.BeforeLogoff += new EventHandler(Application_Closing);
+            a.ApplicationStateReader.GetState.Invoke(Application).LayoutUnloaded += new ActApplicationState.LayoutChangeHandler(Layout_Closed);
+            a.ApplicationStateReader.GetState.Invoke(Application).LayoutLoaded += new ActApplicationState.LayoutChangeHandler(Layout_Loaded);
+            Application.ActivePanelChanged += new Act.UI.ProxyClasses.ActivePanelChange(HandleItemType);
             LoadPreferences();
             InitializeExportFolder();
             BuildTables();
@@ -213,8 +213,8 @@ namespace RENROZA.OutlookDrop.Controls
         {
             if (CurrentGroup != null)
             {
-                a.EntityEvents.RemoveDeleted.Invoke(CurrentGroup, new MutableEntity.UpdatedEventHandler(CurrentGroup_Deleted));
-                a.EntityEvents.RemoveUpdated.Invoke(CurrentGroup, new MutableEntity.UpdatedEventHandler(CurrentGroup_Updated));
+                CurrentGroup.Deleted -= new MutableEntity.UpdatedEventHandler(CurrentGroup_Deleted);
+                CurrentGroup.Updated -= new MutableEntity.UpdatedEventHandler(CurrentGroup_Updated);
             }
             a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
         }
@@ -229,8 +229,8 @@ namespace RENROZA.OutlookDrop.Controls
         {
             CurrentGroup = a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
             CurrentGroupName = a.ValueConverter.GetName.Invoke(CurrentGroup);
-            a.EntityEvents.AddUpdated.Invoke(CurrentGroup, new MutableEntity.UpdatedEventHandler(CurrentGroup_Updated));
-            a.EntityEvents.AddDeleted.Invoke(CurrentGroup, new MutableEntity.UpdatedEventHandler(CurrentGroup_Deleted));
+            CurrentGroup.Updated += new MutableEntity.UpdatedEventHandler(CurrentGroup_Updated);
+            CurrentGroup.Deleted += new MutableEntity.UpdatedEventHandler(CurrentGroup_Deleted);
             LoadAttachments();
         }
         #endregion
@@ -315,7 +315,7 @@ namespace RENROZA.OutlookDrop.Controls
             SecondaryMenuItem = new MenuItem();
             a.TextSetter.SetMenuText.Invoke(SecondaryMenuItem, a.StringTable.Lookup.Invoke(369));
             a.TextSetter.SetMenuName.Invoke(SecondaryMenuItem, a.StringTable.Lookup.Invoke(370));
-            a.EventBinder.AddMenuClick.Invoke(SecondaryMenuItem, new EventHandler(SecondaryMenuItem_Click));
+            SecondaryMenuItem.Click += new EventHandler(SecondaryMenuItem_Click);
         }
         #endregion
 
@@ -360,12 +360,12 @@ namespace RENROZA.OutlookDrop.Controls
             // doubled.
             if (GroupItems != null)
             {
-                a.ListEvents.RemoveItemAdded.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemAdded));
+                GroupItems.ItemAdded -= new DataListChangeEventHandler(GroupItems_ItemAdded);
                 GroupItems.ItemRemoved -= new DataListChangeEventHandler(GroupItems_ItemRemoved);
             }
             GroupItems = a.StateReader.GetGroups.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
-            a.ListEvents.AddItemAdded.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemAdded));
-            a.ListEvents.AddItemRemoved.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemRemoved));
+            GroupItems.ItemAdded += new DataListChangeEventHandler(GroupItems_ItemAdded);
+            GroupItems.ItemRemoved += new DataListChangeEventHandler(GroupItems_ItemRemoved);
         }
         #endregion
 
@@ -392,10 +392,10 @@ namespace RENROZA.OutlookDrop.Controls
         {
             if (EditedGroup != null)
             {
-                a.EntityEvents.RemoveUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+                EditedGroup.Updated -= new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
             }
             EditedGroup = (Act.Framework.Groups.Group)a.ControlFinder.GetChangedItem.Invoke(e);
-            a.EntityEvents.AddUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+            EditedGroup.Updated += new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
         }
         #endregion
 
@@ -408,7 +408,7 @@ namespace RENROZA.OutlookDrop.Controls
         private void EditedGroup_Updated()
         {
             GroupItems = a.StateReader.GetGroups.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
-            a.EntityEvents.RemoveUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+            EditedGroup.Updated -= new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
             RefreshTree();
             TreeListNode node = a.NodeFinder.FindNodeByKey.Invoke(GroupTree, a.IdReader.GetId.Invoke(EditedGroup));
             if (node != null)
@@ -423,10 +423,10 @@ namespace RENROZA.OutlookDrop.Controls
         {
             if (EditedGroup != null)
             {
-                a.EntityEvents.RemoveUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+                EditedGroup.Updated -= new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
             }
             EditedGroup = (Act.Framework.Groups.Group)a.ControlFinder.GetChangedItem.Invoke(e);
-            a.EntityEvents.AddUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+            EditedGroup.Updated += new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
         }
         #endregion
 
@@ -602,11 +602,11 @@ namespace RENROZA.OutlookDrop.Controls
         {
             if (GroupItems != null)
             {
-                a.ListEvents.RemoveItemAdded.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemAdded));
+                GroupItems.ItemAdded -= new DataListChangeEventHandler(GroupItems_ItemAdded);
                 GroupItems.ItemRemoved -= new DataListChangeEventHandler(GroupItems_ItemRemoved);
             }
-            a.EventBinder.RemoveCurrentGroupChanged.Invoke(Application, new EventHandler(AttachCurrentGroup));
-            a.EventBinder.RemoveClosing.Invoke(Application, new EventHandler(Application_Closing));
+            Application.CurrentGroupChanged -= new EventHandler(AttachCurrentGroup);
+            Application.BeforeLogoff -= new EventHandler(Application_Closing);
             VisibleChanged -= new EventHandler(OutlookDropTabGroups_VisibleChanged);
             Application.CurrentEntityChanged -= new EventHandler(DetachCurrentGroup);
             Application.RefreshNonDatabaseInfo -= new EventHandler(SubscribeGroupList);
@@ -961,7 +961,7 @@ namespace RENROZA.OutlookDrop.Controls
                     if (a.TypeComparer.AreEqual.Invoke(a.ControlValueReader.GetControlValue.Invoke(control), typeof(ThemedSplitter)))
                     {
                         Splitter = (ThemedSplitter)control;
-                        a.SplitterEvents.AddSplitterMoved.Invoke(Splitter, new SplitterEventHandler(Splitter_SplitterMoved));
+                        Splitter.SplitterMoved += new SplitterEventHandler(Splitter_SplitterMoved);
                     }
                     if (a.TypeComparer.AreEqual.Invoke(a.ControlValueReader.GetControlValue.Invoke(control), typeof(HierarchicalEntityInfoTree)))
                     {
@@ -1696,10 +1696,10 @@ namespace RENROZA.OutlookDrop.Controls
             a.TextSetter.SetControlName.Invoke(ButtonPanel, a.StringTable.Lookup.Invoke(268));
             a.ResourceApplier.ApplyResources.Invoke(resources, OkButton, a.StringTable.Lookup.Invoke(269));
             a.TextSetter.SetControlName.Invoke(OkButton, a.StringTable.Lookup.Invoke(269));
-            a.EventBinder.AddButtonClick.Invoke(OkButton, new EventHandler(OkButton_Click));
+            OkButton.Click += new EventHandler(OkButton_Click);
             a.ResourceApplier.ApplyResources.Invoke(resources, CancelButton, a.StringTable.Lookup.Invoke(270));
             a.TextSetter.SetControlName.Invoke(CancelButton, a.StringTable.Lookup.Invoke(270));
-            a.EventBinder.AddButtonClick.Invoke(CancelButton, new EventHandler(CancelButton_Click));
+            CancelButton.Click += new EventHandler(CancelButton_Click);
             a.CheckEditWriter.SetAllowDrop.Invoke(AttachmentGrid, true);
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachmentGrid, a.StringTable.Lookup.Invoke(271));
             a.TextSetter.SetSkinName.Invoke(a.LookAndFeelReader.GetGridLookAndFeel.Invoke(AttachmentGrid), a.StringTable.Lookup.Invoke(72));
@@ -1707,8 +1707,8 @@ namespace RENROZA.OutlookDrop.Controls
             a.MainViewWriter.SetMainView.Invoke(AttachmentGrid, AttachmentView);
             a.TextSetter.SetControlName.Invoke(AttachmentGrid, a.StringTable.Lookup.Invoke(271));
             a.ViewCollection.AddRange.Invoke(a.ViewCollectionReader.GetViewCollection.Invoke(AttachmentGrid), new BaseView[] { AttachmentView });
-            a.DragEvents.AddDragDrop.Invoke(AttachmentGrid, new DragEventHandler(AttachmentGrid_DragDrop));
-            a.DragEvents.AddDragEnter.Invoke(AttachmentGrid, new DragEventHandler(AttachmentGrid_DragEnter));
+            AttachmentGrid.DragDrop += new DragEventHandler(AttachmentGrid_DragDrop);
+            AttachmentGrid.DragEnter += new DragEventHandler(AttachmentGrid_DragEnter);
             a.FocusStyleWriter.SetFocusRectStyle.Invoke(AttachmentView, DrawFocusRectStyle.CellFocus);
             a.GridControlWriter.SetGridControl.Invoke(AttachmentView, AttachmentGrid);
             a.TextSetter.SetViewName.Invoke(AttachmentView, a.StringTable.Lookup.Invoke(272));
@@ -1719,9 +1719,9 @@ namespace RENROZA.OutlookDrop.Controls
             a.CheckEditWriter.SetShowHorzLines.Invoke(a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView), false);
             a.CheckEditWriter.SetColumnAutoWidth.Invoke(a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView), true);
             a.CheckEditWriter.SetEnableColumnMenu.Invoke(a.MenuOptionsReader.GetOptionsMenu.Invoke(AttachmentView), false);
-            a.RowStyleEvents.AddRowStyle.Invoke(AttachmentView, new RowStyleEventHandler(AttachmentView_RowStyle));
-            a.EventBinder.AddDoubleClick.Invoke(AttachmentView, new EventHandler(AttachmentView_DoubleClick));
-            a.EventBinder.AddSelectionChanged.Invoke(AttachmentView, new EventHandler(AttachmentView_SelectionChanged));
+            AttachmentView.RowStyle += new RowStyleEventHandler(AttachmentView_RowStyle);
+            AttachmentView.DoubleClick += new EventHandler(AttachmentView_DoubleClick);
+            AttachmentView.SelectionChanged += new EventHandler(AttachmentView_SelectionChanged);
             a.TextSetter.SetSkinName.Invoke(a.LookAndFeelReader.GetLookAndFeel.Invoke(LookAndFeel), a.StringTable.Lookup.Invoke(72));
             a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(TreePanel), AttachmentGrid);
             a.ResourceApplier.ApplyResources.Invoke(resources, TreePanel, a.StringTable.Lookup.Invoke(273));
@@ -1742,38 +1742,38 @@ namespace RENROZA.OutlookDrop.Controls
             a.CheckEditWriter.SetAllowMove.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
             a.CheckEditWriter.SetAllowHide.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
             a.CheckEditWriter.SetAllowSort.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
-            a.FocusEvents.AddFocusedNodeChanged.Invoke(GroupTree, new FocusedNodeChangedEventHandler(GroupTree_FocusedNodeChanged));
-            a.DrawEvents.AddCustomDrawNodeCell.Invoke(GroupTree, new CustomDrawNodeCellEventHandler(GroupTree_CustomDrawNodeCell));
-            a.DragEvents.AddDragDrop.Invoke(GroupTree, new DragEventHandler(GroupTree_DragDrop));
-            a.DragEvents.AddDragEnter.Invoke(GroupTree, new DragEventHandler(GroupTree_DragEnter));
-            a.DragEvents.AddDragOver.Invoke(GroupTree, new DragEventHandler(GroupTree_DragOver));
+            GroupTree.FocusedNodeChanged += new FocusedNodeChangedEventHandler(GroupTree_FocusedNodeChanged);
+            GroupTree.CustomDrawNodeCell += new CustomDrawNodeCellEventHandler(GroupTree_CustomDrawNodeCell);
+            GroupTree.DragDrop += new DragEventHandler(GroupTree_DragDrop);
+            GroupTree.DragEnter += new DragEventHandler(GroupTree_DragEnter);
+            GroupTree.DragOver += new DragEventHandler(GroupTree_DragOver);
             a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetItems.Invoke(GroupContextMenu), new ToolStripItem[] { ExpandAllItem, CollapseAllItem, TreeMenuSeparator1, ShowMembersItem, ShowDetailsItem, TreeMenuSeparator3, AddGroupItem, AddSubgroupItem, TreeMenuSeparator4, ManageGroupItem, TreeMenuSeparator5, AddContactsItem, AssignCategoryItem, CopyGroupItem, PasteGroupItem, AttachFileItem, TreeMenuSeparator6, MoveGroupItem, ShowHistoryItem, TreeMenuSeparator7, AccessMenuItem, TreeMenuSeparator8, SetReadOnlyItem, TreeMenuSeparator2, RefreshTreeItem });
             a.TextSetter.SetControlName.Invoke(GroupContextMenu, a.StringTable.Lookup.Invoke(275));
             a.ResourceApplier.ApplyResources.Invoke(resources, GroupContextMenu, a.StringTable.Lookup.Invoke(417));
             a.ImageWriter.SetImage.Invoke(ExpandAllItem, Resources.expand);
             a.TextSetter.SetItemName.Invoke(ExpandAllItem, a.StringTable.Lookup.Invoke(418));
             a.ResourceApplier.ApplyResources.Invoke(resources, ExpandAllItem, a.StringTable.Lookup.Invoke(418));
-            a.EventBinder.AddItemClick.Invoke(ExpandAllItem, new EventHandler(ExpandAllItem_Click));
+            ExpandAllItem.Click += new EventHandler(ExpandAllItem_Click);
             a.ImageWriter.SetImage.Invoke(CollapseAllItem, Resources.collapse);
             a.TextSetter.SetItemName.Invoke(CollapseAllItem, a.StringTable.Lookup.Invoke(419));
             a.ResourceApplier.ApplyResources.Invoke(resources, CollapseAllItem, a.StringTable.Lookup.Invoke(419));
-            a.EventBinder.AddItemClick.Invoke(CollapseAllItem, new EventHandler(CollapseAllItem_Click));
+            CollapseAllItem.Click += new EventHandler(CollapseAllItem_Click);
             a.TextSetter.SetItemName.Invoke(TreeMenuSeparator1, a.StringTable.Lookup.Invoke(420));
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator1, a.StringTable.Lookup.Invoke(420));
             a.TextSetter.SetItemName.Invoke(ShowMembersItem, a.StringTable.Lookup.Invoke(421));
             a.ResourceApplier.ApplyResources.Invoke(resources, ShowMembersItem, a.StringTable.Lookup.Invoke(421));
-            a.EventBinder.AddItemClick.Invoke(ShowMembersItem, new EventHandler(ShowMembersItem_Click));
+            ShowMembersItem.Click += new EventHandler(ShowMembersItem_Click);
             a.TextSetter.SetItemName.Invoke(ShowDetailsItem, a.StringTable.Lookup.Invoke(422));
             a.ResourceApplier.ApplyResources.Invoke(resources, ShowDetailsItem, a.StringTable.Lookup.Invoke(422));
-            a.EventBinder.AddItemClick.Invoke(ShowDetailsItem, new EventHandler(ShowDetailsItem_Click));
+            ShowDetailsItem.Click += new EventHandler(ShowDetailsItem_Click);
             a.TextSetter.SetItemName.Invoke(TreeMenuSeparator3, a.StringTable.Lookup.Invoke(423));
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator3, a.StringTable.Lookup.Invoke(423));
             a.TextSetter.SetItemName.Invoke(AddGroupItem, a.StringTable.Lookup.Invoke(424));
             a.ResourceApplier.ApplyResources.Invoke(resources, AddGroupItem, a.StringTable.Lookup.Invoke(424));
-            a.EventBinder.AddItemClick.Invoke(AddGroupItem, new EventHandler(AddGroupItem_Click));
+            AddGroupItem.Click += new EventHandler(AddGroupItem_Click);
             a.TextSetter.SetItemName.Invoke(AddSubgroupItem, a.StringTable.Lookup.Invoke(425));
             a.ResourceApplier.ApplyResources.Invoke(resources, AddSubgroupItem, a.StringTable.Lookup.Invoke(425));
-            a.EventBinder.AddItemClick.Invoke(AddSubgroupItem, new EventHandler(AddSubgroupItem_Click));
+            AddSubgroupItem.Click += new EventHandler(AddSubgroupItem_Click);
             a.TextSetter.SetItemName.Invoke(TreeMenuSeparator4, a.StringTable.Lookup.Invoke(426));
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator4, a.StringTable.Lookup.Invoke(426));
             a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(ManageGroupItem), new ToolStripItem[] { LockGroupItem, UnlockGroupItem, TreeMenuSeparator9, EditAccessorsItem });
@@ -1781,40 +1781,40 @@ namespace RENROZA.OutlookDrop.Controls
             a.ResourceApplier.ApplyResources.Invoke(resources, ManageGroupItem, a.StringTable.Lookup.Invoke(427));
             a.TextSetter.SetItemName.Invoke(LockGroupItem, a.StringTable.Lookup.Invoke(428));
             a.ResourceApplier.ApplyResources.Invoke(resources, LockGroupItem, a.StringTable.Lookup.Invoke(428));
-            a.EventBinder.AddItemClick.Invoke(LockGroupItem, new EventHandler(LockGroupItem_Click));
+            LockGroupItem.Click += new EventHandler(LockGroupItem_Click);
             a.TextSetter.SetItemName.Invoke(UnlockGroupItem, a.StringTable.Lookup.Invoke(429));
             a.ResourceApplier.ApplyResources.Invoke(resources, UnlockGroupItem, a.StringTable.Lookup.Invoke(429));
-            a.EventBinder.AddItemClick.Invoke(UnlockGroupItem, new EventHandler(UnlockGroupItem_Click));
+            UnlockGroupItem.Click += new EventHandler(UnlockGroupItem_Click);
             a.TextSetter.SetItemName.Invoke(TreeMenuSeparator9, a.StringTable.Lookup.Invoke(430));
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator9, a.StringTable.Lookup.Invoke(430));
             a.TextSetter.SetItemName.Invoke(EditAccessorsItem, a.StringTable.Lookup.Invoke(431));
             a.ResourceApplier.ApplyResources.Invoke(resources, EditAccessorsItem, a.StringTable.Lookup.Invoke(431));
-            a.EventBinder.AddItemClick.Invoke(EditAccessorsItem, new EventHandler(EditAccessorsItem_Click));
+            EditAccessorsItem.Click += new EventHandler(EditAccessorsItem_Click);
             a.TextSetter.SetItemName.Invoke(TreeMenuSeparator5, a.StringTable.Lookup.Invoke(432));
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator5, a.StringTable.Lookup.Invoke(432));
             a.TextSetter.SetItemName.Invoke(AddContactsItem, a.StringTable.Lookup.Invoke(433));
             a.ResourceApplier.ApplyResources.Invoke(resources, AddContactsItem, a.StringTable.Lookup.Invoke(433));
-            a.EventBinder.AddItemClick.Invoke(AddContactsItem, new EventHandler(AddContactsItem_Click));
+            AddContactsItem.Click += new EventHandler(AddContactsItem_Click);
             a.TextSetter.SetItemName.Invoke(AssignCategoryItem, a.StringTable.Lookup.Invoke(434));
             a.ResourceApplier.ApplyResources.Invoke(resources, AssignCategoryItem, a.StringTable.Lookup.Invoke(434));
-            a.EventBinder.AddItemClick.Invoke(AssignCategoryItem, new EventHandler(AssignCategoryItem_Click));
+            AssignCategoryItem.Click += new EventHandler(AssignCategoryItem_Click);
             a.TextSetter.SetItemName.Invoke(CopyGroupItem, a.StringTable.Lookup.Invoke(435));
             a.ResourceApplier.ApplyResources.Invoke(resources, CopyGroupItem, a.StringTable.Lookup.Invoke(435));
-            a.EventBinder.AddItemClick.Invoke(CopyGroupItem, new EventHandler(CopyGroupItem_Click));
+            CopyGroupItem.Click += new EventHandler(CopyGroupItem_Click);
             a.TextSetter.SetItemName.Invoke(PasteGroupItem, a.StringTable.Lookup.Invoke(436));
             a.ResourceApplier.ApplyResources.Invoke(resources, PasteGroupItem, a.StringTable.Lookup.Invoke(436));
-            a.EventBinder.AddItemClick.Invoke(PasteGroupItem, new EventHandler(PasteGroupItem_Click));
+            PasteGroupItem.Click += new EventHandler(PasteGroupItem_Click);
             a.TextSetter.SetItemName.Invoke(AttachFileItem, a.StringTable.Lookup.Invoke(437));
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachFileItem, a.StringTable.Lookup.Invoke(437));
-            a.EventBinder.AddItemClick.Invoke(AttachFileItem, new EventHandler(AttachFileItem_Click));
+            AttachFileItem.Click += new EventHandler(AttachFileItem_Click);
             a.TextSetter.SetItemName.Invoke(TreeMenuSeparator6, a.StringTable.Lookup.Invoke(438));
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator6, a.StringTable.Lookup.Invoke(438));
             a.TextSetter.SetItemName.Invoke(MoveGroupItem, a.StringTable.Lookup.Invoke(439));
             a.ResourceApplier.ApplyResources.Invoke(resources, MoveGroupItem, a.StringTable.Lookup.Invoke(439));
-            a.EventBinder.AddItemClick.Invoke(MoveGroupItem, new EventHandler(MoveGroupItem_Click));
+            MoveGroupItem.Click += new EventHandler(MoveGroupItem_Click);
             a.TextSetter.SetItemName.Invoke(ShowHistoryItem, a.StringTable.Lookup.Invoke(440));
             a.ResourceApplier.ApplyResources.Invoke(resources, ShowHistoryItem, a.StringTable.Lookup.Invoke(440));
-            a.EventBinder.AddItemClick.Invoke(ShowHistoryItem, new EventHandler(ShowHistoryItem_Click));
+            ShowHistoryItem.Click += new EventHandler(ShowHistoryItem_Click);
             a.TextSetter.SetItemName.Invoke(TreeMenuSeparator7, a.StringTable.Lookup.Invoke(441));
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator7, a.StringTable.Lookup.Invoke(441));
             a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(AccessMenuItem), new ToolStripItem[] { SetAccessItem });
@@ -1822,28 +1822,28 @@ namespace RENROZA.OutlookDrop.Controls
             a.ResourceApplier.ApplyResources.Invoke(resources, AccessMenuItem, a.StringTable.Lookup.Invoke(442));
             a.TextSetter.SetItemName.Invoke(SetAccessItem, a.StringTable.Lookup.Invoke(443));
             a.ResourceApplier.ApplyResources.Invoke(resources, SetAccessItem, a.StringTable.Lookup.Invoke(443));
-            a.EventBinder.AddItemClick.Invoke(SetAccessItem, new EventHandler(SetAccessItem_Click));
+            SetAccessItem.Click += new EventHandler(SetAccessItem_Click);
             a.TextSetter.SetItemName.Invoke(TreeMenuSeparator8, a.StringTable.Lookup.Invoke(444));
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator8, a.StringTable.Lookup.Invoke(444));
             a.TextSetter.SetItemName.Invoke(SetReadOnlyItem, a.StringTable.Lookup.Invoke(445));
             a.ResourceApplier.ApplyResources.Invoke(resources, SetReadOnlyItem, a.StringTable.Lookup.Invoke(445));
-            a.EventBinder.AddItemClick.Invoke(SetReadOnlyItem, new EventHandler(SetReadOnlyItem_Click));
+            SetReadOnlyItem.Click += new EventHandler(SetReadOnlyItem_Click);
             a.TextSetter.SetItemName.Invoke(TreeMenuSeparator2, a.StringTable.Lookup.Invoke(446));
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator2, a.StringTable.Lookup.Invoke(446));
             a.TextSetter.SetItemName.Invoke(RefreshTreeItem, a.StringTable.Lookup.Invoke(447));
             a.ResourceApplier.ApplyResources.Invoke(resources, RefreshTreeItem, a.StringTable.Lookup.Invoke(447));
-            a.EventBinder.AddItemClick.Invoke(RefreshTreeItem, new EventHandler(RefreshTreeItem_Click));
+            RefreshTreeItem.Click += new EventHandler(RefreshTreeItem_Click);
             a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetItems.Invoke(AttachmentContextMenu), new ToolStripItem[] { AttachExpandItem, AttachCollapseItem, AttachMenuSeparator1, OpenAttachmentItem, SaveAttachmentItem, AttachMenuSeparator2, DeleteAttachmentItem, RenameAttachmentItem, AttachMenuSeparator3, ViewMenuItem, AttachMenuSeparator5, ExportMenuItem, ExportCsvItem, ExportXmlItem, PrintItem, SendItem, AttachMenuSeparator6, FilterItem, AttachMenuSeparator7, SortMenuItem, AttachMenuSeparator8, RefreshAttachmentsItem, AttachMenuSeparator9, ClearAttachmentsItem });
             a.TextSetter.SetControlName.Invoke(AttachmentContextMenu, a.StringTable.Lookup.Invoke(275));
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachmentContextMenu, a.StringTable.Lookup.Invoke(276));
             a.ImageWriter.SetImage.Invoke(AttachExpandItem, Resources.expand);
             a.TextSetter.SetItemName.Invoke(AttachExpandItem, a.StringTable.Lookup.Invoke(277));
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachExpandItem, a.StringTable.Lookup.Invoke(277));
-            a.EventBinder.AddItemClick.Invoke(AttachExpandItem, new EventHandler(ExpandAllItem_Click));
+            AttachExpandItem.Click += new EventHandler(ExpandAllItem_Click);
             a.ImageWriter.SetImage.Invoke(AttachCollapseItem, Resources.collapse);
             a.TextSetter.SetItemName.Invoke(AttachCollapseItem, a.StringTable.Lookup.Invoke(278));
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachCollapseItem, a.StringTable.Lookup.Invoke(278));
-            a.EventBinder.AddItemClick.Invoke(AttachCollapseItem, new EventHandler(CollapseAllItem_Click));
+            AttachCollapseItem.Click += new EventHandler(CollapseAllItem_Click);
             a.TextSetter.SetItemName.Invoke(AttachMenuSeparator1, a.StringTable.Lookup.Invoke(279));
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator1, a.StringTable.Lookup.Invoke(279));
             a.TextSetter.SetItemName.Invoke(OpenAttachmentItem, a.StringTable.Lookup.Invoke(280));
@@ -1900,7 +1900,7 @@ namespace RENROZA.OutlookDrop.Controls
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator9, a.StringTable.Lookup.Invoke(304));
             a.TextSetter.SetItemName.Invoke(ClearAttachmentsItem, a.StringTable.Lookup.Invoke(305));
             a.ResourceApplier.ApplyResources.Invoke(resources, ClearAttachmentsItem, a.StringTable.Lookup.Invoke(305));
-            a.EventBinder.AddItemClick.Invoke(ClearAttachmentsItem, new EventHandler(RefreshTreeItem_Click));
+            ClearAttachmentsItem.Click += new EventHandler(RefreshTreeItem_Click);
             a.ResourceApplier.ApplyResources.Invoke(resources, this, a.StringTable.Lookup.Invoke(306));
             AutoScaleMode = AutoScaleMode.Font;
             a.ControlCollection.Add.Invoke(Controls, TreePanel);
