@@ -178,7 +178,7 @@ namespace RENROZA.OutlookDrop.Controls
             // HandleItemType will not rebuild the tree before then.
             IsInitializing = true;
             InitializeComponent();
-            a.TextSetter.SetFormat.Invoke(GridCellStyle, a.StringTable.Lookup.Invoke(167));
+            GridCellStyle.Format = a.StringTable.Lookup.Invoke(167);
             Application = actApplication;
             ApplicationId = a.IdReader.GetDatabaseId.Invoke(a.FrameworkReader.GetDatabase.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)));
             CustomEntityManager = managerOutlookDrop;
@@ -310,11 +310,11 @@ namespace RENROZA.OutlookDrop.Controls
         private void Setup_OpenOutlook_Menus()
         {
             PrimaryMenuItem = new MenuItem();
-            a.TextSetter.SetMenuText.Invoke(PrimaryMenuItem, a.StringTable.Lookup.Invoke(173));
-            a.TextSetter.SetMenuName.Invoke(PrimaryMenuItem, a.StringTable.Lookup.Invoke(174));
+            PrimaryMenuItem.Text = a.StringTable.Lookup.Invoke(173);
+            PrimaryMenuItem.Name = a.StringTable.Lookup.Invoke(174);
             SecondaryMenuItem = new MenuItem();
-            a.TextSetter.SetMenuText.Invoke(SecondaryMenuItem, a.StringTable.Lookup.Invoke(369));
-            a.TextSetter.SetMenuName.Invoke(SecondaryMenuItem, a.StringTable.Lookup.Invoke(370));
+            SecondaryMenuItem.Text = a.StringTable.Lookup.Invoke(369);
+            SecondaryMenuItem.Name = a.StringTable.Lookup.Invoke(370);
             SecondaryMenuItem.Click += new EventHandler(SecondaryMenuItem_Click);
         }
         #endregion
@@ -413,7 +413,7 @@ namespace RENROZA.OutlookDrop.Controls
             TreeListNode node = a.NodeFinder.FindNodeByKey.Invoke(GroupTree, a.IdReader.GetId.Invoke(EditedGroup));
             if (node != null)
             {
-                a.CheckEditWriter.SetSelected.Invoke(node, true);
+                node.Selected = true;
             }
         }
         #endregion
@@ -464,9 +464,9 @@ namespace RENROZA.OutlookDrop.Controls
             a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(183));
             a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(57));
             a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(184));
-            a.ColumnWriter.SetDataType.Invoke(a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(184)), a.TypeResolver.GetType.Invoke(a.StringTable.Lookup.Invoke(185)));
+            a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(184)).DataType = a.TypeResolver.GetType.Invoke(a.StringTable.Lookup.Invoke(185));
             a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(186));
-            a.ColumnWriter.SetDataType.Invoke(a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(186)), a.TypeResolver.GetType.Invoke(a.StringTable.Lookup.Invoke(185)));
+            a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(186)).DataType = a.TypeResolver.GetType.Invoke(a.StringTable.Lookup.Invoke(185));
             a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(58));
             a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(187));
             a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(188));
@@ -478,9 +478,9 @@ namespace RENROZA.OutlookDrop.Controls
             a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(192));
             // Group and parent ids are Guid columns. GetNodeData reads them back through
             // Parser.GetGuidFromObject.
-            a.ColumnWriter.SetDataType.Invoke(a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(192)), typeof(Guid));
+            a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(192)).DataType = typeof(Guid);
             a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(193));
-            a.ColumnWriter.SetDataType.Invoke(a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(193)), typeof(Guid));
+            a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(193)).DataType = typeof(Guid);
             a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(194));
             // The table starts with no pending changes.
             a.TreeActions.AcceptChanges.Invoke(GroupEditTable);
@@ -496,12 +496,12 @@ namespace RENROZA.OutlookDrop.Controls
         {
             a.TreeActions.Clear.Invoke(GroupEditTable);
             DataRow row = a.RowFactory.NewRow.Invoke(GroupEditTable);
-            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(371), a.TextFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), 0, 0));
-            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(192), Guid.Empty);
-            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(193), Guid.Empty);
+            row[a.StringTable.Lookup.Invoke(371)] = a.TextFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), 0, 0);
+            row[a.StringTable.Lookup.Invoke(192)] = Guid.Empty;
+            row[a.StringTable.Lookup.Invoke(193)] = Guid.Empty;
             // An empty string rather than DBNull, so GroupTree_CustomDrawNodeCell never tints this
             // row.
-            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(194), "");
+            row[a.StringTable.Lookup.Invoke(194)] = "";
             a.RowCollection.Add.Invoke(a.RowReader.GetRows.Invoke(GroupEditTable), row);
         }
         #endregion
@@ -671,24 +671,24 @@ namespace RENROZA.OutlookDrop.Controls
                             var entity = a.ListIndexer.GetItem.Invoke(entities, i);
                             var fields = a.EntityFieldsReader.GetFields.Invoke(entity);
                             DataRow row = a.RowFactory.NewRow.Invoke(GroupListTable);
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(182), a.IdReader.GetId.Invoke(entity));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(183), a.ValueConverter.GetEntityName.Invoke(entity));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(184), a.DateReader.GetCreateDate.Invoke(entity));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(57), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(57), FieldNameType.Display));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(186), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(186), FieldNameType.Display));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(58), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(58), FieldNameType.Display));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(187), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(187), FieldNameType.Display));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(188), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(188), FieldNameType.Display));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(189), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(189), FieldNameType.Display));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(83), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(83), FieldNameType.Display));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(190), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(190), FieldNameType.Display));
+                            row[a.StringTable.Lookup.Invoke(182)] = a.IdReader.GetId.Invoke(entity);
+                            row[a.StringTable.Lookup.Invoke(183)] = a.ValueConverter.GetEntityName.Invoke(entity);
+                            row[a.StringTable.Lookup.Invoke(184)] = a.DateReader.GetCreateDate.Invoke(entity);
+                            row[a.StringTable.Lookup.Invoke(57)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(57), FieldNameType.Display);
+                            row[a.StringTable.Lookup.Invoke(186)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(186), FieldNameType.Display);
+                            row[a.StringTable.Lookup.Invoke(58)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(58), FieldNameType.Display);
+                            row[a.StringTable.Lookup.Invoke(187)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(187), FieldNameType.Display);
+                            row[a.StringTable.Lookup.Invoke(188)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(188), FieldNameType.Display);
+                            row[a.StringTable.Lookup.Invoke(189)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(189), FieldNameType.Display);
+                            row[a.StringTable.Lookup.Invoke(83)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(83), FieldNameType.Display);
+                            row[a.StringTable.Lookup.Invoke(190)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(190), FieldNameType.Display);
                             a.RowCollection.Add.Invoke(a.RowReader.GetRows.Invoke(GroupListTable), row);
                             // Each row is marked Unchanged as it is added, so the table never
                             // holds pending edits.
                             a.TreeActions.AcceptChanges.Invoke(GroupListTable);
                         }
-                        a.DataSourceWriter.SetGridSource.Invoke(AttachmentGrid, GroupListTable);
-                        a.DataSourceWriter.SetBindingSource.Invoke(GroupsBindingSource, entities);
+                        AttachmentGrid.DataSource = GroupListTable;
+                        GroupsBindingSource.DataSource = entities;
                         // Called directly so CancelButton's enabled state follows the new rows
                         // even if rebinding raises no SelectionChanged.
                         AttachmentView_SelectionChanged(null, null);
@@ -697,21 +697,21 @@ namespace RENROZA.OutlookDrop.Controls
                         // none, there is nothing to hide or caption.
                         if (a.IntParser.GetCount.Invoke(columns) > 0)
                         {
-                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(182)), false);
-                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(57)), a.StringTable.Lookup.Invoke(57));
-                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(57)), false);
-                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(184)), a.StringTable.Lookup.Invoke(200));
-                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(184)), false);
-                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)), a.StringTable.Lookup.Invoke(201));
-                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)), false);
-                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(190)), false);
-                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)), a.StringTable.Lookup.Invoke(202));
-                            a.TextSetter.SetFormatString.Invoke(a.DisplayFormatReader.GetDisplayFormat.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186))), a.StringTable.Lookup.Invoke(203));
+                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(182)).Visible = false;
+                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(57)).Caption = a.StringTable.Lookup.Invoke(57);
+                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(57)).Visible = false;
+                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(184)).Caption = a.StringTable.Lookup.Invoke(200);
+                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(184)).Visible = false;
+                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)).Caption = a.StringTable.Lookup.Invoke(201);
+                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)).Visible = false;
+                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(190)).Visible = false;
+                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)).Caption = a.StringTable.Lookup.Invoke(202);
+                            a.DisplayFormatReader.GetDisplayFormat.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186))).FormatString = a.StringTable.Lookup.Invoke(203);
                             // This column becomes sort index 0, descending, so the grid order
                             // follows it rather than the fetch order.
-                            a.SortIndexWriter.SetSortIndex.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)), 0);
-                            a.SortOrderWriter.SetSortOrder.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)), ColumnSortOrder.Descending);
-                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)), a.StringTable.Lookup.Invoke(201));
+                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)).SortIndex = 0;
+                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)).SortOrder = ColumnSortOrder.Descending;
+                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)).Caption = a.StringTable.Lookup.Invoke(201);
                             a.TreeActions.BestFitColumns.Invoke(AttachmentView);
                         }
                     }
@@ -759,7 +759,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void AttachmentView_SelectionChanged(object c, EventArgs e)
         {
-            a.CheckEditWriter.SetEnabled.Invoke(CancelButton, a.IntParser.GetSelectedRowsCount.Invoke(AttachmentView) > 0);
+            CancelButton.Enabled = a.IntParser.GetSelectedRowsCount.Invoke(AttachmentView) > 0;
         }
         #endregion
 
@@ -898,7 +898,7 @@ namespace RENROZA.OutlookDrop.Controls
                 // saved.
                 LoadAttachments();
                 SelectNode(FocusedNode);
-                a.TabSelector.SelectTab.Invoke(HostTabControl, (System.Windows.Forms.TabPage)Parent);
+                HostTabControl.SelectedTab = (System.Windows.Forms.TabPage)Parent;
             }
             // Cleared whether or not anything was imported.
             PendingDragData = "";
@@ -924,7 +924,7 @@ namespace RENROZA.OutlookDrop.Controls
         {
             if (a.StringSearcher.Contains.Invoke(a.DragDataReader.GetData.Invoke(e), a.StringTable.Lookup.Invoke(54)))
             {
-                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+                e.Effect = DragDropEffects.All;
             }
         }
         #endregion
@@ -990,9 +990,9 @@ namespace RENROZA.OutlookDrop.Controls
             // 250 with height 600 gives a 249 x 600 tree.
             int width = a.IntParser.GetLeft.Invoke(Splitter) - 1;
             Size splitterSize = a.SizeReader.GetSize.Invoke(Splitter);
-            a.SizeWriter.SetSize.Invoke(GroupTree, new Size(width, splitterSize.Height));
+            GroupTree.Size = new Size(width, splitterSize.Height);
             // GroupTree takes the host tree's data source, so both show the same nodes.
-            a.TreeSourceWriter.SetDataSource.Invoke(GroupTree, a.TreeSourceReader.GetDataSource.Invoke(EntityInfoTree));
+            GroupTree.DataSource = a.TreeSourceReader.GetDataSource.Invoke(EntityInfoTree);
             // A Windows Forms control has one parent, so adding GroupTree here takes it out of
             // this control's Controls, where InitializeComponent put it.
             a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(Parent)))), GroupTree);
@@ -1005,7 +1005,7 @@ namespace RENROZA.OutlookDrop.Controls
                 TreeListNode node = a.NodeReader.GetFocusedNode.Invoke(GroupTree);
                 if (node != null)
                 {
-                    a.CheckEditWriter.SetExpanded.Invoke(node, true);
+                    node.Expanded = true;
                 }
             }
         }
@@ -1018,7 +1018,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void Splitter_SplitterMoved(object c, SplitterEventArgs e)
         {
-            a.SizeWriter.SetSize.Invoke(GroupTree, new Size(a.IntParser.GetLeft.Invoke(Splitter) - 1, a.SizeReader.GetSize.Invoke(Splitter).Height));
+            GroupTree.Size = new Size(a.IntParser.GetLeft.Invoke(Splitter) - 1, a.SizeReader.GetSize.Invoke(Splitter).Height);
         }
         #endregion
 
@@ -1033,27 +1033,27 @@ namespace RENROZA.OutlookDrop.Controls
             if (a.StringSearcher.Contains.Invoke(a.DragDataReader.GetData.Invoke(e), a.StringTable.Lookup.Invoke(54)))
             {
                 CurrentDragType = DragType.Outlook;
-                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+                e.Effect = DragDropEffects.All;
                 return;
             }
             if (a.DragObjectReader.GetData.Invoke(a.DragDataReader.GetData.Invoke(e), typeof(TreeListNode)) is TreeListNode)
             {
                 CurrentDragType = DragType.Node;
                 // Node drags offer Move only; every other kind offers All.
-                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.Move);
+                e.Effect = DragDropEffects.Move;
                 return;
             }
             string[] files = a.RegistryReader.GetFormatData.Invoke(a.DragDataReader.GetData.Invoke(e), DataFormats.FileDrop) as string[];
             if (files != null && files.Length != 0)
             {
                 CurrentDragType = DragType.File;
-                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+                e.Effect = DragDropEffects.All;
                 return;
             }
             if (a.RegistryReader.GetFormatData.Invoke(a.DragDataReader.GetData.Invoke(e), DataFormats.Html) != null)
             {
                 CurrentDragType = DragType.HTML;
-                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+                e.Effect = DragDropEffects.All;
                 return;
             }
             // Text is the last format tried. If it fails too, the effect stays unset and
@@ -1061,7 +1061,7 @@ namespace RENROZA.OutlookDrop.Controls
             if (a.RegistryReader.GetFormatData.Invoke(a.DragDataReader.GetData.Invoke(e), DataFormats.Text) != null)
             {
                 CurrentDragType = DragType.Text;
-                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+                e.Effect = DragDropEffects.All;
                 return;
             }
         }
@@ -1320,7 +1320,7 @@ namespace RENROZA.OutlookDrop.Controls
                 return;
             }
             // Update saves the access change.
-            a.AccessWriter.SetAccess.Invoke(group, AccessType.Private);
+            group.AccessType = AccessType.Private;
             a.TreeActions.Update.Invoke(group);
         }
         #endregion
@@ -1338,7 +1338,7 @@ namespace RENROZA.OutlookDrop.Controls
                 return;
             }
             // Access is made public and saved before the accessor list is cleared and saved again.
-            a.AccessWriter.SetAccess.Invoke(group, AccessType.Public);
+            group.AccessType = AccessType.Public;
             a.TreeActions.Update.Invoke(group);
             a.AccessorCleaner.ClearAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group);
             a.TreeActions.Update.Invoke(group);
@@ -1362,9 +1362,9 @@ namespace RENROZA.OutlookDrop.Controls
             }
             // Access is set to public and saved before the chosen accessors are written. Both
             // steps happen only when the dialog is not cancelled.
-            a.AccessWriter.SetAccess.Invoke(group, AccessType.Public);
+            group.AccessType = AccessType.Public;
             a.TreeActions.Update.Invoke(group);
-            a.AccessorWriter.SetAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group, a.AccessorReader.GetSelectedAccessors.Invoke(dialog));
+            a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).SetAccessors(group, a.AccessorReader.GetSelectedAccessors.Invoke(dialog));
             a.TreeActions.Update.Invoke(group);
         }
         #endregion
@@ -1416,7 +1416,7 @@ namespace RENROZA.OutlookDrop.Controls
             if (groups != null && a.ListCounter.Count.Invoke(groups) > 0)
             {
                 IMoveGroupDialog dialog = a.DialogFactory.Create.Invoke(Application, a.StringTable.Lookup.Invoke(412)) as IMoveGroupDialog;
-                a.DialogGroupsWriter.SetGroups.Invoke(dialog, groups);
+                dialog.GroupList = groups;
                 a.GroupActions.SetGroup.Invoke(dialog, group);
                 if (DialogResult.OK == a.MessageDisplayer.ShowMoveDialog.Invoke(dialog))
                 {
@@ -1471,7 +1471,7 @@ namespace RENROZA.OutlookDrop.Controls
                 return;
             }
             OpenFileDialog openFileDialog = new OpenFileDialog();
-            a.TextSetter.SetFilter.Invoke(openFileDialog, a.StringTable.Lookup.Invoke(266));
+            openFileDialog.Filter = a.StringTable.Lookup.Invoke(266);
             if (DialogResult.Cancel == a.MessageDisplayer.ShowFileDialog.Invoke(openFileDialog))
             {
                 return;
@@ -1520,7 +1520,7 @@ namespace RENROZA.OutlookDrop.Controls
                 // The contacts are set and saved with Update before the view is switched.
                 a.GroupContactsWriter.SetContacts.Invoke(group, a.ContactSelectionReader.GetSelectedContacts.Invoke(dialog));
                 a.TreeActions.Update.Invoke(group);
-                a.TextSetter.ShowView.Invoke(Application, a.StringTable.Lookup.Invoke(178));
+                Application.RefreshView(a.StringTable.Lookup.Invoke(178));
             }
         }
         #endregion
@@ -1531,7 +1531,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void SetReadOnlyItem_Click(object c, EventArgs e)
         {
-            a.CheckEditWriter.SetReadOnly.Invoke(a.PanelReader.GetPanel.Invoke(Application), true);
+            a.PanelReader.GetPanel.Invoke(Application).ReadOnly = true;
         }
         #endregion
 
@@ -1562,7 +1562,7 @@ namespace RENROZA.OutlookDrop.Controls
             // string in that column instead, so that row is never tinted.
             if (a.ObjectComparer.AreEqual.Invoke(a.NodeFieldReader.GetFieldValue.Invoke(a.NodeReader.GetCellNode.Invoke(e), a.StringTable.Lookup.Invoke(194)), DBNull.Value))
             {
-                a.AppearanceWriter.SetBackColor.Invoke(a.AppearanceReader.GetAppearance.Invoke(e), Color.LightYellow);
+                a.AppearanceReader.GetAppearance.Invoke(e).BackColor = Color.LightYellow;
             }
         }
         #endregion
@@ -1693,212 +1693,212 @@ namespace RENROZA.OutlookDrop.Controls
             a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(ButtonPanel), OkButton);
             a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(ButtonPanel), CancelButton);
             a.ResourceApplier.ApplyResources.Invoke(resources, ButtonPanel, a.StringTable.Lookup.Invoke(268));
-            a.TextSetter.SetControlName.Invoke(ButtonPanel, a.StringTable.Lookup.Invoke(268));
+            ButtonPanel.Name = a.StringTable.Lookup.Invoke(268);
             a.ResourceApplier.ApplyResources.Invoke(resources, OkButton, a.StringTable.Lookup.Invoke(269));
-            a.TextSetter.SetControlName.Invoke(OkButton, a.StringTable.Lookup.Invoke(269));
+            OkButton.Name = a.StringTable.Lookup.Invoke(269);
             OkButton.Click += new EventHandler(OkButton_Click);
             a.ResourceApplier.ApplyResources.Invoke(resources, CancelButton, a.StringTable.Lookup.Invoke(270));
-            a.TextSetter.SetControlName.Invoke(CancelButton, a.StringTable.Lookup.Invoke(270));
+            CancelButton.Name = a.StringTable.Lookup.Invoke(270);
             CancelButton.Click += new EventHandler(CancelButton_Click);
-            a.CheckEditWriter.SetAllowDrop.Invoke(AttachmentGrid, true);
+            AttachmentGrid.AllowDrop = true;
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachmentGrid, a.StringTable.Lookup.Invoke(271));
-            a.TextSetter.SetSkinName.Invoke(a.LookAndFeelReader.GetGridLookAndFeel.Invoke(AttachmentGrid), a.StringTable.Lookup.Invoke(72));
-            a.CheckEditWriter.SetUseDefaultLookAndFeel.Invoke(a.LookAndFeelReader.GetGridLookAndFeel.Invoke(AttachmentGrid), false);
-            a.MainViewWriter.SetMainView.Invoke(AttachmentGrid, AttachmentView);
-            a.TextSetter.SetControlName.Invoke(AttachmentGrid, a.StringTable.Lookup.Invoke(271));
+            a.LookAndFeelReader.GetGridLookAndFeel.Invoke(AttachmentGrid).SkinName = a.StringTable.Lookup.Invoke(72);
+            a.LookAndFeelReader.GetGridLookAndFeel.Invoke(AttachmentGrid).UseDefaultLookAndFeel = false;
+            AttachmentGrid.MainView = AttachmentView;
+            AttachmentGrid.Name = a.StringTable.Lookup.Invoke(271);
             a.ViewCollection.AddRange.Invoke(a.ViewCollectionReader.GetViewCollection.Invoke(AttachmentGrid), new BaseView[] { AttachmentView });
             AttachmentGrid.DragDrop += new DragEventHandler(AttachmentGrid_DragDrop);
             AttachmentGrid.DragEnter += new DragEventHandler(AttachmentGrid_DragEnter);
-            a.FocusStyleWriter.SetFocusRectStyle.Invoke(AttachmentView, DrawFocusRectStyle.CellFocus);
-            a.GridControlWriter.SetGridControl.Invoke(AttachmentView, AttachmentGrid);
-            a.TextSetter.SetViewName.Invoke(AttachmentView, a.StringTable.Lookup.Invoke(272));
-            a.CheckEditWriter.SetEditable.Invoke(a.BehaviorOptionsReader.GetOptionsBehavior.Invoke(AttachmentView), false);
-            a.CheckEditWriter.SetAllowGroup.Invoke(a.CustomizationOptionsReader.GetOptionsCustomization.Invoke(AttachmentView), false);
-            a.CheckEditWriter.SetShowGroupPanel.Invoke(a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView), false);
-            a.CheckEditWriter.SetShowIndicator.Invoke(a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView), false);
-            a.CheckEditWriter.SetShowHorzLines.Invoke(a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView), false);
-            a.CheckEditWriter.SetColumnAutoWidth.Invoke(a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView), true);
-            a.CheckEditWriter.SetEnableColumnMenu.Invoke(a.MenuOptionsReader.GetOptionsMenu.Invoke(AttachmentView), false);
+            AttachmentView.FocusRectStyle = DrawFocusRectStyle.CellFocus;
+            AttachmentView.GridControl = AttachmentGrid;
+            AttachmentView.Name = a.StringTable.Lookup.Invoke(272);
+            a.BehaviorOptionsReader.GetOptionsBehavior.Invoke(AttachmentView).Editable = false;
+            a.CustomizationOptionsReader.GetOptionsCustomization.Invoke(AttachmentView).AllowGroup = false;
+            a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView).ShowGroupPanel = false;
+            a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView).ShowIndicator = false;
+            a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView).ShowHorzLines = false;
+            a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView).ColumnAutoWidth = true;
+            a.MenuOptionsReader.GetOptionsMenu.Invoke(AttachmentView).EnableColumnMenu = false;
             AttachmentView.RowStyle += new RowStyleEventHandler(AttachmentView_RowStyle);
             AttachmentView.DoubleClick += new EventHandler(AttachmentView_DoubleClick);
             AttachmentView.SelectionChanged += new EventHandler(AttachmentView_SelectionChanged);
-            a.TextSetter.SetSkinName.Invoke(a.LookAndFeelReader.GetLookAndFeel.Invoke(LookAndFeel), a.StringTable.Lookup.Invoke(72));
+            a.LookAndFeelReader.GetLookAndFeel.Invoke(LookAndFeel).SkinName = a.StringTable.Lookup.Invoke(72);
             a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(TreePanel), AttachmentGrid);
             a.ResourceApplier.ApplyResources.Invoke(resources, TreePanel, a.StringTable.Lookup.Invoke(273));
-            a.TextSetter.SetControlName.Invoke(TreePanel, a.StringTable.Lookup.Invoke(273));
-            a.CheckEditWriter.SetAllowDrop.Invoke(GroupTree, true);
-            a.ContextMenuWriter.SetContextMenuStrip.Invoke(GroupTree, GroupContextMenu);
-            a.DragModeWriter.SetDragNodesMode.Invoke(GroupTree, TreeListDragNodesMode.Advanced);
+            TreePanel.Name = a.StringTable.Lookup.Invoke(273);
+            GroupTree.AllowDrop = true;
+            GroupTree.ContextMenuStrip = GroupContextMenu;
+            GroupTree.DragNodesMode = TreeListDragNodesMode.Advanced;
             a.ResourceApplier.ApplyResources.Invoke(resources, GroupTree, a.StringTable.Lookup.Invoke(416));
-            a.TextSetter.SetControlName.Invoke(GroupTree, a.StringTable.Lookup.Invoke(416));
-            a.CheckEditWriter.SetShowColumns.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetShowIndicatorColumn.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetAutoWidth.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), true);
-            a.CheckEditWriter.SetShowHorizontalLines.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetShowVerticalLines.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetShowRoot.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetShowButtons.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetAllowEdit.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetAllowMove.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetAllowHide.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetAllowSort.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
+            GroupTree.Name = a.StringTable.Lookup.Invoke(416);
+            a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).ShowColumns = false;
+            a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).ShowIndicator = false;
+            a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).AutoWidth = true;
+            a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).ShowHorzLines = false;
+            a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).ShowVertLines = false;
+            a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).ShowRoot = false;
+            a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).ShowButtons = false;
+            a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree).Editable = false;
+            a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree).AllowMove = false;
+            a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree).AllowHide = false;
+            a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree).AllowSort = false;
             GroupTree.FocusedNodeChanged += new FocusedNodeChangedEventHandler(GroupTree_FocusedNodeChanged);
             GroupTree.CustomDrawNodeCell += new CustomDrawNodeCellEventHandler(GroupTree_CustomDrawNodeCell);
             GroupTree.DragDrop += new DragEventHandler(GroupTree_DragDrop);
             GroupTree.DragEnter += new DragEventHandler(GroupTree_DragEnter);
             GroupTree.DragOver += new DragEventHandler(GroupTree_DragOver);
             a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetItems.Invoke(GroupContextMenu), new ToolStripItem[] { ExpandAllItem, CollapseAllItem, TreeMenuSeparator1, ShowMembersItem, ShowDetailsItem, TreeMenuSeparator3, AddGroupItem, AddSubgroupItem, TreeMenuSeparator4, ManageGroupItem, TreeMenuSeparator5, AddContactsItem, AssignCategoryItem, CopyGroupItem, PasteGroupItem, AttachFileItem, TreeMenuSeparator6, MoveGroupItem, ShowHistoryItem, TreeMenuSeparator7, AccessMenuItem, TreeMenuSeparator8, SetReadOnlyItem, TreeMenuSeparator2, RefreshTreeItem });
-            a.TextSetter.SetControlName.Invoke(GroupContextMenu, a.StringTable.Lookup.Invoke(275));
+            GroupContextMenu.Name = a.StringTable.Lookup.Invoke(275);
             a.ResourceApplier.ApplyResources.Invoke(resources, GroupContextMenu, a.StringTable.Lookup.Invoke(417));
-            a.ImageWriter.SetImage.Invoke(ExpandAllItem, Resources.expand);
-            a.TextSetter.SetItemName.Invoke(ExpandAllItem, a.StringTable.Lookup.Invoke(418));
+            ExpandAllItem.Image = Resources.expand;
+            ExpandAllItem.Name = a.StringTable.Lookup.Invoke(418);
             a.ResourceApplier.ApplyResources.Invoke(resources, ExpandAllItem, a.StringTable.Lookup.Invoke(418));
             ExpandAllItem.Click += new EventHandler(ExpandAllItem_Click);
-            a.ImageWriter.SetImage.Invoke(CollapseAllItem, Resources.collapse);
-            a.TextSetter.SetItemName.Invoke(CollapseAllItem, a.StringTable.Lookup.Invoke(419));
+            CollapseAllItem.Image = Resources.collapse;
+            CollapseAllItem.Name = a.StringTable.Lookup.Invoke(419);
             a.ResourceApplier.ApplyResources.Invoke(resources, CollapseAllItem, a.StringTable.Lookup.Invoke(419));
             CollapseAllItem.Click += new EventHandler(CollapseAllItem_Click);
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator1, a.StringTable.Lookup.Invoke(420));
+            TreeMenuSeparator1.Name = a.StringTable.Lookup.Invoke(420);
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator1, a.StringTable.Lookup.Invoke(420));
-            a.TextSetter.SetItemName.Invoke(ShowMembersItem, a.StringTable.Lookup.Invoke(421));
+            ShowMembersItem.Name = a.StringTable.Lookup.Invoke(421);
             a.ResourceApplier.ApplyResources.Invoke(resources, ShowMembersItem, a.StringTable.Lookup.Invoke(421));
             ShowMembersItem.Click += new EventHandler(ShowMembersItem_Click);
-            a.TextSetter.SetItemName.Invoke(ShowDetailsItem, a.StringTable.Lookup.Invoke(422));
+            ShowDetailsItem.Name = a.StringTable.Lookup.Invoke(422);
             a.ResourceApplier.ApplyResources.Invoke(resources, ShowDetailsItem, a.StringTable.Lookup.Invoke(422));
             ShowDetailsItem.Click += new EventHandler(ShowDetailsItem_Click);
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator3, a.StringTable.Lookup.Invoke(423));
+            TreeMenuSeparator3.Name = a.StringTable.Lookup.Invoke(423);
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator3, a.StringTable.Lookup.Invoke(423));
-            a.TextSetter.SetItemName.Invoke(AddGroupItem, a.StringTable.Lookup.Invoke(424));
+            AddGroupItem.Name = a.StringTable.Lookup.Invoke(424);
             a.ResourceApplier.ApplyResources.Invoke(resources, AddGroupItem, a.StringTable.Lookup.Invoke(424));
             AddGroupItem.Click += new EventHandler(AddGroupItem_Click);
-            a.TextSetter.SetItemName.Invoke(AddSubgroupItem, a.StringTable.Lookup.Invoke(425));
+            AddSubgroupItem.Name = a.StringTable.Lookup.Invoke(425);
             a.ResourceApplier.ApplyResources.Invoke(resources, AddSubgroupItem, a.StringTable.Lookup.Invoke(425));
             AddSubgroupItem.Click += new EventHandler(AddSubgroupItem_Click);
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator4, a.StringTable.Lookup.Invoke(426));
+            TreeMenuSeparator4.Name = a.StringTable.Lookup.Invoke(426);
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator4, a.StringTable.Lookup.Invoke(426));
             a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(ManageGroupItem), new ToolStripItem[] { LockGroupItem, UnlockGroupItem, TreeMenuSeparator9, EditAccessorsItem });
-            a.TextSetter.SetItemName.Invoke(ManageGroupItem, a.StringTable.Lookup.Invoke(427));
+            ManageGroupItem.Name = a.StringTable.Lookup.Invoke(427);
             a.ResourceApplier.ApplyResources.Invoke(resources, ManageGroupItem, a.StringTable.Lookup.Invoke(427));
-            a.TextSetter.SetItemName.Invoke(LockGroupItem, a.StringTable.Lookup.Invoke(428));
+            LockGroupItem.Name = a.StringTable.Lookup.Invoke(428);
             a.ResourceApplier.ApplyResources.Invoke(resources, LockGroupItem, a.StringTable.Lookup.Invoke(428));
             LockGroupItem.Click += new EventHandler(LockGroupItem_Click);
-            a.TextSetter.SetItemName.Invoke(UnlockGroupItem, a.StringTable.Lookup.Invoke(429));
+            UnlockGroupItem.Name = a.StringTable.Lookup.Invoke(429);
             a.ResourceApplier.ApplyResources.Invoke(resources, UnlockGroupItem, a.StringTable.Lookup.Invoke(429));
             UnlockGroupItem.Click += new EventHandler(UnlockGroupItem_Click);
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator9, a.StringTable.Lookup.Invoke(430));
+            TreeMenuSeparator9.Name = a.StringTable.Lookup.Invoke(430);
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator9, a.StringTable.Lookup.Invoke(430));
-            a.TextSetter.SetItemName.Invoke(EditAccessorsItem, a.StringTable.Lookup.Invoke(431));
+            EditAccessorsItem.Name = a.StringTable.Lookup.Invoke(431);
             a.ResourceApplier.ApplyResources.Invoke(resources, EditAccessorsItem, a.StringTable.Lookup.Invoke(431));
             EditAccessorsItem.Click += new EventHandler(EditAccessorsItem_Click);
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator5, a.StringTable.Lookup.Invoke(432));
+            TreeMenuSeparator5.Name = a.StringTable.Lookup.Invoke(432);
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator5, a.StringTable.Lookup.Invoke(432));
-            a.TextSetter.SetItemName.Invoke(AddContactsItem, a.StringTable.Lookup.Invoke(433));
+            AddContactsItem.Name = a.StringTable.Lookup.Invoke(433);
             a.ResourceApplier.ApplyResources.Invoke(resources, AddContactsItem, a.StringTable.Lookup.Invoke(433));
             AddContactsItem.Click += new EventHandler(AddContactsItem_Click);
-            a.TextSetter.SetItemName.Invoke(AssignCategoryItem, a.StringTable.Lookup.Invoke(434));
+            AssignCategoryItem.Name = a.StringTable.Lookup.Invoke(434);
             a.ResourceApplier.ApplyResources.Invoke(resources, AssignCategoryItem, a.StringTable.Lookup.Invoke(434));
             AssignCategoryItem.Click += new EventHandler(AssignCategoryItem_Click);
-            a.TextSetter.SetItemName.Invoke(CopyGroupItem, a.StringTable.Lookup.Invoke(435));
+            CopyGroupItem.Name = a.StringTable.Lookup.Invoke(435);
             a.ResourceApplier.ApplyResources.Invoke(resources, CopyGroupItem, a.StringTable.Lookup.Invoke(435));
             CopyGroupItem.Click += new EventHandler(CopyGroupItem_Click);
-            a.TextSetter.SetItemName.Invoke(PasteGroupItem, a.StringTable.Lookup.Invoke(436));
+            PasteGroupItem.Name = a.StringTable.Lookup.Invoke(436);
             a.ResourceApplier.ApplyResources.Invoke(resources, PasteGroupItem, a.StringTable.Lookup.Invoke(436));
             PasteGroupItem.Click += new EventHandler(PasteGroupItem_Click);
-            a.TextSetter.SetItemName.Invoke(AttachFileItem, a.StringTable.Lookup.Invoke(437));
+            AttachFileItem.Name = a.StringTable.Lookup.Invoke(437);
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachFileItem, a.StringTable.Lookup.Invoke(437));
             AttachFileItem.Click += new EventHandler(AttachFileItem_Click);
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator6, a.StringTable.Lookup.Invoke(438));
+            TreeMenuSeparator6.Name = a.StringTable.Lookup.Invoke(438);
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator6, a.StringTable.Lookup.Invoke(438));
-            a.TextSetter.SetItemName.Invoke(MoveGroupItem, a.StringTable.Lookup.Invoke(439));
+            MoveGroupItem.Name = a.StringTable.Lookup.Invoke(439);
             a.ResourceApplier.ApplyResources.Invoke(resources, MoveGroupItem, a.StringTable.Lookup.Invoke(439));
             MoveGroupItem.Click += new EventHandler(MoveGroupItem_Click);
-            a.TextSetter.SetItemName.Invoke(ShowHistoryItem, a.StringTable.Lookup.Invoke(440));
+            ShowHistoryItem.Name = a.StringTable.Lookup.Invoke(440);
             a.ResourceApplier.ApplyResources.Invoke(resources, ShowHistoryItem, a.StringTable.Lookup.Invoke(440));
             ShowHistoryItem.Click += new EventHandler(ShowHistoryItem_Click);
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator7, a.StringTable.Lookup.Invoke(441));
+            TreeMenuSeparator7.Name = a.StringTable.Lookup.Invoke(441);
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator7, a.StringTable.Lookup.Invoke(441));
             a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(AccessMenuItem), new ToolStripItem[] { SetAccessItem });
-            a.TextSetter.SetItemName.Invoke(AccessMenuItem, a.StringTable.Lookup.Invoke(442));
+            AccessMenuItem.Name = a.StringTable.Lookup.Invoke(442);
             a.ResourceApplier.ApplyResources.Invoke(resources, AccessMenuItem, a.StringTable.Lookup.Invoke(442));
-            a.TextSetter.SetItemName.Invoke(SetAccessItem, a.StringTable.Lookup.Invoke(443));
+            SetAccessItem.Name = a.StringTable.Lookup.Invoke(443);
             a.ResourceApplier.ApplyResources.Invoke(resources, SetAccessItem, a.StringTable.Lookup.Invoke(443));
             SetAccessItem.Click += new EventHandler(SetAccessItem_Click);
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator8, a.StringTable.Lookup.Invoke(444));
+            TreeMenuSeparator8.Name = a.StringTable.Lookup.Invoke(444);
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator8, a.StringTable.Lookup.Invoke(444));
-            a.TextSetter.SetItemName.Invoke(SetReadOnlyItem, a.StringTable.Lookup.Invoke(445));
+            SetReadOnlyItem.Name = a.StringTable.Lookup.Invoke(445);
             a.ResourceApplier.ApplyResources.Invoke(resources, SetReadOnlyItem, a.StringTable.Lookup.Invoke(445));
             SetReadOnlyItem.Click += new EventHandler(SetReadOnlyItem_Click);
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator2, a.StringTable.Lookup.Invoke(446));
+            TreeMenuSeparator2.Name = a.StringTable.Lookup.Invoke(446);
             a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator2, a.StringTable.Lookup.Invoke(446));
-            a.TextSetter.SetItemName.Invoke(RefreshTreeItem, a.StringTable.Lookup.Invoke(447));
+            RefreshTreeItem.Name = a.StringTable.Lookup.Invoke(447);
             a.ResourceApplier.ApplyResources.Invoke(resources, RefreshTreeItem, a.StringTable.Lookup.Invoke(447));
             RefreshTreeItem.Click += new EventHandler(RefreshTreeItem_Click);
             a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetItems.Invoke(AttachmentContextMenu), new ToolStripItem[] { AttachExpandItem, AttachCollapseItem, AttachMenuSeparator1, OpenAttachmentItem, SaveAttachmentItem, AttachMenuSeparator2, DeleteAttachmentItem, RenameAttachmentItem, AttachMenuSeparator3, ViewMenuItem, AttachMenuSeparator5, ExportMenuItem, ExportCsvItem, ExportXmlItem, PrintItem, SendItem, AttachMenuSeparator6, FilterItem, AttachMenuSeparator7, SortMenuItem, AttachMenuSeparator8, RefreshAttachmentsItem, AttachMenuSeparator9, ClearAttachmentsItem });
-            a.TextSetter.SetControlName.Invoke(AttachmentContextMenu, a.StringTable.Lookup.Invoke(275));
+            AttachmentContextMenu.Name = a.StringTable.Lookup.Invoke(275);
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachmentContextMenu, a.StringTable.Lookup.Invoke(276));
-            a.ImageWriter.SetImage.Invoke(AttachExpandItem, Resources.expand);
-            a.TextSetter.SetItemName.Invoke(AttachExpandItem, a.StringTable.Lookup.Invoke(277));
+            AttachExpandItem.Image = Resources.expand;
+            AttachExpandItem.Name = a.StringTable.Lookup.Invoke(277);
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachExpandItem, a.StringTable.Lookup.Invoke(277));
             AttachExpandItem.Click += new EventHandler(ExpandAllItem_Click);
-            a.ImageWriter.SetImage.Invoke(AttachCollapseItem, Resources.collapse);
-            a.TextSetter.SetItemName.Invoke(AttachCollapseItem, a.StringTable.Lookup.Invoke(278));
+            AttachCollapseItem.Image = Resources.collapse;
+            AttachCollapseItem.Name = a.StringTable.Lookup.Invoke(278);
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachCollapseItem, a.StringTable.Lookup.Invoke(278));
             AttachCollapseItem.Click += new EventHandler(CollapseAllItem_Click);
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator1, a.StringTable.Lookup.Invoke(279));
+            AttachMenuSeparator1.Name = a.StringTable.Lookup.Invoke(279);
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator1, a.StringTable.Lookup.Invoke(279));
-            a.TextSetter.SetItemName.Invoke(OpenAttachmentItem, a.StringTable.Lookup.Invoke(280));
+            OpenAttachmentItem.Name = a.StringTable.Lookup.Invoke(280);
             a.ResourceApplier.ApplyResources.Invoke(resources, OpenAttachmentItem, a.StringTable.Lookup.Invoke(280));
-            a.TextSetter.SetItemName.Invoke(SaveAttachmentItem, a.StringTable.Lookup.Invoke(281));
+            SaveAttachmentItem.Name = a.StringTable.Lookup.Invoke(281);
             a.ResourceApplier.ApplyResources.Invoke(resources, SaveAttachmentItem, a.StringTable.Lookup.Invoke(281));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator2, a.StringTable.Lookup.Invoke(282));
+            AttachMenuSeparator2.Name = a.StringTable.Lookup.Invoke(282);
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator2, a.StringTable.Lookup.Invoke(282));
-            a.TextSetter.SetItemName.Invoke(DeleteAttachmentItem, a.StringTable.Lookup.Invoke(283));
+            DeleteAttachmentItem.Name = a.StringTable.Lookup.Invoke(283);
             a.ResourceApplier.ApplyResources.Invoke(resources, DeleteAttachmentItem, a.StringTable.Lookup.Invoke(283));
-            a.TextSetter.SetItemName.Invoke(RenameAttachmentItem, a.StringTable.Lookup.Invoke(284));
+            RenameAttachmentItem.Name = a.StringTable.Lookup.Invoke(284);
             a.ResourceApplier.ApplyResources.Invoke(resources, RenameAttachmentItem, a.StringTable.Lookup.Invoke(284));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator3, a.StringTable.Lookup.Invoke(285));
+            AttachMenuSeparator3.Name = a.StringTable.Lookup.Invoke(285);
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator3, a.StringTable.Lookup.Invoke(285));
             a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(ViewMenuItem), new ToolStripItem[] { ViewDetailsItem, ViewListItem, AttachMenuSeparator4, ViewGridItem });
-            a.TextSetter.SetItemName.Invoke(ViewMenuItem, a.StringTable.Lookup.Invoke(286));
+            ViewMenuItem.Name = a.StringTable.Lookup.Invoke(286);
             a.ResourceApplier.ApplyResources.Invoke(resources, ViewMenuItem, a.StringTable.Lookup.Invoke(286));
-            a.TextSetter.SetItemName.Invoke(ViewDetailsItem, a.StringTable.Lookup.Invoke(287));
+            ViewDetailsItem.Name = a.StringTable.Lookup.Invoke(287);
             a.ResourceApplier.ApplyResources.Invoke(resources, ViewDetailsItem, a.StringTable.Lookup.Invoke(287));
-            a.TextSetter.SetItemName.Invoke(ViewListItem, a.StringTable.Lookup.Invoke(288));
+            ViewListItem.Name = a.StringTable.Lookup.Invoke(288);
             a.ResourceApplier.ApplyResources.Invoke(resources, ViewListItem, a.StringTable.Lookup.Invoke(288));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator4, a.StringTable.Lookup.Invoke(289));
+            AttachMenuSeparator4.Name = a.StringTable.Lookup.Invoke(289);
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator4, a.StringTable.Lookup.Invoke(289));
-            a.TextSetter.SetItemName.Invoke(ViewGridItem, a.StringTable.Lookup.Invoke(290));
+            ViewGridItem.Name = a.StringTable.Lookup.Invoke(290);
             a.ResourceApplier.ApplyResources.Invoke(resources, ViewGridItem, a.StringTable.Lookup.Invoke(290));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator5, a.StringTable.Lookup.Invoke(291));
+            AttachMenuSeparator5.Name = a.StringTable.Lookup.Invoke(291);
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator5, a.StringTable.Lookup.Invoke(291));
-            a.TextSetter.SetItemName.Invoke(ExportMenuItem, a.StringTable.Lookup.Invoke(292));
+            ExportMenuItem.Name = a.StringTable.Lookup.Invoke(292);
             a.ResourceApplier.ApplyResources.Invoke(resources, ExportMenuItem, a.StringTable.Lookup.Invoke(292));
-            a.TextSetter.SetItemName.Invoke(ExportCsvItem, a.StringTable.Lookup.Invoke(293));
+            ExportCsvItem.Name = a.StringTable.Lookup.Invoke(293);
             a.ResourceApplier.ApplyResources.Invoke(resources, ExportCsvItem, a.StringTable.Lookup.Invoke(293));
-            a.TextSetter.SetItemName.Invoke(ExportXmlItem, a.StringTable.Lookup.Invoke(294));
+            ExportXmlItem.Name = a.StringTable.Lookup.Invoke(294);
             a.ResourceApplier.ApplyResources.Invoke(resources, ExportXmlItem, a.StringTable.Lookup.Invoke(294));
-            a.TextSetter.SetItemName.Invoke(PrintItem, a.StringTable.Lookup.Invoke(295));
+            PrintItem.Name = a.StringTable.Lookup.Invoke(295);
             a.ResourceApplier.ApplyResources.Invoke(resources, PrintItem, a.StringTable.Lookup.Invoke(295));
-            a.TextSetter.SetItemName.Invoke(SendItem, a.StringTable.Lookup.Invoke(296));
+            SendItem.Name = a.StringTable.Lookup.Invoke(296);
             a.ResourceApplier.ApplyResources.Invoke(resources, SendItem, a.StringTable.Lookup.Invoke(296));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator6, a.StringTable.Lookup.Invoke(297));
+            AttachMenuSeparator6.Name = a.StringTable.Lookup.Invoke(297);
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator6, a.StringTable.Lookup.Invoke(297));
-            a.TextSetter.SetItemName.Invoke(FilterItem, a.StringTable.Lookup.Invoke(298));
+            FilterItem.Name = a.StringTable.Lookup.Invoke(298);
             a.ResourceApplier.ApplyResources.Invoke(resources, FilterItem, a.StringTable.Lookup.Invoke(298));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator7, a.StringTable.Lookup.Invoke(299));
+            AttachMenuSeparator7.Name = a.StringTable.Lookup.Invoke(299);
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator7, a.StringTable.Lookup.Invoke(299));
             a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(SortMenuItem), new ToolStripItem[] { SortAscendingItem });
-            a.TextSetter.SetItemName.Invoke(SortMenuItem, a.StringTable.Lookup.Invoke(300));
+            SortMenuItem.Name = a.StringTable.Lookup.Invoke(300);
             a.ResourceApplier.ApplyResources.Invoke(resources, SortMenuItem, a.StringTable.Lookup.Invoke(300));
-            a.TextSetter.SetItemName.Invoke(SortAscendingItem, a.StringTable.Lookup.Invoke(301));
+            SortAscendingItem.Name = a.StringTable.Lookup.Invoke(301);
             a.ResourceApplier.ApplyResources.Invoke(resources, SortAscendingItem, a.StringTable.Lookup.Invoke(301));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator8, a.StringTable.Lookup.Invoke(302));
+            AttachMenuSeparator8.Name = a.StringTable.Lookup.Invoke(302);
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator8, a.StringTable.Lookup.Invoke(302));
-            a.TextSetter.SetItemName.Invoke(RefreshAttachmentsItem, a.StringTable.Lookup.Invoke(303));
+            RefreshAttachmentsItem.Name = a.StringTable.Lookup.Invoke(303);
             a.ResourceApplier.ApplyResources.Invoke(resources, RefreshAttachmentsItem, a.StringTable.Lookup.Invoke(303));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator9, a.StringTable.Lookup.Invoke(304));
+            AttachMenuSeparator9.Name = a.StringTable.Lookup.Invoke(304);
             a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator9, a.StringTable.Lookup.Invoke(304));
-            a.TextSetter.SetItemName.Invoke(ClearAttachmentsItem, a.StringTable.Lookup.Invoke(305));
+            ClearAttachmentsItem.Name = a.StringTable.Lookup.Invoke(305);
             a.ResourceApplier.ApplyResources.Invoke(resources, ClearAttachmentsItem, a.StringTable.Lookup.Invoke(305));
             ClearAttachmentsItem.Click += new EventHandler(RefreshTreeItem_Click);
             a.ResourceApplier.ApplyResources.Invoke(resources, this, a.StringTable.Lookup.Invoke(306));
@@ -1908,14 +1908,14 @@ namespace RENROZA.OutlookDrop.Controls
             a.ControlCollection.Add.Invoke(Controls, GroupTree);
             Name = a.StringTable.Lookup.Invoke(448);
             Load += new EventHandler(OutlookDropTabGroups_Load);
-            a.CheckEditWriter.ResumeLayout.Invoke(ButtonPanel, false);
+            ButtonPanel.ResumeLayout(false);
             a.TreeActions.EndInit.Invoke(GroupsBindingSource);
             a.TreeActions.EndInit.Invoke(AttachmentGrid);
             a.TreeActions.EndInit.Invoke(AttachmentView);
-            a.CheckEditWriter.ResumeLayout.Invoke(TreePanel, false);
+            TreePanel.ResumeLayout(false);
             a.TreeActions.EndInit.Invoke(GroupTree);
-            a.CheckEditWriter.ResumeLayout.Invoke(GroupContextMenu, false);
-            a.CheckEditWriter.ResumeLayout.Invoke(AttachmentContextMenu, false);
+            GroupContextMenu.ResumeLayout(false);
+            AttachmentContextMenu.ResumeLayout(false);
             ResumeLayout(false);
         }
         #endregion
