@@ -295,7 +295,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 // Only a failure to create the reader is reported. The two earlier exits are
                 // silent.
-                a.MessageDialogs.Show.Invoke(a.StringTable.Lookup.Invoke(172), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(a.StringTable.Lookup.Invoke(172), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return false;
             }
             return true;
@@ -322,7 +322,7 @@ namespace RENROZA.OutlookDrop.Controls
         #region SecondaryMenuItem_Click
         private void SecondaryMenuItem_Click(object c, EventArgs e)
         {
-            a.TreeActions.Refresh.Invoke(EntityInfoTree);
+            EntityInfoTree.Refresh();
         }
         #endregion
 
@@ -483,7 +483,7 @@ namespace RENROZA.OutlookDrop.Controls
             a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(193)).DataType = typeof(Guid);
             a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(194));
             // The table starts with no pending changes.
-            a.TreeActions.AcceptChanges.Invoke(GroupEditTable);
+            GroupEditTable.AcceptChanges();
         }
         #endregion
 
@@ -494,7 +494,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void AddAllGroupsRow()
         {
-            a.TreeActions.Clear.Invoke(GroupEditTable);
+            GroupEditTable.Clear();
             DataRow row = a.RowFactory.NewRow.Invoke(GroupEditTable);
             row[a.StringTable.Lookup.Invoke(371)] = a.TextFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), 0, 0);
             row[a.StringTable.Lookup.Invoke(192)] = Guid.Empty;
@@ -502,7 +502,7 @@ namespace RENROZA.OutlookDrop.Controls
             // An empty string rather than DBNull, so GroupTree_CustomDrawNodeCell never tints this
             // row.
             row[a.StringTable.Lookup.Invoke(194)] = "";
-            a.RowCollection.Add.Invoke(a.RowReader.GetRows.Invoke(GroupEditTable), row);
+            a.RowReader.GetRows.Invoke(GroupEditTable).Add(row);
         }
         #endregion
 
@@ -536,7 +536,7 @@ namespace RENROZA.OutlookDrop.Controls
                 }
             }
             GroupEditTable.Rows[0][a.StringTable.Lookup.Invoke(371)] = a.TextFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), groups, subgroups);
-            a.TreeActions.AcceptChanges.Invoke(GroupEditTable);
+            GroupEditTable.AcceptChanges();
             GroupTree.KeyFieldName = a.StringTable.Lookup.Invoke(192);
             GroupTree.ParentFieldName = a.StringTable.Lookup.Invoke(193);
             GroupTree.DataSource = GroupEditTable;
@@ -584,8 +584,8 @@ namespace RENROZA.OutlookDrop.Controls
             // Layout_Loaded creates them again.
             if (c.layoutType == LayoutType.Group)
             {
-                a.TreeActions.DisposeObject.Invoke(AttachmentGrid);
-                a.TreeActions.DisposeObject.Invoke(AttachmentView);
+                AttachmentGrid.Dispose();
+                AttachmentView.Dispose();
                 AttachmentGrid = null;
                 AttachmentView = null;
             }
@@ -665,7 +665,7 @@ namespace RENROZA.OutlookDrop.Controls
                         CustomEntityList<CSE_CLASS> entities = a.EntityQuery.GetEntities.Invoke(CustomEntityManager, CurrentEntity, new SortCriteria[] { new SortCriteria((PropertyDescriptor)sortField, ListSortDirection.Ascending) });
                         // The table is cleared only after the fetch returned, so a query that
                         // throws leaves the old rows in place.
-                        a.TreeActions.Clear.Invoke(GroupListTable);
+                        GroupListTable.Clear();
                         for (int i = 0; i < a.ListCounter.CountEntities.Invoke(entities); i++)
                         {
                             var entity = a.ListIndexer.GetItem.Invoke(entities, i);
@@ -682,10 +682,10 @@ namespace RENROZA.OutlookDrop.Controls
                             row[a.StringTable.Lookup.Invoke(189)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(189), FieldNameType.Display);
                             row[a.StringTable.Lookup.Invoke(83)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(83), FieldNameType.Display);
                             row[a.StringTable.Lookup.Invoke(190)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(190), FieldNameType.Display);
-                            a.RowCollection.Add.Invoke(a.RowReader.GetRows.Invoke(GroupListTable), row);
+                            a.RowReader.GetRows.Invoke(GroupListTable).Add(row);
                             // Each row is marked Unchanged as it is added, so the table never
                             // holds pending edits.
-                            a.TreeActions.AcceptChanges.Invoke(GroupListTable);
+                            GroupListTable.AcceptChanges();
                         }
                         AttachmentGrid.DataSource = GroupListTable;
                         GroupsBindingSource.DataSource = entities;
@@ -712,7 +712,7 @@ namespace RENROZA.OutlookDrop.Controls
                             a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)).SortIndex = 0;
                             a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)).SortOrder = ColumnSortOrder.Descending;
                             a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)).Caption = a.StringTable.Lookup.Invoke(201);
-                            a.TreeActions.BestFitColumns.Invoke(AttachmentView);
+                            AttachmentView.BestFitColumns();
                         }
                     }
                 }
@@ -723,7 +723,7 @@ namespace RENROZA.OutlookDrop.Controls
                 // are dropped, and the grid keeps what it had.
                 if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
                 {
-                    a.TraceWriter.WriteLine.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(204), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                    Trace.WriteLine(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(204), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
                 }
             }
         }
@@ -741,11 +741,11 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 try
                 {
-                    a.TreeActions.Update.Invoke(c);
+                    c.Update();
                 }
                 catch (EmptyGroupNameException ex)
                 {
-                    a.MessageDialogs.Show.Invoke(string.Concat(ex.Message, a.StringTable.Lookup.Invoke(375)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(string.Concat(ex.Message, a.StringTable.Lookup.Invoke(375)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return false;
                 }
             }
@@ -788,16 +788,16 @@ namespace RENROZA.OutlookDrop.Controls
                 // An empty journal id gets an error message instead of an open attempt.
                 if (a.StringComparer.Equals.Invoke(journalId, ""))
                 {
-                    a.MessageDialogs.Show.Invoke(a.StringTable.Lookup.Invoke(207), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(a.StringTable.Lookup.Invoke(207), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return;
                 }
-                a.JournalOpener.Open.Invoke(journalId);
+                System.Diagnostics.Process.Start(journalId);
             }
             catch (Exception ex)
             {
                 if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
                 {
-                    a.TraceWriter.WriteLine.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(329), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                    Trace.WriteLine(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(329), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
                 }
             }
         }
@@ -823,9 +823,9 @@ namespace RENROZA.OutlookDrop.Controls
                 string created = Parser.GetStringValue(a.DateReader.GetCreateDate.Invoke(a.ListIndexer.GetItem.Invoke(entities, 0)), a.StringTable.Lookup.Invoke(209));
                 string subject = Parser.GetStringValue(a.FieldValueReader.GetValue.Invoke(a.EntityFieldsReader.GetFields.Invoke(a.ListIndexer.GetItem.Invoke(entities, 0)), a.StringTable.Lookup.Invoke(58), FieldNameType.Display), a.StringTable.Lookup.Invoke(210));
                 string description = a.PairFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(211), created, subject);
-                if (a.QuestionDialogs.Ask.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(212), description), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
+                if (MessageBox.Show(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(212), description), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
-                    a.EntityRemover.Delete.Invoke(CustomEntityManager, a.ListIndexer.GetItem.Invoke(entities, 0));
+                    CustomEntityManager.Delete(a.ListIndexer.GetItem.Invoke(entities, 0));
                     // Reloads so the deleted row disappears from the grid.
                     LoadAttachments();
                 }
@@ -834,7 +834,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
                 {
-                    a.TraceWriter.WriteLine.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(213), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                    Trace.WriteLine(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(213), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
                 }
             }
         }
@@ -886,7 +886,7 @@ namespace RENROZA.OutlookDrop.Controls
                         a.StreamCopier.Copy.Invoke(contents[i], fileStream);
                         // The stream is closed before SaveAssociation, also when the copy fails,
                         // so the file is fully written when it is linked.
-                        a.TreeActions.Close.Invoke(fileStream);
+                        fileStream.Close();
                     }
                     // Without a group the file is still written, just not linked.
                     if (e != null)
@@ -936,7 +936,7 @@ namespace RENROZA.OutlookDrop.Controls
         private string ShowInputDialog()
         {
             InputDialog dialog = new InputDialog();
-            a.MessageDisplayer.Show2.Invoke(dialog);
+            dialog.ShowDialog();
             return dialog.EnteredText;
         }
         #endregion
@@ -976,7 +976,7 @@ namespace RENROZA.OutlookDrop.Controls
                 IDisposable disposable = enumerator as IDisposable;
                 if (disposable != null)
                 {
-                    a.TreeActions.Dispose.Invoke(disposable);
+                    disposable.Dispose();
                 }
             }
             // The menu items must exist before they are added to the host tree's menu below.
@@ -984,8 +984,8 @@ namespace RENROZA.OutlookDrop.Controls
             // has to contain one of each.
             Setup_OpenOutlook_Menus();
             Menu treeMenu = a.ContextMenuReader.GetContextMenu.Invoke(EntityInfoTree);
-            a.MenuItemCollection.Add.Invoke(a.MenuItemsReader.GetMenuItems.Invoke(treeMenu), PrimaryMenuItem);
-            a.MenuItemCollection.Add.Invoke(a.MenuItemsReader.GetMenuItems.Invoke(treeMenu), SecondaryMenuItem);
+            a.MenuItemsReader.GetMenuItems.Invoke(treeMenu).Add(PrimaryMenuItem);
+            a.MenuItemsReader.GetMenuItems.Invoke(treeMenu).Add(SecondaryMenuItem);
             // The tree fills the space left of the splitter, one pixel short. A splitter at Left
             // 250 with height 600 gives a 249 x 600 tree.
             int width = a.IntParser.GetLeft.Invoke(Splitter) - 1;
@@ -995,11 +995,11 @@ namespace RENROZA.OutlookDrop.Controls
             GroupTree.DataSource = a.TreeSourceReader.GetDataSource.Invoke(EntityInfoTree);
             // A Windows Forms control has one parent, so adding GroupTree here takes it out of
             // this control's Controls, where InitializeComponent put it.
-            a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(Parent)))), GroupTree);
-            a.TreeActions.Refresh.Invoke(EntityInfoTree);
+            a.ControlsReader.GetControls.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(Parent)))).Add(GroupTree);
+            EntityInfoTree.Refresh();
             // ForceInitialize builds the nodes now, so the focused node read below exists.
-            a.TreeActions.ForceInitialize.Invoke(GroupTree);
-            a.TreeActions.PerformLayout.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(Parent))));
+            GroupTree.ForceInitialize();
+            a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(Parent))).PerformLayout();
             if (GroupTree != null)
             {
                 TreeListNode node = a.NodeReader.GetFocusedNode.Invoke(GroupTree);
@@ -1154,7 +1154,7 @@ namespace RENROZA.OutlookDrop.Controls
             Act.Framework.Groups.Group group = GetNodeGroup(GetNodeData(GroupTree.FocusedNode));
             if (group == null)
             {
-                a.MessageDialogs.Show.Invoke(c + ": please select a group in the tree first.", AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(c + ": please select a group in the tree first.", AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             return group;
         }
@@ -1223,7 +1223,7 @@ namespace RENROZA.OutlookDrop.Controls
             // children.
             if (node != null && !a.CheckEditReader.IsExpanded.Invoke(node))
             {
-                a.TreeActions.ExpandNode.Invoke(node);
+                node.ExpandAll();
             }
         }
         #endregion
@@ -1236,7 +1236,7 @@ namespace RENROZA.OutlookDrop.Controls
         private void ExpandAllItem_Click(object c, EventArgs e)
         {
             TreeExpanded = true;
-            a.TreeActions.ExpandAll.Invoke(GroupTree);
+            GroupTree.ExpandAll();
         }
         #endregion
 
@@ -1244,14 +1244,14 @@ namespace RENROZA.OutlookDrop.Controls
         private void CollapseAllItem_Click(object c, EventArgs e)
         {
             TreeExpanded = false;
-            a.TreeActions.CollapseAll.Invoke(GroupTree);
+            GroupTree.CollapseAll();
         }
         #endregion
 
         #region ShowMembersItem_Click
         private void ShowMembersItem_Click(object c, EventArgs e)
         {
-            a.TreeActions.ShowMembers.Invoke(a.GroupViewReader.GetGroupView.Invoke(Application));
+            a.GroupViewReader.GetGroupView.Invoke(Application).ShowGroupMembers();
         }
         #endregion
 
@@ -1263,7 +1263,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            a.GroupActions.ShowDetails.Invoke(a.GroupViewReader.GetGroupView.Invoke(Application), group);
+            a.GroupViewReader.GetGroupView.Invoke(Application).ShowEditGroupDialog(group);
         }
         #endregion
 
@@ -1275,7 +1275,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            a.GroupActions.AddGroup.Invoke(a.GroupViewReader.GetGroupView.Invoke(Application), group);
+            a.GroupViewReader.GetGroupView.Invoke(Application).ShowNewGroupDialog(group);
         }
         #endregion
 
@@ -1292,16 +1292,16 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            if (DialogResult.Yes == a.QuestionDialogs.Ask.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(401), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            if (DialogResult.Yes == MessageBox.Show(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(401), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
                 try
                 {
-                    a.GroupActions.RemoveGroup.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group);
+                    a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).Delete(group);
                     RefreshTree();
                 }
                 catch (Exception ex)
                 {
-                    a.MessageDialogs.Show.Invoke(a.PairFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(402), a.ValueConverter.GetName.Invoke(group), a.ValueConverter.GetMessage.Invoke(ex)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(a.PairFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(402), a.ValueConverter.GetName.Invoke(group), a.ValueConverter.GetMessage.Invoke(ex)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             }
         }
@@ -1315,13 +1315,13 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            if (DialogResult.No == a.QuestionDialogs.Ask.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(404), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            if (DialogResult.No == MessageBox.Show(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(404), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
                 return;
             }
             // Update saves the access change.
             group.AccessType = AccessType.Private;
-            a.TreeActions.Update.Invoke(group);
+            group.Update();
         }
         #endregion
 
@@ -1333,15 +1333,15 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            if (DialogResult.No == a.QuestionDialogs.Ask.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(405), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            if (DialogResult.No == MessageBox.Show(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(405), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
                 return;
             }
             // Access is made public and saved before the accessor list is cleared and saved again.
             group.AccessType = AccessType.Public;
-            a.TreeActions.Update.Invoke(group);
-            a.AccessorCleaner.ClearAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group);
-            a.TreeActions.Update.Invoke(group);
+            group.Update();
+            a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).ClearAccessors(group);
+            group.Update();
         }
         #endregion
 
@@ -1356,16 +1356,16 @@ namespace RENROZA.OutlookDrop.Controls
             // The dialog gets every accessor known to the group manager plus the group's current
             // accessors.
             AccessorPickerDialog dialog = new AccessorPickerDialog(a.AccessorReader.GetAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application))), a.GroupAccessorReader.GetGroupAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group), a.ApplicationReader.GetFramework.Invoke(Application), (MutableEntity)group);
-            if (DialogResult.Cancel == a.MessageDisplayer.Show2.Invoke(dialog))
+            if (DialogResult.Cancel == dialog.ShowDialog())
             {
                 return;
             }
             // Access is set to public and saved before the chosen accessors are written. Both
             // steps happen only when the dialog is not cancelled.
             group.AccessType = AccessType.Public;
-            a.TreeActions.Update.Invoke(group);
+            group.Update();
             a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).SetAccessors(group, a.AccessorReader.GetSelectedAccessors.Invoke(dialog));
-            a.TreeActions.Update.Invoke(group);
+            group.Update();
         }
         #endregion
 
@@ -1381,12 +1381,12 @@ namespace RENROZA.OutlookDrop.Controls
             // A null or empty member list shows a message instead of an empty lookup.
             if (contacts == null || a.ListCounter.Count.Invoke(contacts) == 0)
             {
-                a.MessageDialogs.Show.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(408), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(408), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
             // Shows the members as a contact lookup, then brings the current view forward.
-            a.LookupRunner.ShowContacts.Invoke(a.ApplicationStateReader.GetState.Invoke(Application), contacts, null, false);
-            a.TreeActions.Activate.Invoke(a.ViewReader.GetCurrentView.Invoke(Application));
+            a.ApplicationStateReader.GetState.Invoke(Application).ShowContactDetailsDialog(contacts, null, false);
+            a.ViewReader.GetCurrentView.Invoke(Application).RefreshData();
         }
         #endregion
 
@@ -1399,7 +1399,7 @@ namespace RENROZA.OutlookDrop.Controls
                 return;
             }
             // Category assignment takes a group list, so the one group is wrapped in a list first.
-            a.CategoryAssigner.Assign.Invoke(a.CategoryReader.GetCategoryService.Invoke(Application), a.GroupListFactory.Create.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group));
+            a.CategoryReader.GetCategoryService.Invoke(Application).ShowGroupCategoriesDialog(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).GetGroupList(group));
         }
         #endregion
 
@@ -1415,23 +1415,23 @@ namespace RENROZA.OutlookDrop.Controls
             GroupList groups = a.GroupTargetReader.GetGroups.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group, new SortCriteria[] { new SortCriteria((PropertyDescriptor)a.GroupFieldLookup.GetFieldDescriptor.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), a.StringTable.Lookup.Invoke(411), true), ListSortDirection.Ascending) });
             if (groups != null && a.ListCounter.Count.Invoke(groups) > 0)
             {
-                IMoveGroupDialog dialog = a.DialogFactory.Create.Invoke(Application, a.StringTable.Lookup.Invoke(412)) as IMoveGroupDialog;
+                IMoveGroupDialog dialog = Application.GetDialog(a.StringTable.Lookup.Invoke(412)) as IMoveGroupDialog;
                 dialog.GroupList = groups;
-                a.GroupActions.SetGroup.Invoke(dialog, group);
-                if (DialogResult.OK == a.MessageDisplayer.ShowMoveDialog.Invoke(dialog))
+                dialog.GroupToMove = group;
+                if (DialogResult.OK == dialog.ShowDialog())
                 {
                     // Move to top leaves the group without a parent. Otherwise the group picked in
                     // the dialog becomes the parent. Either way Update saves before the tree is
                     // rebuilt.
                     if (a.CheckEditReader.GetMoveToTop.Invoke(dialog))
                     {
-                        a.TreeActions.MakeTopLevel.Invoke(group);
+                        group.MakeTopLevel();
                     }
                     else
                     {
-                        a.GroupActions.SetParent.Invoke(group, a.GroupReader.GetSelectedGroup.Invoke(dialog));
+                        group.SetParentGroup(a.GroupReader.GetSelectedGroup.Invoke(dialog));
                     }
-                    a.TreeActions.Update.Invoke(group);
+                    group.Update();
                     RefreshTree();
                 }
             }
@@ -1446,7 +1446,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            a.ClipboardActions.Copy.Invoke(a.ClipboardReader.GetClipboardService.Invoke(Application), group);
+            a.ClipboardReader.GetClipboardService.Invoke(Application).CopyGroup(group);
         }
         #endregion
 
@@ -1458,7 +1458,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            a.ClipboardActions.Paste.Invoke(a.ClipboardReader.GetClipboardService.Invoke(Application), group);
+            a.ClipboardReader.GetClipboardService.Invoke(Application).PasteGroup(group);
         }
         #endregion
 
@@ -1472,24 +1472,24 @@ namespace RENROZA.OutlookDrop.Controls
             }
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Filter = a.StringTable.Lookup.Invoke(266);
-            if (DialogResult.Cancel == a.MessageDisplayer.ShowFileDialog.Invoke(openFileDialog))
+            if (DialogResult.Cancel == openFileDialog.ShowDialog())
             {
                 return;
             }
             // The attachment takes the full path as its source and the bare file name as its
             // display name.
-            Attachment attachment = a.AttachmentFactory.Create.Invoke(a.SupplementalFilesReader.GetSupplementalFiles.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), AttachmentMate.History, a.ValueConverter.GetFileName.Invoke(openFileDialog), a.PathReader.GetFileName.Invoke(a.ValueConverter.GetFileName.Invoke(openFileDialog)), false);
+            Attachment attachment = a.SupplementalFilesReader.GetSupplementalFiles.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).CreateAttachment(AttachmentMate.History, a.ValueConverter.GetFileName.Invoke(openFileDialog), a.PathReader.GetFileName.Invoke(a.ValueConverter.GetFileName.Invoke(openFileDialog)), false);
             // The history is linked to this group only, with the other link arguments null. Its
             // type is None, and start and end are both the current time.
-            History history = a.HistoryFactory.Create.Invoke(a.HistoryManagerReader.GetHistoryManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), null, a.GroupListFactory.Create.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group), null, Guid.Empty, new HistoryType(SystemHistoryType.None), false, DateTime.Now, DateTime.Now, a.StringTable.Lookup.Invoke(245), a.StringTable.Lookup.Invoke(246), attachment);
+            History history = a.HistoryManagerReader.GetHistoryManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).CreateHistory(null, a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).GetGroupList(group), null, Guid.Empty, new HistoryType(SystemHistoryType.None), false, DateTime.Now, DateTime.Now, a.StringTable.Lookup.Invoke(245), a.StringTable.Lookup.Invoke(246), attachment);
             try
             {
-                a.TreeActions.UpdateHistory.Invoke(history);
+                history.Update();
             }
             catch (Exception ex)
             {
                 // A failed save is shown to the user with the exception message.
-                a.MessageDialogs.Show.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(247), a.ValueConverter.GetMessage.Invoke(ex)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(247), a.ValueConverter.GetMessage.Invoke(ex)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
         #endregion
@@ -1497,7 +1497,7 @@ namespace RENROZA.OutlookDrop.Controls
         #region ShowHistoryItem_Click
         private void ShowHistoryItem_Click(object c, EventArgs e)
         {
-            a.TreeActions.ShowHistory.Invoke(a.GroupViewReader.GetGroupView.Invoke(Application));
+            a.GroupViewReader.GetGroupView.Invoke(Application).ShowGroupHistory();
         }
         #endregion
 
@@ -1514,12 +1514,12 @@ namespace RENROZA.OutlookDrop.Controls
                 return;
             }
             Act.UI.Groups.AddRemoveContactsDialog dialog = new Act.UI.Groups.AddRemoveContactsDialog(Application, a.ContactReader.GetContacts.Invoke(group, null), (Act.Framework.Lookups.Criteria[])null);
-            a.MessageDisplayer.Show2.Invoke(dialog);
+            dialog.ShowDialog();
             if (a.CheckEditReader.GetChanged.Invoke(dialog))
             {
                 // The contacts are set and saved with Update before the view is switched.
-                a.GroupContactsWriter.SetContacts.Invoke(group, a.ContactSelectionReader.GetSelectedContacts.Invoke(dialog));
-                a.TreeActions.Update.Invoke(group);
+                group.AddContacts(a.ContactSelectionReader.GetSelectedContacts.Invoke(dialog));
+                group.Update();
                 Application.RefreshView(a.StringTable.Lookup.Invoke(178));
             }
         }
@@ -1538,7 +1538,7 @@ namespace RENROZA.OutlookDrop.Controls
         #region RefreshTreeItem_Click
         private void RefreshTreeItem_Click(object c, EventArgs e)
         {
-            a.TreeActions.Refresh.Invoke(GroupTree);
+            GroupTree.Refresh();
         }
         #endregion
 
@@ -1576,7 +1576,7 @@ namespace RENROZA.OutlookDrop.Controls
         {
             using (Preferences_ACT dialog = new Preferences_ACT(a.ApplicationReader.GetFramework.Invoke(Application), AppInfo.sharedC, PluginHelper.SecureLicense))
             {
-                if (DialogResult.Cancel == a.MessageDisplayer.Show2.Invoke(dialog))
+                if (DialogResult.Cancel == dialog.ShowDialog())
                 {
                     return;
                 }
@@ -1595,7 +1595,7 @@ namespace RENROZA.OutlookDrop.Controls
         {
             if (disposing && Components != null)
             {
-                a.TreeActions.Dispose.Invoke(Components);
+                Components.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -1681,32 +1681,32 @@ namespace RENROZA.OutlookDrop.Controls
             RefreshAttachmentsItem = new ToolStripMenuItem();
             AttachMenuSeparator9 = new ToolStripSeparator();
             ClearAttachmentsItem = new ToolStripMenuItem();
-            a.TreeActions.SuspendLayout.Invoke(ButtonPanel);
-            a.TreeActions.BeginInit.Invoke(GroupsBindingSource);
-            a.TreeActions.BeginInit.Invoke(AttachmentGrid);
-            a.TreeActions.BeginInit.Invoke(AttachmentView);
-            a.TreeActions.SuspendLayout.Invoke(TreePanel);
-            a.TreeActions.BeginInit.Invoke(GroupTree);
-            a.TreeActions.SuspendLayout.Invoke(GroupContextMenu);
-            a.TreeActions.SuspendLayout.Invoke(AttachmentContextMenu);
+            ButtonPanel.SuspendLayout();
+            ((ISupportInitialize)GroupsBindingSource).BeginInit();
+            AttachmentGrid.BeginInit();
+            AttachmentView.BeginInit();
+            TreePanel.SuspendLayout();
+            GroupTree.BeginInit();
+            GroupContextMenu.SuspendLayout();
+            AttachmentContextMenu.SuspendLayout();
             SuspendLayout();
-            a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(ButtonPanel), OkButton);
-            a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(ButtonPanel), CancelButton);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ButtonPanel, a.StringTable.Lookup.Invoke(268));
+            a.ControlsReader.GetControls.Invoke(ButtonPanel).Add(OkButton);
+            a.ControlsReader.GetControls.Invoke(ButtonPanel).Add(CancelButton);
+            resources.ApplyResources(ButtonPanel, a.StringTable.Lookup.Invoke(268));
             ButtonPanel.Name = a.StringTable.Lookup.Invoke(268);
-            a.ResourceApplier.ApplyResources.Invoke(resources, OkButton, a.StringTable.Lookup.Invoke(269));
+            resources.ApplyResources(OkButton, a.StringTable.Lookup.Invoke(269));
             OkButton.Name = a.StringTable.Lookup.Invoke(269);
             OkButton.Click += new EventHandler(OkButton_Click);
-            a.ResourceApplier.ApplyResources.Invoke(resources, CancelButton, a.StringTable.Lookup.Invoke(270));
+            resources.ApplyResources(CancelButton, a.StringTable.Lookup.Invoke(270));
             CancelButton.Name = a.StringTable.Lookup.Invoke(270);
             CancelButton.Click += new EventHandler(CancelButton_Click);
             AttachmentGrid.AllowDrop = true;
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachmentGrid, a.StringTable.Lookup.Invoke(271));
+            resources.ApplyResources(AttachmentGrid, a.StringTable.Lookup.Invoke(271));
             a.LookAndFeelReader.GetGridLookAndFeel.Invoke(AttachmentGrid).SkinName = a.StringTable.Lookup.Invoke(72);
             a.LookAndFeelReader.GetGridLookAndFeel.Invoke(AttachmentGrid).UseDefaultLookAndFeel = false;
             AttachmentGrid.MainView = AttachmentView;
             AttachmentGrid.Name = a.StringTable.Lookup.Invoke(271);
-            a.ViewCollection.AddRange.Invoke(a.ViewCollectionReader.GetViewCollection.Invoke(AttachmentGrid), new BaseView[] { AttachmentView });
+            a.ViewCollectionReader.GetViewCollection.Invoke(AttachmentGrid).AddRange(new BaseView[] { AttachmentView });
             AttachmentGrid.DragDrop += new DragEventHandler(AttachmentGrid_DragDrop);
             AttachmentGrid.DragEnter += new DragEventHandler(AttachmentGrid_DragEnter);
             AttachmentView.FocusRectStyle = DrawFocusRectStyle.CellFocus;
@@ -1723,13 +1723,13 @@ namespace RENROZA.OutlookDrop.Controls
             AttachmentView.DoubleClick += new EventHandler(AttachmentView_DoubleClick);
             AttachmentView.SelectionChanged += new EventHandler(AttachmentView_SelectionChanged);
             a.LookAndFeelReader.GetLookAndFeel.Invoke(LookAndFeel).SkinName = a.StringTable.Lookup.Invoke(72);
-            a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(TreePanel), AttachmentGrid);
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreePanel, a.StringTable.Lookup.Invoke(273));
+            a.ControlsReader.GetControls.Invoke(TreePanel).Add(AttachmentGrid);
+            resources.ApplyResources(TreePanel, a.StringTable.Lookup.Invoke(273));
             TreePanel.Name = a.StringTable.Lookup.Invoke(273);
             GroupTree.AllowDrop = true;
             GroupTree.ContextMenuStrip = GroupContextMenu;
             GroupTree.DragNodesMode = TreeListDragNodesMode.Advanced;
-            a.ResourceApplier.ApplyResources.Invoke(resources, GroupTree, a.StringTable.Lookup.Invoke(416));
+            resources.ApplyResources(GroupTree, a.StringTable.Lookup.Invoke(416));
             GroupTree.Name = a.StringTable.Lookup.Invoke(416);
             a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).ShowColumns = false;
             a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).ShowIndicator = false;
@@ -1747,173 +1747,173 @@ namespace RENROZA.OutlookDrop.Controls
             GroupTree.DragDrop += new DragEventHandler(GroupTree_DragDrop);
             GroupTree.DragEnter += new DragEventHandler(GroupTree_DragEnter);
             GroupTree.DragOver += new DragEventHandler(GroupTree_DragOver);
-            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetItems.Invoke(GroupContextMenu), new ToolStripItem[] { ExpandAllItem, CollapseAllItem, TreeMenuSeparator1, ShowMembersItem, ShowDetailsItem, TreeMenuSeparator3, AddGroupItem, AddSubgroupItem, TreeMenuSeparator4, ManageGroupItem, TreeMenuSeparator5, AddContactsItem, AssignCategoryItem, CopyGroupItem, PasteGroupItem, AttachFileItem, TreeMenuSeparator6, MoveGroupItem, ShowHistoryItem, TreeMenuSeparator7, AccessMenuItem, TreeMenuSeparator8, SetReadOnlyItem, TreeMenuSeparator2, RefreshTreeItem });
+            a.ToolStripItemsReader.GetItems.Invoke(GroupContextMenu).AddRange(new ToolStripItem[] { ExpandAllItem, CollapseAllItem, TreeMenuSeparator1, ShowMembersItem, ShowDetailsItem, TreeMenuSeparator3, AddGroupItem, AddSubgroupItem, TreeMenuSeparator4, ManageGroupItem, TreeMenuSeparator5, AddContactsItem, AssignCategoryItem, CopyGroupItem, PasteGroupItem, AttachFileItem, TreeMenuSeparator6, MoveGroupItem, ShowHistoryItem, TreeMenuSeparator7, AccessMenuItem, TreeMenuSeparator8, SetReadOnlyItem, TreeMenuSeparator2, RefreshTreeItem });
             GroupContextMenu.Name = a.StringTable.Lookup.Invoke(275);
-            a.ResourceApplier.ApplyResources.Invoke(resources, GroupContextMenu, a.StringTable.Lookup.Invoke(417));
+            resources.ApplyResources(GroupContextMenu, a.StringTable.Lookup.Invoke(417));
             ExpandAllItem.Image = Resources.expand;
             ExpandAllItem.Name = a.StringTable.Lookup.Invoke(418);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ExpandAllItem, a.StringTable.Lookup.Invoke(418));
+            resources.ApplyResources(ExpandAllItem, a.StringTable.Lookup.Invoke(418));
             ExpandAllItem.Click += new EventHandler(ExpandAllItem_Click);
             CollapseAllItem.Image = Resources.collapse;
             CollapseAllItem.Name = a.StringTable.Lookup.Invoke(419);
-            a.ResourceApplier.ApplyResources.Invoke(resources, CollapseAllItem, a.StringTable.Lookup.Invoke(419));
+            resources.ApplyResources(CollapseAllItem, a.StringTable.Lookup.Invoke(419));
             CollapseAllItem.Click += new EventHandler(CollapseAllItem_Click);
             TreeMenuSeparator1.Name = a.StringTable.Lookup.Invoke(420);
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator1, a.StringTable.Lookup.Invoke(420));
+            resources.ApplyResources(TreeMenuSeparator1, a.StringTable.Lookup.Invoke(420));
             ShowMembersItem.Name = a.StringTable.Lookup.Invoke(421);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ShowMembersItem, a.StringTable.Lookup.Invoke(421));
+            resources.ApplyResources(ShowMembersItem, a.StringTable.Lookup.Invoke(421));
             ShowMembersItem.Click += new EventHandler(ShowMembersItem_Click);
             ShowDetailsItem.Name = a.StringTable.Lookup.Invoke(422);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ShowDetailsItem, a.StringTable.Lookup.Invoke(422));
+            resources.ApplyResources(ShowDetailsItem, a.StringTable.Lookup.Invoke(422));
             ShowDetailsItem.Click += new EventHandler(ShowDetailsItem_Click);
             TreeMenuSeparator3.Name = a.StringTable.Lookup.Invoke(423);
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator3, a.StringTable.Lookup.Invoke(423));
+            resources.ApplyResources(TreeMenuSeparator3, a.StringTable.Lookup.Invoke(423));
             AddGroupItem.Name = a.StringTable.Lookup.Invoke(424);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AddGroupItem, a.StringTable.Lookup.Invoke(424));
+            resources.ApplyResources(AddGroupItem, a.StringTable.Lookup.Invoke(424));
             AddGroupItem.Click += new EventHandler(AddGroupItem_Click);
             AddSubgroupItem.Name = a.StringTable.Lookup.Invoke(425);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AddSubgroupItem, a.StringTable.Lookup.Invoke(425));
+            resources.ApplyResources(AddSubgroupItem, a.StringTable.Lookup.Invoke(425));
             AddSubgroupItem.Click += new EventHandler(AddSubgroupItem_Click);
             TreeMenuSeparator4.Name = a.StringTable.Lookup.Invoke(426);
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator4, a.StringTable.Lookup.Invoke(426));
-            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(ManageGroupItem), new ToolStripItem[] { LockGroupItem, UnlockGroupItem, TreeMenuSeparator9, EditAccessorsItem });
+            resources.ApplyResources(TreeMenuSeparator4, a.StringTable.Lookup.Invoke(426));
+            a.ToolStripItemsReader.GetDropDownItems.Invoke(ManageGroupItem).AddRange(new ToolStripItem[] { LockGroupItem, UnlockGroupItem, TreeMenuSeparator9, EditAccessorsItem });
             ManageGroupItem.Name = a.StringTable.Lookup.Invoke(427);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ManageGroupItem, a.StringTable.Lookup.Invoke(427));
+            resources.ApplyResources(ManageGroupItem, a.StringTable.Lookup.Invoke(427));
             LockGroupItem.Name = a.StringTable.Lookup.Invoke(428);
-            a.ResourceApplier.ApplyResources.Invoke(resources, LockGroupItem, a.StringTable.Lookup.Invoke(428));
+            resources.ApplyResources(LockGroupItem, a.StringTable.Lookup.Invoke(428));
             LockGroupItem.Click += new EventHandler(LockGroupItem_Click);
             UnlockGroupItem.Name = a.StringTable.Lookup.Invoke(429);
-            a.ResourceApplier.ApplyResources.Invoke(resources, UnlockGroupItem, a.StringTable.Lookup.Invoke(429));
+            resources.ApplyResources(UnlockGroupItem, a.StringTable.Lookup.Invoke(429));
             UnlockGroupItem.Click += new EventHandler(UnlockGroupItem_Click);
             TreeMenuSeparator9.Name = a.StringTable.Lookup.Invoke(430);
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator9, a.StringTable.Lookup.Invoke(430));
+            resources.ApplyResources(TreeMenuSeparator9, a.StringTable.Lookup.Invoke(430));
             EditAccessorsItem.Name = a.StringTable.Lookup.Invoke(431);
-            a.ResourceApplier.ApplyResources.Invoke(resources, EditAccessorsItem, a.StringTable.Lookup.Invoke(431));
+            resources.ApplyResources(EditAccessorsItem, a.StringTable.Lookup.Invoke(431));
             EditAccessorsItem.Click += new EventHandler(EditAccessorsItem_Click);
             TreeMenuSeparator5.Name = a.StringTable.Lookup.Invoke(432);
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator5, a.StringTable.Lookup.Invoke(432));
+            resources.ApplyResources(TreeMenuSeparator5, a.StringTable.Lookup.Invoke(432));
             AddContactsItem.Name = a.StringTable.Lookup.Invoke(433);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AddContactsItem, a.StringTable.Lookup.Invoke(433));
+            resources.ApplyResources(AddContactsItem, a.StringTable.Lookup.Invoke(433));
             AddContactsItem.Click += new EventHandler(AddContactsItem_Click);
             AssignCategoryItem.Name = a.StringTable.Lookup.Invoke(434);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AssignCategoryItem, a.StringTable.Lookup.Invoke(434));
+            resources.ApplyResources(AssignCategoryItem, a.StringTable.Lookup.Invoke(434));
             AssignCategoryItem.Click += new EventHandler(AssignCategoryItem_Click);
             CopyGroupItem.Name = a.StringTable.Lookup.Invoke(435);
-            a.ResourceApplier.ApplyResources.Invoke(resources, CopyGroupItem, a.StringTable.Lookup.Invoke(435));
+            resources.ApplyResources(CopyGroupItem, a.StringTable.Lookup.Invoke(435));
             CopyGroupItem.Click += new EventHandler(CopyGroupItem_Click);
             PasteGroupItem.Name = a.StringTable.Lookup.Invoke(436);
-            a.ResourceApplier.ApplyResources.Invoke(resources, PasteGroupItem, a.StringTable.Lookup.Invoke(436));
+            resources.ApplyResources(PasteGroupItem, a.StringTable.Lookup.Invoke(436));
             PasteGroupItem.Click += new EventHandler(PasteGroupItem_Click);
             AttachFileItem.Name = a.StringTable.Lookup.Invoke(437);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachFileItem, a.StringTable.Lookup.Invoke(437));
+            resources.ApplyResources(AttachFileItem, a.StringTable.Lookup.Invoke(437));
             AttachFileItem.Click += new EventHandler(AttachFileItem_Click);
             TreeMenuSeparator6.Name = a.StringTable.Lookup.Invoke(438);
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator6, a.StringTable.Lookup.Invoke(438));
+            resources.ApplyResources(TreeMenuSeparator6, a.StringTable.Lookup.Invoke(438));
             MoveGroupItem.Name = a.StringTable.Lookup.Invoke(439);
-            a.ResourceApplier.ApplyResources.Invoke(resources, MoveGroupItem, a.StringTable.Lookup.Invoke(439));
+            resources.ApplyResources(MoveGroupItem, a.StringTable.Lookup.Invoke(439));
             MoveGroupItem.Click += new EventHandler(MoveGroupItem_Click);
             ShowHistoryItem.Name = a.StringTable.Lookup.Invoke(440);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ShowHistoryItem, a.StringTable.Lookup.Invoke(440));
+            resources.ApplyResources(ShowHistoryItem, a.StringTable.Lookup.Invoke(440));
             ShowHistoryItem.Click += new EventHandler(ShowHistoryItem_Click);
             TreeMenuSeparator7.Name = a.StringTable.Lookup.Invoke(441);
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator7, a.StringTable.Lookup.Invoke(441));
-            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(AccessMenuItem), new ToolStripItem[] { SetAccessItem });
+            resources.ApplyResources(TreeMenuSeparator7, a.StringTable.Lookup.Invoke(441));
+            a.ToolStripItemsReader.GetDropDownItems.Invoke(AccessMenuItem).AddRange(new ToolStripItem[] { SetAccessItem });
             AccessMenuItem.Name = a.StringTable.Lookup.Invoke(442);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AccessMenuItem, a.StringTable.Lookup.Invoke(442));
+            resources.ApplyResources(AccessMenuItem, a.StringTable.Lookup.Invoke(442));
             SetAccessItem.Name = a.StringTable.Lookup.Invoke(443);
-            a.ResourceApplier.ApplyResources.Invoke(resources, SetAccessItem, a.StringTable.Lookup.Invoke(443));
+            resources.ApplyResources(SetAccessItem, a.StringTable.Lookup.Invoke(443));
             SetAccessItem.Click += new EventHandler(SetAccessItem_Click);
             TreeMenuSeparator8.Name = a.StringTable.Lookup.Invoke(444);
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator8, a.StringTable.Lookup.Invoke(444));
+            resources.ApplyResources(TreeMenuSeparator8, a.StringTable.Lookup.Invoke(444));
             SetReadOnlyItem.Name = a.StringTable.Lookup.Invoke(445);
-            a.ResourceApplier.ApplyResources.Invoke(resources, SetReadOnlyItem, a.StringTable.Lookup.Invoke(445));
+            resources.ApplyResources(SetReadOnlyItem, a.StringTable.Lookup.Invoke(445));
             SetReadOnlyItem.Click += new EventHandler(SetReadOnlyItem_Click);
             TreeMenuSeparator2.Name = a.StringTable.Lookup.Invoke(446);
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator2, a.StringTable.Lookup.Invoke(446));
+            resources.ApplyResources(TreeMenuSeparator2, a.StringTable.Lookup.Invoke(446));
             RefreshTreeItem.Name = a.StringTable.Lookup.Invoke(447);
-            a.ResourceApplier.ApplyResources.Invoke(resources, RefreshTreeItem, a.StringTable.Lookup.Invoke(447));
+            resources.ApplyResources(RefreshTreeItem, a.StringTable.Lookup.Invoke(447));
             RefreshTreeItem.Click += new EventHandler(RefreshTreeItem_Click);
-            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetItems.Invoke(AttachmentContextMenu), new ToolStripItem[] { AttachExpandItem, AttachCollapseItem, AttachMenuSeparator1, OpenAttachmentItem, SaveAttachmentItem, AttachMenuSeparator2, DeleteAttachmentItem, RenameAttachmentItem, AttachMenuSeparator3, ViewMenuItem, AttachMenuSeparator5, ExportMenuItem, ExportCsvItem, ExportXmlItem, PrintItem, SendItem, AttachMenuSeparator6, FilterItem, AttachMenuSeparator7, SortMenuItem, AttachMenuSeparator8, RefreshAttachmentsItem, AttachMenuSeparator9, ClearAttachmentsItem });
+            a.ToolStripItemsReader.GetItems.Invoke(AttachmentContextMenu).AddRange(new ToolStripItem[] { AttachExpandItem, AttachCollapseItem, AttachMenuSeparator1, OpenAttachmentItem, SaveAttachmentItem, AttachMenuSeparator2, DeleteAttachmentItem, RenameAttachmentItem, AttachMenuSeparator3, ViewMenuItem, AttachMenuSeparator5, ExportMenuItem, ExportCsvItem, ExportXmlItem, PrintItem, SendItem, AttachMenuSeparator6, FilterItem, AttachMenuSeparator7, SortMenuItem, AttachMenuSeparator8, RefreshAttachmentsItem, AttachMenuSeparator9, ClearAttachmentsItem });
             AttachmentContextMenu.Name = a.StringTable.Lookup.Invoke(275);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachmentContextMenu, a.StringTable.Lookup.Invoke(276));
+            resources.ApplyResources(AttachmentContextMenu, a.StringTable.Lookup.Invoke(276));
             AttachExpandItem.Image = Resources.expand;
             AttachExpandItem.Name = a.StringTable.Lookup.Invoke(277);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachExpandItem, a.StringTable.Lookup.Invoke(277));
+            resources.ApplyResources(AttachExpandItem, a.StringTable.Lookup.Invoke(277));
             AttachExpandItem.Click += new EventHandler(ExpandAllItem_Click);
             AttachCollapseItem.Image = Resources.collapse;
             AttachCollapseItem.Name = a.StringTable.Lookup.Invoke(278);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachCollapseItem, a.StringTable.Lookup.Invoke(278));
+            resources.ApplyResources(AttachCollapseItem, a.StringTable.Lookup.Invoke(278));
             AttachCollapseItem.Click += new EventHandler(CollapseAllItem_Click);
             AttachMenuSeparator1.Name = a.StringTable.Lookup.Invoke(279);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator1, a.StringTable.Lookup.Invoke(279));
+            resources.ApplyResources(AttachMenuSeparator1, a.StringTable.Lookup.Invoke(279));
             OpenAttachmentItem.Name = a.StringTable.Lookup.Invoke(280);
-            a.ResourceApplier.ApplyResources.Invoke(resources, OpenAttachmentItem, a.StringTable.Lookup.Invoke(280));
+            resources.ApplyResources(OpenAttachmentItem, a.StringTable.Lookup.Invoke(280));
             SaveAttachmentItem.Name = a.StringTable.Lookup.Invoke(281);
-            a.ResourceApplier.ApplyResources.Invoke(resources, SaveAttachmentItem, a.StringTable.Lookup.Invoke(281));
+            resources.ApplyResources(SaveAttachmentItem, a.StringTable.Lookup.Invoke(281));
             AttachMenuSeparator2.Name = a.StringTable.Lookup.Invoke(282);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator2, a.StringTable.Lookup.Invoke(282));
+            resources.ApplyResources(AttachMenuSeparator2, a.StringTable.Lookup.Invoke(282));
             DeleteAttachmentItem.Name = a.StringTable.Lookup.Invoke(283);
-            a.ResourceApplier.ApplyResources.Invoke(resources, DeleteAttachmentItem, a.StringTable.Lookup.Invoke(283));
+            resources.ApplyResources(DeleteAttachmentItem, a.StringTable.Lookup.Invoke(283));
             RenameAttachmentItem.Name = a.StringTable.Lookup.Invoke(284);
-            a.ResourceApplier.ApplyResources.Invoke(resources, RenameAttachmentItem, a.StringTable.Lookup.Invoke(284));
+            resources.ApplyResources(RenameAttachmentItem, a.StringTable.Lookup.Invoke(284));
             AttachMenuSeparator3.Name = a.StringTable.Lookup.Invoke(285);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator3, a.StringTable.Lookup.Invoke(285));
-            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(ViewMenuItem), new ToolStripItem[] { ViewDetailsItem, ViewListItem, AttachMenuSeparator4, ViewGridItem });
+            resources.ApplyResources(AttachMenuSeparator3, a.StringTable.Lookup.Invoke(285));
+            a.ToolStripItemsReader.GetDropDownItems.Invoke(ViewMenuItem).AddRange(new ToolStripItem[] { ViewDetailsItem, ViewListItem, AttachMenuSeparator4, ViewGridItem });
             ViewMenuItem.Name = a.StringTable.Lookup.Invoke(286);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ViewMenuItem, a.StringTable.Lookup.Invoke(286));
+            resources.ApplyResources(ViewMenuItem, a.StringTable.Lookup.Invoke(286));
             ViewDetailsItem.Name = a.StringTable.Lookup.Invoke(287);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ViewDetailsItem, a.StringTable.Lookup.Invoke(287));
+            resources.ApplyResources(ViewDetailsItem, a.StringTable.Lookup.Invoke(287));
             ViewListItem.Name = a.StringTable.Lookup.Invoke(288);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ViewListItem, a.StringTable.Lookup.Invoke(288));
+            resources.ApplyResources(ViewListItem, a.StringTable.Lookup.Invoke(288));
             AttachMenuSeparator4.Name = a.StringTable.Lookup.Invoke(289);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator4, a.StringTable.Lookup.Invoke(289));
+            resources.ApplyResources(AttachMenuSeparator4, a.StringTable.Lookup.Invoke(289));
             ViewGridItem.Name = a.StringTable.Lookup.Invoke(290);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ViewGridItem, a.StringTable.Lookup.Invoke(290));
+            resources.ApplyResources(ViewGridItem, a.StringTable.Lookup.Invoke(290));
             AttachMenuSeparator5.Name = a.StringTable.Lookup.Invoke(291);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator5, a.StringTable.Lookup.Invoke(291));
+            resources.ApplyResources(AttachMenuSeparator5, a.StringTable.Lookup.Invoke(291));
             ExportMenuItem.Name = a.StringTable.Lookup.Invoke(292);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ExportMenuItem, a.StringTable.Lookup.Invoke(292));
+            resources.ApplyResources(ExportMenuItem, a.StringTable.Lookup.Invoke(292));
             ExportCsvItem.Name = a.StringTable.Lookup.Invoke(293);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ExportCsvItem, a.StringTable.Lookup.Invoke(293));
+            resources.ApplyResources(ExportCsvItem, a.StringTable.Lookup.Invoke(293));
             ExportXmlItem.Name = a.StringTable.Lookup.Invoke(294);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ExportXmlItem, a.StringTable.Lookup.Invoke(294));
+            resources.ApplyResources(ExportXmlItem, a.StringTable.Lookup.Invoke(294));
             PrintItem.Name = a.StringTable.Lookup.Invoke(295);
-            a.ResourceApplier.ApplyResources.Invoke(resources, PrintItem, a.StringTable.Lookup.Invoke(295));
+            resources.ApplyResources(PrintItem, a.StringTable.Lookup.Invoke(295));
             SendItem.Name = a.StringTable.Lookup.Invoke(296);
-            a.ResourceApplier.ApplyResources.Invoke(resources, SendItem, a.StringTable.Lookup.Invoke(296));
+            resources.ApplyResources(SendItem, a.StringTable.Lookup.Invoke(296));
             AttachMenuSeparator6.Name = a.StringTable.Lookup.Invoke(297);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator6, a.StringTable.Lookup.Invoke(297));
+            resources.ApplyResources(AttachMenuSeparator6, a.StringTable.Lookup.Invoke(297));
             FilterItem.Name = a.StringTable.Lookup.Invoke(298);
-            a.ResourceApplier.ApplyResources.Invoke(resources, FilterItem, a.StringTable.Lookup.Invoke(298));
+            resources.ApplyResources(FilterItem, a.StringTable.Lookup.Invoke(298));
             AttachMenuSeparator7.Name = a.StringTable.Lookup.Invoke(299);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator7, a.StringTable.Lookup.Invoke(299));
-            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(SortMenuItem), new ToolStripItem[] { SortAscendingItem });
+            resources.ApplyResources(AttachMenuSeparator7, a.StringTable.Lookup.Invoke(299));
+            a.ToolStripItemsReader.GetDropDownItems.Invoke(SortMenuItem).AddRange(new ToolStripItem[] { SortAscendingItem });
             SortMenuItem.Name = a.StringTable.Lookup.Invoke(300);
-            a.ResourceApplier.ApplyResources.Invoke(resources, SortMenuItem, a.StringTable.Lookup.Invoke(300));
+            resources.ApplyResources(SortMenuItem, a.StringTable.Lookup.Invoke(300));
             SortAscendingItem.Name = a.StringTable.Lookup.Invoke(301);
-            a.ResourceApplier.ApplyResources.Invoke(resources, SortAscendingItem, a.StringTable.Lookup.Invoke(301));
+            resources.ApplyResources(SortAscendingItem, a.StringTable.Lookup.Invoke(301));
             AttachMenuSeparator8.Name = a.StringTable.Lookup.Invoke(302);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator8, a.StringTable.Lookup.Invoke(302));
+            resources.ApplyResources(AttachMenuSeparator8, a.StringTable.Lookup.Invoke(302));
             RefreshAttachmentsItem.Name = a.StringTable.Lookup.Invoke(303);
-            a.ResourceApplier.ApplyResources.Invoke(resources, RefreshAttachmentsItem, a.StringTable.Lookup.Invoke(303));
+            resources.ApplyResources(RefreshAttachmentsItem, a.StringTable.Lookup.Invoke(303));
             AttachMenuSeparator9.Name = a.StringTable.Lookup.Invoke(304);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator9, a.StringTable.Lookup.Invoke(304));
+            resources.ApplyResources(AttachMenuSeparator9, a.StringTable.Lookup.Invoke(304));
             ClearAttachmentsItem.Name = a.StringTable.Lookup.Invoke(305);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ClearAttachmentsItem, a.StringTable.Lookup.Invoke(305));
+            resources.ApplyResources(ClearAttachmentsItem, a.StringTable.Lookup.Invoke(305));
             ClearAttachmentsItem.Click += new EventHandler(RefreshTreeItem_Click);
-            a.ResourceApplier.ApplyResources.Invoke(resources, this, a.StringTable.Lookup.Invoke(306));
+            resources.ApplyResources(this, a.StringTable.Lookup.Invoke(306));
             AutoScaleMode = AutoScaleMode.Font;
-            a.ControlCollection.Add.Invoke(Controls, TreePanel);
-            a.ControlCollection.Add.Invoke(Controls, ButtonPanel);
-            a.ControlCollection.Add.Invoke(Controls, GroupTree);
+            Controls.Add(TreePanel);
+            Controls.Add(ButtonPanel);
+            Controls.Add(GroupTree);
             Name = a.StringTable.Lookup.Invoke(448);
             Load += new EventHandler(OutlookDropTabGroups_Load);
             ButtonPanel.ResumeLayout(false);
-            a.TreeActions.EndInit.Invoke(GroupsBindingSource);
-            a.TreeActions.EndInit.Invoke(AttachmentGrid);
-            a.TreeActions.EndInit.Invoke(AttachmentView);
+            ((ISupportInitialize)GroupsBindingSource).EndInit();
+            AttachmentGrid.EndInit();
+            AttachmentView.EndInit();
             TreePanel.ResumeLayout(false);
-            a.TreeActions.EndInit.Invoke(GroupTree);
+            GroupTree.EndInit();
             GroupContextMenu.ResumeLayout(false);
             AttachmentContextMenu.ResumeLayout(false);
             ResumeLayout(false);
