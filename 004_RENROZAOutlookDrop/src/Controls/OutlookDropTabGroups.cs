@@ -247,7 +247,7 @@ namespace RENROZA.OutlookDrop.Controls
         {
             // Only a name change rebuilds the tree. Any other update of the current group stops
             // here.
-            if (a.StringComparer.Equals.Invoke(CurrentGroupName, a.ValueConverter.GetName.Invoke(a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)))))
+            if (string.Equals(CurrentGroupName, a.ValueConverter.GetName.Invoke(a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)))))
             {
                 return;
             }
@@ -274,16 +274,16 @@ namespace RENROZA.OutlookDrop.Controls
         {
             OutlookPath = RENROZA.OutlookDrop.Common.Utils.Registry.GetRegistryHKLM(a.StringTable.Lookup.Invoke(168), a.StringTable.Lookup.Invoke(169), "");
             // No registry value means false, with nothing shown to the user.
-            if (a.StringComparer.Equals.Invoke(OutlookPath, ""))
+            if (string.Equals(OutlookPath, ""))
             {
                 return false;
             }
-            if (!a.StringSearcher.EndsWith.Invoke(OutlookPath, a.StringTable.Lookup.Invoke(170)))
+            if (!OutlookPath.EndsWith(a.StringTable.Lookup.Invoke(170)))
             {
-                OutlookPath = a.StringJoiner.Concat.Invoke(OutlookPath, a.StringTable.Lookup.Invoke(170));
+                OutlookPath = string.Concat(OutlookPath, a.StringTable.Lookup.Invoke(170));
             }
-            OutlookPath = a.StringJoiner.Concat.Invoke(OutlookPath, a.StringTable.Lookup.Invoke(171));
-            if (!a.FileSystem.FileExists.Invoke(OutlookPath))
+            OutlookPath = string.Concat(OutlookPath, a.StringTable.Lookup.Invoke(171));
+            if (!File.Exists(OutlookPath))
             {
                 return false;
             }
@@ -333,11 +333,11 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void HandleItemType(string c)
         {
-            if (!a.StringComparer.Equals.Invoke(c, a.StringTable.Lookup.Invoke(178)))
+            if (!string.Equals(c, a.StringTable.Lookup.Invoke(178)))
             {
-                if (!a.StringComparer.Equals.Invoke(c, a.StringTable.Lookup.Invoke(177)) && !a.StringComparer.Equals.Invoke(c, a.StringTable.Lookup.Invoke(179)))
+                if (!string.Equals(c, a.StringTable.Lookup.Invoke(177)) && !string.Equals(c, a.StringTable.Lookup.Invoke(179)))
                 {
-                    a.StringComparer.Equals.Invoke(c, a.StringTable.Lookup.Invoke(180));
+                    string.Equals(c, a.StringTable.Lookup.Invoke(180));
                     return;
                 }
             }
@@ -439,14 +439,14 @@ namespace RENROZA.OutlookDrop.Controls
         private void InitializeExportFolder()
         {
             ExportFolder = a.ValueConverter.ToPath.Invoke(a.FolderReader.GetRootFolder.Invoke(a.SupplementalFilesReader.GetSupplementalFiles.Invoke(a.ApplicationReader.GetFramework.Invoke(Application))));
-            if (!a.StringSearcher.EndsWith.Invoke(ExportFolder, a.StringTable.Lookup.Invoke(170)))
+            if (!ExportFolder.EndsWith(a.StringTable.Lookup.Invoke(170)))
             {
-                ExportFolder = a.StringJoiner.Concat.Invoke(ExportFolder, a.StringTable.Lookup.Invoke(170));
+                ExportFolder = string.Concat(ExportFolder, a.StringTable.Lookup.Invoke(170));
             }
-            ExportFolder = a.StringJoiner.Concat.Invoke(ExportFolder, a.StringTable.Lookup.Invoke(181));
-            if (!a.FileSystem.DirectoryExists.Invoke(ExportFolder))
+            ExportFolder = string.Concat(ExportFolder, a.StringTable.Lookup.Invoke(181));
+            if (!Directory.Exists(ExportFolder))
             {
-                a.DirectoryCreator.Create.Invoke(ExportFolder);
+                Directory.CreateDirectory(ExportFolder);
             }
         }
         #endregion
@@ -496,7 +496,7 @@ namespace RENROZA.OutlookDrop.Controls
         {
             GroupEditTable.Clear();
             DataRow row = a.RowFactory.NewRow.Invoke(GroupEditTable);
-            row[a.StringTable.Lookup.Invoke(371)] = a.TextFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), 0, 0);
+            row[a.StringTable.Lookup.Invoke(371)] = string.Format(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), 0, 0);
             row[a.StringTable.Lookup.Invoke(192)] = Guid.Empty;
             row[a.StringTable.Lookup.Invoke(193)] = Guid.Empty;
             // An empty string rather than DBNull, so GroupTree_CustomDrawNodeCell never tints this
@@ -535,7 +535,7 @@ namespace RENROZA.OutlookDrop.Controls
                     subgroups++;
                 }
             }
-            GroupEditTable.Rows[0][a.StringTable.Lookup.Invoke(371)] = a.TextFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), groups, subgroups);
+            GroupEditTable.Rows[0][a.StringTable.Lookup.Invoke(371)] = string.Format(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), groups, subgroups);
             GroupEditTable.AcceptChanges();
             GroupTree.KeyFieldName = a.StringTable.Lookup.Invoke(192);
             GroupTree.ParentFieldName = a.StringTable.Lookup.Invoke(193);
@@ -723,7 +723,7 @@ namespace RENROZA.OutlookDrop.Controls
                 // are dropped, and the grid keeps what it had.
                 if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
                 {
-                    Trace.WriteLine(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(204), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                    Trace.WriteLine(string.Concat(a.StringTable.Lookup.Invoke(204), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
                 }
             }
         }
@@ -786,7 +786,7 @@ namespace RENROZA.OutlookDrop.Controls
                 Guid[] ids = new Guid[] { new Guid(a.ValueConverter.ToStringValue.Invoke(a.RegistryReader.GetFocusedRowCellValue.Invoke(AttachmentView, a.StringTable.Lookup.Invoke(182)))) };
                 string journalId = Parser.GetStringValue(a.FieldValueReader.GetValue.Invoke(a.EntityFieldsReader.GetFields.Invoke(a.ListIndexer.GetItem.Invoke(a.EntityLookup.GetEntities.Invoke(CustomEntityManager, null, ids), 0)), a.StringTable.Lookup.Invoke(57), FieldNameType.Display), "");
                 // An empty journal id gets an error message instead of an open attempt.
-                if (a.StringComparer.Equals.Invoke(journalId, ""))
+                if (string.Equals(journalId, ""))
                 {
                     MessageBox.Show(a.StringTable.Lookup.Invoke(207), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return;
@@ -797,7 +797,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
                 {
-                    Trace.WriteLine(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(329), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                    Trace.WriteLine(string.Concat(a.StringTable.Lookup.Invoke(329), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
                 }
             }
         }
@@ -822,8 +822,8 @@ namespace RENROZA.OutlookDrop.Controls
                 CustomEntityList<CSE_CLASS> entities = a.EntityLookup.GetEntities.Invoke(CustomEntityManager, null, ids);
                 string created = Parser.GetStringValue(a.DateReader.GetCreateDate.Invoke(a.ListIndexer.GetItem.Invoke(entities, 0)), a.StringTable.Lookup.Invoke(209));
                 string subject = Parser.GetStringValue(a.FieldValueReader.GetValue.Invoke(a.EntityFieldsReader.GetFields.Invoke(a.ListIndexer.GetItem.Invoke(entities, 0)), a.StringTable.Lookup.Invoke(58), FieldNameType.Display), a.StringTable.Lookup.Invoke(210));
-                string description = a.PairFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(211), created, subject);
-                if (MessageBox.Show(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(212), description), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
+                string description = string.Format(a.StringTable.Lookup.Invoke(211), created, subject);
+                if (MessageBox.Show(string.Concat(a.StringTable.Lookup.Invoke(212), description), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
                     CustomEntityManager.Delete(a.ListIndexer.GetItem.Invoke(entities, 0));
                     // Reloads so the deleted row disappears from the grid.
@@ -834,7 +834,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
                 {
-                    Trace.WriteLine(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(213), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                    Trace.WriteLine(string.Concat(a.StringTable.Lookup.Invoke(213), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
                 }
             }
         }
@@ -880,10 +880,10 @@ namespace RENROZA.OutlookDrop.Controls
                     // built in InitializeExportFolder.
                     // A name already in the folder gets a number, "name (1).msg", so an earlier
                     // dropped file is never overwritten.
-                    string path = Parser.GetFreeFilePath(fileName, name => a.StringJoiner.Concat.Invoke(ExportFolder, name));
-                    using (FileStream fileStream = a.FileCreator.Create.Invoke(path))
+                    string path = Parser.GetFreeFilePath(fileName, name => string.Concat(ExportFolder, name));
+                    using (FileStream fileStream = File.Create(path))
                     {
-                        a.StreamCopier.Copy.Invoke(contents[i], fileStream);
+                        contents[i].WriteTo(fileStream);
                         // The stream is closed before SaveAssociation, also when the copy fails,
                         // so the file is fully written when it is linked.
                         fileStream.Close();
@@ -922,7 +922,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void AttachmentGrid_DragEnter(object c, DragEventArgs e)
         {
-            if (a.StringSearcher.Contains.Invoke(a.DragDataReader.GetData.Invoke(e), a.StringTable.Lookup.Invoke(54)))
+            if (a.DragDataReader.GetData.Invoke(e).GetDataPresent(a.StringTable.Lookup.Invoke(54)))
             {
                 e.Effect = DragDropEffects.All;
             }
@@ -1030,7 +1030,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void GroupTree_DragEnter(object c, DragEventArgs e)
         {
-            if (a.StringSearcher.Contains.Invoke(a.DragDataReader.GetData.Invoke(e), a.StringTable.Lookup.Invoke(54)))
+            if (a.DragDataReader.GetData.Invoke(e).GetDataPresent(a.StringTable.Lookup.Invoke(54)))
             {
                 CurrentDragType = DragType.Outlook;
                 e.Effect = DragDropEffects.All;
@@ -1088,7 +1088,7 @@ namespace RENROZA.OutlookDrop.Controls
             string path = "";
             for (int i = 0; i < a.IntParser.GetCount.Invoke(a.TreeColumnsReader.GetColumns.Invoke(GroupTree)); i++)
             {
-                path = a.TripleJoiner.Concat.Invoke(path, a.NodeValueReader.GetValue.Invoke(c, i), i < a.IntParser.GetCount.Invoke(a.TreeColumnsReader.GetColumns.Invoke(GroupTree)) - 1 ? a.StringTable.Lookup.Invoke(248) : "");
+                path = string.Concat(path, a.NodeValueReader.GetValue.Invoke(c, i), i < a.IntParser.GetCount.Invoke(a.TreeColumnsReader.GetColumns.Invoke(GroupTree)) - 1 ? a.StringTable.Lookup.Invoke(248) : "");
             }
             return path;
         }
@@ -1292,7 +1292,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            if (DialogResult.Yes == MessageBox.Show(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(401), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            if (DialogResult.Yes == MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(401), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
                 try
                 {
@@ -1301,7 +1301,7 @@ namespace RENROZA.OutlookDrop.Controls
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(a.PairFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(402), a.ValueConverter.GetName.Invoke(group), a.ValueConverter.GetMessage.Invoke(ex)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(402), a.ValueConverter.GetName.Invoke(group), a.ValueConverter.GetMessage.Invoke(ex)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             }
         }
@@ -1315,7 +1315,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            if (DialogResult.No == MessageBox.Show(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(404), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            if (DialogResult.No == MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(404), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
                 return;
             }
@@ -1333,7 +1333,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            if (DialogResult.No == MessageBox.Show(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(405), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            if (DialogResult.No == MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(405), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
                 return;
             }
@@ -1381,7 +1381,7 @@ namespace RENROZA.OutlookDrop.Controls
             // A null or empty member list shows a message instead of an empty lookup.
             if (contacts == null || a.ListCounter.Count.Invoke(contacts) == 0)
             {
-                MessageBox.Show(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(408), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(408), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
             // Shows the members as a contact lookup, then brings the current view forward.
@@ -1478,7 +1478,7 @@ namespace RENROZA.OutlookDrop.Controls
             }
             // The attachment takes the full path as its source and the bare file name as its
             // display name.
-            Attachment attachment = a.SupplementalFilesReader.GetSupplementalFiles.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).CreateAttachment(AttachmentMate.History, a.ValueConverter.GetFileName.Invoke(openFileDialog), a.PathReader.GetFileName.Invoke(a.ValueConverter.GetFileName.Invoke(openFileDialog)), false);
+            Attachment attachment = a.SupplementalFilesReader.GetSupplementalFiles.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).CreateAttachment(AttachmentMate.History, a.ValueConverter.GetFileName.Invoke(openFileDialog), Path.GetFileName(a.ValueConverter.GetFileName.Invoke(openFileDialog)), false);
             // The history is linked to this group only, with the other link arguments null. Its
             // type is None, and start and end are both the current time.
             History history = a.HistoryManagerReader.GetHistoryManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).CreateHistory(null, a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).GetGroupList(group), null, Guid.Empty, new HistoryType(SystemHistoryType.None), false, DateTime.Now, DateTime.Now, a.StringTable.Lookup.Invoke(245), a.StringTable.Lookup.Invoke(246), attachment);
@@ -1489,7 +1489,7 @@ namespace RENROZA.OutlookDrop.Controls
             catch (Exception ex)
             {
                 // A failed save is shown to the user with the exception message.
-                MessageBox.Show(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(247), a.ValueConverter.GetMessage.Invoke(ex)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(string.Concat(a.StringTable.Lookup.Invoke(247), a.ValueConverter.GetMessage.Invoke(ex)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
         #endregion
