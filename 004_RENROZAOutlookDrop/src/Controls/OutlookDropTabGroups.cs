@@ -180,17 +180,17 @@ namespace RENROZA.OutlookDrop.Controls
             InitializeComponent();
             GridCellStyle.Format = a.StringTable.Lookup.Invoke(167);
             Application = actApplication;
-            ApplicationId = a.IdReader.GetDatabaseId.Invoke(a.FrameworkReader.GetDatabase.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)));
+            ApplicationId = Application.ActFramework.Database.ID;
             CustomEntityManager = managerOutlookDrop;
             PluginHelper = actPluginhelper;
             Application.CurrentGroupChanged += new EventHandler(AttachCurrentGroup);
             Application.CurrentEntityChanged += new EventHandler(DetachCurrentGroup);
             Application.RefreshNonDatabaseInfo += new EventHandler(SubscribeGroupList);
-            a.StateReader.GetLayoutFiles.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)).ItemAdded += new DataListChangeEventHandler(LayoutFiles_ItemChanged);
+            Application.ApplicationState.CurrentGroupList.ItemAdded += new DataListChangeEventHandler(LayoutFiles_ItemChanged);
             VisibleChanged += new EventHandler(OutlookDropTabGroups_VisibleChanged);
             Application.BeforeLogoff += new EventHandler(Application_Closing);
-            a.ApplicationStateReader.GetState.Invoke(Application).LayoutUnloaded += new ActApplicationState.LayoutChangeHandler(Layout_Closed);
-            a.ApplicationStateReader.GetState.Invoke(Application).LayoutLoaded += new ActApplicationState.LayoutChangeHandler(Layout_Loaded);
+            Application.ApplicationState.LayoutUnloaded += new ActApplicationState.LayoutChangeHandler(Layout_Closed);
+            Application.ApplicationState.LayoutLoaded += new ActApplicationState.LayoutChangeHandler(Layout_Loaded);
             Application.ActivePanelChanged += new Act.UI.ProxyClasses.ActivePanelChange(HandleItemType);
             LoadPreferences();
             InitializeExportFolder();
@@ -216,7 +216,7 @@ namespace RENROZA.OutlookDrop.Controls
                 CurrentGroup.Deleted -= new MutableEntity.UpdatedEventHandler(CurrentGroup_Deleted);
                 CurrentGroup.Updated -= new MutableEntity.UpdatedEventHandler(CurrentGroup_Updated);
             }
-            a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
+            _ = Application.ApplicationState.CurrentGroup;
         }
         #endregion
 
@@ -227,8 +227,8 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void AttachCurrentGroup(object c, EventArgs e)
         {
-            CurrentGroup = a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
-            CurrentGroupName = a.ValueConverter.GetName.Invoke(CurrentGroup);
+            CurrentGroup = Application.ApplicationState.CurrentGroup;
+            CurrentGroupName = CurrentGroup.Name;
             CurrentGroup.Updated += new MutableEntity.UpdatedEventHandler(CurrentGroup_Updated);
             CurrentGroup.Deleted += new MutableEntity.UpdatedEventHandler(CurrentGroup_Deleted);
             LoadAttachments();
@@ -247,13 +247,13 @@ namespace RENROZA.OutlookDrop.Controls
         {
             // Only a name change rebuilds the tree. Any other update of the current group stops
             // here.
-            if (string.Equals(CurrentGroupName, a.ValueConverter.GetName.Invoke(a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)))))
+            if (string.Equals(CurrentGroupName, Application.ApplicationState.CurrentGroup.Name))
             {
                 return;
             }
             // The new name is cached before the rebuild, so a later update that keeps this name
             // returns early.
-            CurrentGroupName = a.ValueConverter.GetName.Invoke(a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)));
+            CurrentGroupName = Application.ApplicationState.CurrentGroup.Name;
             RefreshTree();
         }
         #endregion
@@ -363,7 +363,7 @@ namespace RENROZA.OutlookDrop.Controls
                 GroupItems.ItemAdded -= new DataListChangeEventHandler(GroupItems_ItemAdded);
                 GroupItems.ItemRemoved -= new DataListChangeEventHandler(GroupItems_ItemRemoved);
             }
-            GroupItems = a.StateReader.GetGroups.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
+            GroupItems = Application.ApplicationState.GroupList;
             GroupItems.ItemAdded += new DataListChangeEventHandler(GroupItems_ItemAdded);
             GroupItems.ItemRemoved += new DataListChangeEventHandler(GroupItems_ItemRemoved);
         }
@@ -376,8 +376,8 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void GroupItems_ItemRemoved(object c, DataListChangeEventArgs e)
         {
-            ChangedGroup = (Act.Framework.Groups.Group)a.ControlFinder.GetChangedItem.Invoke(e);
-            GroupItems = a.StateReader.GetGroups.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
+            ChangedGroup = (Act.Framework.Groups.Group)e.Item;
+            GroupItems = Application.ApplicationState.GroupList;
             RefreshTree();
         }
         #endregion
@@ -394,7 +394,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 EditedGroup.Updated -= new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
             }
-            EditedGroup = (Act.Framework.Groups.Group)a.ControlFinder.GetChangedItem.Invoke(e);
+            EditedGroup = (Act.Framework.Groups.Group)e.Item;
             EditedGroup.Updated += new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
         }
         #endregion
@@ -407,10 +407,10 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void EditedGroup_Updated()
         {
-            GroupItems = a.StateReader.GetGroups.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
+            GroupItems = Application.ApplicationState.GroupList;
             EditedGroup.Updated -= new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
             RefreshTree();
-            TreeListNode node = a.NodeFinder.FindNodeByKey.Invoke(GroupTree, a.IdReader.GetId.Invoke(EditedGroup));
+            TreeListNode node = GroupTree.FindNodeByKeyID(EditedGroup.ID);
             if (node != null)
             {
                 node.Selected = true;
@@ -425,7 +425,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 EditedGroup.Updated -= new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
             }
-            EditedGroup = (Act.Framework.Groups.Group)a.ControlFinder.GetChangedItem.Invoke(e);
+            EditedGroup = (Act.Framework.Groups.Group)e.Item;
             EditedGroup.Updated += new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
         }
         #endregion
@@ -438,7 +438,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void InitializeExportFolder()
         {
-            ExportFolder = a.ValueConverter.ToPath.Invoke(a.FolderReader.GetRootFolder.Invoke(a.SupplementalFilesReader.GetSupplementalFiles.Invoke(a.ApplicationReader.GetFramework.Invoke(Application))));
+            ExportFolder = Application.ActFramework.SupplementalFileManager.RepositoryFolder.FullName;
             if (!ExportFolder.EndsWith(a.StringTable.Lookup.Invoke(170)))
             {
                 ExportFolder = string.Concat(ExportFolder, a.StringTable.Lookup.Invoke(170));
@@ -460,28 +460,28 @@ namespace RENROZA.OutlookDrop.Controls
         private void BuildTables()
         {
             GroupListTable = new DataTable();
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(182));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(183));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(57));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(184));
-            a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(184)).DataType = a.TypeResolver.GetType.Invoke(a.StringTable.Lookup.Invoke(185));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(186));
-            a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(186)).DataType = a.TypeResolver.GetType.Invoke(a.StringTable.Lookup.Invoke(185));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(58));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(187));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(188));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(189));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(83));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(190));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(182));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(183));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(57));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(184));
+            GroupListTable.Columns[a.StringTable.Lookup.Invoke(184)].DataType = Type.GetType(a.StringTable.Lookup.Invoke(185));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(186));
+            GroupListTable.Columns[a.StringTable.Lookup.Invoke(186)].DataType = Type.GetType(a.StringTable.Lookup.Invoke(185));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(58));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(187));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(188));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(189));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(83));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(190));
             GroupEditTable = new DataTable();
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(371));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(192));
+            GroupEditTable.Columns.Add(a.StringTable.Lookup.Invoke(371));
+            GroupEditTable.Columns.Add(a.StringTable.Lookup.Invoke(192));
             // Group and parent ids are Guid columns. GetNodeData reads them back through
             // Parser.GetGuidFromObject.
-            a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(192)).DataType = typeof(Guid);
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(193));
-            a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(193)).DataType = typeof(Guid);
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(194));
+            GroupEditTable.Columns[a.StringTable.Lookup.Invoke(192)].DataType = typeof(Guid);
+            GroupEditTable.Columns.Add(a.StringTable.Lookup.Invoke(193));
+            GroupEditTable.Columns[a.StringTable.Lookup.Invoke(193)].DataType = typeof(Guid);
+            GroupEditTable.Columns.Add(a.StringTable.Lookup.Invoke(194));
             // The table starts with no pending changes.
             GroupEditTable.AcceptChanges();
         }
@@ -495,14 +495,14 @@ namespace RENROZA.OutlookDrop.Controls
         private void AddAllGroupsRow()
         {
             GroupEditTable.Clear();
-            DataRow row = a.RowFactory.NewRow.Invoke(GroupEditTable);
+            DataRow row = GroupEditTable.NewRow();
             row[a.StringTable.Lookup.Invoke(371)] = string.Format(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), 0, 0);
             row[a.StringTable.Lookup.Invoke(192)] = Guid.Empty;
             row[a.StringTable.Lookup.Invoke(193)] = Guid.Empty;
             // An empty string rather than DBNull, so GroupTree_CustomDrawNodeCell never tints this
             // row.
             row[a.StringTable.Lookup.Invoke(194)] = "";
-            a.RowReader.GetRows.Invoke(GroupEditTable).Add(row);
+            GroupEditTable.Rows.Add(row);
         }
         #endregion
 
@@ -553,7 +553,7 @@ namespace RENROZA.OutlookDrop.Controls
         private void OutlookDropTabGroups_Load(object c, EventArgs e)
         {
             AttachToHost();
-            HostTabControl = (Act.UI.TabPage.ActTabControl)a.ParentReader.GetParent.Invoke(Parent);
+            HostTabControl = (Act.UI.TabPage.ActTabControl)Parent.Parent;
             // Cleared last, so HandleItemType may rebuild the tree only from here on.
             IsInitializing = false;
         }
@@ -642,15 +642,15 @@ namespace RENROZA.OutlookDrop.Controls
         {
             try
             {
-                if (Application != null && a.CheckEditReader.IsLoggedOn.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)))
+                if (Application != null && Application.ActFramework.IsLoggedOn)
                 {
-                    CurrentEntity = a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
+                    CurrentEntity = Application.ApplicationState.CurrentGroup;
                     if (CurrentEntity != null && CustomEntityManager != null)
                     {
                         CustomEntityFieldDescriptor sortField = null;
                         try
                         {
-                            sortField = a.FieldLookup.GetFieldDescriptor.Invoke(CustomEntityManager, a.StringTable.Lookup.Invoke(199), FieldNameType.Display);
+                            sortField = CustomEntityManager.GetCustomEntityFieldDescriptor(a.StringTable.Lookup.Invoke(199), FieldNameType.Display);
                         }
                         catch
                         {
@@ -662,27 +662,27 @@ namespace RENROZA.OutlookDrop.Controls
                         }
                         // Entities are fetched ascending on the sort field, but the grid applies
                         // its own sort in the column setup below.
-                        CustomEntityList<CSE_CLASS> entities = a.EntityQuery.GetEntities.Invoke(CustomEntityManager, CurrentEntity, new SortCriteria[] { new SortCriteria((PropertyDescriptor)sortField, ListSortDirection.Ascending) });
+                        CustomEntityList<CSE_CLASS> entities = CustomEntityManager.GetCustomEntities(CurrentEntity, new SortCriteria[] { new SortCriteria((PropertyDescriptor)sortField, ListSortDirection.Ascending) });
                         // The table is cleared only after the fetch returned, so a query that
                         // throws leaves the old rows in place.
                         GroupListTable.Clear();
-                        for (int i = 0; i < a.ListCounter.CountEntities.Invoke(entities); i++)
+                        for (int i = 0; i < entities.Count; i++)
                         {
-                            var entity = a.ListIndexer.GetItem.Invoke(entities, i);
-                            var fields = a.EntityFieldsReader.GetFields.Invoke(entity);
-                            DataRow row = a.RowFactory.NewRow.Invoke(GroupListTable);
-                            row[a.StringTable.Lookup.Invoke(182)] = a.IdReader.GetId.Invoke(entity);
-                            row[a.StringTable.Lookup.Invoke(183)] = a.ValueConverter.GetEntityName.Invoke(entity);
-                            row[a.StringTable.Lookup.Invoke(184)] = a.DateReader.GetCreateDate.Invoke(entity);
-                            row[a.StringTable.Lookup.Invoke(57)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(57), FieldNameType.Display);
-                            row[a.StringTable.Lookup.Invoke(186)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(186), FieldNameType.Display);
-                            row[a.StringTable.Lookup.Invoke(58)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(58), FieldNameType.Display);
-                            row[a.StringTable.Lookup.Invoke(187)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(187), FieldNameType.Display);
-                            row[a.StringTable.Lookup.Invoke(188)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(188), FieldNameType.Display);
-                            row[a.StringTable.Lookup.Invoke(189)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(189), FieldNameType.Display);
-                            row[a.StringTable.Lookup.Invoke(83)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(83), FieldNameType.Display);
-                            row[a.StringTable.Lookup.Invoke(190)] = a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(190), FieldNameType.Display);
-                            a.RowReader.GetRows.Invoke(GroupListTable).Add(row);
+                            var entity = entities[i];
+                            var fields = entity.Fields;
+                            DataRow row = GroupListTable.NewRow();
+                            row[a.StringTable.Lookup.Invoke(182)] = entity.ID;
+                            row[a.StringTable.Lookup.Invoke(183)] = entity.Name;
+                            row[a.StringTable.Lookup.Invoke(184)] = entity.Created;
+                            row[a.StringTable.Lookup.Invoke(57)] = fields[a.StringTable.Lookup.Invoke(57), FieldNameType.Display];
+                            row[a.StringTable.Lookup.Invoke(186)] = fields[a.StringTable.Lookup.Invoke(186), FieldNameType.Display];
+                            row[a.StringTable.Lookup.Invoke(58)] = fields[a.StringTable.Lookup.Invoke(58), FieldNameType.Display];
+                            row[a.StringTable.Lookup.Invoke(187)] = fields[a.StringTable.Lookup.Invoke(187), FieldNameType.Display];
+                            row[a.StringTable.Lookup.Invoke(188)] = fields[a.StringTable.Lookup.Invoke(188), FieldNameType.Display];
+                            row[a.StringTable.Lookup.Invoke(189)] = fields[a.StringTable.Lookup.Invoke(189), FieldNameType.Display];
+                            row[a.StringTable.Lookup.Invoke(83)] = fields[a.StringTable.Lookup.Invoke(83), FieldNameType.Display];
+                            row[a.StringTable.Lookup.Invoke(190)] = fields[a.StringTable.Lookup.Invoke(190), FieldNameType.Display];
+                            GroupListTable.Rows.Add(row);
                             // Each row is marked Unchanged as it is added, so the table never
                             // holds pending edits.
                             GroupListTable.AcceptChanges();
@@ -692,26 +692,26 @@ namespace RENROZA.OutlookDrop.Controls
                         // Called directly so CancelButton's enabled state follows the new rows
                         // even if rebinding raises no SelectionChanged.
                         AttachmentView_SelectionChanged(null, null);
-                        var columns = a.ViewColumnsReader.GetColumns.Invoke(AttachmentView);
+                        var columns = AttachmentView.Columns;
                         // Columns exist only after the grid has built them from the source. With
                         // none, there is nothing to hide or caption.
-                        if (a.IntParser.GetCount.Invoke(columns) > 0)
+                        if (columns.Count > 0)
                         {
-                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(182)).Visible = false;
-                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(57)).Caption = a.StringTable.Lookup.Invoke(57);
-                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(57)).Visible = false;
-                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(184)).Caption = a.StringTable.Lookup.Invoke(200);
-                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(184)).Visible = false;
-                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)).Caption = a.StringTable.Lookup.Invoke(201);
-                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)).Visible = false;
-                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(190)).Visible = false;
-                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)).Caption = a.StringTable.Lookup.Invoke(202);
-                            a.DisplayFormatReader.GetDisplayFormat.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186))).FormatString = a.StringTable.Lookup.Invoke(203);
+                            columns[a.StringTable.Lookup.Invoke(182)].Visible = false;
+                            columns[a.StringTable.Lookup.Invoke(57)].Caption = a.StringTable.Lookup.Invoke(57);
+                            columns[a.StringTable.Lookup.Invoke(57)].Visible = false;
+                            columns[a.StringTable.Lookup.Invoke(184)].Caption = a.StringTable.Lookup.Invoke(200);
+                            columns[a.StringTable.Lookup.Invoke(184)].Visible = false;
+                            columns[a.StringTable.Lookup.Invoke(58)].Caption = a.StringTable.Lookup.Invoke(201);
+                            columns[a.StringTable.Lookup.Invoke(58)].Visible = false;
+                            columns[a.StringTable.Lookup.Invoke(190)].Visible = false;
+                            columns[a.StringTable.Lookup.Invoke(186)].Caption = a.StringTable.Lookup.Invoke(202);
+                            columns[a.StringTable.Lookup.Invoke(186)].DisplayFormat.FormatString = a.StringTable.Lookup.Invoke(203);
                             // This column becomes sort index 0, descending, so the grid order
                             // follows it rather than the fetch order.
-                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)).SortIndex = 0;
-                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)).SortOrder = ColumnSortOrder.Descending;
-                            a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)).Caption = a.StringTable.Lookup.Invoke(201);
+                            columns[a.StringTable.Lookup.Invoke(186)].SortIndex = 0;
+                            columns[a.StringTable.Lookup.Invoke(186)].SortOrder = ColumnSortOrder.Descending;
+                            columns[a.StringTable.Lookup.Invoke(58)].Caption = a.StringTable.Lookup.Invoke(201);
                             AttachmentView.BestFitColumns();
                         }
                     }
@@ -721,9 +721,9 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 // Errors are written only when the trace switch has errors enabled. Otherwise they
                 // are dropped, and the grid keeps what it had.
-                if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
+                if (TraceSwitch.TraceError)
                 {
-                    Trace.WriteLine(string.Concat(a.StringTable.Lookup.Invoke(204), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                    Trace.WriteLine(string.Concat(a.StringTable.Lookup.Invoke(204), ex.ToString()), TraceSwitch.DisplayName, System.Diagnostics.TraceLevel.Error);
                 }
             }
         }
@@ -737,7 +737,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private bool ValidateGroup(Act.Framework.Groups.Group c)
         {
-            if (a.DateReader.GetGroupCreateDate.Invoke(c) == DateTime.Parse(a.StringTable.Lookup.Invoke(205)))
+            if (c.Created == DateTime.Parse(a.StringTable.Lookup.Invoke(205)))
             {
                 try
                 {
@@ -759,7 +759,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void AttachmentView_SelectionChanged(object c, EventArgs e)
         {
-            CancelButton.Enabled = a.IntParser.GetSelectedRowsCount.Invoke(AttachmentView) > 0;
+            CancelButton.Enabled = AttachmentView.SelectedRowsCount > 0;
         }
         #endregion
 
@@ -777,14 +777,14 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void OpenJournal()
         {
-            if (a.ControlFinder.GetFocusedRow.Invoke(AttachmentView) == null)
+            if (AttachmentView.GetFocusedRow() == null)
             {
                 return;
             }
             try
             {
-                Guid[] ids = new Guid[] { new Guid(a.ValueConverter.ToStringValue.Invoke(a.RegistryReader.GetFocusedRowCellValue.Invoke(AttachmentView, a.StringTable.Lookup.Invoke(182)))) };
-                string journalId = Parser.GetStringValue(a.FieldValueReader.GetValue.Invoke(a.EntityFieldsReader.GetFields.Invoke(a.ListIndexer.GetItem.Invoke(a.EntityLookup.GetEntities.Invoke(CustomEntityManager, null, ids), 0)), a.StringTable.Lookup.Invoke(57), FieldNameType.Display), "");
+                Guid[] ids = new Guid[] { new Guid(AttachmentView.GetFocusedRowCellValue(a.StringTable.Lookup.Invoke(182)).ToString()) };
+                string journalId = Parser.GetStringValue(CustomEntityManager.GetCustomEntities(null, ids)[0].Fields[a.StringTable.Lookup.Invoke(57), FieldNameType.Display], "");
                 // An empty journal id gets an error message instead of an open attempt.
                 if (string.Equals(journalId, ""))
                 {
@@ -795,9 +795,9 @@ namespace RENROZA.OutlookDrop.Controls
             }
             catch (Exception ex)
             {
-                if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
+                if (TraceSwitch.TraceError)
                 {
-                    Trace.WriteLine(string.Concat(a.StringTable.Lookup.Invoke(329), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                    Trace.WriteLine(string.Concat(a.StringTable.Lookup.Invoke(329), ex.ToString()), TraceSwitch.DisplayName, System.Diagnostics.TraceLevel.Error);
                 }
             }
         }
@@ -813,28 +813,28 @@ namespace RENROZA.OutlookDrop.Controls
         {
             try
             {
-                object id = a.RegistryReader.GetFocusedRowCellValue.Invoke(AttachmentView, a.StringTable.Lookup.Invoke(182));
+                object id = AttachmentView.GetFocusedRowCellValue(a.StringTable.Lookup.Invoke(182));
                 if (id == null)
                 {
                     return;
                 }
-                Guid[] ids = new Guid[] { new Guid(a.ValueConverter.ToStringValue.Invoke(id)) };
-                CustomEntityList<CSE_CLASS> entities = a.EntityLookup.GetEntities.Invoke(CustomEntityManager, null, ids);
-                string created = Parser.GetStringValue(a.DateReader.GetCreateDate.Invoke(a.ListIndexer.GetItem.Invoke(entities, 0)), a.StringTable.Lookup.Invoke(209));
-                string subject = Parser.GetStringValue(a.FieldValueReader.GetValue.Invoke(a.EntityFieldsReader.GetFields.Invoke(a.ListIndexer.GetItem.Invoke(entities, 0)), a.StringTable.Lookup.Invoke(58), FieldNameType.Display), a.StringTable.Lookup.Invoke(210));
+                Guid[] ids = new Guid[] { new Guid(id.ToString()) };
+                CustomEntityList<CSE_CLASS> entities = CustomEntityManager.GetCustomEntities(null, ids);
+                string created = Parser.GetStringValue(entities[0].Created, a.StringTable.Lookup.Invoke(209));
+                string subject = Parser.GetStringValue(entities[0].Fields[a.StringTable.Lookup.Invoke(58), FieldNameType.Display], a.StringTable.Lookup.Invoke(210));
                 string description = string.Format(a.StringTable.Lookup.Invoke(211), created, subject);
                 if (MessageBox.Show(string.Concat(a.StringTable.Lookup.Invoke(212), description), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
-                    CustomEntityManager.Delete(a.ListIndexer.GetItem.Invoke(entities, 0));
+                    CustomEntityManager.Delete(entities[0]);
                     // Reloads so the deleted row disappears from the grid.
                     LoadAttachments();
                 }
             }
             catch (Exception ex)
             {
-                if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
+                if (TraceSwitch.TraceError)
                 {
-                    Trace.WriteLine(string.Concat(a.StringTable.Lookup.Invoke(213), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                    Trace.WriteLine(string.Concat(a.StringTable.Lookup.Invoke(213), ex.ToString()), TraceSwitch.DisplayName, System.Diagnostics.TraceLevel.Error);
                 }
             }
         }
@@ -849,7 +849,7 @@ namespace RENROZA.OutlookDrop.Controls
         #region AttachmentGrid_DragDrop
         private void AttachmentGrid_DragDrop(object c, DragEventArgs e)
         {
-            ImportOutlookItems(a.DragDataReader.GetData.Invoke(e), a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)));
+            ImportOutlookItems(e.Data, Application.ApplicationState.CurrentGroup);
         }
         #endregion
 
@@ -922,7 +922,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void AttachmentGrid_DragEnter(object c, DragEventArgs e)
         {
-            if (a.DragDataReader.GetData.Invoke(e).GetDataPresent(a.StringTable.Lookup.Invoke(54)))
+            if (e.Data.GetDataPresent(a.StringTable.Lookup.Invoke(54)))
             {
                 e.Effect = DragDropEffects.All;
             }
@@ -950,20 +950,20 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void AttachToHost()
         {
-            IEnumerator enumerator = a.EnumeratorFactory.GetEnumerator.Invoke(a.ControlsReader.GetControls.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(Parent)))));
+            IEnumerator enumerator = Parent.Parent.Parent.Parent.Controls.GetEnumerator();
             try
             {
-                while (a.CheckEditReader.MoveNext.Invoke(enumerator))
+                while (enumerator.MoveNext())
                 {
-                    Control control = (Control)a.ControlFinder.GetCurrent.Invoke(enumerator);
+                    Control control = (Control)enumerator.Current;
                     // This is an exact type match, so a control derived from ThemedSplitter or
                     // HierarchicalEntityInfoTree is not picked up.
-                    if (a.TypeComparer.AreEqual.Invoke(a.ControlValueReader.GetControlValue.Invoke(control), typeof(ThemedSplitter)))
+                    if (control.GetType() == typeof(ThemedSplitter))
                     {
                         Splitter = (ThemedSplitter)control;
                         Splitter.SplitterMoved += new SplitterEventHandler(Splitter_SplitterMoved);
                     }
-                    if (a.TypeComparer.AreEqual.Invoke(a.ControlValueReader.GetControlValue.Invoke(control), typeof(HierarchicalEntityInfoTree)))
+                    if (control.GetType() == typeof(HierarchicalEntityInfoTree))
                     {
                         EntityInfoTree = control as HierarchicalEntityInfoTree;
                     }
@@ -983,26 +983,26 @@ namespace RENROZA.OutlookDrop.Controls
             // Splitter and EntityInfoTree are used from here on without null checks, so the host
             // has to contain one of each.
             Setup_OpenOutlook_Menus();
-            Menu treeMenu = a.ContextMenuReader.GetContextMenu.Invoke(EntityInfoTree);
-            a.MenuItemsReader.GetMenuItems.Invoke(treeMenu).Add(PrimaryMenuItem);
-            a.MenuItemsReader.GetMenuItems.Invoke(treeMenu).Add(SecondaryMenuItem);
+            Menu treeMenu = EntityInfoTree.ContextMenu;
+            treeMenu.MenuItems.Add(PrimaryMenuItem);
+            treeMenu.MenuItems.Add(SecondaryMenuItem);
             // The tree fills the space left of the splitter, one pixel short. A splitter at Left
             // 250 with height 600 gives a 249 x 600 tree.
-            int width = a.IntParser.GetLeft.Invoke(Splitter) - 1;
-            Size splitterSize = a.SizeReader.GetSize.Invoke(Splitter);
+            int width = Splitter.Width - 1;
+            Size splitterSize = Splitter.Size;
             GroupTree.Size = new Size(width, splitterSize.Height);
             // GroupTree takes the host tree's data source, so both show the same nodes.
-            GroupTree.DataSource = a.TreeSourceReader.GetDataSource.Invoke(EntityInfoTree);
+            GroupTree.DataSource = EntityInfoTree.DataSource;
             // A Windows Forms control has one parent, so adding GroupTree here takes it out of
             // this control's Controls, where InitializeComponent put it.
-            a.ControlsReader.GetControls.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(Parent)))).Add(GroupTree);
+            Parent.Parent.Parent.Parent.Controls.Add(GroupTree);
             EntityInfoTree.Refresh();
             // ForceInitialize builds the nodes now, so the focused node read below exists.
             GroupTree.ForceInitialize();
-            a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(Parent))).PerformLayout();
+            Parent.Parent.Parent.Parent.PerformLayout();
             if (GroupTree != null)
             {
-                TreeListNode node = a.NodeReader.GetFocusedNode.Invoke(GroupTree);
+                TreeListNode node = GroupTree.FocusedNode;
                 if (node != null)
                 {
                     node.Expanded = true;
@@ -1018,7 +1018,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void Splitter_SplitterMoved(object c, SplitterEventArgs e)
         {
-            GroupTree.Size = new Size(a.IntParser.GetLeft.Invoke(Splitter) - 1, a.SizeReader.GetSize.Invoke(Splitter).Height);
+            GroupTree.Size = new Size(Splitter.Width - 1, Splitter.Size.Height);
         }
         #endregion
 
@@ -1030,27 +1030,27 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void GroupTree_DragEnter(object c, DragEventArgs e)
         {
-            if (a.DragDataReader.GetData.Invoke(e).GetDataPresent(a.StringTable.Lookup.Invoke(54)))
+            if (e.Data.GetDataPresent(a.StringTable.Lookup.Invoke(54)))
             {
                 CurrentDragType = DragType.Outlook;
                 e.Effect = DragDropEffects.All;
                 return;
             }
-            if (a.DragObjectReader.GetData.Invoke(a.DragDataReader.GetData.Invoke(e), typeof(TreeListNode)) is TreeListNode)
+            if (e.Data.GetData(typeof(TreeListNode)) is TreeListNode)
             {
                 CurrentDragType = DragType.Node;
                 // Node drags offer Move only; every other kind offers All.
                 e.Effect = DragDropEffects.Move;
                 return;
             }
-            string[] files = a.RegistryReader.GetFormatData.Invoke(a.DragDataReader.GetData.Invoke(e), DataFormats.FileDrop) as string[];
+            string[] files = e.Data.GetData(DataFormats.FileDrop) as string[];
             if (files != null && files.Length != 0)
             {
                 CurrentDragType = DragType.File;
                 e.Effect = DragDropEffects.All;
                 return;
             }
-            if (a.RegistryReader.GetFormatData.Invoke(a.DragDataReader.GetData.Invoke(e), DataFormats.Html) != null)
+            if (e.Data.GetData(DataFormats.Html) != null)
             {
                 CurrentDragType = DragType.HTML;
                 e.Effect = DragDropEffects.All;
@@ -1058,7 +1058,7 @@ namespace RENROZA.OutlookDrop.Controls
             }
             // Text is the last format tried. If it fails too, the effect stays unset and
             // CurrentDragType keeps its value from the previous drag.
-            if (a.RegistryReader.GetFormatData.Invoke(a.DragDataReader.GetData.Invoke(e), DataFormats.Text) != null)
+            if (e.Data.GetData(DataFormats.Text) != null)
             {
                 CurrentDragType = DragType.Text;
                 e.Effect = DragDropEffects.All;
@@ -1073,7 +1073,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private TreeListNode GetDragNode(IDataObject c)
         {
-            return a.DragObjectReader.GetData.Invoke(c, typeof(TreeListNode)) as TreeListNode;
+            return c.GetData(typeof(TreeListNode)) as TreeListNode;
         }
         #endregion
 
@@ -1086,9 +1086,9 @@ namespace RENROZA.OutlookDrop.Controls
         private string BuildNodePath(TreeListNode c)
         {
             string path = "";
-            for (int i = 0; i < a.IntParser.GetCount.Invoke(a.TreeColumnsReader.GetColumns.Invoke(GroupTree)); i++)
+            for (int i = 0; i < GroupTree.Columns.Count; i++)
             {
-                path = string.Concat(path, a.NodeValueReader.GetValue.Invoke(c, i), i < a.IntParser.GetCount.Invoke(a.TreeColumnsReader.GetColumns.Invoke(GroupTree)) - 1 ? a.StringTable.Lookup.Invoke(248) : "");
+                path = string.Concat(path, c.GetValue(i), i < GroupTree.Columns.Count - 1 ? a.StringTable.Lookup.Invoke(248) : "");
             }
             return path;
         }
@@ -1105,10 +1105,10 @@ namespace RENROZA.OutlookDrop.Controls
                 return null;
             }
             GroupNodeData data = new GroupNodeData();
-            data.Name = Parser.GetStringValue(a.NodeFieldReader.GetValue.Invoke(c, a.StringTable.Lookup.Invoke(371)), "");
-            data.GroupId = Parser.GetGuidFromObject(a.NodeFieldReader.GetValue.Invoke(c, a.StringTable.Lookup.Invoke(192)));
-            data.ParentGroupId = Parser.GetGuidFromObject(a.NodeFieldReader.GetValue.Invoke(c, a.StringTable.Lookup.Invoke(193)));
-            data.Tag = a.NodeFieldReader.GetValue.Invoke(c, a.StringTable.Lookup.Invoke(194));
+            data.Name = Parser.GetStringValue(c.GetValue(a.StringTable.Lookup.Invoke(371)), "");
+            data.GroupId = Parser.GetGuidFromObject(c.GetValue(a.StringTable.Lookup.Invoke(192)));
+            data.ParentGroupId = Parser.GetGuidFromObject(c.GetValue(a.StringTable.Lookup.Invoke(193)));
+            data.Tag = c.GetValue(a.StringTable.Lookup.Invoke(194));
             return data;
         }
         #endregion
@@ -1203,9 +1203,9 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void GroupTree_FocusedNodeChanged(object c, FocusedNodeChangedEventArgs e)
         {
-            FocusedNode = a.NodeReader.GetNode.Invoke(e);
-            NeighborNode = a.NodeReader.GetOldNode.Invoke(e);
-            if (a.NodeReader.GetFirstNode.Invoke(a.TreeNodesReader.GetNodes.Invoke(GroupTree)) == FocusedNode)
+            FocusedNode = e.Node;
+            NeighborNode = e.OldNode;
+            if (GroupTree.Nodes.FirstNode == FocusedNode)
             {
                 FocusedNode = NeighborNode;
             }
@@ -1217,11 +1217,11 @@ namespace RENROZA.OutlookDrop.Controls
         private void GroupTree_DragOver(object c, DragEventArgs e)
         {
             // DragEventArgs carries screen coordinates, and the hit test needs client coordinates.
-            Point point = a.PointConverter.PointToClient.Invoke(GroupTree, new Point(a.IntParser.GetX.Invoke(e), a.IntParser.GetY.Invoke(e)));
-            TreeListNode node = a.NodeReader.GetHitNode.Invoke(a.HitTester.CalcHitInfo.Invoke(GroupTree, point));
+            Point point = GroupTree.PointToClient(new Point(e.X, e.Y));
+            TreeListNode node = GroupTree.CalcHitInfo(point).Node;
             // Opens a collapsed node while the cursor is over it, so a drop can reach its
             // children.
-            if (node != null && !a.CheckEditReader.IsExpanded.Invoke(node))
+            if (node != null && !node.Expanded)
             {
                 node.ExpandAll();
             }
@@ -1251,7 +1251,7 @@ namespace RENROZA.OutlookDrop.Controls
         #region ShowMembersItem_Click
         private void ShowMembersItem_Click(object c, EventArgs e)
         {
-            a.GroupViewReader.GetGroupView.Invoke(Application).ShowGroupMembers();
+            Application.UIGroupManager.ShowGroupMembers();
         }
         #endregion
 
@@ -1263,7 +1263,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            a.GroupViewReader.GetGroupView.Invoke(Application).ShowEditGroupDialog(group);
+            Application.UIGroupManager.ShowEditGroupDialog(group);
         }
         #endregion
 
@@ -1275,7 +1275,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            a.GroupViewReader.GetGroupView.Invoke(Application).ShowNewGroupDialog(group);
+            Application.UIGroupManager.ShowNewGroupDialog(group);
         }
         #endregion
 
@@ -1292,16 +1292,16 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            if (DialogResult.Yes == MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(401), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            if (DialogResult.Yes == MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(401), group.Name), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
                 try
                 {
-                    a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).Delete(group);
+                    Application.ActFramework.Groups.Delete(group);
                     RefreshTree();
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(402), a.ValueConverter.GetName.Invoke(group), a.ValueConverter.GetMessage.Invoke(ex)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(402), group.Name, ex.Message), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             }
         }
@@ -1315,7 +1315,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            if (DialogResult.No == MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(404), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            if (DialogResult.No == MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(404), group.Name), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
                 return;
             }
@@ -1333,14 +1333,14 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            if (DialogResult.No == MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(405), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            if (DialogResult.No == MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(405), group.Name), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
                 return;
             }
             // Access is made public and saved before the accessor list is cleared and saved again.
             group.AccessType = AccessType.Public;
             group.Update();
-            a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).ClearAccessors(group);
+            Application.ActFramework.Groups.ClearAccessors(group);
             group.Update();
         }
         #endregion
@@ -1355,7 +1355,7 @@ namespace RENROZA.OutlookDrop.Controls
             }
             // The dialog gets every accessor known to the group manager plus the group's current
             // accessors.
-            AccessorPickerDialog dialog = new AccessorPickerDialog(a.AccessorReader.GetAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application))), a.GroupAccessorReader.GetGroupAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group), a.ApplicationReader.GetFramework.Invoke(Application), (MutableEntity)group);
+            AccessorPickerDialog dialog = new AccessorPickerDialog(Application.ActFramework.Groups.GetAvailableAccessors(), Application.ActFramework.Groups.GetAccessors(group), Application.ActFramework, (MutableEntity)group);
             if (DialogResult.Cancel == dialog.ShowDialog())
             {
                 return;
@@ -1364,7 +1364,7 @@ namespace RENROZA.OutlookDrop.Controls
             // steps happen only when the dialog is not cancelled.
             group.AccessType = AccessType.Public;
             group.Update();
-            a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).SetAccessors(group, a.AccessorReader.GetSelectedAccessors.Invoke(dialog));
+            Application.ActFramework.Groups.SetAccessors(group, dialog.SelectedAccessors);
             group.Update();
         }
         #endregion
@@ -1377,16 +1377,16 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            ContactList contacts = a.ContactReader.GetContacts.Invoke(group, null);
+            ContactList contacts = group.GetContacts(null);
             // A null or empty member list shows a message instead of an empty lookup.
-            if (contacts == null || a.ListCounter.Count.Invoke(contacts) == 0)
+            if (contacts == null || contacts.Count == 0)
             {
-                MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(408), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(408), group.Name), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
             // Shows the members as a contact lookup, then brings the current view forward.
-            a.ApplicationStateReader.GetState.Invoke(Application).ShowContactDetailsDialog(contacts, null, false);
-            a.ViewReader.GetCurrentView.Invoke(Application).RefreshData();
+            Application.ApplicationState.ShowContactDetailsDialog(contacts, null, false);
+            Application.CurrentView.RefreshData();
         }
         #endregion
 
@@ -1399,7 +1399,7 @@ namespace RENROZA.OutlookDrop.Controls
                 return;
             }
             // Category assignment takes a group list, so the one group is wrapped in a list first.
-            a.CategoryReader.GetCategoryService.Invoke(Application).ShowGroupCategoriesDialog(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).GetGroupList(group));
+            Application.UIGroupManager.ShowGroupCategoriesDialog(Application.ActFramework.Groups.GetGroupList(group));
         }
         #endregion
 
@@ -1412,8 +1412,8 @@ namespace RENROZA.OutlookDrop.Controls
                 return;
             }
             // Move targets come sorted ascending. With no targets, no dialog is shown.
-            GroupList groups = a.GroupTargetReader.GetGroups.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group, new SortCriteria[] { new SortCriteria((PropertyDescriptor)a.GroupFieldLookup.GetFieldDescriptor.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), a.StringTable.Lookup.Invoke(411), true), ListSortDirection.Ascending) });
-            if (groups != null && a.ListCounter.Count.Invoke(groups) > 0)
+            GroupList groups = Application.ActFramework.Groups.GetGroupList(group, new SortCriteria[] { new SortCriteria((PropertyDescriptor)Application.ActFramework.Groups.GetGroupFieldDescriptor(a.StringTable.Lookup.Invoke(411), true), ListSortDirection.Ascending) });
+            if (groups != null && groups.Count > 0)
             {
                 IMoveGroupDialog dialog = Application.GetDialog(a.StringTable.Lookup.Invoke(412)) as IMoveGroupDialog;
                 dialog.GroupList = groups;
@@ -1423,13 +1423,13 @@ namespace RENROZA.OutlookDrop.Controls
                     // Move to top leaves the group without a parent. Otherwise the group picked in
                     // the dialog becomes the parent. Either way Update saves before the tree is
                     // rebuilt.
-                    if (a.CheckEditReader.GetMoveToTop.Invoke(dialog))
+                    if (dialog.IsNewGroup)
                     {
                         group.MakeTopLevel();
                     }
                     else
                     {
-                        group.SetParentGroup(a.GroupReader.GetSelectedGroup.Invoke(dialog));
+                        group.SetParentGroup(dialog.SelectedGroup);
                     }
                     group.Update();
                     RefreshTree();
@@ -1446,7 +1446,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            a.ClipboardReader.GetClipboardService.Invoke(Application).CopyGroup(group);
+            Application.UIGroupManager.CopyGroup(group);
         }
         #endregion
 
@@ -1458,7 +1458,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            a.ClipboardReader.GetClipboardService.Invoke(Application).PasteGroup(group);
+            Application.UIGroupManager.PasteGroup(group);
         }
         #endregion
 
@@ -1478,10 +1478,10 @@ namespace RENROZA.OutlookDrop.Controls
             }
             // The attachment takes the full path as its source and the bare file name as its
             // display name.
-            Attachment attachment = a.SupplementalFilesReader.GetSupplementalFiles.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).CreateAttachment(AttachmentMate.History, a.ValueConverter.GetFileName.Invoke(openFileDialog), Path.GetFileName(a.ValueConverter.GetFileName.Invoke(openFileDialog)), false);
+            Attachment attachment = Application.ActFramework.SupplementalFileManager.CreateAttachment(AttachmentMate.History, openFileDialog.FileName, Path.GetFileName(openFileDialog.FileName), false);
             // The history is linked to this group only, with the other link arguments null. Its
             // type is None, and start and end are both the current time.
-            History history = a.HistoryManagerReader.GetHistoryManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).CreateHistory(null, a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)).GetGroupList(group), null, Guid.Empty, new HistoryType(SystemHistoryType.None), false, DateTime.Now, DateTime.Now, a.StringTable.Lookup.Invoke(245), a.StringTable.Lookup.Invoke(246), attachment);
+            History history = Application.ActFramework.Histories.CreateHistory(null, Application.ActFramework.Groups.GetGroupList(group), null, Guid.Empty, new HistoryType(SystemHistoryType.None), false, DateTime.Now, DateTime.Now, a.StringTable.Lookup.Invoke(245), a.StringTable.Lookup.Invoke(246), attachment);
             try
             {
                 history.Update();
@@ -1489,7 +1489,7 @@ namespace RENROZA.OutlookDrop.Controls
             catch (Exception ex)
             {
                 // A failed save is shown to the user with the exception message.
-                MessageBox.Show(string.Concat(a.StringTable.Lookup.Invoke(247), a.ValueConverter.GetMessage.Invoke(ex)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(string.Concat(a.StringTable.Lookup.Invoke(247), ex.Message), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
         #endregion
@@ -1497,7 +1497,7 @@ namespace RENROZA.OutlookDrop.Controls
         #region ShowHistoryItem_Click
         private void ShowHistoryItem_Click(object c, EventArgs e)
         {
-            a.GroupViewReader.GetGroupView.Invoke(Application).ShowGroupHistory();
+            Application.UIGroupManager.ShowGroupHistory();
         }
         #endregion
 
@@ -1513,12 +1513,12 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 return;
             }
-            Act.UI.Groups.AddRemoveContactsDialog dialog = new Act.UI.Groups.AddRemoveContactsDialog(Application, a.ContactReader.GetContacts.Invoke(group, null), (Act.Framework.Lookups.Criteria[])null);
+            Act.UI.Groups.AddRemoveContactsDialog dialog = new Act.UI.Groups.AddRemoveContactsDialog(Application, group.GetContacts(null), (Act.Framework.Lookups.Criteria[])null);
             dialog.ShowDialog();
-            if (a.CheckEditReader.GetChanged.Invoke(dialog))
+            if (dialog.OK)
             {
                 // The contacts are set and saved with Update before the view is switched.
-                group.AddContacts(a.ContactSelectionReader.GetSelectedContacts.Invoke(dialog));
+                group.AddContacts(dialog.SelectedContacts);
                 group.Update();
                 Application.RefreshView(a.StringTable.Lookup.Invoke(178));
             }
@@ -1531,7 +1531,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void SetReadOnlyItem_Click(object c, EventArgs e)
         {
-            a.PanelReader.GetPanel.Invoke(Application).ReadOnly = true;
+            Application.ActiveWorkspaceControls.ReadOnly = true;
         }
         #endregion
 
@@ -1554,15 +1554,15 @@ namespace RENROZA.OutlookDrop.Controls
             // && binds tighter than ||. A cell is skipped if it is on the selected node but not in
             // the focused column, or if its node or column is missing. This keeps the selection
             // look on the selected node's other cells.
-            if (a.NodeReader.GetCellNode.Invoke(e) == a.NodeReader.GetSelectedNode.Invoke(GroupTree) && a.ColumnReader.GetColumn.Invoke(e) != a.ColumnReader.GetFocusedColumn.Invoke(GroupTree) || (a.NodeReader.GetCellNode.Invoke(e) == null || a.ColumnReader.GetColumn.Invoke(e) == null))
+            if (e.Node == GroupTree.FocusedNode && e.Column != GroupTree.FocusedColumn || (e.Node == null || e.Column == null))
             {
                 return;
             }
             // Only a DBNull tag turns the cell light yellow. AddAllGroupsRow stores an empty
             // string in that column instead, so that row is never tinted.
-            if (a.ObjectComparer.AreEqual.Invoke(a.NodeFieldReader.GetFieldValue.Invoke(a.NodeReader.GetCellNode.Invoke(e), a.StringTable.Lookup.Invoke(194)), DBNull.Value))
+            if (object.Equals(e.Node[a.StringTable.Lookup.Invoke(194)], DBNull.Value))
             {
-                a.AppearanceReader.GetAppearance.Invoke(e).BackColor = Color.LightYellow;
+                e.Appearance.BackColor = Color.LightYellow;
             }
         }
         #endregion
@@ -1574,7 +1574,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void OkButton_Click(object c, EventArgs e)
         {
-            using (Preferences_ACT dialog = new Preferences_ACT(a.ApplicationReader.GetFramework.Invoke(Application), AppInfo.sharedC, PluginHelper.SecureLicense))
+            using (Preferences_ACT dialog = new Preferences_ACT(Application.ActFramework, AppInfo.sharedC, PluginHelper.SecureLicense))
             {
                 if (DialogResult.Cancel == dialog.ShowDialog())
                 {
@@ -1690,8 +1690,8 @@ namespace RENROZA.OutlookDrop.Controls
             GroupContextMenu.SuspendLayout();
             AttachmentContextMenu.SuspendLayout();
             SuspendLayout();
-            a.ControlsReader.GetControls.Invoke(ButtonPanel).Add(OkButton);
-            a.ControlsReader.GetControls.Invoke(ButtonPanel).Add(CancelButton);
+            ButtonPanel.Controls.Add(OkButton);
+            ButtonPanel.Controls.Add(CancelButton);
             resources.ApplyResources(ButtonPanel, a.StringTable.Lookup.Invoke(268));
             ButtonPanel.Name = a.StringTable.Lookup.Invoke(268);
             resources.ApplyResources(OkButton, a.StringTable.Lookup.Invoke(269));
@@ -1702,28 +1702,28 @@ namespace RENROZA.OutlookDrop.Controls
             CancelButton.Click += new EventHandler(CancelButton_Click);
             AttachmentGrid.AllowDrop = true;
             resources.ApplyResources(AttachmentGrid, a.StringTable.Lookup.Invoke(271));
-            a.LookAndFeelReader.GetGridLookAndFeel.Invoke(AttachmentGrid).SkinName = a.StringTable.Lookup.Invoke(72);
-            a.LookAndFeelReader.GetGridLookAndFeel.Invoke(AttachmentGrid).UseDefaultLookAndFeel = false;
+            AttachmentGrid.LookAndFeel.SkinName = a.StringTable.Lookup.Invoke(72);
+            AttachmentGrid.LookAndFeel.UseDefaultLookAndFeel = false;
             AttachmentGrid.MainView = AttachmentView;
             AttachmentGrid.Name = a.StringTable.Lookup.Invoke(271);
-            a.ViewCollectionReader.GetViewCollection.Invoke(AttachmentGrid).AddRange(new BaseView[] { AttachmentView });
+            AttachmentGrid.ViewCollection.AddRange(new BaseView[] { AttachmentView });
             AttachmentGrid.DragDrop += new DragEventHandler(AttachmentGrid_DragDrop);
             AttachmentGrid.DragEnter += new DragEventHandler(AttachmentGrid_DragEnter);
             AttachmentView.FocusRectStyle = DrawFocusRectStyle.CellFocus;
             AttachmentView.GridControl = AttachmentGrid;
             AttachmentView.Name = a.StringTable.Lookup.Invoke(272);
-            a.BehaviorOptionsReader.GetOptionsBehavior.Invoke(AttachmentView).Editable = false;
-            a.CustomizationOptionsReader.GetOptionsCustomization.Invoke(AttachmentView).AllowGroup = false;
-            a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView).ShowGroupPanel = false;
-            a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView).ShowIndicator = false;
-            a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView).ShowHorzLines = false;
-            a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView).ColumnAutoWidth = true;
-            a.MenuOptionsReader.GetOptionsMenu.Invoke(AttachmentView).EnableColumnMenu = false;
+            AttachmentView.OptionsBehavior.Editable = false;
+            AttachmentView.OptionsCustomization.AllowGroup = false;
+            AttachmentView.OptionsView.ShowGroupPanel = false;
+            AttachmentView.OptionsView.ShowIndicator = false;
+            AttachmentView.OptionsView.ShowHorzLines = false;
+            AttachmentView.OptionsView.ColumnAutoWidth = true;
+            AttachmentView.OptionsMenu.EnableColumnMenu = false;
             AttachmentView.RowStyle += new RowStyleEventHandler(AttachmentView_RowStyle);
             AttachmentView.DoubleClick += new EventHandler(AttachmentView_DoubleClick);
             AttachmentView.SelectionChanged += new EventHandler(AttachmentView_SelectionChanged);
-            a.LookAndFeelReader.GetLookAndFeel.Invoke(LookAndFeel).SkinName = a.StringTable.Lookup.Invoke(72);
-            a.ControlsReader.GetControls.Invoke(TreePanel).Add(AttachmentGrid);
+            LookAndFeel.LookAndFeel.SkinName = a.StringTable.Lookup.Invoke(72);
+            TreePanel.Controls.Add(AttachmentGrid);
             resources.ApplyResources(TreePanel, a.StringTable.Lookup.Invoke(273));
             TreePanel.Name = a.StringTable.Lookup.Invoke(273);
             GroupTree.AllowDrop = true;
@@ -1731,23 +1731,23 @@ namespace RENROZA.OutlookDrop.Controls
             GroupTree.DragNodesMode = TreeListDragNodesMode.Advanced;
             resources.ApplyResources(GroupTree, a.StringTable.Lookup.Invoke(416));
             GroupTree.Name = a.StringTable.Lookup.Invoke(416);
-            a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).ShowColumns = false;
-            a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).ShowIndicator = false;
-            a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).AutoWidth = true;
-            a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).ShowHorzLines = false;
-            a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).ShowVertLines = false;
-            a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).ShowRoot = false;
-            a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree).ShowButtons = false;
-            a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree).Editable = false;
-            a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree).AllowMove = false;
-            a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree).AllowHide = false;
-            a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree).AllowSort = false;
+            GroupTree.OptionsView.ShowColumns = false;
+            GroupTree.OptionsView.ShowIndicator = false;
+            GroupTree.OptionsView.AutoWidth = true;
+            GroupTree.OptionsView.ShowHorzLines = false;
+            GroupTree.OptionsView.ShowVertLines = false;
+            GroupTree.OptionsView.ShowRoot = false;
+            GroupTree.OptionsView.ShowButtons = false;
+            GroupTree.OptionsBehavior.Editable = false;
+            GroupTree.OptionsBehavior.AllowMove = false;
+            GroupTree.OptionsBehavior.AllowHide = false;
+            GroupTree.OptionsBehavior.AllowSort = false;
             GroupTree.FocusedNodeChanged += new FocusedNodeChangedEventHandler(GroupTree_FocusedNodeChanged);
             GroupTree.CustomDrawNodeCell += new CustomDrawNodeCellEventHandler(GroupTree_CustomDrawNodeCell);
             GroupTree.DragDrop += new DragEventHandler(GroupTree_DragDrop);
             GroupTree.DragEnter += new DragEventHandler(GroupTree_DragEnter);
             GroupTree.DragOver += new DragEventHandler(GroupTree_DragOver);
-            a.ToolStripItemsReader.GetItems.Invoke(GroupContextMenu).AddRange(new ToolStripItem[] { ExpandAllItem, CollapseAllItem, TreeMenuSeparator1, ShowMembersItem, ShowDetailsItem, TreeMenuSeparator3, AddGroupItem, AddSubgroupItem, TreeMenuSeparator4, ManageGroupItem, TreeMenuSeparator5, AddContactsItem, AssignCategoryItem, CopyGroupItem, PasteGroupItem, AttachFileItem, TreeMenuSeparator6, MoveGroupItem, ShowHistoryItem, TreeMenuSeparator7, AccessMenuItem, TreeMenuSeparator8, SetReadOnlyItem, TreeMenuSeparator2, RefreshTreeItem });
+            GroupContextMenu.Items.AddRange(new ToolStripItem[] { ExpandAllItem, CollapseAllItem, TreeMenuSeparator1, ShowMembersItem, ShowDetailsItem, TreeMenuSeparator3, AddGroupItem, AddSubgroupItem, TreeMenuSeparator4, ManageGroupItem, TreeMenuSeparator5, AddContactsItem, AssignCategoryItem, CopyGroupItem, PasteGroupItem, AttachFileItem, TreeMenuSeparator6, MoveGroupItem, ShowHistoryItem, TreeMenuSeparator7, AccessMenuItem, TreeMenuSeparator8, SetReadOnlyItem, TreeMenuSeparator2, RefreshTreeItem });
             GroupContextMenu.Name = a.StringTable.Lookup.Invoke(275);
             resources.ApplyResources(GroupContextMenu, a.StringTable.Lookup.Invoke(417));
             ExpandAllItem.Image = Resources.expand;
@@ -1776,7 +1776,7 @@ namespace RENROZA.OutlookDrop.Controls
             AddSubgroupItem.Click += new EventHandler(AddSubgroupItem_Click);
             TreeMenuSeparator4.Name = a.StringTable.Lookup.Invoke(426);
             resources.ApplyResources(TreeMenuSeparator4, a.StringTable.Lookup.Invoke(426));
-            a.ToolStripItemsReader.GetDropDownItems.Invoke(ManageGroupItem).AddRange(new ToolStripItem[] { LockGroupItem, UnlockGroupItem, TreeMenuSeparator9, EditAccessorsItem });
+            ManageGroupItem.DropDownItems.AddRange(new ToolStripItem[] { LockGroupItem, UnlockGroupItem, TreeMenuSeparator9, EditAccessorsItem });
             ManageGroupItem.Name = a.StringTable.Lookup.Invoke(427);
             resources.ApplyResources(ManageGroupItem, a.StringTable.Lookup.Invoke(427));
             LockGroupItem.Name = a.StringTable.Lookup.Invoke(428);
@@ -1817,7 +1817,7 @@ namespace RENROZA.OutlookDrop.Controls
             ShowHistoryItem.Click += new EventHandler(ShowHistoryItem_Click);
             TreeMenuSeparator7.Name = a.StringTable.Lookup.Invoke(441);
             resources.ApplyResources(TreeMenuSeparator7, a.StringTable.Lookup.Invoke(441));
-            a.ToolStripItemsReader.GetDropDownItems.Invoke(AccessMenuItem).AddRange(new ToolStripItem[] { SetAccessItem });
+            AccessMenuItem.DropDownItems.AddRange(new ToolStripItem[] { SetAccessItem });
             AccessMenuItem.Name = a.StringTable.Lookup.Invoke(442);
             resources.ApplyResources(AccessMenuItem, a.StringTable.Lookup.Invoke(442));
             SetAccessItem.Name = a.StringTable.Lookup.Invoke(443);
@@ -1833,7 +1833,7 @@ namespace RENROZA.OutlookDrop.Controls
             RefreshTreeItem.Name = a.StringTable.Lookup.Invoke(447);
             resources.ApplyResources(RefreshTreeItem, a.StringTable.Lookup.Invoke(447));
             RefreshTreeItem.Click += new EventHandler(RefreshTreeItem_Click);
-            a.ToolStripItemsReader.GetItems.Invoke(AttachmentContextMenu).AddRange(new ToolStripItem[] { AttachExpandItem, AttachCollapseItem, AttachMenuSeparator1, OpenAttachmentItem, SaveAttachmentItem, AttachMenuSeparator2, DeleteAttachmentItem, RenameAttachmentItem, AttachMenuSeparator3, ViewMenuItem, AttachMenuSeparator5, ExportMenuItem, ExportCsvItem, ExportXmlItem, PrintItem, SendItem, AttachMenuSeparator6, FilterItem, AttachMenuSeparator7, SortMenuItem, AttachMenuSeparator8, RefreshAttachmentsItem, AttachMenuSeparator9, ClearAttachmentsItem });
+            AttachmentContextMenu.Items.AddRange(new ToolStripItem[] { AttachExpandItem, AttachCollapseItem, AttachMenuSeparator1, OpenAttachmentItem, SaveAttachmentItem, AttachMenuSeparator2, DeleteAttachmentItem, RenameAttachmentItem, AttachMenuSeparator3, ViewMenuItem, AttachMenuSeparator5, ExportMenuItem, ExportCsvItem, ExportXmlItem, PrintItem, SendItem, AttachMenuSeparator6, FilterItem, AttachMenuSeparator7, SortMenuItem, AttachMenuSeparator8, RefreshAttachmentsItem, AttachMenuSeparator9, ClearAttachmentsItem });
             AttachmentContextMenu.Name = a.StringTable.Lookup.Invoke(275);
             resources.ApplyResources(AttachmentContextMenu, a.StringTable.Lookup.Invoke(276));
             AttachExpandItem.Image = Resources.expand;
@@ -1858,7 +1858,7 @@ namespace RENROZA.OutlookDrop.Controls
             resources.ApplyResources(RenameAttachmentItem, a.StringTable.Lookup.Invoke(284));
             AttachMenuSeparator3.Name = a.StringTable.Lookup.Invoke(285);
             resources.ApplyResources(AttachMenuSeparator3, a.StringTable.Lookup.Invoke(285));
-            a.ToolStripItemsReader.GetDropDownItems.Invoke(ViewMenuItem).AddRange(new ToolStripItem[] { ViewDetailsItem, ViewListItem, AttachMenuSeparator4, ViewGridItem });
+            ViewMenuItem.DropDownItems.AddRange(new ToolStripItem[] { ViewDetailsItem, ViewListItem, AttachMenuSeparator4, ViewGridItem });
             ViewMenuItem.Name = a.StringTable.Lookup.Invoke(286);
             resources.ApplyResources(ViewMenuItem, a.StringTable.Lookup.Invoke(286));
             ViewDetailsItem.Name = a.StringTable.Lookup.Invoke(287);
@@ -1887,7 +1887,7 @@ namespace RENROZA.OutlookDrop.Controls
             resources.ApplyResources(FilterItem, a.StringTable.Lookup.Invoke(298));
             AttachMenuSeparator7.Name = a.StringTable.Lookup.Invoke(299);
             resources.ApplyResources(AttachMenuSeparator7, a.StringTable.Lookup.Invoke(299));
-            a.ToolStripItemsReader.GetDropDownItems.Invoke(SortMenuItem).AddRange(new ToolStripItem[] { SortAscendingItem });
+            SortMenuItem.DropDownItems.AddRange(new ToolStripItem[] { SortAscendingItem });
             SortMenuItem.Name = a.StringTable.Lookup.Invoke(300);
             resources.ApplyResources(SortMenuItem, a.StringTable.Lookup.Invoke(300));
             SortAscendingItem.Name = a.StringTable.Lookup.Invoke(301);
