@@ -209,7 +209,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// that group, so it must run before AttachCurrentGroup replaces the field. Otherwise the
         /// old group keeps its handlers.
         /// </summary>
-        private void DetachCurrentGroup(object c, EventArgs e)
+        private void DetachCurrentGroup(object sender, EventArgs e)
         {
             if (CurrentGroup != null)
             {
@@ -225,7 +225,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// Caches the name so CurrentGroup_Updated can tell a rename from other updates, hooks the
         /// update and delete events, and reloads the grid.
         /// </summary>
-        private void AttachCurrentGroup(object c, EventArgs e)
+        private void AttachCurrentGroup(object sender, EventArgs e)
         {
             CurrentGroup = Application.ApplicationState.CurrentGroup;
             CurrentGroupName = CurrentGroup.Name;
@@ -320,7 +320,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region SecondaryMenuItem_Click
-        private void SecondaryMenuItem_Click(object c, EventArgs e)
+        private void SecondaryMenuItem_Click(object sender, EventArgs e)
         {
             EntityInfoTree.Refresh();
         }
@@ -331,13 +331,13 @@ namespace RENROZA.OutlookDrop.Controls
         /// Only one item type has an effect: it reloads preferences and rebuilds the tree, and only
         /// after Load has cleared IsInitializing.
         /// </summary>
-        private void HandleItemType(string c)
+        private void HandleItemType(string panelName)
         {
-            if (!string.Equals(c, a.StringTable.Lookup.Invoke(178)))
+            if (!string.Equals(panelName, a.StringTable.Lookup.Invoke(178)))
             {
-                if (!string.Equals(c, a.StringTable.Lookup.Invoke(177)) && !string.Equals(c, a.StringTable.Lookup.Invoke(179)))
+                if (!string.Equals(panelName, a.StringTable.Lookup.Invoke(177)) && !string.Equals(panelName, a.StringTable.Lookup.Invoke(179)))
                 {
-                    string.Equals(c, a.StringTable.Lookup.Invoke(180));
+                    string.Equals(panelName, a.StringTable.Lookup.Invoke(180));
                     return;
                 }
             }
@@ -354,7 +354,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// GroupItems is the state's group list at custom-load time, and both list events are
         /// hooked on that instance.
         /// </summary>
-        private void SubscribeGroupList(object c, EventArgs e)
+        private void SubscribeGroupList(object sender, EventArgs e)
         {
             // The handlers move from the list hooked before to the current one, so they are never
             // doubled.
@@ -374,7 +374,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// The group list is re-read before the rebuild, so the tree no longer shows the removed
         /// group.
         /// </summary>
-        private void GroupItems_ItemRemoved(object c, DataListChangeEventArgs e)
+        private void GroupItems_ItemRemoved(object sender, DataListChangeEventArgs e)
         {
             ChangedGroup = (Act.Framework.Groups.Group)e.Item;
             GroupItems = Application.ApplicationState.GroupList;
@@ -388,7 +388,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// runs once per added group. A group added before is unhooked first, as EditedGroup_Updated
         /// only ever unhooks the last one.
         /// </summary>
-        private void GroupItems_ItemAdded(object c, DataListChangeEventArgs e)
+        private void GroupItems_ItemAdded(object sender, DataListChangeEventArgs e)
         {
             if (EditedGroup != null)
             {
@@ -419,7 +419,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region LayoutFiles_ItemChanged
-        private void LayoutFiles_ItemChanged(object c, DataListChangeEventArgs e)
+        private void LayoutFiles_ItemChanged(object sender, DataListChangeEventArgs e)
         {
             if (EditedGroup != null)
             {
@@ -550,7 +550,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// HostTabControl is the parent of Parent, and ImportOutlookItems selects Parent as a tab
         /// page in it.
         /// </summary>
-        private void OutlookDropTabGroups_Load(object c, EventArgs e)
+        private void OutlookDropTabGroups_Load(object sender, EventArgs e)
         {
             AttachToHost();
             HostTabControl = (Act.UI.TabPage.ActTabControl)Parent.Parent;
@@ -564,7 +564,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// Creates the grid or view only when the field is null, as Layout_Closed leaves it.
         /// Existing instances are kept.
         /// </summary>
-        private void Layout_Loaded(LayoutFileInfo c)
+        private void Layout_Loaded(LayoutFileInfo layoutFile)
         {
             if (AttachmentGrid == null)
             {
@@ -578,11 +578,11 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region Layout_Closed
-        private void Layout_Closed(LayoutFileInfo c)
+        private void Layout_Closed(LayoutFileInfo layoutFile)
         {
             // Only closing a group layout disposes the grid and view. The fields are cleared, so
             // Layout_Loaded creates them again.
-            if (c.layoutType == LayoutType.Group)
+            if (layoutFile.layoutType == LayoutType.Group)
             {
                 AttachmentGrid.Dispose();
                 AttachmentView.Dispose();
@@ -598,7 +598,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// database is open again, so this one lets go of every application and list event it
         /// hooked.
         /// </summary>
-        private void Application_Closing(object c, EventArgs e)
+        private void Application_Closing(object sender, EventArgs e)
         {
             if (GroupItems != null)
             {
@@ -622,7 +622,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// Reloads each time the tab is shown, so the grid matches the group that is current at
         /// that moment.
         /// </summary>
-        private void OutlookDropTabGroups_VisibleChanged(object c, EventArgs e)
+        private void OutlookDropTabGroups_VisibleChanged(object sender, EventArgs e)
         {
             if (Visible)
             {
@@ -735,13 +735,13 @@ namespace RENROZA.OutlookDrop.Controls
         /// saved with Update. An empty name is reported and gives false. Any other exception
         /// reaches the caller. DateTime.Parse uses the current culture.
         /// </summary>
-        private bool ValidateGroup(Act.Framework.Groups.Group c)
+        private bool ValidateGroup(Act.Framework.Groups.Group group)
         {
-            if (c.Created == DateTime.Parse(a.StringTable.Lookup.Invoke(205)))
+            if (group.Created == DateTime.Parse(a.StringTable.Lookup.Invoke(205)))
             {
                 try
                 {
-                    c.Update();
+                    group.Update();
                 }
                 catch (EmptyGroupNameException ex)
                 {
@@ -757,14 +757,14 @@ namespace RENROZA.OutlookDrop.Controls
         /// <summary>
         /// The delete button is enabled only while at least one row is selected.
         /// </summary>
-        private void AttachmentView_SelectionChanged(object c, EventArgs e)
+        private void AttachmentView_SelectionChanged(object sender, EventArgs e)
         {
             CancelButton.Enabled = AttachmentView.SelectedRowsCount > 0;
         }
         #endregion
 
         #region AttachmentView_DoubleClick
-        private void AttachmentView_DoubleClick(object c, EventArgs e)
+        private void AttachmentView_DoubleClick(object sender, EventArgs e)
         {
             OpenJournal();
         }
@@ -809,7 +809,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// No. The prompt shows the entity's create date and subject, with fallback text when
         /// either is missing. A null id does nothing.
         /// </summary>
-        private void CancelButton_Click(object c, EventArgs e)
+        private void CancelButton_Click(object sender, EventArgs e)
         {
             try
             {
@@ -841,13 +841,13 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region AttachmentView_RowStyle
-        private void AttachmentView_RowStyle(object c, RowStyleEventArgs e)
+        private void AttachmentView_RowStyle(object sender, RowStyleEventArgs e)
         {
         }
         #endregion
 
         #region AttachmentGrid_DragDrop
-        private void AttachmentGrid_DragDrop(object c, DragEventArgs e)
+        private void AttachmentGrid_DragDrop(object sender, DragEventArgs e)
         {
             ImportOutlookItems(e.Data, Application.ApplicationState.CurrentGroup);
         }
@@ -860,9 +860,9 @@ namespace RENROZA.OutlookDrop.Controls
         /// bodies arrive as two parallel arrays, so contents[i] is the body of fileNames[i]. A null
         /// name array saves nothing.
         /// </summary>
-        private void ImportOutlookItems(IDataObject c, Act.Framework.Groups.Group e)
+        private void ImportOutlookItems(IDataObject data, Act.Framework.Groups.Group group)
         {
-            OutlookDataObject dataObject = new OutlookDataObject(c);
+            OutlookDataObject dataObject = new OutlookDataObject(data);
             string[] fileNames = (string[])dataObject.GetData(a.StringTable.Lookup.Invoke(55));
             if (fileNames != null)
             {
@@ -889,9 +889,9 @@ namespace RENROZA.OutlookDrop.Controls
                         fileStream.Close();
                     }
                     // Without a group the file is still written, just not linked.
-                    if (e != null)
+                    if (group != null)
                     {
-                        SaveAssociation(path, e);
+                        SaveAssociation(path, group);
                     }
                 }
                 // The grid reload, node reselection and tab switch run once, after all files are
@@ -909,9 +909,9 @@ namespace RENROZA.OutlookDrop.Controls
         /// <summary>
         /// The mail fields of a .msg file are read only when Outlook was found at start-up.
         /// </summary>
-        private void SaveAssociation(string c, Act.Framework.Groups.Group e)
+        private void SaveAssociation(string path, Act.Framework.Groups.Group group)
         {
-            AttachmentStore.Attach(CustomEntityManager, e, c, FieldNameType.Display, OutlookAvailable ? OutlookAccess : null);
+            AttachmentStore.Attach(CustomEntityManager, group, path, FieldNameType.Display, OutlookAvailable ? OutlookAccess : null);
         }
         #endregion
 
@@ -920,7 +920,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// The grid accepts only the Outlook data that GroupTree_DragEnter also tests for first.
         /// Any other drop leaves the effect unset and is refused.
         /// </summary>
-        private void AttachmentGrid_DragEnter(object c, DragEventArgs e)
+        private void AttachmentGrid_DragEnter(object sender, DragEventArgs e)
         {
             if (e.Data.GetDataPresent(a.StringTable.Lookup.Invoke(54)))
             {
@@ -1016,7 +1016,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// Keeps the sizing rule from AttachToHost (splitter Left minus one, splitter height) as
         /// the splitter moves.
         /// </summary>
-        private void Splitter_SplitterMoved(object c, SplitterEventArgs e)
+        private void Splitter_SplitterMoved(object sender, SplitterEventArgs e)
         {
             GroupTree.Size = new Size(Splitter.Width - 1, Splitter.Size.Height);
         }
@@ -1028,7 +1028,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// a non-empty file list, HTML, then text. CurrentDragType records the winner for the drop
         /// handler.
         /// </summary>
-        private void GroupTree_DragEnter(object c, DragEventArgs e)
+        private void GroupTree_DragEnter(object sender, DragEventArgs e)
         {
             if (e.Data.GetDataPresent(a.StringTable.Lookup.Invoke(54)))
             {
@@ -1071,9 +1071,9 @@ namespace RENROZA.OutlookDrop.Controls
         /// <summary>
         /// Null when the drag carries no TreeListNode.
         /// </summary>
-        private TreeListNode GetDragNode(IDataObject c)
+        private TreeListNode GetDragNode(IDataObject data)
         {
-            return c.GetData(typeof(TreeListNode)) as TreeListNode;
+            return data.GetData(typeof(TreeListNode)) as TreeListNode;
         }
         #endregion
 
@@ -1083,12 +1083,12 @@ namespace RENROZA.OutlookDrop.Controls
         /// last. Three columns holding A, B and C give A, separator, B, separator, C. No columns
         /// give an empty string.
         /// </summary>
-        private string BuildNodePath(TreeListNode c)
+        private string BuildNodePath(TreeListNode node)
         {
             string path = "";
             for (int i = 0; i < GroupTree.Columns.Count; i++)
             {
-                path = string.Concat(path, c.GetValue(i), i < GroupTree.Columns.Count - 1 ? a.StringTable.Lookup.Invoke(248) : "");
+                path = string.Concat(path, node.GetValue(i), i < GroupTree.Columns.Count - 1 ? a.StringTable.Lookup.Invoke(248) : "");
             }
             return path;
         }
@@ -1098,17 +1098,17 @@ namespace RENROZA.OutlookDrop.Controls
         /// <summary>
         /// A null node gives null. Tag is the raw cell value and can be DBNull.
         /// </summary>
-        private GroupNodeData GetNodeData(TreeListNode c)
+        private GroupNodeData GetNodeData(TreeListNode node)
         {
-            if (c == null)
+            if (node == null)
             {
                 return null;
             }
             GroupNodeData data = new GroupNodeData();
-            data.Name = Parser.GetStringValue(c.GetValue(a.StringTable.Lookup.Invoke(371)), "");
-            data.GroupId = Parser.GetGuidFromObject(c.GetValue(a.StringTable.Lookup.Invoke(192)));
-            data.ParentGroupId = Parser.GetGuidFromObject(c.GetValue(a.StringTable.Lookup.Invoke(193)));
-            data.Tag = c.GetValue(a.StringTable.Lookup.Invoke(194));
+            data.Name = Parser.GetStringValue(node.GetValue(a.StringTable.Lookup.Invoke(371)), "");
+            data.GroupId = Parser.GetGuidFromObject(node.GetValue(a.StringTable.Lookup.Invoke(192)));
+            data.ParentGroupId = Parser.GetGuidFromObject(node.GetValue(a.StringTable.Lookup.Invoke(193)));
+            data.Tag = node.GetValue(a.StringTable.Lookup.Invoke(194));
             return data;
         }
         #endregion
@@ -1117,13 +1117,13 @@ namespace RENROZA.OutlookDrop.Controls
         /// <summary>
         /// The all-groups row and a missing node stand for no group.
         /// </summary>
-        private Act.Framework.Groups.Group GetNodeGroup(GroupNodeData c)
+        private Act.Framework.Groups.Group GetNodeGroup(GroupNodeData data)
         {
-            if (c == null || c.GroupId == Guid.Empty)
+            if (data == null || data.GroupId == Guid.Empty)
             {
                 return null;
             }
-            return Application.ActFramework.Groups.GetGroup(c.GroupId);
+            return Application.ActFramework.Groups.GetGroup(data.GroupId);
         }
         #endregion
 
@@ -1132,9 +1132,9 @@ namespace RENROZA.OutlookDrop.Controls
         /// GroupTree stands in for the host's group tree, so its choice becomes the current group
         /// and the grid lists that group's items.
         /// </summary>
-        private void SelectNode(TreeListNode c)
+        private void SelectNode(TreeListNode node)
         {
-            Act.Framework.Groups.Group group = GetNodeGroup(GetNodeData(c));
+            Act.Framework.Groups.Group group = GetNodeGroup(GetNodeData(node));
             if (group == null)
             {
                 return;
@@ -1149,12 +1149,12 @@ namespace RENROZA.OutlookDrop.Controls
         /// The group of the focused node. Without one the user is told which action needs it,
         /// and null is returned.
         /// </summary>
-        private Act.Framework.Groups.Group GetSelectedGroup(string c)
+        private Act.Framework.Groups.Group GetSelectedGroup(string action)
         {
             Act.Framework.Groups.Group group = GetNodeGroup(GetNodeData(GroupTree.FocusedNode));
             if (group == null)
             {
-                MessageBox.Show(c + ": please select a group in the tree first.", AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(action + ": please select a group in the tree first.", AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             return group;
         }
@@ -1166,7 +1166,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// they are dropped on; a dragged node's group moves under the target node's group, or to
         /// the top level on the all-groups row. Files, HTML and text have no store.
         /// </summary>
-        private void GroupTree_DragDrop(object c, DragEventArgs e)
+        private void GroupTree_DragDrop(object sender, DragEventArgs e)
         {
             Point point = GroupTree.PointToClient(new Point(e.X, e.Y));
             GroupNodeData target = GetNodeData(GroupTree.CalcHitInfo(point).Node);
@@ -1201,7 +1201,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// the first node is never passed to SelectNode. The old node is null on the first focus
         /// change, and SelectNode then gets null.
         /// </summary>
-        private void GroupTree_FocusedNodeChanged(object c, FocusedNodeChangedEventArgs e)
+        private void GroupTree_FocusedNodeChanged(object sender, FocusedNodeChangedEventArgs e)
         {
             FocusedNode = e.Node;
             NeighborNode = e.OldNode;
@@ -1214,7 +1214,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region GroupTree_DragOver
-        private void GroupTree_DragOver(object c, DragEventArgs e)
+        private void GroupTree_DragOver(object sender, DragEventArgs e)
         {
             // DragEventArgs carries screen coordinates, and the hit test needs client coordinates.
             Point point = GroupTree.PointToClient(new Point(e.X, e.Y));
@@ -1233,7 +1233,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// TreeExpanded records the last expand or collapse. The attachment menu's expand and
         /// collapse items run these same handlers.
         /// </summary>
-        private void ExpandAllItem_Click(object c, EventArgs e)
+        private void ExpandAllItem_Click(object sender, EventArgs e)
         {
             TreeExpanded = true;
             GroupTree.ExpandAll();
@@ -1241,7 +1241,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region CollapseAllItem_Click
-        private void CollapseAllItem_Click(object c, EventArgs e)
+        private void CollapseAllItem_Click(object sender, EventArgs e)
         {
             TreeExpanded = false;
             GroupTree.CollapseAll();
@@ -1249,14 +1249,14 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region ShowMembersItem_Click
-        private void ShowMembersItem_Click(object c, EventArgs e)
+        private void ShowMembersItem_Click(object sender, EventArgs e)
         {
             Application.UIGroupManager.ShowGroupMembers();
         }
         #endregion
 
         #region ShowDetailsItem_Click
-        private void ShowDetailsItem_Click(object c, EventArgs e)
+        private void ShowDetailsItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(398));
             if (group == null)
@@ -1268,7 +1268,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region AddGroupItem_Click
-        private void AddGroupItem_Click(object c, EventArgs e)
+        private void AddGroupItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(399));
             if (group == null)
@@ -1285,7 +1285,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// button, removes the selected group through the group manager and rebuilds the tree. If
         /// removal throws, the message names the group and the error, and the tree is not rebuilt.
         /// </summary>
-        private void AddSubgroupItem_Click(object c, EventArgs e)
+        private void AddSubgroupItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(400));
             if (group == null)
@@ -1308,7 +1308,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region LockGroupItem_Click
-        private void LockGroupItem_Click(object c, EventArgs e)
+        private void LockGroupItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(403));
             if (group == null)
@@ -1326,7 +1326,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region UnlockGroupItem_Click
-        private void UnlockGroupItem_Click(object c, EventArgs e)
+        private void UnlockGroupItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(403));
             if (group == null)
@@ -1346,7 +1346,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region EditAccessorsItem_Click
-        private void EditAccessorsItem_Click(object c, EventArgs e)
+        private void EditAccessorsItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(406));
             if (group == null)
@@ -1370,7 +1370,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region AddContactsItem_Click
-        private void AddContactsItem_Click(object c, EventArgs e)
+        private void AddContactsItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(407));
             if (group == null)
@@ -1391,7 +1391,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region AssignCategoryItem_Click
-        private void AssignCategoryItem_Click(object c, EventArgs e)
+        private void AssignCategoryItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(409));
             if (group == null)
@@ -1404,7 +1404,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region MoveGroupItem_Click
-        private void MoveGroupItem_Click(object c, EventArgs e)
+        private void MoveGroupItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(410));
             if (group == null)
@@ -1439,7 +1439,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region CopyGroupItem_Click
-        private void CopyGroupItem_Click(object c, EventArgs e)
+        private void CopyGroupItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(413));
             if (group == null)
@@ -1451,7 +1451,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region PasteGroupItem_Click
-        private void PasteGroupItem_Click(object c, EventArgs e)
+        private void PasteGroupItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(414));
             if (group == null)
@@ -1463,7 +1463,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region AttachFileItem_Click
-        private void AttachFileItem_Click(object c, EventArgs e)
+        private void AttachFileItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(414));
             if (group == null)
@@ -1495,7 +1495,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region ShowHistoryItem_Click
-        private void ShowHistoryItem_Click(object c, EventArgs e)
+        private void ShowHistoryItem_Click(object sender, EventArgs e)
         {
             Application.UIGroupManager.ShowGroupHistory();
         }
@@ -1506,7 +1506,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// This edits the group's members. The dialog opens on the group's current contacts, and
         /// nothing is written unless the dialog reports a change.
         /// </summary>
-        private void SetAccessItem_Click(object c, EventArgs e)
+        private void SetAccessItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(415));
             if (group == null)
@@ -1529,21 +1529,21 @@ namespace RENROZA.OutlookDrop.Controls
         /// <summary>
         /// Sets the application panel read-only. Nothing in this control sets it back.
         /// </summary>
-        private void SetReadOnlyItem_Click(object c, EventArgs e)
+        private void SetReadOnlyItem_Click(object sender, EventArgs e)
         {
             Application.ActiveWorkspaceControls.ReadOnly = true;
         }
         #endregion
 
         #region RefreshTreeItem_Click
-        private void RefreshTreeItem_Click(object c, EventArgs e)
+        private void RefreshTreeItem_Click(object sender, EventArgs e)
         {
             GroupTree.Refresh();
         }
         #endregion
 
         #region GroupTree_CustomDrawNodeCell
-        private void GroupTree_CustomDrawNodeCell(object c, CustomDrawNodeCellEventArgs e)
+        private void GroupTree_CustomDrawNodeCell(object sender, CustomDrawNodeCellEventArgs e)
         {
             // Tinting is off unless Preferences.SettingThree is set, and the tree then draws with
             // its defaults.
@@ -1572,7 +1572,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// Cancel keeps the current settings. Otherwise they are reloaded from the registry and the
         /// tree is rebuilt, so the new settings take effect.
         /// </summary>
-        private void OkButton_Click(object c, EventArgs e)
+        private void OkButton_Click(object sender, EventArgs e)
         {
             using (Preferences_ACT dialog = new Preferences_ACT(Application.ActFramework, AppInfo.sharedC, PluginHelper.SecureLicense))
             {
