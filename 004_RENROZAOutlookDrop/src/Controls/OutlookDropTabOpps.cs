@@ -75,7 +75,7 @@ namespace RENROZA.OutlookDrop.Controls
 
             this.Application.CurrentOpportunityChanged += new EventHandler(OnCurrentOpportunityChanged);
             this.Application.AfterLogon += new EventHandler(OnAfterLogon);
-            this.VisibleChanged += new EventHandler(OutlookDropTab2_VisibleChanged);
+            this.VisibleChanged += new EventHandler(OutlookDropTabOpps_VisibleChanged);
             this.Application.BeforeLogoff += new EventHandler(OnBeforeLogoff);
 
             this.Application.ApplicationState.LayoutChanging += new Act.UI.ActApplicationState.LayoutChangeHandler(this.OnLayoutChanging);
@@ -85,7 +85,7 @@ namespace RENROZA.OutlookDrop.Controls
 
             // Loads the saved preferences once at construction; the same reload runs again when
             // the named panel becomes active and after the preferences dialog is confirmed.
-            actApplication_ActiveSlideChanged();
+            LoadPreferences();
             setAttachmentFolder();
             CreateOpportunityTable();
             // Outlook access is probed only once, here; later drops and double-clicks do not
@@ -108,7 +108,7 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region private methods
-        private void actApplication_ActiveSlideChanged()
+        private void LoadPreferences()
         {
             Preferences = Preferences.LoadFromRegistry();
         }
@@ -149,7 +149,7 @@ namespace RENROZA.OutlookDrop.Controls
             // tab control has not been captured.
             if (panelName == StringTable.Lookup(449) && !IsParentUnset)
             {
-                actApplication_ActiveSlideChanged();
+                LoadPreferences();
             }
         }
 
@@ -182,15 +182,15 @@ namespace RENROZA.OutlookDrop.Controls
         {
             Opportunities = Application.ApplicationState.CurrentOpportunityList;
             // OnBeforeLogoff removes these handlers and this one, so they are never doubled.
-            Opportunities.ItemChanged += new DataListChangeEventHandler(Actapp_ContactChanged);
-            Opportunities.ItemAdded += new DataListChangeEventHandler(lpevent_opportunityChanged);
+            Opportunities.ItemChanged += new DataListChangeEventHandler(Opportunities_ItemChanged);
+            Opportunities.ItemAdded += new DataListChangeEventHandler(Opportunities_ItemAdded);
         }
-        void lpevent_opportunityChanged(object sender, DataListChangeEventArgs e)
+        void Opportunities_ItemAdded(object sender, DataListChangeEventArgs e)
         {
             AddedOpportunity = (Opportunity)e.Item;
             Opportunities = Application.ApplicationState.CurrentOpportunityList;
         }
-        void Actapp_ContactChanged(object sender, DataListChangeEventArgs e)
+        void Opportunities_ItemChanged(object sender, DataListChangeEventArgs e)
         {
             ChangedOpportunity = (Opportunity)e.Item;
             // Subscribes for a single Updated notification; selectedOpportunity_Updated
@@ -248,7 +248,7 @@ namespace RENROZA.OutlookDrop.Controls
                 return DiagnosticsSwitch;
             }
         }
-        private void OutlookDropTab2_VisibleChanged(object sender, EventArgs e)
+        private void OutlookDropTabOpps_VisibleChanged(object sender, EventArgs e)
         {
             if (this.Visible)
             {
@@ -262,7 +262,7 @@ namespace RENROZA.OutlookDrop.Controls
         private void OnBeforeLogoff(object sender, EventArgs e)
         {
             this.Application.BeforeLogoff -= new EventHandler(OnBeforeLogoff);
-            this.VisibleChanged -= new EventHandler(OutlookDropTab2_VisibleChanged);
+            this.VisibleChanged -= new EventHandler(OutlookDropTabOpps_VisibleChanged);
             // The plug-in adds a new tab once a database is open again, so this one lets go of
             // every application and list event it hooked.
             this.Application.CurrentOpportunityChanged -= new EventHandler(OnCurrentOpportunityChanged);
@@ -272,11 +272,11 @@ namespace RENROZA.OutlookDrop.Controls
             this.Application.ActivePanelChanging -= new Act.UI.ProxyClasses.ActivePanelChange(OnActivePanelChanging);
             if (Opportunities != null)
             {
-                Opportunities.ItemChanged -= new DataListChangeEventHandler(Actapp_ContactChanged);
-                Opportunities.ItemAdded -= new DataListChangeEventHandler(lpevent_opportunityChanged);
+                Opportunities.ItemChanged -= new DataListChangeEventHandler(Opportunities_ItemChanged);
+                Opportunities.ItemAdded -= new DataListChangeEventHandler(Opportunities_ItemAdded);
             }
         }
-        private void OutlookDropTab2_Load(object sender, EventArgs e)
+        private void OutlookDropTabOpps_Load(object sender, EventArgs e)
         {
             // Assumes the control sits two levels below an ActTabControl, with the direct parent
             // being a TabPage; SaveWord relies on both.
@@ -613,7 +613,7 @@ namespace RENROZA.OutlookDrop.Controls
             this.Controls.Add(this.GridPanel);
             this.Controls.Add(this.ButtonPanel);
             this.Name = StringTable.Lookup(368);
-            this.Load += new System.EventHandler(this.OutlookDropTab2_Load);
+            this.Load += new System.EventHandler(this.OutlookDropTabOpps_Load);
             this.ButtonPanel.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.EntityBindingSource)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.OpportunityGrid)).EndInit();
