@@ -178,20 +178,20 @@ namespace RENROZA.OutlookDrop.Controls
             // HandleItemType will not rebuild the tree before then.
             IsInitializing = true;
             InitializeComponent();
-            a.TextSetter.SetFormat.Invoke(GridCellStyle, a.StringTable.Lookup.Invoke(167));
+            GridCellStyle.Format = a.StringTable.Lookup.Invoke(167);
             Application = actApplication;
-            ApplicationId = a.IdReader.GetDatabaseId.Invoke(a.FrameworkReader.GetDatabase.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)));
+            ApplicationId = Application.ActFramework.Database.ID;
             CustomEntityManager = managerOutlookDrop;
             PluginHelper = actPluginhelper;
-            a.EventBinder.AddCurrentGroupChanged.Invoke(Application, new EventHandler(AttachCurrentGroup));
-            a.EventBinder.AddCurrentGroupClosing.Invoke(Application, new EventHandler(DetachCurrentGroup));
-            a.EventBinder.AddCustomLoad.Invoke(Application, new EventHandler(SubscribeGroupList));
-            a.ListEvents.AddItemAdded.Invoke(a.StateReader.GetLayoutFiles.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)), new DataListChangeEventHandler(LayoutFiles_ItemChanged));
+            Application.CurrentGroupChanged += new EventHandler(AttachCurrentGroup);
+            Application.CurrentEntityChanged += new EventHandler(DetachCurrentGroup);
+            Application.RefreshNonDatabaseInfo += new EventHandler(SubscribeGroupList);
+            Application.ApplicationState.CurrentGroupList.ItemAdded += new DataListChangeEventHandler(LayoutFiles_ItemChanged);
             VisibleChanged += new EventHandler(OutlookDropTabGroups_VisibleChanged);
-            a.EventBinder.AddClosing.Invoke(Application, new EventHandler(Application_Closing));
-            a.LayoutEvents.AddLayoutClosed.Invoke(a.ApplicationStateReader.GetState.Invoke(Application), new ActApplicationState.LayoutChangeHandler(Layout_Closed));
-            a.LayoutEvents.AddLayoutLoaded.Invoke(a.ApplicationStateReader.GetState.Invoke(Application), new ActApplicationState.LayoutChangeHandler(Layout_Loaded));
-            a.PanelEvents.AddActivePanelChanged.Invoke(Application, new Act.UI.ProxyClasses.ActivePanelChange(HandleItemType));
+            Application.BeforeLogoff += new EventHandler(Application_Closing);
+            Application.ApplicationState.LayoutUnloaded += new ActApplicationState.LayoutChangeHandler(Layout_Closed);
+            Application.ApplicationState.LayoutLoaded += new ActApplicationState.LayoutChangeHandler(Layout_Loaded);
+            Application.ActivePanelChanged += new Act.UI.ProxyClasses.ActivePanelChange(HandleItemType);
             LoadPreferences();
             InitializeExportFolder();
             BuildTables();
@@ -209,14 +209,14 @@ namespace RENROZA.OutlookDrop.Controls
         /// that group, so it must run before AttachCurrentGroup replaces the field. Otherwise the
         /// old group keeps its handlers.
         /// </summary>
-        private void DetachCurrentGroup(object c, EventArgs e)
+        private void DetachCurrentGroup(object sender, EventArgs e)
         {
             if (CurrentGroup != null)
             {
-                a.EntityEvents.RemoveDeleted.Invoke(CurrentGroup, new MutableEntity.UpdatedEventHandler(CurrentGroup_Deleted));
-                a.EntityEvents.RemoveUpdated.Invoke(CurrentGroup, new MutableEntity.UpdatedEventHandler(CurrentGroup_Updated));
+                CurrentGroup.Deleted -= new MutableEntity.UpdatedEventHandler(CurrentGroup_Deleted);
+                CurrentGroup.Updated -= new MutableEntity.UpdatedEventHandler(CurrentGroup_Updated);
             }
-            a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
+            _ = Application.ApplicationState.CurrentGroup;
         }
         #endregion
 
@@ -225,12 +225,12 @@ namespace RENROZA.OutlookDrop.Controls
         /// Caches the name so CurrentGroup_Updated can tell a rename from other updates, hooks the
         /// update and delete events, and reloads the grid.
         /// </summary>
-        private void AttachCurrentGroup(object c, EventArgs e)
+        private void AttachCurrentGroup(object sender, EventArgs e)
         {
-            CurrentGroup = a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
-            CurrentGroupName = a.ValueConverter.GetName.Invoke(CurrentGroup);
-            a.EntityEvents.AddUpdated.Invoke(CurrentGroup, new MutableEntity.UpdatedEventHandler(CurrentGroup_Updated));
-            a.EntityEvents.AddDeleted.Invoke(CurrentGroup, new MutableEntity.UpdatedEventHandler(CurrentGroup_Deleted));
+            CurrentGroup = Application.ApplicationState.CurrentGroup;
+            CurrentGroupName = CurrentGroup.Name;
+            CurrentGroup.Updated += new MutableEntity.UpdatedEventHandler(CurrentGroup_Updated);
+            CurrentGroup.Deleted += new MutableEntity.UpdatedEventHandler(CurrentGroup_Deleted);
             LoadAttachments();
         }
         #endregion
@@ -247,13 +247,13 @@ namespace RENROZA.OutlookDrop.Controls
         {
             // Only a name change rebuilds the tree. Any other update of the current group stops
             // here.
-            if (a.StringComparer.Equals.Invoke(CurrentGroupName, a.ValueConverter.GetName.Invoke(a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)))))
+            if (string.Equals(CurrentGroupName, Application.ApplicationState.CurrentGroup.Name))
             {
                 return;
             }
             // The new name is cached before the rebuild, so a later update that keeps this name
             // returns early.
-            CurrentGroupName = a.ValueConverter.GetName.Invoke(a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)));
+            CurrentGroupName = Application.ApplicationState.CurrentGroup.Name;
             RefreshTree();
         }
         #endregion
@@ -274,16 +274,16 @@ namespace RENROZA.OutlookDrop.Controls
         {
             OutlookPath = RENROZA.OutlookDrop.Common.Utils.Registry.GetRegistryHKLM(a.StringTable.Lookup.Invoke(168), a.StringTable.Lookup.Invoke(169), "");
             // No registry value means false, with nothing shown to the user.
-            if (a.StringComparer.Equals.Invoke(OutlookPath, ""))
+            if (string.Equals(OutlookPath, ""))
             {
                 return false;
             }
-            if (!a.StringSearcher.EndsWith.Invoke(OutlookPath, a.StringTable.Lookup.Invoke(170)))
+            if (!OutlookPath.EndsWith(a.StringTable.Lookup.Invoke(170)))
             {
-                OutlookPath = a.StringJoiner.Concat.Invoke(OutlookPath, a.StringTable.Lookup.Invoke(170));
+                OutlookPath = string.Concat(OutlookPath, a.StringTable.Lookup.Invoke(170));
             }
-            OutlookPath = a.StringJoiner.Concat.Invoke(OutlookPath, a.StringTable.Lookup.Invoke(171));
-            if (!a.FileSystem.FileExists.Invoke(OutlookPath))
+            OutlookPath = string.Concat(OutlookPath, a.StringTable.Lookup.Invoke(171));
+            if (!File.Exists(OutlookPath))
             {
                 return false;
             }
@@ -295,7 +295,7 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 // Only a failure to create the reader is reported. The two earlier exits are
                 // silent.
-                a.MessageDialogs.Show.Invoke(a.StringTable.Lookup.Invoke(172), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(a.StringTable.Lookup.Invoke(172), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return false;
             }
             return true;
@@ -310,19 +310,19 @@ namespace RENROZA.OutlookDrop.Controls
         private void Setup_OpenOutlook_Menus()
         {
             PrimaryMenuItem = new MenuItem();
-            a.TextSetter.SetMenuText.Invoke(PrimaryMenuItem, a.StringTable.Lookup.Invoke(173));
-            a.TextSetter.SetMenuName.Invoke(PrimaryMenuItem, a.StringTable.Lookup.Invoke(174));
+            PrimaryMenuItem.Text = a.StringTable.Lookup.Invoke(173);
+            PrimaryMenuItem.Name = a.StringTable.Lookup.Invoke(174);
             SecondaryMenuItem = new MenuItem();
-            a.TextSetter.SetMenuText.Invoke(SecondaryMenuItem, a.StringTable.Lookup.Invoke(369));
-            a.TextSetter.SetMenuName.Invoke(SecondaryMenuItem, a.StringTable.Lookup.Invoke(370));
-            a.EventBinder.AddMenuClick.Invoke(SecondaryMenuItem, new EventHandler(SecondaryMenuItem_Click));
+            SecondaryMenuItem.Text = a.StringTable.Lookup.Invoke(369);
+            SecondaryMenuItem.Name = a.StringTable.Lookup.Invoke(370);
+            SecondaryMenuItem.Click += new EventHandler(SecondaryMenuItem_Click);
         }
         #endregion
 
         #region SecondaryMenuItem_Click
-        private void SecondaryMenuItem_Click(object c, EventArgs e)
+        private void SecondaryMenuItem_Click(object sender, EventArgs e)
         {
-            a.TreeActions.Refresh.Invoke(EntityInfoTree);
+            EntityInfoTree.Refresh();
         }
         #endregion
 
@@ -331,13 +331,13 @@ namespace RENROZA.OutlookDrop.Controls
         /// Only one item type has an effect: it reloads preferences and rebuilds the tree, and only
         /// after Load has cleared IsInitializing.
         /// </summary>
-        private void HandleItemType(string c)
+        private void HandleItemType(string panelName)
         {
-            if (!a.StringComparer.Equals.Invoke(c, a.StringTable.Lookup.Invoke(178)))
+            if (!string.Equals(panelName, a.StringTable.Lookup.Invoke(178)))
             {
-                if (!a.StringComparer.Equals.Invoke(c, a.StringTable.Lookup.Invoke(177)) && !a.StringComparer.Equals.Invoke(c, a.StringTable.Lookup.Invoke(179)))
+                if (!string.Equals(panelName, a.StringTable.Lookup.Invoke(177)) && !string.Equals(panelName, a.StringTable.Lookup.Invoke(179)))
                 {
-                    a.StringComparer.Equals.Invoke(c, a.StringTable.Lookup.Invoke(180));
+                    string.Equals(panelName, a.StringTable.Lookup.Invoke(180));
                     return;
                 }
             }
@@ -354,18 +354,18 @@ namespace RENROZA.OutlookDrop.Controls
         /// GroupItems is the state's group list at custom-load time, and both list events are
         /// hooked on that instance.
         /// </summary>
-        private void SubscribeGroupList(object c, EventArgs e)
+        private void SubscribeGroupList(object sender, EventArgs e)
         {
             // The handlers move from the list hooked before to the current one, so they are never
             // doubled.
             if (GroupItems != null)
             {
-                a.ListEvents.RemoveItemAdded.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemAdded));
+                GroupItems.ItemAdded -= new DataListChangeEventHandler(GroupItems_ItemAdded);
                 GroupItems.ItemRemoved -= new DataListChangeEventHandler(GroupItems_ItemRemoved);
             }
-            GroupItems = a.StateReader.GetGroups.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
-            a.ListEvents.AddItemAdded.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemAdded));
-            a.ListEvents.AddItemRemoved.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemRemoved));
+            GroupItems = Application.ApplicationState.GroupList;
+            GroupItems.ItemAdded += new DataListChangeEventHandler(GroupItems_ItemAdded);
+            GroupItems.ItemRemoved += new DataListChangeEventHandler(GroupItems_ItemRemoved);
         }
         #endregion
 
@@ -374,10 +374,10 @@ namespace RENROZA.OutlookDrop.Controls
         /// The group list is re-read before the rebuild, so the tree no longer shows the removed
         /// group.
         /// </summary>
-        private void GroupItems_ItemRemoved(object c, DataListChangeEventArgs e)
+        private void GroupItems_ItemRemoved(object sender, DataListChangeEventArgs e)
         {
-            ChangedGroup = (Act.Framework.Groups.Group)a.ControlFinder.GetChangedItem.Invoke(e);
-            GroupItems = a.StateReader.GetGroups.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
+            ChangedGroup = (Act.Framework.Groups.Group)e.Item;
+            GroupItems = Application.ApplicationState.GroupList;
             RefreshTree();
         }
         #endregion
@@ -388,14 +388,14 @@ namespace RENROZA.OutlookDrop.Controls
         /// runs once per added group. A group added before is unhooked first, as EditedGroup_Updated
         /// only ever unhooks the last one.
         /// </summary>
-        private void GroupItems_ItemAdded(object c, DataListChangeEventArgs e)
+        private void GroupItems_ItemAdded(object sender, DataListChangeEventArgs e)
         {
             if (EditedGroup != null)
             {
-                a.EntityEvents.RemoveUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+                EditedGroup.Updated -= new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
             }
-            EditedGroup = (Act.Framework.Groups.Group)a.ControlFinder.GetChangedItem.Invoke(e);
-            a.EntityEvents.AddUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+            EditedGroup = (Act.Framework.Groups.Group)e.Item;
+            EditedGroup.Updated += new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
         }
         #endregion
 
@@ -407,26 +407,26 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void EditedGroup_Updated()
         {
-            GroupItems = a.StateReader.GetGroups.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
-            a.EntityEvents.RemoveUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+            GroupItems = Application.ApplicationState.GroupList;
+            EditedGroup.Updated -= new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
             RefreshTree();
-            TreeListNode node = a.NodeFinder.FindNodeByKey.Invoke(GroupTree, a.IdReader.GetId.Invoke(EditedGroup));
+            TreeListNode node = GroupTree.FindNodeByKeyID(EditedGroup.ID);
             if (node != null)
             {
-                a.CheckEditWriter.SetSelected.Invoke(node, true);
+                node.Selected = true;
             }
         }
         #endregion
 
         #region LayoutFiles_ItemChanged
-        private void LayoutFiles_ItemChanged(object c, DataListChangeEventArgs e)
+        private void LayoutFiles_ItemChanged(object sender, DataListChangeEventArgs e)
         {
             if (EditedGroup != null)
             {
-                a.EntityEvents.RemoveUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+                EditedGroup.Updated -= new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
             }
-            EditedGroup = (Act.Framework.Groups.Group)a.ControlFinder.GetChangedItem.Invoke(e);
-            a.EntityEvents.AddUpdated.Invoke(EditedGroup, new MutableEntity.UpdatedEventHandler(EditedGroup_Updated));
+            EditedGroup = (Act.Framework.Groups.Group)e.Item;
+            EditedGroup.Updated += new MutableEntity.UpdatedEventHandler(EditedGroup_Updated);
         }
         #endregion
 
@@ -438,15 +438,15 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void InitializeExportFolder()
         {
-            ExportFolder = a.ValueConverter.ToPath.Invoke(a.FolderReader.GetRootFolder.Invoke(a.SupplementalFilesReader.GetSupplementalFiles.Invoke(a.ApplicationReader.GetFramework.Invoke(Application))));
-            if (!a.StringSearcher.EndsWith.Invoke(ExportFolder, a.StringTable.Lookup.Invoke(170)))
+            ExportFolder = Application.ActFramework.SupplementalFileManager.RepositoryFolder.FullName;
+            if (!ExportFolder.EndsWith(a.StringTable.Lookup.Invoke(170)))
             {
-                ExportFolder = a.StringJoiner.Concat.Invoke(ExportFolder, a.StringTable.Lookup.Invoke(170));
+                ExportFolder = string.Concat(ExportFolder, a.StringTable.Lookup.Invoke(170));
             }
-            ExportFolder = a.StringJoiner.Concat.Invoke(ExportFolder, a.StringTable.Lookup.Invoke(181));
-            if (!a.FileSystem.DirectoryExists.Invoke(ExportFolder))
+            ExportFolder = string.Concat(ExportFolder, a.StringTable.Lookup.Invoke(181));
+            if (!Directory.Exists(ExportFolder))
             {
-                a.DirectoryCreator.Create.Invoke(ExportFolder);
+                Directory.CreateDirectory(ExportFolder);
             }
         }
         #endregion
@@ -460,30 +460,30 @@ namespace RENROZA.OutlookDrop.Controls
         private void BuildTables()
         {
             GroupListTable = new DataTable();
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(182));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(183));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(57));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(184));
-            a.ColumnWriter.SetDataType.Invoke(a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(184)), a.TypeResolver.GetType.Invoke(a.StringTable.Lookup.Invoke(185)));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(186));
-            a.ColumnWriter.SetDataType.Invoke(a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(186)), a.TypeResolver.GetType.Invoke(a.StringTable.Lookup.Invoke(185)));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(58));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(187));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(188));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(189));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(83));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupListTable), a.StringTable.Lookup.Invoke(190));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(182));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(183));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(57));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(184));
+            GroupListTable.Columns[a.StringTable.Lookup.Invoke(184)].DataType = Type.GetType(a.StringTable.Lookup.Invoke(185));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(186));
+            GroupListTable.Columns[a.StringTable.Lookup.Invoke(186)].DataType = Type.GetType(a.StringTable.Lookup.Invoke(185));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(58));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(187));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(188));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(189));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(83));
+            GroupListTable.Columns.Add(a.StringTable.Lookup.Invoke(190));
             GroupEditTable = new DataTable();
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(371));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(192));
+            GroupEditTable.Columns.Add(a.StringTable.Lookup.Invoke(371));
+            GroupEditTable.Columns.Add(a.StringTable.Lookup.Invoke(192));
             // Group and parent ids are Guid columns. GetNodeData reads them back through
             // Parser.GetGuidFromObject.
-            a.ColumnWriter.SetDataType.Invoke(a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(192)), typeof(Guid));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(193));
-            a.ColumnWriter.SetDataType.Invoke(a.ColumnCollection.Get.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(193)), typeof(Guid));
-            a.ColumnCollection.Add.Invoke(a.TableReader.GetColumns.Invoke(GroupEditTable), a.StringTable.Lookup.Invoke(194));
+            GroupEditTable.Columns[a.StringTable.Lookup.Invoke(192)].DataType = typeof(Guid);
+            GroupEditTable.Columns.Add(a.StringTable.Lookup.Invoke(193));
+            GroupEditTable.Columns[a.StringTable.Lookup.Invoke(193)].DataType = typeof(Guid);
+            GroupEditTable.Columns.Add(a.StringTable.Lookup.Invoke(194));
             // The table starts with no pending changes.
-            a.TreeActions.AcceptChanges.Invoke(GroupEditTable);
+            GroupEditTable.AcceptChanges();
         }
         #endregion
 
@@ -494,15 +494,15 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void AddAllGroupsRow()
         {
-            a.TreeActions.Clear.Invoke(GroupEditTable);
-            DataRow row = a.RowFactory.NewRow.Invoke(GroupEditTable);
-            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(371), a.TextFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), 0, 0));
-            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(192), Guid.Empty);
-            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(193), Guid.Empty);
+            GroupEditTable.Clear();
+            DataRow row = GroupEditTable.NewRow();
+            row[a.StringTable.Lookup.Invoke(371)] = string.Format(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), 0, 0);
+            row[a.StringTable.Lookup.Invoke(192)] = Guid.Empty;
+            row[a.StringTable.Lookup.Invoke(193)] = Guid.Empty;
             // An empty string rather than DBNull, so GroupTree_CustomDrawNodeCell never tints this
             // row.
-            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(194), "");
-            a.RowCollection.Add.Invoke(a.RowReader.GetRows.Invoke(GroupEditTable), row);
+            row[a.StringTable.Lookup.Invoke(194)] = "";
+            GroupEditTable.Rows.Add(row);
         }
         #endregion
 
@@ -535,8 +535,8 @@ namespace RENROZA.OutlookDrop.Controls
                     subgroups++;
                 }
             }
-            GroupEditTable.Rows[0][a.StringTable.Lookup.Invoke(371)] = a.TextFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), groups, subgroups);
-            a.TreeActions.AcceptChanges.Invoke(GroupEditTable);
+            GroupEditTable.Rows[0][a.StringTable.Lookup.Invoke(371)] = string.Format(a.StringTable.Lookup.Invoke(372), a.StringTable.Lookup.Invoke(373), groups, subgroups);
+            GroupEditTable.AcceptChanges();
             GroupTree.KeyFieldName = a.StringTable.Lookup.Invoke(192);
             GroupTree.ParentFieldName = a.StringTable.Lookup.Invoke(193);
             GroupTree.DataSource = GroupEditTable;
@@ -550,10 +550,10 @@ namespace RENROZA.OutlookDrop.Controls
         /// HostTabControl is the parent of Parent, and ImportOutlookItems selects Parent as a tab
         /// page in it.
         /// </summary>
-        private void OutlookDropTabGroups_Load(object c, EventArgs e)
+        private void OutlookDropTabGroups_Load(object sender, EventArgs e)
         {
             AttachToHost();
-            HostTabControl = (Act.UI.TabPage.ActTabControl)a.ParentReader.GetParent.Invoke(Parent);
+            HostTabControl = (Act.UI.TabPage.ActTabControl)Parent.Parent;
             // Cleared last, so HandleItemType may rebuild the tree only from here on.
             IsInitializing = false;
         }
@@ -564,7 +564,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// Creates the grid or view only when the field is null, as Layout_Closed leaves it.
         /// Existing instances are kept.
         /// </summary>
-        private void Layout_Loaded(LayoutFileInfo c)
+        private void Layout_Loaded(LayoutFileInfo layoutFile)
         {
             if (AttachmentGrid == null)
             {
@@ -578,14 +578,14 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region Layout_Closed
-        private void Layout_Closed(LayoutFileInfo c)
+        private void Layout_Closed(LayoutFileInfo layoutFile)
         {
             // Only closing a group layout disposes the grid and view. The fields are cleared, so
             // Layout_Loaded creates them again.
-            if (c.layoutType == LayoutType.Group)
+            if (layoutFile.layoutType == LayoutType.Group)
             {
-                a.TreeActions.DisposeObject.Invoke(AttachmentGrid);
-                a.TreeActions.DisposeObject.Invoke(AttachmentView);
+                AttachmentGrid.Dispose();
+                AttachmentView.Dispose();
                 AttachmentGrid = null;
                 AttachmentView = null;
             }
@@ -598,15 +598,15 @@ namespace RENROZA.OutlookDrop.Controls
         /// database is open again, so this one lets go of every application and list event it
         /// hooked.
         /// </summary>
-        private void Application_Closing(object c, EventArgs e)
+        private void Application_Closing(object sender, EventArgs e)
         {
             if (GroupItems != null)
             {
-                a.ListEvents.RemoveItemAdded.Invoke(GroupItems, new DataListChangeEventHandler(GroupItems_ItemAdded));
+                GroupItems.ItemAdded -= new DataListChangeEventHandler(GroupItems_ItemAdded);
                 GroupItems.ItemRemoved -= new DataListChangeEventHandler(GroupItems_ItemRemoved);
             }
-            a.EventBinder.RemoveCurrentGroupChanged.Invoke(Application, new EventHandler(AttachCurrentGroup));
-            a.EventBinder.RemoveClosing.Invoke(Application, new EventHandler(Application_Closing));
+            Application.CurrentGroupChanged -= new EventHandler(AttachCurrentGroup);
+            Application.BeforeLogoff -= new EventHandler(Application_Closing);
             VisibleChanged -= new EventHandler(OutlookDropTabGroups_VisibleChanged);
             Application.CurrentEntityChanged -= new EventHandler(DetachCurrentGroup);
             Application.RefreshNonDatabaseInfo -= new EventHandler(SubscribeGroupList);
@@ -622,7 +622,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// Reloads each time the tab is shown, so the grid matches the group that is current at
         /// that moment.
         /// </summary>
-        private void OutlookDropTabGroups_VisibleChanged(object c, EventArgs e)
+        private void OutlookDropTabGroups_VisibleChanged(object sender, EventArgs e)
         {
             if (Visible)
             {
@@ -642,15 +642,15 @@ namespace RENROZA.OutlookDrop.Controls
         {
             try
             {
-                if (Application != null && a.CheckEditReader.IsLoggedOn.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)))
+                if (Application != null && Application.ActFramework.IsLoggedOn)
                 {
-                    CurrentEntity = a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application));
+                    CurrentEntity = Application.ApplicationState.CurrentGroup;
                     if (CurrentEntity != null && CustomEntityManager != null)
                     {
                         CustomEntityFieldDescriptor sortField = null;
                         try
                         {
-                            sortField = a.FieldLookup.GetFieldDescriptor.Invoke(CustomEntityManager, a.StringTable.Lookup.Invoke(199), FieldNameType.Display);
+                            sortField = CustomEntityManager.GetCustomEntityFieldDescriptor(a.StringTable.Lookup.Invoke(199), FieldNameType.Display);
                         }
                         catch
                         {
@@ -662,57 +662,57 @@ namespace RENROZA.OutlookDrop.Controls
                         }
                         // Entities are fetched ascending on the sort field, but the grid applies
                         // its own sort in the column setup below.
-                        CustomEntityList<CSE_CLASS> entities = a.EntityQuery.GetEntities.Invoke(CustomEntityManager, CurrentEntity, new SortCriteria[] { new SortCriteria((PropertyDescriptor)sortField, ListSortDirection.Ascending) });
+                        CustomEntityList<CSE_CLASS> entities = CustomEntityManager.GetCustomEntities(CurrentEntity, new SortCriteria[] { new SortCriteria((PropertyDescriptor)sortField, ListSortDirection.Ascending) });
                         // The table is cleared only after the fetch returned, so a query that
                         // throws leaves the old rows in place.
-                        a.TreeActions.Clear.Invoke(GroupListTable);
-                        for (int i = 0; i < a.ListCounter.CountEntities.Invoke(entities); i++)
+                        GroupListTable.Clear();
+                        for (int i = 0; i < entities.Count; i++)
                         {
-                            var entity = a.ListIndexer.GetItem.Invoke(entities, i);
-                            var fields = a.EntityFieldsReader.GetFields.Invoke(entity);
-                            DataRow row = a.RowFactory.NewRow.Invoke(GroupListTable);
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(182), a.IdReader.GetId.Invoke(entity));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(183), a.ValueConverter.GetEntityName.Invoke(entity));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(184), a.DateReader.GetCreateDate.Invoke(entity));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(57), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(57), FieldNameType.Display));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(186), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(186), FieldNameType.Display));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(58), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(58), FieldNameType.Display));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(187), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(187), FieldNameType.Display));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(188), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(188), FieldNameType.Display));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(189), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(189), FieldNameType.Display));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(83), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(83), FieldNameType.Display));
-                            a.RegistryWriter.SetValue.Invoke(row, a.StringTable.Lookup.Invoke(190), a.FieldValueReader.GetValue.Invoke(fields, a.StringTable.Lookup.Invoke(190), FieldNameType.Display));
-                            a.RowCollection.Add.Invoke(a.RowReader.GetRows.Invoke(GroupListTable), row);
+                            var entity = entities[i];
+                            var fields = entity.Fields;
+                            DataRow row = GroupListTable.NewRow();
+                            row[a.StringTable.Lookup.Invoke(182)] = entity.ID;
+                            row[a.StringTable.Lookup.Invoke(183)] = entity.Name;
+                            row[a.StringTable.Lookup.Invoke(184)] = entity.Created;
+                            row[a.StringTable.Lookup.Invoke(57)] = fields[a.StringTable.Lookup.Invoke(57), FieldNameType.Display];
+                            row[a.StringTable.Lookup.Invoke(186)] = fields[a.StringTable.Lookup.Invoke(186), FieldNameType.Display];
+                            row[a.StringTable.Lookup.Invoke(58)] = fields[a.StringTable.Lookup.Invoke(58), FieldNameType.Display];
+                            row[a.StringTable.Lookup.Invoke(187)] = fields[a.StringTable.Lookup.Invoke(187), FieldNameType.Display];
+                            row[a.StringTable.Lookup.Invoke(188)] = fields[a.StringTable.Lookup.Invoke(188), FieldNameType.Display];
+                            row[a.StringTable.Lookup.Invoke(189)] = fields[a.StringTable.Lookup.Invoke(189), FieldNameType.Display];
+                            row[a.StringTable.Lookup.Invoke(83)] = fields[a.StringTable.Lookup.Invoke(83), FieldNameType.Display];
+                            row[a.StringTable.Lookup.Invoke(190)] = fields[a.StringTable.Lookup.Invoke(190), FieldNameType.Display];
+                            GroupListTable.Rows.Add(row);
                             // Each row is marked Unchanged as it is added, so the table never
                             // holds pending edits.
-                            a.TreeActions.AcceptChanges.Invoke(GroupListTable);
+                            GroupListTable.AcceptChanges();
                         }
-                        a.DataSourceWriter.SetGridSource.Invoke(AttachmentGrid, GroupListTable);
-                        a.DataSourceWriter.SetBindingSource.Invoke(GroupsBindingSource, entities);
+                        AttachmentGrid.DataSource = GroupListTable;
+                        GroupsBindingSource.DataSource = entities;
                         // Called directly so CancelButton's enabled state follows the new rows
                         // even if rebinding raises no SelectionChanged.
                         AttachmentView_SelectionChanged(null, null);
-                        var columns = a.ViewColumnsReader.GetColumns.Invoke(AttachmentView);
+                        var columns = AttachmentView.Columns;
                         // Columns exist only after the grid has built them from the source. With
                         // none, there is nothing to hide or caption.
-                        if (a.IntParser.GetCount.Invoke(columns) > 0)
+                        if (columns.Count > 0)
                         {
-                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(182)), false);
-                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(57)), a.StringTable.Lookup.Invoke(57));
-                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(57)), false);
-                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(184)), a.StringTable.Lookup.Invoke(200));
-                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(184)), false);
-                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)), a.StringTable.Lookup.Invoke(201));
-                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)), false);
-                            a.CheckEditWriter.SetVisible.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(190)), false);
-                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)), a.StringTable.Lookup.Invoke(202));
-                            a.TextSetter.SetFormatString.Invoke(a.DisplayFormatReader.GetDisplayFormat.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186))), a.StringTable.Lookup.Invoke(203));
+                            columns[a.StringTable.Lookup.Invoke(182)].Visible = false;
+                            columns[a.StringTable.Lookup.Invoke(57)].Caption = a.StringTable.Lookup.Invoke(57);
+                            columns[a.StringTable.Lookup.Invoke(57)].Visible = false;
+                            columns[a.StringTable.Lookup.Invoke(184)].Caption = a.StringTable.Lookup.Invoke(200);
+                            columns[a.StringTable.Lookup.Invoke(184)].Visible = false;
+                            columns[a.StringTable.Lookup.Invoke(58)].Caption = a.StringTable.Lookup.Invoke(201);
+                            columns[a.StringTable.Lookup.Invoke(58)].Visible = false;
+                            columns[a.StringTable.Lookup.Invoke(190)].Visible = false;
+                            columns[a.StringTable.Lookup.Invoke(186)].Caption = a.StringTable.Lookup.Invoke(202);
+                            columns[a.StringTable.Lookup.Invoke(186)].DisplayFormat.FormatString = a.StringTable.Lookup.Invoke(203);
                             // This column becomes sort index 0, descending, so the grid order
                             // follows it rather than the fetch order.
-                            a.SortIndexWriter.SetSortIndex.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)), 0);
-                            a.SortOrderWriter.SetSortOrder.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(186)), ColumnSortOrder.Descending);
-                            a.TextSetter.SetCaption.Invoke(a.ColumnLookup.Get.Invoke(columns, a.StringTable.Lookup.Invoke(58)), a.StringTable.Lookup.Invoke(201));
-                            a.TreeActions.BestFitColumns.Invoke(AttachmentView);
+                            columns[a.StringTable.Lookup.Invoke(186)].SortIndex = 0;
+                            columns[a.StringTable.Lookup.Invoke(186)].SortOrder = ColumnSortOrder.Descending;
+                            columns[a.StringTable.Lookup.Invoke(58)].Caption = a.StringTable.Lookup.Invoke(201);
+                            AttachmentView.BestFitColumns();
                         }
                     }
                 }
@@ -721,9 +721,9 @@ namespace RENROZA.OutlookDrop.Controls
             {
                 // Errors are written only when the trace switch has errors enabled. Otherwise they
                 // are dropped, and the grid keeps what it had.
-                if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
+                if (TraceSwitch.TraceError)
                 {
-                    a.TraceWriter.WriteLine.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(204), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                    Trace.WriteLine(string.Concat(a.StringTable.Lookup.Invoke(204), ex.ToString()), TraceSwitch.DisplayName, System.Diagnostics.TraceLevel.Error);
                 }
             }
         }
@@ -735,17 +735,17 @@ namespace RENROZA.OutlookDrop.Controls
         /// saved with Update. An empty name is reported and gives false. Any other exception
         /// reaches the caller. DateTime.Parse uses the current culture.
         /// </summary>
-        private bool ValidateGroup(Act.Framework.Groups.Group c)
+        private bool ValidateGroup(Act.Framework.Groups.Group group)
         {
-            if (a.DateReader.GetGroupCreateDate.Invoke(c) == DateTime.Parse(a.StringTable.Lookup.Invoke(205)))
+            if (group.Created == DateTime.Parse(a.StringTable.Lookup.Invoke(205)))
             {
                 try
                 {
-                    a.TreeActions.Update.Invoke(c);
+                    group.Update();
                 }
                 catch (EmptyGroupNameException ex)
                 {
-                    a.MessageDialogs.Show.Invoke(string.Concat(ex.Message, a.StringTable.Lookup.Invoke(375)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(string.Concat(ex.Message, a.StringTable.Lookup.Invoke(375)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return false;
                 }
             }
@@ -757,14 +757,14 @@ namespace RENROZA.OutlookDrop.Controls
         /// <summary>
         /// The delete button is enabled only while at least one row is selected.
         /// </summary>
-        private void AttachmentView_SelectionChanged(object c, EventArgs e)
+        private void AttachmentView_SelectionChanged(object sender, EventArgs e)
         {
-            a.CheckEditWriter.SetEnabled.Invoke(CancelButton, a.IntParser.GetSelectedRowsCount.Invoke(AttachmentView) > 0);
+            CancelButton.Enabled = AttachmentView.SelectedRowsCount > 0;
         }
         #endregion
 
         #region AttachmentView_DoubleClick
-        private void AttachmentView_DoubleClick(object c, EventArgs e)
+        private void AttachmentView_DoubleClick(object sender, EventArgs e)
         {
             OpenJournal();
         }
@@ -777,27 +777,27 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void OpenJournal()
         {
-            if (a.ControlFinder.GetFocusedRow.Invoke(AttachmentView) == null)
+            if (AttachmentView.GetFocusedRow() == null)
             {
                 return;
             }
             try
             {
-                Guid[] ids = new Guid[] { new Guid(a.ValueConverter.ToStringValue.Invoke(a.RegistryReader.GetFocusedRowCellValue.Invoke(AttachmentView, a.StringTable.Lookup.Invoke(182)))) };
-                string journalId = Parser.GetStringValue(a.FieldValueReader.GetValue.Invoke(a.EntityFieldsReader.GetFields.Invoke(a.ListIndexer.GetItem.Invoke(a.EntityLookup.GetEntities.Invoke(CustomEntityManager, null, ids), 0)), a.StringTable.Lookup.Invoke(57), FieldNameType.Display), "");
+                Guid[] ids = new Guid[] { new Guid(AttachmentView.GetFocusedRowCellValue(a.StringTable.Lookup.Invoke(182)).ToString()) };
+                string journalId = Parser.GetStringValue(CustomEntityManager.GetCustomEntities(null, ids)[0].Fields[a.StringTable.Lookup.Invoke(57), FieldNameType.Display], "");
                 // An empty journal id gets an error message instead of an open attempt.
-                if (a.StringComparer.Equals.Invoke(journalId, ""))
+                if (string.Equals(journalId, ""))
                 {
-                    a.MessageDialogs.Show.Invoke(a.StringTable.Lookup.Invoke(207), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(a.StringTable.Lookup.Invoke(207), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return;
                 }
-                a.JournalOpener.Open.Invoke(journalId);
+                System.Diagnostics.Process.Start(journalId);
             }
             catch (Exception ex)
             {
-                if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
+                if (TraceSwitch.TraceError)
                 {
-                    a.TraceWriter.WriteLine.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(329), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                    Trace.WriteLine(string.Concat(a.StringTable.Lookup.Invoke(329), ex.ToString()), TraceSwitch.DisplayName, System.Diagnostics.TraceLevel.Error);
                 }
             }
         }
@@ -809,47 +809,47 @@ namespace RENROZA.OutlookDrop.Controls
         /// No. The prompt shows the entity's create date and subject, with fallback text when
         /// either is missing. A null id does nothing.
         /// </summary>
-        private void CancelButton_Click(object c, EventArgs e)
+        private void CancelButton_Click(object sender, EventArgs e)
         {
             try
             {
-                object id = a.RegistryReader.GetFocusedRowCellValue.Invoke(AttachmentView, a.StringTable.Lookup.Invoke(182));
+                object id = AttachmentView.GetFocusedRowCellValue(a.StringTable.Lookup.Invoke(182));
                 if (id == null)
                 {
                     return;
                 }
-                Guid[] ids = new Guid[] { new Guid(a.ValueConverter.ToStringValue.Invoke(id)) };
-                CustomEntityList<CSE_CLASS> entities = a.EntityLookup.GetEntities.Invoke(CustomEntityManager, null, ids);
-                string created = Parser.GetStringValue(a.DateReader.GetCreateDate.Invoke(a.ListIndexer.GetItem.Invoke(entities, 0)), a.StringTable.Lookup.Invoke(209));
-                string subject = Parser.GetStringValue(a.FieldValueReader.GetValue.Invoke(a.EntityFieldsReader.GetFields.Invoke(a.ListIndexer.GetItem.Invoke(entities, 0)), a.StringTable.Lookup.Invoke(58), FieldNameType.Display), a.StringTable.Lookup.Invoke(210));
-                string description = a.PairFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(211), created, subject);
-                if (a.QuestionDialogs.Ask.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(212), description), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
+                Guid[] ids = new Guid[] { new Guid(id.ToString()) };
+                CustomEntityList<CSE_CLASS> entities = CustomEntityManager.GetCustomEntities(null, ids);
+                string created = Parser.GetStringValue(entities[0].Created, a.StringTable.Lookup.Invoke(209));
+                string subject = Parser.GetStringValue(entities[0].Fields[a.StringTable.Lookup.Invoke(58), FieldNameType.Display], a.StringTable.Lookup.Invoke(210));
+                string description = string.Format(a.StringTable.Lookup.Invoke(211), created, subject);
+                if (MessageBox.Show(string.Concat(a.StringTable.Lookup.Invoke(212), description), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
-                    a.EntityRemover.Delete.Invoke(CustomEntityManager, a.ListIndexer.GetItem.Invoke(entities, 0));
+                    CustomEntityManager.Delete(entities[0]);
                     // Reloads so the deleted row disappears from the grid.
                     LoadAttachments();
                 }
             }
             catch (Exception ex)
             {
-                if (a.CheckEditReader.IsErrorEnabled.Invoke(TraceSwitch))
+                if (TraceSwitch.TraceError)
                 {
-                    a.TraceWriter.WriteLine.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(213), a.ValueConverter.ToStringValue.Invoke(ex)), a.SwitchReader.GetCategory.Invoke(TraceSwitch), System.Diagnostics.TraceLevel.Error);
+                    Trace.WriteLine(string.Concat(a.StringTable.Lookup.Invoke(213), ex.ToString()), TraceSwitch.DisplayName, System.Diagnostics.TraceLevel.Error);
                 }
             }
         }
         #endregion
 
         #region AttachmentView_RowStyle
-        private void AttachmentView_RowStyle(object c, RowStyleEventArgs e)
+        private void AttachmentView_RowStyle(object sender, RowStyleEventArgs e)
         {
         }
         #endregion
 
         #region AttachmentGrid_DragDrop
-        private void AttachmentGrid_DragDrop(object c, DragEventArgs e)
+        private void AttachmentGrid_DragDrop(object sender, DragEventArgs e)
         {
-            ImportOutlookItems(a.DragDataReader.GetData.Invoke(e), a.GroupReader.GetCurrentGroup.Invoke(a.ApplicationStateReader.GetState.Invoke(Application)));
+            ImportOutlookItems(e.Data, Application.ApplicationState.CurrentGroup);
         }
         #endregion
 
@@ -860,9 +860,9 @@ namespace RENROZA.OutlookDrop.Controls
         /// bodies arrive as two parallel arrays, so contents[i] is the body of fileNames[i]. A null
         /// name array saves nothing.
         /// </summary>
-        private void ImportOutlookItems(IDataObject c, Act.Framework.Groups.Group e)
+        private void ImportOutlookItems(IDataObject data, Act.Framework.Groups.Group group)
         {
-            OutlookDataObject dataObject = new OutlookDataObject(c);
+            OutlookDataObject dataObject = new OutlookDataObject(data);
             string[] fileNames = (string[])dataObject.GetData(a.StringTable.Lookup.Invoke(55));
             if (fileNames != null)
             {
@@ -880,25 +880,25 @@ namespace RENROZA.OutlookDrop.Controls
                     // built in InitializeExportFolder.
                     // A name already in the folder gets a number, "name (1).msg", so an earlier
                     // dropped file is never overwritten.
-                    string path = Parser.GetFreeFilePath(fileName, name => a.StringJoiner.Concat.Invoke(ExportFolder, name));
-                    using (FileStream fileStream = a.FileCreator.Create.Invoke(path))
+                    string path = Parser.GetFreeFilePath(fileName, name => string.Concat(ExportFolder, name));
+                    using (FileStream fileStream = File.Create(path))
                     {
-                        a.StreamCopier.Copy.Invoke(contents[i], fileStream);
+                        contents[i].WriteTo(fileStream);
                         // The stream is closed before SaveAssociation, also when the copy fails,
                         // so the file is fully written when it is linked.
-                        a.TreeActions.Close.Invoke(fileStream);
+                        fileStream.Close();
                     }
                     // Without a group the file is still written, just not linked.
-                    if (e != null)
+                    if (group != null)
                     {
-                        SaveAssociation(path, e);
+                        SaveAssociation(path, group);
                     }
                 }
                 // The grid reload, node reselection and tab switch run once, after all files are
                 // saved.
                 LoadAttachments();
                 SelectNode(FocusedNode);
-                a.TabSelector.SelectTab.Invoke(HostTabControl, (System.Windows.Forms.TabPage)Parent);
+                HostTabControl.SelectedTab = (System.Windows.Forms.TabPage)Parent;
             }
             // Cleared whether or not anything was imported.
             PendingDragData = "";
@@ -909,9 +909,9 @@ namespace RENROZA.OutlookDrop.Controls
         /// <summary>
         /// The mail fields of a .msg file are read only when Outlook was found at start-up.
         /// </summary>
-        private void SaveAssociation(string c, Act.Framework.Groups.Group e)
+        private void SaveAssociation(string path, Act.Framework.Groups.Group group)
         {
-            AttachmentStore.Attach(CustomEntityManager, e, c, FieldNameType.Display, OutlookAvailable ? OutlookAccess : null);
+            AttachmentStore.Attach(CustomEntityManager, group, path, FieldNameType.Display, OutlookAvailable ? OutlookAccess : null);
         }
         #endregion
 
@@ -920,11 +920,11 @@ namespace RENROZA.OutlookDrop.Controls
         /// The grid accepts only the Outlook data that GroupTree_DragEnter also tests for first.
         /// Any other drop leaves the effect unset and is refused.
         /// </summary>
-        private void AttachmentGrid_DragEnter(object c, DragEventArgs e)
+        private void AttachmentGrid_DragEnter(object sender, DragEventArgs e)
         {
-            if (a.StringSearcher.Contains.Invoke(a.DragDataReader.GetData.Invoke(e), a.StringTable.Lookup.Invoke(54)))
+            if (e.Data.GetDataPresent(a.StringTable.Lookup.Invoke(54)))
             {
-                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+                e.Effect = DragDropEffects.All;
             }
         }
         #endregion
@@ -936,7 +936,7 @@ namespace RENROZA.OutlookDrop.Controls
         private string ShowInputDialog()
         {
             InputDialog dialog = new InputDialog();
-            a.MessageDisplayer.Show2.Invoke(dialog);
+            dialog.ShowDialog();
             return dialog.EnteredText;
         }
         #endregion
@@ -950,20 +950,20 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private void AttachToHost()
         {
-            IEnumerator enumerator = a.EnumeratorFactory.GetEnumerator.Invoke(a.ControlsReader.GetControls.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(Parent)))));
+            IEnumerator enumerator = Parent.Parent.Parent.Parent.Controls.GetEnumerator();
             try
             {
-                while (a.CheckEditReader.MoveNext.Invoke(enumerator))
+                while (enumerator.MoveNext())
                 {
-                    Control control = (Control)a.ControlFinder.GetCurrent.Invoke(enumerator);
+                    Control control = (Control)enumerator.Current;
                     // This is an exact type match, so a control derived from ThemedSplitter or
                     // HierarchicalEntityInfoTree is not picked up.
-                    if (a.TypeComparer.AreEqual.Invoke(a.ControlValueReader.GetControlValue.Invoke(control), typeof(ThemedSplitter)))
+                    if (control.GetType() == typeof(ThemedSplitter))
                     {
                         Splitter = (ThemedSplitter)control;
-                        a.SplitterEvents.AddSplitterMoved.Invoke(Splitter, new SplitterEventHandler(Splitter_SplitterMoved));
+                        Splitter.SplitterMoved += new SplitterEventHandler(Splitter_SplitterMoved);
                     }
-                    if (a.TypeComparer.AreEqual.Invoke(a.ControlValueReader.GetControlValue.Invoke(control), typeof(HierarchicalEntityInfoTree)))
+                    if (control.GetType() == typeof(HierarchicalEntityInfoTree))
                     {
                         EntityInfoTree = control as HierarchicalEntityInfoTree;
                     }
@@ -976,36 +976,36 @@ namespace RENROZA.OutlookDrop.Controls
                 IDisposable disposable = enumerator as IDisposable;
                 if (disposable != null)
                 {
-                    a.TreeActions.Dispose.Invoke(disposable);
+                    disposable.Dispose();
                 }
             }
             // The menu items must exist before they are added to the host tree's menu below.
             // Splitter and EntityInfoTree are used from here on without null checks, so the host
             // has to contain one of each.
             Setup_OpenOutlook_Menus();
-            Menu treeMenu = a.ContextMenuReader.GetContextMenu.Invoke(EntityInfoTree);
-            a.MenuItemCollection.Add.Invoke(a.MenuItemsReader.GetMenuItems.Invoke(treeMenu), PrimaryMenuItem);
-            a.MenuItemCollection.Add.Invoke(a.MenuItemsReader.GetMenuItems.Invoke(treeMenu), SecondaryMenuItem);
+            Menu treeMenu = EntityInfoTree.ContextMenu;
+            treeMenu.MenuItems.Add(PrimaryMenuItem);
+            treeMenu.MenuItems.Add(SecondaryMenuItem);
             // The tree fills the space left of the splitter, one pixel short. A splitter at Left
             // 250 with height 600 gives a 249 x 600 tree.
-            int width = a.IntParser.GetLeft.Invoke(Splitter) - 1;
-            Size splitterSize = a.SizeReader.GetSize.Invoke(Splitter);
-            a.SizeWriter.SetSize.Invoke(GroupTree, new Size(width, splitterSize.Height));
+            int width = Splitter.Width - 1;
+            Size splitterSize = Splitter.Size;
+            GroupTree.Size = new Size(width, splitterSize.Height);
             // GroupTree takes the host tree's data source, so both show the same nodes.
-            a.TreeSourceWriter.SetDataSource.Invoke(GroupTree, a.TreeSourceReader.GetDataSource.Invoke(EntityInfoTree));
+            GroupTree.DataSource = EntityInfoTree.DataSource;
             // A Windows Forms control has one parent, so adding GroupTree here takes it out of
             // this control's Controls, where InitializeComponent put it.
-            a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(Parent)))), GroupTree);
-            a.TreeActions.Refresh.Invoke(EntityInfoTree);
+            Parent.Parent.Parent.Parent.Controls.Add(GroupTree);
+            EntityInfoTree.Refresh();
             // ForceInitialize builds the nodes now, so the focused node read below exists.
-            a.TreeActions.ForceInitialize.Invoke(GroupTree);
-            a.TreeActions.PerformLayout.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(a.ParentReader.GetParent.Invoke(Parent))));
+            GroupTree.ForceInitialize();
+            Parent.Parent.Parent.Parent.PerformLayout();
             if (GroupTree != null)
             {
-                TreeListNode node = a.NodeReader.GetFocusedNode.Invoke(GroupTree);
+                TreeListNode node = GroupTree.FocusedNode;
                 if (node != null)
                 {
-                    a.CheckEditWriter.SetExpanded.Invoke(node, true);
+                    node.Expanded = true;
                 }
             }
         }
@@ -1016,9 +1016,9 @@ namespace RENROZA.OutlookDrop.Controls
         /// Keeps the sizing rule from AttachToHost (splitter Left minus one, splitter height) as
         /// the splitter moves.
         /// </summary>
-        private void Splitter_SplitterMoved(object c, SplitterEventArgs e)
+        private void Splitter_SplitterMoved(object sender, SplitterEventArgs e)
         {
-            a.SizeWriter.SetSize.Invoke(GroupTree, new Size(a.IntParser.GetLeft.Invoke(Splitter) - 1, a.SizeReader.GetSize.Invoke(Splitter).Height));
+            GroupTree.Size = new Size(Splitter.Width - 1, Splitter.Size.Height);
         }
         #endregion
 
@@ -1028,40 +1028,40 @@ namespace RENROZA.OutlookDrop.Controls
         /// a non-empty file list, HTML, then text. CurrentDragType records the winner for the drop
         /// handler.
         /// </summary>
-        private void GroupTree_DragEnter(object c, DragEventArgs e)
+        private void GroupTree_DragEnter(object sender, DragEventArgs e)
         {
-            if (a.StringSearcher.Contains.Invoke(a.DragDataReader.GetData.Invoke(e), a.StringTable.Lookup.Invoke(54)))
+            if (e.Data.GetDataPresent(a.StringTable.Lookup.Invoke(54)))
             {
                 CurrentDragType = DragType.Outlook;
-                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+                e.Effect = DragDropEffects.All;
                 return;
             }
-            if (a.DragObjectReader.GetData.Invoke(a.DragDataReader.GetData.Invoke(e), typeof(TreeListNode)) is TreeListNode)
+            if (e.Data.GetData(typeof(TreeListNode)) is TreeListNode)
             {
                 CurrentDragType = DragType.Node;
                 // Node drags offer Move only; every other kind offers All.
-                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.Move);
+                e.Effect = DragDropEffects.Move;
                 return;
             }
-            string[] files = a.RegistryReader.GetFormatData.Invoke(a.DragDataReader.GetData.Invoke(e), DataFormats.FileDrop) as string[];
+            string[] files = e.Data.GetData(DataFormats.FileDrop) as string[];
             if (files != null && files.Length != 0)
             {
                 CurrentDragType = DragType.File;
-                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+                e.Effect = DragDropEffects.All;
                 return;
             }
-            if (a.RegistryReader.GetFormatData.Invoke(a.DragDataReader.GetData.Invoke(e), DataFormats.Html) != null)
+            if (e.Data.GetData(DataFormats.Html) != null)
             {
                 CurrentDragType = DragType.HTML;
-                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+                e.Effect = DragDropEffects.All;
                 return;
             }
             // Text is the last format tried. If it fails too, the effect stays unset and
             // CurrentDragType keeps its value from the previous drag.
-            if (a.RegistryReader.GetFormatData.Invoke(a.DragDataReader.GetData.Invoke(e), DataFormats.Text) != null)
+            if (e.Data.GetData(DataFormats.Text) != null)
             {
                 CurrentDragType = DragType.Text;
-                a.DragEffectWriter.SetEffect.Invoke(e, DragDropEffects.All);
+                e.Effect = DragDropEffects.All;
                 return;
             }
         }
@@ -1071,9 +1071,9 @@ namespace RENROZA.OutlookDrop.Controls
         /// <summary>
         /// Null when the drag carries no TreeListNode.
         /// </summary>
-        private TreeListNode GetDragNode(IDataObject c)
+        private TreeListNode GetDragNode(IDataObject data)
         {
-            return a.DragObjectReader.GetData.Invoke(c, typeof(TreeListNode)) as TreeListNode;
+            return data.GetData(typeof(TreeListNode)) as TreeListNode;
         }
         #endregion
 
@@ -1083,12 +1083,12 @@ namespace RENROZA.OutlookDrop.Controls
         /// last. Three columns holding A, B and C give A, separator, B, separator, C. No columns
         /// give an empty string.
         /// </summary>
-        private string BuildNodePath(TreeListNode c)
+        private string BuildNodePath(TreeListNode node)
         {
             string path = "";
-            for (int i = 0; i < a.IntParser.GetCount.Invoke(a.TreeColumnsReader.GetColumns.Invoke(GroupTree)); i++)
+            for (int i = 0; i < GroupTree.Columns.Count; i++)
             {
-                path = a.TripleJoiner.Concat.Invoke(path, a.NodeValueReader.GetValue.Invoke(c, i), i < a.IntParser.GetCount.Invoke(a.TreeColumnsReader.GetColumns.Invoke(GroupTree)) - 1 ? a.StringTable.Lookup.Invoke(248) : "");
+                path = string.Concat(path, node.GetValue(i), i < GroupTree.Columns.Count - 1 ? a.StringTable.Lookup.Invoke(248) : "");
             }
             return path;
         }
@@ -1098,17 +1098,17 @@ namespace RENROZA.OutlookDrop.Controls
         /// <summary>
         /// A null node gives null. Tag is the raw cell value and can be DBNull.
         /// </summary>
-        private GroupNodeData GetNodeData(TreeListNode c)
+        private GroupNodeData GetNodeData(TreeListNode node)
         {
-            if (c == null)
+            if (node == null)
             {
                 return null;
             }
             GroupNodeData data = new GroupNodeData();
-            data.Name = Parser.GetStringValue(a.NodeFieldReader.GetValue.Invoke(c, a.StringTable.Lookup.Invoke(371)), "");
-            data.GroupId = Parser.GetGuidFromObject(a.NodeFieldReader.GetValue.Invoke(c, a.StringTable.Lookup.Invoke(192)));
-            data.ParentGroupId = Parser.GetGuidFromObject(a.NodeFieldReader.GetValue.Invoke(c, a.StringTable.Lookup.Invoke(193)));
-            data.Tag = a.NodeFieldReader.GetValue.Invoke(c, a.StringTable.Lookup.Invoke(194));
+            data.Name = Parser.GetStringValue(node.GetValue(a.StringTable.Lookup.Invoke(371)), "");
+            data.GroupId = Parser.GetGuidFromObject(node.GetValue(a.StringTable.Lookup.Invoke(192)));
+            data.ParentGroupId = Parser.GetGuidFromObject(node.GetValue(a.StringTable.Lookup.Invoke(193)));
+            data.Tag = node.GetValue(a.StringTable.Lookup.Invoke(194));
             return data;
         }
         #endregion
@@ -1117,13 +1117,13 @@ namespace RENROZA.OutlookDrop.Controls
         /// <summary>
         /// The all-groups row and a missing node stand for no group.
         /// </summary>
-        private Act.Framework.Groups.Group GetNodeGroup(GroupNodeData c)
+        private Act.Framework.Groups.Group GetNodeGroup(GroupNodeData data)
         {
-            if (c == null || c.GroupId == Guid.Empty)
+            if (data == null || data.GroupId == Guid.Empty)
             {
                 return null;
             }
-            return Application.ActFramework.Groups.GetGroup(c.GroupId);
+            return Application.ActFramework.Groups.GetGroup(data.GroupId);
         }
         #endregion
 
@@ -1132,9 +1132,9 @@ namespace RENROZA.OutlookDrop.Controls
         /// GroupTree stands in for the host's group tree, so its choice becomes the current group
         /// and the grid lists that group's items.
         /// </summary>
-        private void SelectNode(TreeListNode c)
+        private void SelectNode(TreeListNode node)
         {
-            Act.Framework.Groups.Group group = GetNodeGroup(GetNodeData(c));
+            Act.Framework.Groups.Group group = GetNodeGroup(GetNodeData(node));
             if (group == null)
             {
                 return;
@@ -1149,12 +1149,12 @@ namespace RENROZA.OutlookDrop.Controls
         /// The group of the focused node. Without one the user is told which action needs it,
         /// and null is returned.
         /// </summary>
-        private Act.Framework.Groups.Group GetSelectedGroup(string c)
+        private Act.Framework.Groups.Group GetSelectedGroup(string action)
         {
             Act.Framework.Groups.Group group = GetNodeGroup(GetNodeData(GroupTree.FocusedNode));
             if (group == null)
             {
-                a.MessageDialogs.Show.Invoke(c + ": please select a group in the tree first.", AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(action + ": please select a group in the tree first.", AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             return group;
         }
@@ -1166,7 +1166,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// they are dropped on; a dragged node's group moves under the target node's group, or to
         /// the top level on the all-groups row. Files, HTML and text have no store.
         /// </summary>
-        private void GroupTree_DragDrop(object c, DragEventArgs e)
+        private void GroupTree_DragDrop(object sender, DragEventArgs e)
         {
             Point point = GroupTree.PointToClient(new Point(e.X, e.Y));
             GroupNodeData target = GetNodeData(GroupTree.CalcHitInfo(point).Node);
@@ -1201,11 +1201,11 @@ namespace RENROZA.OutlookDrop.Controls
         /// the first node is never passed to SelectNode. The old node is null on the first focus
         /// change, and SelectNode then gets null.
         /// </summary>
-        private void GroupTree_FocusedNodeChanged(object c, FocusedNodeChangedEventArgs e)
+        private void GroupTree_FocusedNodeChanged(object sender, FocusedNodeChangedEventArgs e)
         {
-            FocusedNode = a.NodeReader.GetNode.Invoke(e);
-            NeighborNode = a.NodeReader.GetOldNode.Invoke(e);
-            if (a.NodeReader.GetFirstNode.Invoke(a.TreeNodesReader.GetNodes.Invoke(GroupTree)) == FocusedNode)
+            FocusedNode = e.Node;
+            NeighborNode = e.OldNode;
+            if (GroupTree.Nodes.FirstNode == FocusedNode)
             {
                 FocusedNode = NeighborNode;
             }
@@ -1214,16 +1214,16 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region GroupTree_DragOver
-        private void GroupTree_DragOver(object c, DragEventArgs e)
+        private void GroupTree_DragOver(object sender, DragEventArgs e)
         {
             // DragEventArgs carries screen coordinates, and the hit test needs client coordinates.
-            Point point = a.PointConverter.PointToClient.Invoke(GroupTree, new Point(a.IntParser.GetX.Invoke(e), a.IntParser.GetY.Invoke(e)));
-            TreeListNode node = a.NodeReader.GetHitNode.Invoke(a.HitTester.CalcHitInfo.Invoke(GroupTree, point));
+            Point point = GroupTree.PointToClient(new Point(e.X, e.Y));
+            TreeListNode node = GroupTree.CalcHitInfo(point).Node;
             // Opens a collapsed node while the cursor is over it, so a drop can reach its
             // children.
-            if (node != null && !a.CheckEditReader.IsExpanded.Invoke(node))
+            if (node != null && !node.Expanded)
             {
-                a.TreeActions.ExpandNode.Invoke(node);
+                node.ExpandAll();
             }
         }
         #endregion
@@ -1233,49 +1233,49 @@ namespace RENROZA.OutlookDrop.Controls
         /// TreeExpanded records the last expand or collapse. The attachment menu's expand and
         /// collapse items run these same handlers.
         /// </summary>
-        private void ExpandAllItem_Click(object c, EventArgs e)
+        private void ExpandAllItem_Click(object sender, EventArgs e)
         {
             TreeExpanded = true;
-            a.TreeActions.ExpandAll.Invoke(GroupTree);
+            GroupTree.ExpandAll();
         }
         #endregion
 
         #region CollapseAllItem_Click
-        private void CollapseAllItem_Click(object c, EventArgs e)
+        private void CollapseAllItem_Click(object sender, EventArgs e)
         {
             TreeExpanded = false;
-            a.TreeActions.CollapseAll.Invoke(GroupTree);
+            GroupTree.CollapseAll();
         }
         #endregion
 
         #region ShowMembersItem_Click
-        private void ShowMembersItem_Click(object c, EventArgs e)
+        private void ShowMembersItem_Click(object sender, EventArgs e)
         {
-            a.TreeActions.ShowMembers.Invoke(a.GroupViewReader.GetGroupView.Invoke(Application));
+            Application.UIGroupManager.ShowGroupMembers();
         }
         #endregion
 
         #region ShowDetailsItem_Click
-        private void ShowDetailsItem_Click(object c, EventArgs e)
+        private void ShowDetailsItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(398));
             if (group == null)
             {
                 return;
             }
-            a.GroupActions.ShowDetails.Invoke(a.GroupViewReader.GetGroupView.Invoke(Application), group);
+            Application.UIGroupManager.ShowEditGroupDialog(group);
         }
         #endregion
 
         #region AddGroupItem_Click
-        private void AddGroupItem_Click(object c, EventArgs e)
+        private void AddGroupItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(399));
             if (group == null)
             {
                 return;
             }
-            a.GroupActions.AddGroup.Invoke(a.GroupViewReader.GetGroupView.Invoke(Application), group);
+            Application.UIGroupManager.ShowNewGroupDialog(group);
         }
         #endregion
 
@@ -1285,68 +1285,68 @@ namespace RENROZA.OutlookDrop.Controls
         /// button, removes the selected group through the group manager and rebuilds the tree. If
         /// removal throws, the message names the group and the error, and the tree is not rebuilt.
         /// </summary>
-        private void AddSubgroupItem_Click(object c, EventArgs e)
+        private void AddSubgroupItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(400));
             if (group == null)
             {
                 return;
             }
-            if (DialogResult.Yes == a.QuestionDialogs.Ask.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(401), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            if (DialogResult.Yes == MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(401), group.Name), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
                 try
                 {
-                    a.GroupActions.RemoveGroup.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group);
+                    Application.ActFramework.Groups.Delete(group);
                     RefreshTree();
                 }
                 catch (Exception ex)
                 {
-                    a.MessageDialogs.Show.Invoke(a.PairFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(402), a.ValueConverter.GetName.Invoke(group), a.ValueConverter.GetMessage.Invoke(ex)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(402), group.Name, ex.Message), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             }
         }
         #endregion
 
         #region LockGroupItem_Click
-        private void LockGroupItem_Click(object c, EventArgs e)
+        private void LockGroupItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(403));
             if (group == null)
             {
                 return;
             }
-            if (DialogResult.No == a.QuestionDialogs.Ask.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(404), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            if (DialogResult.No == MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(404), group.Name), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
                 return;
             }
             // Update saves the access change.
-            a.AccessWriter.SetAccess.Invoke(group, AccessType.Private);
-            a.TreeActions.Update.Invoke(group);
+            group.AccessType = AccessType.Private;
+            group.Update();
         }
         #endregion
 
         #region UnlockGroupItem_Click
-        private void UnlockGroupItem_Click(object c, EventArgs e)
+        private void UnlockGroupItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(403));
             if (group == null)
             {
                 return;
             }
-            if (DialogResult.No == a.QuestionDialogs.Ask.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(405), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
+            if (DialogResult.No == MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(405), group.Name), AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
                 return;
             }
             // Access is made public and saved before the accessor list is cleared and saved again.
-            a.AccessWriter.SetAccess.Invoke(group, AccessType.Public);
-            a.TreeActions.Update.Invoke(group);
-            a.AccessorCleaner.ClearAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group);
-            a.TreeActions.Update.Invoke(group);
+            group.AccessType = AccessType.Public;
+            group.Update();
+            Application.ActFramework.Groups.ClearAccessors(group);
+            group.Update();
         }
         #endregion
 
         #region EditAccessorsItem_Click
-        private void EditAccessorsItem_Click(object c, EventArgs e)
+        private void EditAccessorsItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(406));
             if (group == null)
@@ -1355,43 +1355,43 @@ namespace RENROZA.OutlookDrop.Controls
             }
             // The dialog gets every accessor known to the group manager plus the group's current
             // accessors.
-            AccessorPickerDialog dialog = new AccessorPickerDialog(a.AccessorReader.GetAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application))), a.GroupAccessorReader.GetGroupAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group), a.ApplicationReader.GetFramework.Invoke(Application), (MutableEntity)group);
-            if (DialogResult.Cancel == a.MessageDisplayer.Show2.Invoke(dialog))
+            AccessorPickerDialog dialog = new AccessorPickerDialog(Application.ActFramework.Groups.GetAvailableAccessors(), Application.ActFramework.Groups.GetAccessors(group), Application.ActFramework, (MutableEntity)group);
+            if (DialogResult.Cancel == dialog.ShowDialog())
             {
                 return;
             }
             // Access is set to public and saved before the chosen accessors are written. Both
             // steps happen only when the dialog is not cancelled.
-            a.AccessWriter.SetAccess.Invoke(group, AccessType.Public);
-            a.TreeActions.Update.Invoke(group);
-            a.AccessorWriter.SetAccessors.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group, a.AccessorReader.GetSelectedAccessors.Invoke(dialog));
-            a.TreeActions.Update.Invoke(group);
+            group.AccessType = AccessType.Public;
+            group.Update();
+            Application.ActFramework.Groups.SetAccessors(group, dialog.SelectedAccessors);
+            group.Update();
         }
         #endregion
 
         #region AddContactsItem_Click
-        private void AddContactsItem_Click(object c, EventArgs e)
+        private void AddContactsItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(407));
             if (group == null)
             {
                 return;
             }
-            ContactList contacts = a.ContactReader.GetContacts.Invoke(group, null);
+            ContactList contacts = group.GetContacts(null);
             // A null or empty member list shows a message instead of an empty lookup.
-            if (contacts == null || a.ListCounter.Count.Invoke(contacts) == 0)
+            if (contacts == null || contacts.Count == 0)
             {
-                a.MessageDialogs.Show.Invoke(a.SingleFormatter.Format.Invoke(a.StringTable.Lookup.Invoke(408), a.ValueConverter.GetName.Invoke(group)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(string.Format(a.StringTable.Lookup.Invoke(408), group.Name), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
             // Shows the members as a contact lookup, then brings the current view forward.
-            a.LookupRunner.ShowContacts.Invoke(a.ApplicationStateReader.GetState.Invoke(Application), contacts, null, false);
-            a.TreeActions.Activate.Invoke(a.ViewReader.GetCurrentView.Invoke(Application));
+            Application.ApplicationState.ShowContactDetailsDialog(contacts, null, false);
+            Application.CurrentView.RefreshData();
         }
         #endregion
 
         #region AssignCategoryItem_Click
-        private void AssignCategoryItem_Click(object c, EventArgs e)
+        private void AssignCategoryItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(409));
             if (group == null)
@@ -1399,12 +1399,12 @@ namespace RENROZA.OutlookDrop.Controls
                 return;
             }
             // Category assignment takes a group list, so the one group is wrapped in a list first.
-            a.CategoryAssigner.Assign.Invoke(a.CategoryReader.GetCategoryService.Invoke(Application), a.GroupListFactory.Create.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group));
+            Application.UIGroupManager.ShowGroupCategoriesDialog(Application.ActFramework.Groups.GetGroupList(group));
         }
         #endregion
 
         #region MoveGroupItem_Click
-        private void MoveGroupItem_Click(object c, EventArgs e)
+        private void MoveGroupItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(410));
             if (group == null)
@@ -1412,26 +1412,26 @@ namespace RENROZA.OutlookDrop.Controls
                 return;
             }
             // Move targets come sorted ascending. With no targets, no dialog is shown.
-            GroupList groups = a.GroupTargetReader.GetGroups.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group, new SortCriteria[] { new SortCriteria((PropertyDescriptor)a.GroupFieldLookup.GetFieldDescriptor.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), a.StringTable.Lookup.Invoke(411), true), ListSortDirection.Ascending) });
-            if (groups != null && a.ListCounter.Count.Invoke(groups) > 0)
+            GroupList groups = Application.ActFramework.Groups.GetGroupList(group, new SortCriteria[] { new SortCriteria((PropertyDescriptor)Application.ActFramework.Groups.GetGroupFieldDescriptor(a.StringTable.Lookup.Invoke(411), true), ListSortDirection.Ascending) });
+            if (groups != null && groups.Count > 0)
             {
-                IMoveGroupDialog dialog = a.DialogFactory.Create.Invoke(Application, a.StringTable.Lookup.Invoke(412)) as IMoveGroupDialog;
-                a.DialogGroupsWriter.SetGroups.Invoke(dialog, groups);
-                a.GroupActions.SetGroup.Invoke(dialog, group);
-                if (DialogResult.OK == a.MessageDisplayer.ShowMoveDialog.Invoke(dialog))
+                IMoveGroupDialog dialog = Application.GetDialog(a.StringTable.Lookup.Invoke(412)) as IMoveGroupDialog;
+                dialog.GroupList = groups;
+                dialog.GroupToMove = group;
+                if (DialogResult.OK == dialog.ShowDialog())
                 {
                     // Move to top leaves the group without a parent. Otherwise the group picked in
                     // the dialog becomes the parent. Either way Update saves before the tree is
                     // rebuilt.
-                    if (a.CheckEditReader.GetMoveToTop.Invoke(dialog))
+                    if (dialog.IsNewGroup)
                     {
-                        a.TreeActions.MakeTopLevel.Invoke(group);
+                        group.MakeTopLevel();
                     }
                     else
                     {
-                        a.GroupActions.SetParent.Invoke(group, a.GroupReader.GetSelectedGroup.Invoke(dialog));
+                        group.SetParentGroup(dialog.SelectedGroup);
                     }
-                    a.TreeActions.Update.Invoke(group);
+                    group.Update();
                     RefreshTree();
                 }
             }
@@ -1439,31 +1439,31 @@ namespace RENROZA.OutlookDrop.Controls
         #endregion
 
         #region CopyGroupItem_Click
-        private void CopyGroupItem_Click(object c, EventArgs e)
+        private void CopyGroupItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(413));
             if (group == null)
             {
                 return;
             }
-            a.ClipboardActions.Copy.Invoke(a.ClipboardReader.GetClipboardService.Invoke(Application), group);
+            Application.UIGroupManager.CopyGroup(group);
         }
         #endregion
 
         #region PasteGroupItem_Click
-        private void PasteGroupItem_Click(object c, EventArgs e)
+        private void PasteGroupItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(414));
             if (group == null)
             {
                 return;
             }
-            a.ClipboardActions.Paste.Invoke(a.ClipboardReader.GetClipboardService.Invoke(Application), group);
+            Application.UIGroupManager.PasteGroup(group);
         }
         #endregion
 
         #region AttachFileItem_Click
-        private void AttachFileItem_Click(object c, EventArgs e)
+        private void AttachFileItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(414));
             if (group == null)
@@ -1471,33 +1471,33 @@ namespace RENROZA.OutlookDrop.Controls
                 return;
             }
             OpenFileDialog openFileDialog = new OpenFileDialog();
-            a.TextSetter.SetFilter.Invoke(openFileDialog, a.StringTable.Lookup.Invoke(266));
-            if (DialogResult.Cancel == a.MessageDisplayer.ShowFileDialog.Invoke(openFileDialog))
+            openFileDialog.Filter = a.StringTable.Lookup.Invoke(266);
+            if (DialogResult.Cancel == openFileDialog.ShowDialog())
             {
                 return;
             }
             // The attachment takes the full path as its source and the bare file name as its
             // display name.
-            Attachment attachment = a.AttachmentFactory.Create.Invoke(a.SupplementalFilesReader.GetSupplementalFiles.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), AttachmentMate.History, a.ValueConverter.GetFileName.Invoke(openFileDialog), a.PathReader.GetFileName.Invoke(a.ValueConverter.GetFileName.Invoke(openFileDialog)), false);
+            Attachment attachment = Application.ActFramework.SupplementalFileManager.CreateAttachment(AttachmentMate.History, openFileDialog.FileName, Path.GetFileName(openFileDialog.FileName), false);
             // The history is linked to this group only, with the other link arguments null. Its
             // type is None, and start and end are both the current time.
-            History history = a.HistoryFactory.Create.Invoke(a.HistoryManagerReader.GetHistoryManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), null, a.GroupListFactory.Create.Invoke(a.GroupManagerReader.GetGroupManager.Invoke(a.ApplicationReader.GetFramework.Invoke(Application)), group), null, Guid.Empty, new HistoryType(SystemHistoryType.None), false, DateTime.Now, DateTime.Now, a.StringTable.Lookup.Invoke(245), a.StringTable.Lookup.Invoke(246), attachment);
+            History history = Application.ActFramework.Histories.CreateHistory(null, Application.ActFramework.Groups.GetGroupList(group), null, Guid.Empty, new HistoryType(SystemHistoryType.None), false, DateTime.Now, DateTime.Now, a.StringTable.Lookup.Invoke(245), a.StringTable.Lookup.Invoke(246), attachment);
             try
             {
-                a.TreeActions.UpdateHistory.Invoke(history);
+                history.Update();
             }
             catch (Exception ex)
             {
                 // A failed save is shown to the user with the exception message.
-                a.MessageDialogs.Show.Invoke(a.StringJoiner.Concat.Invoke(a.StringTable.Lookup.Invoke(247), a.ValueConverter.GetMessage.Invoke(ex)), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(string.Concat(a.StringTable.Lookup.Invoke(247), ex.Message), AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
         #endregion
 
         #region ShowHistoryItem_Click
-        private void ShowHistoryItem_Click(object c, EventArgs e)
+        private void ShowHistoryItem_Click(object sender, EventArgs e)
         {
-            a.TreeActions.ShowHistory.Invoke(a.GroupViewReader.GetGroupView.Invoke(Application));
+            Application.UIGroupManager.ShowGroupHistory();
         }
         #endregion
 
@@ -1506,21 +1506,21 @@ namespace RENROZA.OutlookDrop.Controls
         /// This edits the group's members. The dialog opens on the group's current contacts, and
         /// nothing is written unless the dialog reports a change.
         /// </summary>
-        private void SetAccessItem_Click(object c, EventArgs e)
+        private void SetAccessItem_Click(object sender, EventArgs e)
         {
             Act.Framework.Groups.Group group = GetSelectedGroup(a.StringTable.Lookup.Invoke(415));
             if (group == null)
             {
                 return;
             }
-            Act.UI.Groups.AddRemoveContactsDialog dialog = new Act.UI.Groups.AddRemoveContactsDialog(Application, a.ContactReader.GetContacts.Invoke(group, null), (Act.Framework.Lookups.Criteria[])null);
-            a.MessageDisplayer.Show2.Invoke(dialog);
-            if (a.CheckEditReader.GetChanged.Invoke(dialog))
+            Act.UI.Groups.AddRemoveContactsDialog dialog = new Act.UI.Groups.AddRemoveContactsDialog(Application, group.GetContacts(null), (Act.Framework.Lookups.Criteria[])null);
+            dialog.ShowDialog();
+            if (dialog.OK)
             {
                 // The contacts are set and saved with Update before the view is switched.
-                a.GroupContactsWriter.SetContacts.Invoke(group, a.ContactSelectionReader.GetSelectedContacts.Invoke(dialog));
-                a.TreeActions.Update.Invoke(group);
-                a.TextSetter.ShowView.Invoke(Application, a.StringTable.Lookup.Invoke(178));
+                group.AddContacts(dialog.SelectedContacts);
+                group.Update();
+                Application.RefreshView(a.StringTable.Lookup.Invoke(178));
             }
         }
         #endregion
@@ -1529,21 +1529,21 @@ namespace RENROZA.OutlookDrop.Controls
         /// <summary>
         /// Sets the application panel read-only. Nothing in this control sets it back.
         /// </summary>
-        private void SetReadOnlyItem_Click(object c, EventArgs e)
+        private void SetReadOnlyItem_Click(object sender, EventArgs e)
         {
-            a.CheckEditWriter.SetReadOnly.Invoke(a.PanelReader.GetPanel.Invoke(Application), true);
+            Application.ActiveWorkspaceControls.ReadOnly = true;
         }
         #endregion
 
         #region RefreshTreeItem_Click
-        private void RefreshTreeItem_Click(object c, EventArgs e)
+        private void RefreshTreeItem_Click(object sender, EventArgs e)
         {
-            a.TreeActions.Refresh.Invoke(GroupTree);
+            GroupTree.Refresh();
         }
         #endregion
 
         #region GroupTree_CustomDrawNodeCell
-        private void GroupTree_CustomDrawNodeCell(object c, CustomDrawNodeCellEventArgs e)
+        private void GroupTree_CustomDrawNodeCell(object sender, CustomDrawNodeCellEventArgs e)
         {
             // Tinting is off unless Preferences.SettingThree is set, and the tree then draws with
             // its defaults.
@@ -1554,15 +1554,15 @@ namespace RENROZA.OutlookDrop.Controls
             // && binds tighter than ||. A cell is skipped if it is on the selected node but not in
             // the focused column, or if its node or column is missing. This keeps the selection
             // look on the selected node's other cells.
-            if (a.NodeReader.GetCellNode.Invoke(e) == a.NodeReader.GetSelectedNode.Invoke(GroupTree) && a.ColumnReader.GetColumn.Invoke(e) != a.ColumnReader.GetFocusedColumn.Invoke(GroupTree) || (a.NodeReader.GetCellNode.Invoke(e) == null || a.ColumnReader.GetColumn.Invoke(e) == null))
+            if (e.Node == GroupTree.FocusedNode && e.Column != GroupTree.FocusedColumn || (e.Node == null || e.Column == null))
             {
                 return;
             }
             // Only a DBNull tag turns the cell light yellow. AddAllGroupsRow stores an empty
             // string in that column instead, so that row is never tinted.
-            if (a.ObjectComparer.AreEqual.Invoke(a.NodeFieldReader.GetFieldValue.Invoke(a.NodeReader.GetCellNode.Invoke(e), a.StringTable.Lookup.Invoke(194)), DBNull.Value))
+            if (object.Equals(e.Node[a.StringTable.Lookup.Invoke(194)], DBNull.Value))
             {
-                a.AppearanceWriter.SetBackColor.Invoke(a.AppearanceReader.GetAppearance.Invoke(e), Color.LightYellow);
+                e.Appearance.BackColor = Color.LightYellow;
             }
         }
         #endregion
@@ -1572,11 +1572,11 @@ namespace RENROZA.OutlookDrop.Controls
         /// Cancel keeps the current settings. Otherwise they are reloaded from the registry and the
         /// tree is rebuilt, so the new settings take effect.
         /// </summary>
-        private void OkButton_Click(object c, EventArgs e)
+        private void OkButton_Click(object sender, EventArgs e)
         {
-            using (Preferences_ACT dialog = new Preferences_ACT(a.ApplicationReader.GetFramework.Invoke(Application), AppInfo.sharedC, PluginHelper.SecureLicense))
+            using (Preferences_ACT dialog = new Preferences_ACT(Application.ActFramework, AppInfo.sharedC, PluginHelper.SecureLicense))
             {
-                if (DialogResult.Cancel == a.MessageDisplayer.Show2.Invoke(dialog))
+                if (DialogResult.Cancel == dialog.ShowDialog())
                 {
                     return;
                 }
@@ -1595,7 +1595,7 @@ namespace RENROZA.OutlookDrop.Controls
         {
             if (disposing && Components != null)
             {
-                a.TreeActions.Dispose.Invoke(Components);
+                Components.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -1681,241 +1681,241 @@ namespace RENROZA.OutlookDrop.Controls
             RefreshAttachmentsItem = new ToolStripMenuItem();
             AttachMenuSeparator9 = new ToolStripSeparator();
             ClearAttachmentsItem = new ToolStripMenuItem();
-            a.TreeActions.SuspendLayout.Invoke(ButtonPanel);
-            a.TreeActions.BeginInit.Invoke(GroupsBindingSource);
-            a.TreeActions.BeginInit.Invoke(AttachmentGrid);
-            a.TreeActions.BeginInit.Invoke(AttachmentView);
-            a.TreeActions.SuspendLayout.Invoke(TreePanel);
-            a.TreeActions.BeginInit.Invoke(GroupTree);
-            a.TreeActions.SuspendLayout.Invoke(GroupContextMenu);
-            a.TreeActions.SuspendLayout.Invoke(AttachmentContextMenu);
+            ButtonPanel.SuspendLayout();
+            ((ISupportInitialize)GroupsBindingSource).BeginInit();
+            AttachmentGrid.BeginInit();
+            AttachmentView.BeginInit();
+            TreePanel.SuspendLayout();
+            GroupTree.BeginInit();
+            GroupContextMenu.SuspendLayout();
+            AttachmentContextMenu.SuspendLayout();
             SuspendLayout();
-            a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(ButtonPanel), OkButton);
-            a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(ButtonPanel), CancelButton);
-            a.ResourceApplier.ApplyResources.Invoke(resources, ButtonPanel, a.StringTable.Lookup.Invoke(268));
-            a.TextSetter.SetControlName.Invoke(ButtonPanel, a.StringTable.Lookup.Invoke(268));
-            a.ResourceApplier.ApplyResources.Invoke(resources, OkButton, a.StringTable.Lookup.Invoke(269));
-            a.TextSetter.SetControlName.Invoke(OkButton, a.StringTable.Lookup.Invoke(269));
-            a.EventBinder.AddButtonClick.Invoke(OkButton, new EventHandler(OkButton_Click));
-            a.ResourceApplier.ApplyResources.Invoke(resources, CancelButton, a.StringTable.Lookup.Invoke(270));
-            a.TextSetter.SetControlName.Invoke(CancelButton, a.StringTable.Lookup.Invoke(270));
-            a.EventBinder.AddButtonClick.Invoke(CancelButton, new EventHandler(CancelButton_Click));
-            a.CheckEditWriter.SetAllowDrop.Invoke(AttachmentGrid, true);
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachmentGrid, a.StringTable.Lookup.Invoke(271));
-            a.TextSetter.SetSkinName.Invoke(a.LookAndFeelReader.GetGridLookAndFeel.Invoke(AttachmentGrid), a.StringTable.Lookup.Invoke(72));
-            a.CheckEditWriter.SetUseDefaultLookAndFeel.Invoke(a.LookAndFeelReader.GetGridLookAndFeel.Invoke(AttachmentGrid), false);
-            a.MainViewWriter.SetMainView.Invoke(AttachmentGrid, AttachmentView);
-            a.TextSetter.SetControlName.Invoke(AttachmentGrid, a.StringTable.Lookup.Invoke(271));
-            a.ViewCollection.AddRange.Invoke(a.ViewCollectionReader.GetViewCollection.Invoke(AttachmentGrid), new BaseView[] { AttachmentView });
-            a.DragEvents.AddDragDrop.Invoke(AttachmentGrid, new DragEventHandler(AttachmentGrid_DragDrop));
-            a.DragEvents.AddDragEnter.Invoke(AttachmentGrid, new DragEventHandler(AttachmentGrid_DragEnter));
-            a.FocusStyleWriter.SetFocusRectStyle.Invoke(AttachmentView, DrawFocusRectStyle.CellFocus);
-            a.GridControlWriter.SetGridControl.Invoke(AttachmentView, AttachmentGrid);
-            a.TextSetter.SetViewName.Invoke(AttachmentView, a.StringTable.Lookup.Invoke(272));
-            a.CheckEditWriter.SetEditable.Invoke(a.BehaviorOptionsReader.GetOptionsBehavior.Invoke(AttachmentView), false);
-            a.CheckEditWriter.SetAllowGroup.Invoke(a.CustomizationOptionsReader.GetOptionsCustomization.Invoke(AttachmentView), false);
-            a.CheckEditWriter.SetShowGroupPanel.Invoke(a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView), false);
-            a.CheckEditWriter.SetShowIndicator.Invoke(a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView), false);
-            a.CheckEditWriter.SetShowHorzLines.Invoke(a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView), false);
-            a.CheckEditWriter.SetColumnAutoWidth.Invoke(a.ViewOptionsReader.GetOptionsView.Invoke(AttachmentView), true);
-            a.CheckEditWriter.SetEnableColumnMenu.Invoke(a.MenuOptionsReader.GetOptionsMenu.Invoke(AttachmentView), false);
-            a.RowStyleEvents.AddRowStyle.Invoke(AttachmentView, new RowStyleEventHandler(AttachmentView_RowStyle));
-            a.EventBinder.AddDoubleClick.Invoke(AttachmentView, new EventHandler(AttachmentView_DoubleClick));
-            a.EventBinder.AddSelectionChanged.Invoke(AttachmentView, new EventHandler(AttachmentView_SelectionChanged));
-            a.TextSetter.SetSkinName.Invoke(a.LookAndFeelReader.GetLookAndFeel.Invoke(LookAndFeel), a.StringTable.Lookup.Invoke(72));
-            a.ControlCollection.Add.Invoke(a.ControlsReader.GetControls.Invoke(TreePanel), AttachmentGrid);
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreePanel, a.StringTable.Lookup.Invoke(273));
-            a.TextSetter.SetControlName.Invoke(TreePanel, a.StringTable.Lookup.Invoke(273));
-            a.CheckEditWriter.SetAllowDrop.Invoke(GroupTree, true);
-            a.ContextMenuWriter.SetContextMenuStrip.Invoke(GroupTree, GroupContextMenu);
-            a.DragModeWriter.SetDragNodesMode.Invoke(GroupTree, TreeListDragNodesMode.Advanced);
-            a.ResourceApplier.ApplyResources.Invoke(resources, GroupTree, a.StringTable.Lookup.Invoke(416));
-            a.TextSetter.SetControlName.Invoke(GroupTree, a.StringTable.Lookup.Invoke(416));
-            a.CheckEditWriter.SetShowColumns.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetShowIndicatorColumn.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetAutoWidth.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), true);
-            a.CheckEditWriter.SetShowHorizontalLines.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetShowVerticalLines.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetShowRoot.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetShowButtons.Invoke(a.TreeViewOptionsReader.GetOptionsView.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetAllowEdit.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetAllowMove.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetAllowHide.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
-            a.CheckEditWriter.SetAllowSort.Invoke(a.TreeBehaviorOptionsReader.GetOptionsBehavior.Invoke(GroupTree), false);
-            a.FocusEvents.AddFocusedNodeChanged.Invoke(GroupTree, new FocusedNodeChangedEventHandler(GroupTree_FocusedNodeChanged));
-            a.DrawEvents.AddCustomDrawNodeCell.Invoke(GroupTree, new CustomDrawNodeCellEventHandler(GroupTree_CustomDrawNodeCell));
-            a.DragEvents.AddDragDrop.Invoke(GroupTree, new DragEventHandler(GroupTree_DragDrop));
-            a.DragEvents.AddDragEnter.Invoke(GroupTree, new DragEventHandler(GroupTree_DragEnter));
-            a.DragEvents.AddDragOver.Invoke(GroupTree, new DragEventHandler(GroupTree_DragOver));
-            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetItems.Invoke(GroupContextMenu), new ToolStripItem[] { ExpandAllItem, CollapseAllItem, TreeMenuSeparator1, ShowMembersItem, ShowDetailsItem, TreeMenuSeparator3, AddGroupItem, AddSubgroupItem, TreeMenuSeparator4, ManageGroupItem, TreeMenuSeparator5, AddContactsItem, AssignCategoryItem, CopyGroupItem, PasteGroupItem, AttachFileItem, TreeMenuSeparator6, MoveGroupItem, ShowHistoryItem, TreeMenuSeparator7, AccessMenuItem, TreeMenuSeparator8, SetReadOnlyItem, TreeMenuSeparator2, RefreshTreeItem });
-            a.TextSetter.SetControlName.Invoke(GroupContextMenu, a.StringTable.Lookup.Invoke(275));
-            a.ResourceApplier.ApplyResources.Invoke(resources, GroupContextMenu, a.StringTable.Lookup.Invoke(417));
-            a.ImageWriter.SetImage.Invoke(ExpandAllItem, Resources.expand);
-            a.TextSetter.SetItemName.Invoke(ExpandAllItem, a.StringTable.Lookup.Invoke(418));
-            a.ResourceApplier.ApplyResources.Invoke(resources, ExpandAllItem, a.StringTable.Lookup.Invoke(418));
-            a.EventBinder.AddItemClick.Invoke(ExpandAllItem, new EventHandler(ExpandAllItem_Click));
-            a.ImageWriter.SetImage.Invoke(CollapseAllItem, Resources.collapse);
-            a.TextSetter.SetItemName.Invoke(CollapseAllItem, a.StringTable.Lookup.Invoke(419));
-            a.ResourceApplier.ApplyResources.Invoke(resources, CollapseAllItem, a.StringTable.Lookup.Invoke(419));
-            a.EventBinder.AddItemClick.Invoke(CollapseAllItem, new EventHandler(CollapseAllItem_Click));
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator1, a.StringTable.Lookup.Invoke(420));
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator1, a.StringTable.Lookup.Invoke(420));
-            a.TextSetter.SetItemName.Invoke(ShowMembersItem, a.StringTable.Lookup.Invoke(421));
-            a.ResourceApplier.ApplyResources.Invoke(resources, ShowMembersItem, a.StringTable.Lookup.Invoke(421));
-            a.EventBinder.AddItemClick.Invoke(ShowMembersItem, new EventHandler(ShowMembersItem_Click));
-            a.TextSetter.SetItemName.Invoke(ShowDetailsItem, a.StringTable.Lookup.Invoke(422));
-            a.ResourceApplier.ApplyResources.Invoke(resources, ShowDetailsItem, a.StringTable.Lookup.Invoke(422));
-            a.EventBinder.AddItemClick.Invoke(ShowDetailsItem, new EventHandler(ShowDetailsItem_Click));
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator3, a.StringTable.Lookup.Invoke(423));
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator3, a.StringTable.Lookup.Invoke(423));
-            a.TextSetter.SetItemName.Invoke(AddGroupItem, a.StringTable.Lookup.Invoke(424));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AddGroupItem, a.StringTable.Lookup.Invoke(424));
-            a.EventBinder.AddItemClick.Invoke(AddGroupItem, new EventHandler(AddGroupItem_Click));
-            a.TextSetter.SetItemName.Invoke(AddSubgroupItem, a.StringTable.Lookup.Invoke(425));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AddSubgroupItem, a.StringTable.Lookup.Invoke(425));
-            a.EventBinder.AddItemClick.Invoke(AddSubgroupItem, new EventHandler(AddSubgroupItem_Click));
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator4, a.StringTable.Lookup.Invoke(426));
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator4, a.StringTable.Lookup.Invoke(426));
-            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(ManageGroupItem), new ToolStripItem[] { LockGroupItem, UnlockGroupItem, TreeMenuSeparator9, EditAccessorsItem });
-            a.TextSetter.SetItemName.Invoke(ManageGroupItem, a.StringTable.Lookup.Invoke(427));
-            a.ResourceApplier.ApplyResources.Invoke(resources, ManageGroupItem, a.StringTable.Lookup.Invoke(427));
-            a.TextSetter.SetItemName.Invoke(LockGroupItem, a.StringTable.Lookup.Invoke(428));
-            a.ResourceApplier.ApplyResources.Invoke(resources, LockGroupItem, a.StringTable.Lookup.Invoke(428));
-            a.EventBinder.AddItemClick.Invoke(LockGroupItem, new EventHandler(LockGroupItem_Click));
-            a.TextSetter.SetItemName.Invoke(UnlockGroupItem, a.StringTable.Lookup.Invoke(429));
-            a.ResourceApplier.ApplyResources.Invoke(resources, UnlockGroupItem, a.StringTable.Lookup.Invoke(429));
-            a.EventBinder.AddItemClick.Invoke(UnlockGroupItem, new EventHandler(UnlockGroupItem_Click));
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator9, a.StringTable.Lookup.Invoke(430));
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator9, a.StringTable.Lookup.Invoke(430));
-            a.TextSetter.SetItemName.Invoke(EditAccessorsItem, a.StringTable.Lookup.Invoke(431));
-            a.ResourceApplier.ApplyResources.Invoke(resources, EditAccessorsItem, a.StringTable.Lookup.Invoke(431));
-            a.EventBinder.AddItemClick.Invoke(EditAccessorsItem, new EventHandler(EditAccessorsItem_Click));
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator5, a.StringTable.Lookup.Invoke(432));
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator5, a.StringTable.Lookup.Invoke(432));
-            a.TextSetter.SetItemName.Invoke(AddContactsItem, a.StringTable.Lookup.Invoke(433));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AddContactsItem, a.StringTable.Lookup.Invoke(433));
-            a.EventBinder.AddItemClick.Invoke(AddContactsItem, new EventHandler(AddContactsItem_Click));
-            a.TextSetter.SetItemName.Invoke(AssignCategoryItem, a.StringTable.Lookup.Invoke(434));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AssignCategoryItem, a.StringTable.Lookup.Invoke(434));
-            a.EventBinder.AddItemClick.Invoke(AssignCategoryItem, new EventHandler(AssignCategoryItem_Click));
-            a.TextSetter.SetItemName.Invoke(CopyGroupItem, a.StringTable.Lookup.Invoke(435));
-            a.ResourceApplier.ApplyResources.Invoke(resources, CopyGroupItem, a.StringTable.Lookup.Invoke(435));
-            a.EventBinder.AddItemClick.Invoke(CopyGroupItem, new EventHandler(CopyGroupItem_Click));
-            a.TextSetter.SetItemName.Invoke(PasteGroupItem, a.StringTable.Lookup.Invoke(436));
-            a.ResourceApplier.ApplyResources.Invoke(resources, PasteGroupItem, a.StringTable.Lookup.Invoke(436));
-            a.EventBinder.AddItemClick.Invoke(PasteGroupItem, new EventHandler(PasteGroupItem_Click));
-            a.TextSetter.SetItemName.Invoke(AttachFileItem, a.StringTable.Lookup.Invoke(437));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachFileItem, a.StringTable.Lookup.Invoke(437));
-            a.EventBinder.AddItemClick.Invoke(AttachFileItem, new EventHandler(AttachFileItem_Click));
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator6, a.StringTable.Lookup.Invoke(438));
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator6, a.StringTable.Lookup.Invoke(438));
-            a.TextSetter.SetItemName.Invoke(MoveGroupItem, a.StringTable.Lookup.Invoke(439));
-            a.ResourceApplier.ApplyResources.Invoke(resources, MoveGroupItem, a.StringTable.Lookup.Invoke(439));
-            a.EventBinder.AddItemClick.Invoke(MoveGroupItem, new EventHandler(MoveGroupItem_Click));
-            a.TextSetter.SetItemName.Invoke(ShowHistoryItem, a.StringTable.Lookup.Invoke(440));
-            a.ResourceApplier.ApplyResources.Invoke(resources, ShowHistoryItem, a.StringTable.Lookup.Invoke(440));
-            a.EventBinder.AddItemClick.Invoke(ShowHistoryItem, new EventHandler(ShowHistoryItem_Click));
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator7, a.StringTable.Lookup.Invoke(441));
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator7, a.StringTable.Lookup.Invoke(441));
-            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(AccessMenuItem), new ToolStripItem[] { SetAccessItem });
-            a.TextSetter.SetItemName.Invoke(AccessMenuItem, a.StringTable.Lookup.Invoke(442));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AccessMenuItem, a.StringTable.Lookup.Invoke(442));
-            a.TextSetter.SetItemName.Invoke(SetAccessItem, a.StringTable.Lookup.Invoke(443));
-            a.ResourceApplier.ApplyResources.Invoke(resources, SetAccessItem, a.StringTable.Lookup.Invoke(443));
-            a.EventBinder.AddItemClick.Invoke(SetAccessItem, new EventHandler(SetAccessItem_Click));
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator8, a.StringTable.Lookup.Invoke(444));
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator8, a.StringTable.Lookup.Invoke(444));
-            a.TextSetter.SetItemName.Invoke(SetReadOnlyItem, a.StringTable.Lookup.Invoke(445));
-            a.ResourceApplier.ApplyResources.Invoke(resources, SetReadOnlyItem, a.StringTable.Lookup.Invoke(445));
-            a.EventBinder.AddItemClick.Invoke(SetReadOnlyItem, new EventHandler(SetReadOnlyItem_Click));
-            a.TextSetter.SetItemName.Invoke(TreeMenuSeparator2, a.StringTable.Lookup.Invoke(446));
-            a.ResourceApplier.ApplyResources.Invoke(resources, TreeMenuSeparator2, a.StringTable.Lookup.Invoke(446));
-            a.TextSetter.SetItemName.Invoke(RefreshTreeItem, a.StringTable.Lookup.Invoke(447));
-            a.ResourceApplier.ApplyResources.Invoke(resources, RefreshTreeItem, a.StringTable.Lookup.Invoke(447));
-            a.EventBinder.AddItemClick.Invoke(RefreshTreeItem, new EventHandler(RefreshTreeItem_Click));
-            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetItems.Invoke(AttachmentContextMenu), new ToolStripItem[] { AttachExpandItem, AttachCollapseItem, AttachMenuSeparator1, OpenAttachmentItem, SaveAttachmentItem, AttachMenuSeparator2, DeleteAttachmentItem, RenameAttachmentItem, AttachMenuSeparator3, ViewMenuItem, AttachMenuSeparator5, ExportMenuItem, ExportCsvItem, ExportXmlItem, PrintItem, SendItem, AttachMenuSeparator6, FilterItem, AttachMenuSeparator7, SortMenuItem, AttachMenuSeparator8, RefreshAttachmentsItem, AttachMenuSeparator9, ClearAttachmentsItem });
-            a.TextSetter.SetControlName.Invoke(AttachmentContextMenu, a.StringTable.Lookup.Invoke(275));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachmentContextMenu, a.StringTable.Lookup.Invoke(276));
-            a.ImageWriter.SetImage.Invoke(AttachExpandItem, Resources.expand);
-            a.TextSetter.SetItemName.Invoke(AttachExpandItem, a.StringTable.Lookup.Invoke(277));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachExpandItem, a.StringTable.Lookup.Invoke(277));
-            a.EventBinder.AddItemClick.Invoke(AttachExpandItem, new EventHandler(ExpandAllItem_Click));
-            a.ImageWriter.SetImage.Invoke(AttachCollapseItem, Resources.collapse);
-            a.TextSetter.SetItemName.Invoke(AttachCollapseItem, a.StringTable.Lookup.Invoke(278));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachCollapseItem, a.StringTable.Lookup.Invoke(278));
-            a.EventBinder.AddItemClick.Invoke(AttachCollapseItem, new EventHandler(CollapseAllItem_Click));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator1, a.StringTable.Lookup.Invoke(279));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator1, a.StringTable.Lookup.Invoke(279));
-            a.TextSetter.SetItemName.Invoke(OpenAttachmentItem, a.StringTable.Lookup.Invoke(280));
-            a.ResourceApplier.ApplyResources.Invoke(resources, OpenAttachmentItem, a.StringTable.Lookup.Invoke(280));
-            a.TextSetter.SetItemName.Invoke(SaveAttachmentItem, a.StringTable.Lookup.Invoke(281));
-            a.ResourceApplier.ApplyResources.Invoke(resources, SaveAttachmentItem, a.StringTable.Lookup.Invoke(281));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator2, a.StringTable.Lookup.Invoke(282));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator2, a.StringTable.Lookup.Invoke(282));
-            a.TextSetter.SetItemName.Invoke(DeleteAttachmentItem, a.StringTable.Lookup.Invoke(283));
-            a.ResourceApplier.ApplyResources.Invoke(resources, DeleteAttachmentItem, a.StringTable.Lookup.Invoke(283));
-            a.TextSetter.SetItemName.Invoke(RenameAttachmentItem, a.StringTable.Lookup.Invoke(284));
-            a.ResourceApplier.ApplyResources.Invoke(resources, RenameAttachmentItem, a.StringTable.Lookup.Invoke(284));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator3, a.StringTable.Lookup.Invoke(285));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator3, a.StringTable.Lookup.Invoke(285));
-            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(ViewMenuItem), new ToolStripItem[] { ViewDetailsItem, ViewListItem, AttachMenuSeparator4, ViewGridItem });
-            a.TextSetter.SetItemName.Invoke(ViewMenuItem, a.StringTable.Lookup.Invoke(286));
-            a.ResourceApplier.ApplyResources.Invoke(resources, ViewMenuItem, a.StringTable.Lookup.Invoke(286));
-            a.TextSetter.SetItemName.Invoke(ViewDetailsItem, a.StringTable.Lookup.Invoke(287));
-            a.ResourceApplier.ApplyResources.Invoke(resources, ViewDetailsItem, a.StringTable.Lookup.Invoke(287));
-            a.TextSetter.SetItemName.Invoke(ViewListItem, a.StringTable.Lookup.Invoke(288));
-            a.ResourceApplier.ApplyResources.Invoke(resources, ViewListItem, a.StringTable.Lookup.Invoke(288));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator4, a.StringTable.Lookup.Invoke(289));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator4, a.StringTable.Lookup.Invoke(289));
-            a.TextSetter.SetItemName.Invoke(ViewGridItem, a.StringTable.Lookup.Invoke(290));
-            a.ResourceApplier.ApplyResources.Invoke(resources, ViewGridItem, a.StringTable.Lookup.Invoke(290));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator5, a.StringTable.Lookup.Invoke(291));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator5, a.StringTable.Lookup.Invoke(291));
-            a.TextSetter.SetItemName.Invoke(ExportMenuItem, a.StringTable.Lookup.Invoke(292));
-            a.ResourceApplier.ApplyResources.Invoke(resources, ExportMenuItem, a.StringTable.Lookup.Invoke(292));
-            a.TextSetter.SetItemName.Invoke(ExportCsvItem, a.StringTable.Lookup.Invoke(293));
-            a.ResourceApplier.ApplyResources.Invoke(resources, ExportCsvItem, a.StringTable.Lookup.Invoke(293));
-            a.TextSetter.SetItemName.Invoke(ExportXmlItem, a.StringTable.Lookup.Invoke(294));
-            a.ResourceApplier.ApplyResources.Invoke(resources, ExportXmlItem, a.StringTable.Lookup.Invoke(294));
-            a.TextSetter.SetItemName.Invoke(PrintItem, a.StringTable.Lookup.Invoke(295));
-            a.ResourceApplier.ApplyResources.Invoke(resources, PrintItem, a.StringTable.Lookup.Invoke(295));
-            a.TextSetter.SetItemName.Invoke(SendItem, a.StringTable.Lookup.Invoke(296));
-            a.ResourceApplier.ApplyResources.Invoke(resources, SendItem, a.StringTable.Lookup.Invoke(296));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator6, a.StringTable.Lookup.Invoke(297));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator6, a.StringTable.Lookup.Invoke(297));
-            a.TextSetter.SetItemName.Invoke(FilterItem, a.StringTable.Lookup.Invoke(298));
-            a.ResourceApplier.ApplyResources.Invoke(resources, FilterItem, a.StringTable.Lookup.Invoke(298));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator7, a.StringTable.Lookup.Invoke(299));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator7, a.StringTable.Lookup.Invoke(299));
-            a.ToolStripItemCollection.AddRange.Invoke(a.ToolStripItemsReader.GetDropDownItems.Invoke(SortMenuItem), new ToolStripItem[] { SortAscendingItem });
-            a.TextSetter.SetItemName.Invoke(SortMenuItem, a.StringTable.Lookup.Invoke(300));
-            a.ResourceApplier.ApplyResources.Invoke(resources, SortMenuItem, a.StringTable.Lookup.Invoke(300));
-            a.TextSetter.SetItemName.Invoke(SortAscendingItem, a.StringTable.Lookup.Invoke(301));
-            a.ResourceApplier.ApplyResources.Invoke(resources, SortAscendingItem, a.StringTable.Lookup.Invoke(301));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator8, a.StringTable.Lookup.Invoke(302));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator8, a.StringTable.Lookup.Invoke(302));
-            a.TextSetter.SetItemName.Invoke(RefreshAttachmentsItem, a.StringTable.Lookup.Invoke(303));
-            a.ResourceApplier.ApplyResources.Invoke(resources, RefreshAttachmentsItem, a.StringTable.Lookup.Invoke(303));
-            a.TextSetter.SetItemName.Invoke(AttachMenuSeparator9, a.StringTable.Lookup.Invoke(304));
-            a.ResourceApplier.ApplyResources.Invoke(resources, AttachMenuSeparator9, a.StringTable.Lookup.Invoke(304));
-            a.TextSetter.SetItemName.Invoke(ClearAttachmentsItem, a.StringTable.Lookup.Invoke(305));
-            a.ResourceApplier.ApplyResources.Invoke(resources, ClearAttachmentsItem, a.StringTable.Lookup.Invoke(305));
-            a.EventBinder.AddItemClick.Invoke(ClearAttachmentsItem, new EventHandler(RefreshTreeItem_Click));
-            a.ResourceApplier.ApplyResources.Invoke(resources, this, a.StringTable.Lookup.Invoke(306));
+            ButtonPanel.Controls.Add(OkButton);
+            ButtonPanel.Controls.Add(CancelButton);
+            resources.ApplyResources(ButtonPanel, a.StringTable.Lookup.Invoke(268));
+            ButtonPanel.Name = a.StringTable.Lookup.Invoke(268);
+            resources.ApplyResources(OkButton, a.StringTable.Lookup.Invoke(269));
+            OkButton.Name = a.StringTable.Lookup.Invoke(269);
+            OkButton.Click += new EventHandler(OkButton_Click);
+            resources.ApplyResources(CancelButton, a.StringTable.Lookup.Invoke(270));
+            CancelButton.Name = a.StringTable.Lookup.Invoke(270);
+            CancelButton.Click += new EventHandler(CancelButton_Click);
+            AttachmentGrid.AllowDrop = true;
+            resources.ApplyResources(AttachmentGrid, a.StringTable.Lookup.Invoke(271));
+            AttachmentGrid.LookAndFeel.SkinName = a.StringTable.Lookup.Invoke(72);
+            AttachmentGrid.LookAndFeel.UseDefaultLookAndFeel = false;
+            AttachmentGrid.MainView = AttachmentView;
+            AttachmentGrid.Name = a.StringTable.Lookup.Invoke(271);
+            AttachmentGrid.ViewCollection.AddRange(new BaseView[] { AttachmentView });
+            AttachmentGrid.DragDrop += new DragEventHandler(AttachmentGrid_DragDrop);
+            AttachmentGrid.DragEnter += new DragEventHandler(AttachmentGrid_DragEnter);
+            AttachmentView.FocusRectStyle = DrawFocusRectStyle.CellFocus;
+            AttachmentView.GridControl = AttachmentGrid;
+            AttachmentView.Name = a.StringTable.Lookup.Invoke(272);
+            AttachmentView.OptionsBehavior.Editable = false;
+            AttachmentView.OptionsCustomization.AllowGroup = false;
+            AttachmentView.OptionsView.ShowGroupPanel = false;
+            AttachmentView.OptionsView.ShowIndicator = false;
+            AttachmentView.OptionsView.ShowHorzLines = false;
+            AttachmentView.OptionsView.ColumnAutoWidth = true;
+            AttachmentView.OptionsMenu.EnableColumnMenu = false;
+            AttachmentView.RowStyle += new RowStyleEventHandler(AttachmentView_RowStyle);
+            AttachmentView.DoubleClick += new EventHandler(AttachmentView_DoubleClick);
+            AttachmentView.SelectionChanged += new EventHandler(AttachmentView_SelectionChanged);
+            LookAndFeel.LookAndFeel.SkinName = a.StringTable.Lookup.Invoke(72);
+            TreePanel.Controls.Add(AttachmentGrid);
+            resources.ApplyResources(TreePanel, a.StringTable.Lookup.Invoke(273));
+            TreePanel.Name = a.StringTable.Lookup.Invoke(273);
+            GroupTree.AllowDrop = true;
+            GroupTree.ContextMenuStrip = GroupContextMenu;
+            GroupTree.DragNodesMode = TreeListDragNodesMode.Advanced;
+            resources.ApplyResources(GroupTree, a.StringTable.Lookup.Invoke(416));
+            GroupTree.Name = a.StringTable.Lookup.Invoke(416);
+            GroupTree.OptionsView.ShowColumns = false;
+            GroupTree.OptionsView.ShowIndicator = false;
+            GroupTree.OptionsView.AutoWidth = true;
+            GroupTree.OptionsView.ShowHorzLines = false;
+            GroupTree.OptionsView.ShowVertLines = false;
+            GroupTree.OptionsView.ShowRoot = false;
+            GroupTree.OptionsView.ShowButtons = false;
+            GroupTree.OptionsBehavior.Editable = false;
+            GroupTree.OptionsBehavior.AllowMove = false;
+            GroupTree.OptionsBehavior.AllowHide = false;
+            GroupTree.OptionsBehavior.AllowSort = false;
+            GroupTree.FocusedNodeChanged += new FocusedNodeChangedEventHandler(GroupTree_FocusedNodeChanged);
+            GroupTree.CustomDrawNodeCell += new CustomDrawNodeCellEventHandler(GroupTree_CustomDrawNodeCell);
+            GroupTree.DragDrop += new DragEventHandler(GroupTree_DragDrop);
+            GroupTree.DragEnter += new DragEventHandler(GroupTree_DragEnter);
+            GroupTree.DragOver += new DragEventHandler(GroupTree_DragOver);
+            GroupContextMenu.Items.AddRange(new ToolStripItem[] { ExpandAllItem, CollapseAllItem, TreeMenuSeparator1, ShowMembersItem, ShowDetailsItem, TreeMenuSeparator3, AddGroupItem, AddSubgroupItem, TreeMenuSeparator4, ManageGroupItem, TreeMenuSeparator5, AddContactsItem, AssignCategoryItem, CopyGroupItem, PasteGroupItem, AttachFileItem, TreeMenuSeparator6, MoveGroupItem, ShowHistoryItem, TreeMenuSeparator7, AccessMenuItem, TreeMenuSeparator8, SetReadOnlyItem, TreeMenuSeparator2, RefreshTreeItem });
+            GroupContextMenu.Name = a.StringTable.Lookup.Invoke(275);
+            resources.ApplyResources(GroupContextMenu, a.StringTable.Lookup.Invoke(417));
+            ExpandAllItem.Image = Resources.expand;
+            ExpandAllItem.Name = a.StringTable.Lookup.Invoke(418);
+            resources.ApplyResources(ExpandAllItem, a.StringTable.Lookup.Invoke(418));
+            ExpandAllItem.Click += new EventHandler(ExpandAllItem_Click);
+            CollapseAllItem.Image = Resources.collapse;
+            CollapseAllItem.Name = a.StringTable.Lookup.Invoke(419);
+            resources.ApplyResources(CollapseAllItem, a.StringTable.Lookup.Invoke(419));
+            CollapseAllItem.Click += new EventHandler(CollapseAllItem_Click);
+            TreeMenuSeparator1.Name = a.StringTable.Lookup.Invoke(420);
+            resources.ApplyResources(TreeMenuSeparator1, a.StringTable.Lookup.Invoke(420));
+            ShowMembersItem.Name = a.StringTable.Lookup.Invoke(421);
+            resources.ApplyResources(ShowMembersItem, a.StringTable.Lookup.Invoke(421));
+            ShowMembersItem.Click += new EventHandler(ShowMembersItem_Click);
+            ShowDetailsItem.Name = a.StringTable.Lookup.Invoke(422);
+            resources.ApplyResources(ShowDetailsItem, a.StringTable.Lookup.Invoke(422));
+            ShowDetailsItem.Click += new EventHandler(ShowDetailsItem_Click);
+            TreeMenuSeparator3.Name = a.StringTable.Lookup.Invoke(423);
+            resources.ApplyResources(TreeMenuSeparator3, a.StringTable.Lookup.Invoke(423));
+            AddGroupItem.Name = a.StringTable.Lookup.Invoke(424);
+            resources.ApplyResources(AddGroupItem, a.StringTable.Lookup.Invoke(424));
+            AddGroupItem.Click += new EventHandler(AddGroupItem_Click);
+            AddSubgroupItem.Name = a.StringTable.Lookup.Invoke(425);
+            resources.ApplyResources(AddSubgroupItem, a.StringTable.Lookup.Invoke(425));
+            AddSubgroupItem.Click += new EventHandler(AddSubgroupItem_Click);
+            TreeMenuSeparator4.Name = a.StringTable.Lookup.Invoke(426);
+            resources.ApplyResources(TreeMenuSeparator4, a.StringTable.Lookup.Invoke(426));
+            ManageGroupItem.DropDownItems.AddRange(new ToolStripItem[] { LockGroupItem, UnlockGroupItem, TreeMenuSeparator9, EditAccessorsItem });
+            ManageGroupItem.Name = a.StringTable.Lookup.Invoke(427);
+            resources.ApplyResources(ManageGroupItem, a.StringTable.Lookup.Invoke(427));
+            LockGroupItem.Name = a.StringTable.Lookup.Invoke(428);
+            resources.ApplyResources(LockGroupItem, a.StringTable.Lookup.Invoke(428));
+            LockGroupItem.Click += new EventHandler(LockGroupItem_Click);
+            UnlockGroupItem.Name = a.StringTable.Lookup.Invoke(429);
+            resources.ApplyResources(UnlockGroupItem, a.StringTable.Lookup.Invoke(429));
+            UnlockGroupItem.Click += new EventHandler(UnlockGroupItem_Click);
+            TreeMenuSeparator9.Name = a.StringTable.Lookup.Invoke(430);
+            resources.ApplyResources(TreeMenuSeparator9, a.StringTable.Lookup.Invoke(430));
+            EditAccessorsItem.Name = a.StringTable.Lookup.Invoke(431);
+            resources.ApplyResources(EditAccessorsItem, a.StringTable.Lookup.Invoke(431));
+            EditAccessorsItem.Click += new EventHandler(EditAccessorsItem_Click);
+            TreeMenuSeparator5.Name = a.StringTable.Lookup.Invoke(432);
+            resources.ApplyResources(TreeMenuSeparator5, a.StringTable.Lookup.Invoke(432));
+            AddContactsItem.Name = a.StringTable.Lookup.Invoke(433);
+            resources.ApplyResources(AddContactsItem, a.StringTable.Lookup.Invoke(433));
+            AddContactsItem.Click += new EventHandler(AddContactsItem_Click);
+            AssignCategoryItem.Name = a.StringTable.Lookup.Invoke(434);
+            resources.ApplyResources(AssignCategoryItem, a.StringTable.Lookup.Invoke(434));
+            AssignCategoryItem.Click += new EventHandler(AssignCategoryItem_Click);
+            CopyGroupItem.Name = a.StringTable.Lookup.Invoke(435);
+            resources.ApplyResources(CopyGroupItem, a.StringTable.Lookup.Invoke(435));
+            CopyGroupItem.Click += new EventHandler(CopyGroupItem_Click);
+            PasteGroupItem.Name = a.StringTable.Lookup.Invoke(436);
+            resources.ApplyResources(PasteGroupItem, a.StringTable.Lookup.Invoke(436));
+            PasteGroupItem.Click += new EventHandler(PasteGroupItem_Click);
+            AttachFileItem.Name = a.StringTable.Lookup.Invoke(437);
+            resources.ApplyResources(AttachFileItem, a.StringTable.Lookup.Invoke(437));
+            AttachFileItem.Click += new EventHandler(AttachFileItem_Click);
+            TreeMenuSeparator6.Name = a.StringTable.Lookup.Invoke(438);
+            resources.ApplyResources(TreeMenuSeparator6, a.StringTable.Lookup.Invoke(438));
+            MoveGroupItem.Name = a.StringTable.Lookup.Invoke(439);
+            resources.ApplyResources(MoveGroupItem, a.StringTable.Lookup.Invoke(439));
+            MoveGroupItem.Click += new EventHandler(MoveGroupItem_Click);
+            ShowHistoryItem.Name = a.StringTable.Lookup.Invoke(440);
+            resources.ApplyResources(ShowHistoryItem, a.StringTable.Lookup.Invoke(440));
+            ShowHistoryItem.Click += new EventHandler(ShowHistoryItem_Click);
+            TreeMenuSeparator7.Name = a.StringTable.Lookup.Invoke(441);
+            resources.ApplyResources(TreeMenuSeparator7, a.StringTable.Lookup.Invoke(441));
+            AccessMenuItem.DropDownItems.AddRange(new ToolStripItem[] { SetAccessItem });
+            AccessMenuItem.Name = a.StringTable.Lookup.Invoke(442);
+            resources.ApplyResources(AccessMenuItem, a.StringTable.Lookup.Invoke(442));
+            SetAccessItem.Name = a.StringTable.Lookup.Invoke(443);
+            resources.ApplyResources(SetAccessItem, a.StringTable.Lookup.Invoke(443));
+            SetAccessItem.Click += new EventHandler(SetAccessItem_Click);
+            TreeMenuSeparator8.Name = a.StringTable.Lookup.Invoke(444);
+            resources.ApplyResources(TreeMenuSeparator8, a.StringTable.Lookup.Invoke(444));
+            SetReadOnlyItem.Name = a.StringTable.Lookup.Invoke(445);
+            resources.ApplyResources(SetReadOnlyItem, a.StringTable.Lookup.Invoke(445));
+            SetReadOnlyItem.Click += new EventHandler(SetReadOnlyItem_Click);
+            TreeMenuSeparator2.Name = a.StringTable.Lookup.Invoke(446);
+            resources.ApplyResources(TreeMenuSeparator2, a.StringTable.Lookup.Invoke(446));
+            RefreshTreeItem.Name = a.StringTable.Lookup.Invoke(447);
+            resources.ApplyResources(RefreshTreeItem, a.StringTable.Lookup.Invoke(447));
+            RefreshTreeItem.Click += new EventHandler(RefreshTreeItem_Click);
+            AttachmentContextMenu.Items.AddRange(new ToolStripItem[] { AttachExpandItem, AttachCollapseItem, AttachMenuSeparator1, OpenAttachmentItem, SaveAttachmentItem, AttachMenuSeparator2, DeleteAttachmentItem, RenameAttachmentItem, AttachMenuSeparator3, ViewMenuItem, AttachMenuSeparator5, ExportMenuItem, ExportCsvItem, ExportXmlItem, PrintItem, SendItem, AttachMenuSeparator6, FilterItem, AttachMenuSeparator7, SortMenuItem, AttachMenuSeparator8, RefreshAttachmentsItem, AttachMenuSeparator9, ClearAttachmentsItem });
+            AttachmentContextMenu.Name = a.StringTable.Lookup.Invoke(275);
+            resources.ApplyResources(AttachmentContextMenu, a.StringTable.Lookup.Invoke(276));
+            AttachExpandItem.Image = Resources.expand;
+            AttachExpandItem.Name = a.StringTable.Lookup.Invoke(277);
+            resources.ApplyResources(AttachExpandItem, a.StringTable.Lookup.Invoke(277));
+            AttachExpandItem.Click += new EventHandler(ExpandAllItem_Click);
+            AttachCollapseItem.Image = Resources.collapse;
+            AttachCollapseItem.Name = a.StringTable.Lookup.Invoke(278);
+            resources.ApplyResources(AttachCollapseItem, a.StringTable.Lookup.Invoke(278));
+            AttachCollapseItem.Click += new EventHandler(CollapseAllItem_Click);
+            AttachMenuSeparator1.Name = a.StringTable.Lookup.Invoke(279);
+            resources.ApplyResources(AttachMenuSeparator1, a.StringTable.Lookup.Invoke(279));
+            OpenAttachmentItem.Name = a.StringTable.Lookup.Invoke(280);
+            resources.ApplyResources(OpenAttachmentItem, a.StringTable.Lookup.Invoke(280));
+            SaveAttachmentItem.Name = a.StringTable.Lookup.Invoke(281);
+            resources.ApplyResources(SaveAttachmentItem, a.StringTable.Lookup.Invoke(281));
+            AttachMenuSeparator2.Name = a.StringTable.Lookup.Invoke(282);
+            resources.ApplyResources(AttachMenuSeparator2, a.StringTable.Lookup.Invoke(282));
+            DeleteAttachmentItem.Name = a.StringTable.Lookup.Invoke(283);
+            resources.ApplyResources(DeleteAttachmentItem, a.StringTable.Lookup.Invoke(283));
+            RenameAttachmentItem.Name = a.StringTable.Lookup.Invoke(284);
+            resources.ApplyResources(RenameAttachmentItem, a.StringTable.Lookup.Invoke(284));
+            AttachMenuSeparator3.Name = a.StringTable.Lookup.Invoke(285);
+            resources.ApplyResources(AttachMenuSeparator3, a.StringTable.Lookup.Invoke(285));
+            ViewMenuItem.DropDownItems.AddRange(new ToolStripItem[] { ViewDetailsItem, ViewListItem, AttachMenuSeparator4, ViewGridItem });
+            ViewMenuItem.Name = a.StringTable.Lookup.Invoke(286);
+            resources.ApplyResources(ViewMenuItem, a.StringTable.Lookup.Invoke(286));
+            ViewDetailsItem.Name = a.StringTable.Lookup.Invoke(287);
+            resources.ApplyResources(ViewDetailsItem, a.StringTable.Lookup.Invoke(287));
+            ViewListItem.Name = a.StringTable.Lookup.Invoke(288);
+            resources.ApplyResources(ViewListItem, a.StringTable.Lookup.Invoke(288));
+            AttachMenuSeparator4.Name = a.StringTable.Lookup.Invoke(289);
+            resources.ApplyResources(AttachMenuSeparator4, a.StringTable.Lookup.Invoke(289));
+            ViewGridItem.Name = a.StringTable.Lookup.Invoke(290);
+            resources.ApplyResources(ViewGridItem, a.StringTable.Lookup.Invoke(290));
+            AttachMenuSeparator5.Name = a.StringTable.Lookup.Invoke(291);
+            resources.ApplyResources(AttachMenuSeparator5, a.StringTable.Lookup.Invoke(291));
+            ExportMenuItem.Name = a.StringTable.Lookup.Invoke(292);
+            resources.ApplyResources(ExportMenuItem, a.StringTable.Lookup.Invoke(292));
+            ExportCsvItem.Name = a.StringTable.Lookup.Invoke(293);
+            resources.ApplyResources(ExportCsvItem, a.StringTable.Lookup.Invoke(293));
+            ExportXmlItem.Name = a.StringTable.Lookup.Invoke(294);
+            resources.ApplyResources(ExportXmlItem, a.StringTable.Lookup.Invoke(294));
+            PrintItem.Name = a.StringTable.Lookup.Invoke(295);
+            resources.ApplyResources(PrintItem, a.StringTable.Lookup.Invoke(295));
+            SendItem.Name = a.StringTable.Lookup.Invoke(296);
+            resources.ApplyResources(SendItem, a.StringTable.Lookup.Invoke(296));
+            AttachMenuSeparator6.Name = a.StringTable.Lookup.Invoke(297);
+            resources.ApplyResources(AttachMenuSeparator6, a.StringTable.Lookup.Invoke(297));
+            FilterItem.Name = a.StringTable.Lookup.Invoke(298);
+            resources.ApplyResources(FilterItem, a.StringTable.Lookup.Invoke(298));
+            AttachMenuSeparator7.Name = a.StringTable.Lookup.Invoke(299);
+            resources.ApplyResources(AttachMenuSeparator7, a.StringTable.Lookup.Invoke(299));
+            SortMenuItem.DropDownItems.AddRange(new ToolStripItem[] { SortAscendingItem });
+            SortMenuItem.Name = a.StringTable.Lookup.Invoke(300);
+            resources.ApplyResources(SortMenuItem, a.StringTable.Lookup.Invoke(300));
+            SortAscendingItem.Name = a.StringTable.Lookup.Invoke(301);
+            resources.ApplyResources(SortAscendingItem, a.StringTable.Lookup.Invoke(301));
+            AttachMenuSeparator8.Name = a.StringTable.Lookup.Invoke(302);
+            resources.ApplyResources(AttachMenuSeparator8, a.StringTable.Lookup.Invoke(302));
+            RefreshAttachmentsItem.Name = a.StringTable.Lookup.Invoke(303);
+            resources.ApplyResources(RefreshAttachmentsItem, a.StringTable.Lookup.Invoke(303));
+            AttachMenuSeparator9.Name = a.StringTable.Lookup.Invoke(304);
+            resources.ApplyResources(AttachMenuSeparator9, a.StringTable.Lookup.Invoke(304));
+            ClearAttachmentsItem.Name = a.StringTable.Lookup.Invoke(305);
+            resources.ApplyResources(ClearAttachmentsItem, a.StringTable.Lookup.Invoke(305));
+            ClearAttachmentsItem.Click += new EventHandler(RefreshTreeItem_Click);
+            resources.ApplyResources(this, a.StringTable.Lookup.Invoke(306));
             AutoScaleMode = AutoScaleMode.Font;
-            a.ControlCollection.Add.Invoke(Controls, TreePanel);
-            a.ControlCollection.Add.Invoke(Controls, ButtonPanel);
-            a.ControlCollection.Add.Invoke(Controls, GroupTree);
+            Controls.Add(TreePanel);
+            Controls.Add(ButtonPanel);
+            Controls.Add(GroupTree);
             Name = a.StringTable.Lookup.Invoke(448);
             Load += new EventHandler(OutlookDropTabGroups_Load);
-            a.CheckEditWriter.ResumeLayout.Invoke(ButtonPanel, false);
-            a.TreeActions.EndInit.Invoke(GroupsBindingSource);
-            a.TreeActions.EndInit.Invoke(AttachmentGrid);
-            a.TreeActions.EndInit.Invoke(AttachmentView);
-            a.CheckEditWriter.ResumeLayout.Invoke(TreePanel, false);
-            a.TreeActions.EndInit.Invoke(GroupTree);
-            a.CheckEditWriter.ResumeLayout.Invoke(GroupContextMenu, false);
-            a.CheckEditWriter.ResumeLayout.Invoke(AttachmentContextMenu, false);
+            ButtonPanel.ResumeLayout(false);
+            ((ISupportInitialize)GroupsBindingSource).EndInit();
+            AttachmentGrid.EndInit();
+            AttachmentView.EndInit();
+            TreePanel.ResumeLayout(false);
+            GroupTree.EndInit();
+            GroupContextMenu.ResumeLayout(false);
+            AttachmentContextMenu.ResumeLayout(false);
             ResumeLayout(false);
         }
         #endregion
