@@ -986,8 +986,8 @@ namespace RENROZA.OutlookDrop.Controls
             Menu treeMenu = EntityInfoTree.ContextMenu;
             treeMenu.MenuItems.Add(PrimaryMenuItem);
             treeMenu.MenuItems.Add(SecondaryMenuItem);
-            // The tree fills the space left of the splitter, one pixel short. A splitter at Left
-            // 250 with height 600 gives a 249 x 600 tree.
+            // The tree is one pixel narrower than the splitter it overlays. A splitter 250 wide
+            // and 600 high gives a 249 x 600 tree.
             int width = Splitter.Width - 1;
             Size splitterSize = Splitter.Size;
             GroupTree.Size = new Size(width, splitterSize.Height);
@@ -1013,7 +1013,7 @@ namespace RENROZA.OutlookDrop.Controls
 
         #region Splitter_SplitterMoved
         /// <summary>
-        /// Keeps the sizing rule from AttachToHost (splitter Left minus one, splitter height) as
+        /// Keeps the sizing rule from AttachToHost (splitter width minus one, splitter height) as
         /// the splitter moves.
         /// </summary>
         private void Splitter_SplitterMoved(object sender, SplitterEventArgs e)
