@@ -238,74 +238,72 @@ namespace RENROZA.OutlookDrop.Outlook {
 		public object GetData(string format, bool autoConvert) {
 			switch (format) {
 				case "FileGroupDescriptor": {
-					IntPtr zero = IntPtr.Zero;
+					IntPtr hGlobal = IntPtr.Zero;
 					try {
 						MemoryStream memStream = (MemoryStream) this.UnderlyingData.GetData("FileGroupDescriptor", autoConvert);
-						byte[] array = new byte[(int) memStream.Length];
-						memStream.Read(array, 0, array.Length);
+						byte[] buffer = new byte[(int) memStream.Length];
+						memStream.Read(buffer, 0, buffer.Length);
 						memStream.Close();
 						// PtrToStructure needs an unmanaged pointer, so the bytes are copied into
 						// an HGLOBAL. The finally block frees it, and FreeHGlobal does nothing if
 						// the allocation never happened.
-						zero = Marshal.AllocHGlobal(array.Length);
-						Marshal.Copy(array, 0, zero, array.Length);
-						object obj5 = Marshal.PtrToStructure(zero, typeof(OutlookDataObject.NativeMethods.FileGroupDescriptor));
-						OutlookDataObject.NativeMethods.FileGroupDescriptor structure = (OutlookDataObject.NativeMethods.FileGroupDescriptor) obj5;
+						hGlobal = Marshal.AllocHGlobal(buffer.Length);
+						Marshal.Copy(buffer, 0, hGlobal, buffer.Length);
+						OutlookDataObject.NativeMethods.FileGroupDescriptor structure = (OutlookDataObject.NativeMethods.FileGroupDescriptor) Marshal.PtrToStructure(hGlobal, typeof(OutlookDataObject.NativeMethods.FileGroupDescriptor));
 						// A Count of zero yields an empty array, and the loop does not run.
-						string[] strArray = new string[structure.Count];
+						string[] fileNames = new string[structure.Count];
 						// The first descriptor starts right after the uint Count.
-						IntPtr ptr = ((IntPtr) (zero.ToInt64() + ((long) Marshal.SizeOf(typeof(uint)))));
-						for (int num = 0; num < structure.Count; num++) {
+						IntPtr ptr = ((IntPtr) (hGlobal.ToInt64() + Marshal.SizeOf(typeof(uint))));
+						for (int i = 0; i < structure.Count; i++) {
 							OutlookDataObject.NativeMethods.FileDescriptor fileDescriptor = (OutlookDataObject.NativeMethods.FileDescriptor) Marshal.PtrToStructure(ptr, typeof(OutlookDataObject.NativeMethods.FileDescriptor));
-							strArray[num] = fileDescriptor.FileName;
+							fileNames[i] = fileDescriptor.FileName;
 							// Each step advances by the marshalled size of one ANSI descriptor, so
 							// descriptor i sits at the start offset plus i times that size.
-							ptr = ((IntPtr) (ptr.ToInt64() + ((long) Marshal.SizeOf(fileDescriptor))));
+							ptr = ((IntPtr) (ptr.ToInt64() + Marshal.SizeOf(fileDescriptor)));
 						}
-						return strArray;
+						return fileNames;
 					}
 					finally {
-						Marshal.FreeHGlobal(zero);
+						Marshal.FreeHGlobal(hGlobal);
 					}
 				}
 				case "FileGroupDescriptorW": {
-					IntPtr zero2 = IntPtr.Zero;
+					IntPtr hGlobal = IntPtr.Zero;
 					try {
-						MemoryStream stream2 = (MemoryStream) this.UnderlyingData.GetData("FileGroupDescriptorW");
+						MemoryStream memStream = (MemoryStream) this.UnderlyingData.GetData("FileGroupDescriptorW");
 						// If no Unicode descriptor is present, the result is null rather than an
 						// exception.
-						if (stream2 == null) {
+						if (memStream == null) {
 							return null;
 						}
-						byte[] buffer2 = new byte[(int) stream2.Length];
-						stream2.Read(buffer2, 0, buffer2.Length);
-						stream2.Close();
-						zero2 = Marshal.AllocHGlobal(buffer2.Length);
-						Marshal.Copy(buffer2, 0, zero2, buffer2.Length);
-						object obj6 = Marshal.PtrToStructure(zero2, typeof(OutlookDataObject.NativeMethods.FileGroupDescriptorW));
-						OutlookDataObject.NativeMethods.FileGroupDescriptorW fileGroupDescriptorW = (OutlookDataObject.NativeMethods.FileGroupDescriptorW) obj6;
-						string[] strArray2 = new string[fileGroupDescriptorW.Count];
-						IntPtr ptr3 = ((IntPtr) (zero2.ToInt64() + ((long) Marshal.SizeOf(typeof(uint)))));
-						for (int num4 = 0; num4 < fileGroupDescriptorW.Count; num4++) {
-							OutlookDataObject.NativeMethods.FileDescriptorW fileDescriptorW = (OutlookDataObject.NativeMethods.FileDescriptorW) Marshal.PtrToStructure(ptr3, typeof(OutlookDataObject.NativeMethods.FileDescriptorW));
-							strArray2[num4] = fileDescriptorW.FileName;
-							ptr3 = ((IntPtr) (ptr3.ToInt64() + ((long) Marshal.SizeOf(fileDescriptorW))));
+						byte[] buffer = new byte[(int) memStream.Length];
+						memStream.Read(buffer, 0, buffer.Length);
+						memStream.Close();
+						hGlobal = Marshal.AllocHGlobal(buffer.Length);
+						Marshal.Copy(buffer, 0, hGlobal, buffer.Length);
+						OutlookDataObject.NativeMethods.FileGroupDescriptorW fileGroupDescriptorW = (OutlookDataObject.NativeMethods.FileGroupDescriptorW) Marshal.PtrToStructure(hGlobal, typeof(OutlookDataObject.NativeMethods.FileGroupDescriptorW));
+						string[] fileNames = new string[fileGroupDescriptorW.Count];
+						IntPtr ptr = ((IntPtr) (hGlobal.ToInt64() + Marshal.SizeOf(typeof(uint))));
+						for (int i = 0; i < fileGroupDescriptorW.Count; i++) {
+							OutlookDataObject.NativeMethods.FileDescriptorW fileDescriptorW = (OutlookDataObject.NativeMethods.FileDescriptorW) Marshal.PtrToStructure(ptr, typeof(OutlookDataObject.NativeMethods.FileDescriptorW));
+							fileNames[i] = fileDescriptorW.FileName;
+							ptr = ((IntPtr) (ptr.ToInt64() + Marshal.SizeOf(fileDescriptorW)));
 						}
-						return strArray2;
+						return fileNames;
 					}
 					finally {
-						Marshal.FreeHGlobal(zero2);
+						Marshal.FreeHGlobal(hGlobal);
 					}
 				}
 				case "FileContents": {
 					// The ANSI names serve only to learn how many files there are. Stream i
 					// belongs to descriptor i.
-					string[] strArray3 = (string[]) GetData("FileGroupDescriptor");
-					MemoryStream[] streamArray = new MemoryStream[strArray3.Length];
-					for (int num5 = 0; num5 < strArray3.Length; num5++) {
+					string[] fileNames = (string[]) GetData("FileGroupDescriptor");
+					MemoryStream[] streamArray = new MemoryStream[fileNames.Length];
+					for (int i = 0; i < fileNames.Length; i++) {
 						// "format" is "FileContents" here, so the int overload is called with the
 						// file's index.
-						streamArray[num5] = GetData(format, num5);
+						streamArray[i] = GetData(format, i);
 					}
 					return streamArray;
 				}
@@ -351,8 +349,7 @@ namespace RENROZA.OutlookDrop.Outlook {
 						stream.Stat(out stat, 0);
 						// cbSize is 64-bit and is cast to int, so the whole stream must fit in one
 						// byte array.
-						int bytesRead = (int) stat.cbSize;
-						byte[] streamBytes = new byte[bytesRead];
+						byte[] streamBytes = new byte[(int) stat.cbSize];
 						// The whole stream is read in one call. A null count pointer means the
 						// number of bytes read is not reported.
 						stream.Read(streamBytes, streamBytes.Length, IntPtr.Zero);
@@ -362,17 +359,12 @@ namespace RENROZA.OutlookDrop.Outlook {
 						Marshal.ReleaseComObject(stream);
 					}
 				case System.Runtime.InteropServices.ComTypes.TYMED.TYMED_HGLOBAL:
-					MethodInfo method = this.GetDataFromHGlobal;
-					IDataObject obj = this.InnerDataObject;
-					DataFormats.Format format_ = DataFormats.GetFormat(fmt.cfFormat);
-					string name = format_.Name;
-					
 					// The format name is rebuilt from the id, because GetNativeData takes a name
 					// and the raw HGLOBAL.
-					return (MemoryStream) method.Invoke(obj, new object[2] { name, medium.unionmember });
+					return (MemoryStream) this.GetDataFromHGlobal.Invoke(this.InnerDataObject, new object[2] { DataFormats.GetFormat(fmt.cfFormat).Name, medium.unionmember });
 				case System.Runtime.InteropServices.ComTypes.TYMED.TYMED_ISTORAGE:
 					OutlookDataObject.NativeMethods.IStorage storage = null;
-					OutlookDataObject.NativeMethods.IStorage storage2 = null;
+					OutlookDataObject.NativeMethods.IStorage memoryStorage = null;
 					OutlookDataObject.NativeMethods.ILockBytes lockBytes = null;
 					
 					try {
@@ -382,24 +374,23 @@ namespace RENROZA.OutlookDrop.Outlook {
 						// With deleteOnRelease set, the backing HGLOBAL is freed when lockBytes is
 						// released, so nothing is freed by hand.
 						lockBytes = NativeMethods.CreateILockBytesOnHGlobal(IntPtr.Zero, true);
-						storage2 = NativeMethods.StgCreateDocfileOnILockBytes(lockBytes, 0x1012, 0);
+						memoryStorage = NativeMethods.StgCreateDocfileOnILockBytes(lockBytes, 0x1012, 0);
 						// The whole storage, with no exclusions, is copied into the memory-backed
 						// docfile, so the complete compound file can be read as bytes.
-						storage.CopyTo(0, null, IntPtr.Zero, storage2);
+						storage.CopyTo(0, null, IntPtr.Zero, memoryStorage);
 						lockBytes.Flush();
 						// The commit must come before Stat and ReadAt. Otherwise lockBytes may not
 						// yet hold the full file.
-						storage2.Commit(0);
-						System.Runtime.InteropServices.ComTypes.STATSTG stat2 = default(System.Runtime.InteropServices.ComTypes.STATSTG);
-						lockBytes.Stat(out stat2, 1);
-						int bytesRead2 = (int) stat2.cbSize;
-						byte[] destination = new byte[bytesRead2];
+						memoryStorage.Commit(0);
+						System.Runtime.InteropServices.ComTypes.STATSTG storageStat = default(System.Runtime.InteropServices.ComTypes.STATSTG);
+						lockBytes.Stat(out storageStat, 1);
+						byte[] destination = new byte[(int) storageStat.cbSize];
 						lockBytes.ReadAt(0L, destination, destination.Length, null);
 						return new MemoryStream(destination);
 					}
 					finally {
-						// storage2 is released before lockBytes because it sits on top of it.
-						Marshal.ReleaseComObject(storage2);
+						// memoryStorage is released before lockBytes because it sits on top of it.
+						Marshal.ReleaseComObject(memoryStorage);
 						Marshal.ReleaseComObject(lockBytes);
 						Marshal.ReleaseComObject(storage);
 					}
