@@ -138,12 +138,11 @@ namespace RENROZA.OutlookDrop.Controls {
         }
         
         private void OnActivePanelChanged(string panelName) {
-            string text1 = panelName;
-            if ((text1 != null)) {
-                if ((((text1 == "Contacts") 
-                            || (text1 == "Contacts:Companies")) 
-                            || (text1 == "Contacts:Attendees")) 
-                            || (text1 == "Contacts:Opportunities")) {
+            if ((panelName != null)) {
+                if ((((panelName == "Contacts") 
+                            || (panelName == "Contacts:Companies")) 
+                            || (panelName == "Contacts:Attendees")) 
+                            || (panelName == "Contacts:Opportunities")) {
                     if (!this.isFirstVisible) {
                         this.LoadPreferences();
                     }
@@ -245,28 +244,28 @@ namespace RENROZA.OutlookDrop.Controls {
                     if ((this.outlookEntity != null)) {
                         this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.LoadAttachments. Active Contact acquired.", false);
                         if ((this.subEntityManager != null)) {
-                            CustomEntityFieldDescriptor inkey = null;
+                            CustomEntityFieldDescriptor fileNameField = null;
                             try {
-                                inkey = this.subEntityManager.GetCustomField("FileName", FieldNameType.Expression);
+                                fileNameField = this.subEntityManager.GetCustomField("FileName", FieldNameType.Expression);
                             }
                             catch (Exception exception) {
                                 this.pluginHelper.Logger.WriteLog(true, ("Debug * OutlookDropTabContacts.LoadAttachments. " + exception.Message), false);
                                 return;
                             }
-                            if ((inkey == null)) {
+                            if ((fileNameField == null)) {
                                 this.pluginHelper.Logger.WriteLog(true, "Debug * OutlookDropTabContacts.LoadAttachments. Wrong Custom Table definition.", false);
                                 return;
                             }
                             this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.LoadAttachments. Getting attachment list.", false);
                             SortCriteria[] sortCriteria = new SortCriteria[] {
-                                    new SortCriteria(inkey, ListSortDirection.Ascending)};
+                                    new SortCriteria(fileNameField, ListSortDirection.Ascending)};
                             CustomEntityList<ACT.CSE_CLASS> customentities = this.subEntityManager.GetSubEntities(this.outlookEntity, sortCriteria);
                             this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.LoadAttachments. Attachment list acquired.", false);
                             this.contactTable.Rows.Clear();
                             this.pluginHelper.Logger.WriteLog(false, ("Debug >> OutlookDropTabContacts.LoadAttachments. Attachments count = " + customentities.Count.ToString()), false);
-                            int num1 = (customentities.Count - 1);
+                            int lastIndex = (customentities.Count - 1);
                             int num = 0;
-                            while ((num <= num1)) {
+                            while ((num <= lastIndex)) {
                                 DataRow newRow = this.contactTable.NewRow();
                                 newRow["Ordinal"] = customentities[num].ID;
                                 newRow["Name"] = customentities[num].ToString();
@@ -320,9 +319,9 @@ namespace RENROZA.OutlookDrop.Controls {
                     this.pluginHelper.Logger.WriteLog(true, "Debug * OutlookDropTabContacts.LoadAttachments. ACT Application object reference is null.", false);
                 }
             }
-            catch (Exception exception2) {
+            catch (Exception exception) {
                 if (OutlookDropTabContacts.ClassTraceSwitch.TraceError) {
-                    System.Diagnostics.Trace.WriteLineIf(OutlookDropTabContacts.ClassTraceSwitch.TraceError, ("Debug * OutlookDropTabContacts.LoadAttachments. " + exception2.ToString()), OutlookDropTabContacts.ClassTraceSwitch.DisplayName);
+                    System.Diagnostics.Trace.WriteLineIf(OutlookDropTabContacts.ClassTraceSwitch.TraceError, ("Debug * OutlookDropTabContacts.LoadAttachments. " + exception.ToString()), OutlookDropTabContacts.ClassTraceSwitch.DisplayName);
                 }
             }
         }
@@ -368,12 +367,12 @@ namespace RENROZA.OutlookDrop.Controls {
                 Guid[] guidArray = new Guid[] {
                         new Guid(this.contactGridView.GetRowCellValue(this.contactGridView.FocusedRowHandle, "Ordinal").ToString())};
                 CustomEntityList<ACT.CSE_CLASS> customEntityList = this.subEntityManager.GetCustomEntities(null, guidArray);
-                string text = Parser.GetStringValue(customEntityList[0].Fields["AttachmentSpecKey", FieldNameType.Expression], "");
-                if ((text == "")) {
+                string filePath = Parser.GetStringValue(customEntityList[0].Fields["AttachmentSpecKey", FieldNameType.Expression], "");
+                if ((filePath == "")) {
                     MessageBox.Show("Attachment not saved to a file yet. Please wait a few seconds and try again.", RENROZA.OutlookDrop.Common.AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return;
                 }
-                Process.Start(text);
+                Process.Start(filePath);
             }
             catch (Exception exception) {
                 if (OutlookDropTabContacts.ClassTraceSwitch.TraceError) {
@@ -384,17 +383,17 @@ namespace RENROZA.OutlookDrop.Controls {
         
         private void OnDeleteButtonClick(object sender, EventArgs e) {
             try {
-                object obj1 = this.contactGridView.GetRowCellValue(this.contactGridView.FocusedRowHandle, "Ordinal");
-                if ((obj1 == null)) {
+                object ordinal = this.contactGridView.GetRowCellValue(this.contactGridView.FocusedRowHandle, "Ordinal");
+                if ((ordinal == null)) {
                     return;
                 }
                 Guid[] guidArray = new Guid[] {
-                        new Guid(obj1.ToString())};
+                        new Guid(ordinal.ToString())};
                 CustomEntityList<ACT.CSE_CLASS> customEntityList = this.subEntityManager.GetCustomEntities(null, guidArray);
-                string text1 = Parser.GetStringValue(customEntityList[0].Edited, "File Data");
-                string text = Parser.GetStringValue(customEntityList[0].Fields["FileName", FieldNameType.Expression], "File Name");
-                string text2 = string.Format("Deleting this attachment will also cause the {0} record to be updated.{1}{1}Are you sure you want to delete the attachment?", "contact", Environment.NewLine);
-                if ((MessageBox.Show((text + " (" + text1 + ")" + Environment.NewLine + text2), RENROZA.OutlookDrop.Common.AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)) {
+                string editedDate = Parser.GetStringValue(customEntityList[0].Edited, "File Data");
+                string fileName = Parser.GetStringValue(customEntityList[0].Fields["FileName", FieldNameType.Expression], "File Name");
+                string question = string.Format("Deleting this attachment will also cause the {0} record to be updated.{1}{1}Are you sure you want to delete the attachment?", "contact", Environment.NewLine);
+                if ((MessageBox.Show((fileName + " (" + editedDate + ")" + Environment.NewLine + question), RENROZA.OutlookDrop.Common.AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)) {
                     this.subEntityManager.Delete(customEntityList[0]);
                     this.LoadAttachments("btn_DropDel");
                 }
@@ -418,31 +417,31 @@ namespace RENROZA.OutlookDrop.Controls {
             this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. Getting data from ExtDataObject.", false);
             OutlookDataObject outlookDataObject = new OutlookDataObject(data);
             this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. FileName was acquired.", false);
-            string[] strArray = ((string[])(outlookDataObject.GetData("FileGroupDescriptorW")));
-            this.pluginHelper.Logger.WriteLog(false, ("Debug >> OutlookDropTabContacts.AcceptDroppedFiles. fileName count = " + ((strArray != null) ? strArray.Length.ToString() : "0")), false);
-            if ((strArray != null)) {
+            string[] fileNames = ((string[])(outlookDataObject.GetData("FileGroupDescriptorW")));
+            this.pluginHelper.Logger.WriteLog(false, ("Debug >> OutlookDropTabContacts.AcceptDroppedFiles. fileName count = " + ((fileNames != null) ? fileNames.Length.ToString() : "0")), false);
+            if ((fileNames != null)) {
                 this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. Getting Byte Arrays.", false);
-                MemoryStream[] memoryStreamArray = ((MemoryStream[])(outlookDataObject.GetData("FileContents")));
-                int num = 0;
-                while ((num < strArray.Length)) {
-                    string item = strArray[num];
-                    MemoryStream user = memoryStreamArray[num];
-                    string text = RENROZA.OutlookDrop.Common.Utils.Parser.GetFreeFilePath(System.IO.Path.GetFileName(item), name => System.IO.Path.Combine(this.attachmentFolderPath, name));
-                    this.pluginHelper.Logger.WriteLog(false, ("Debug >> OutlookDropTabContacts.AcceptDroppedFiles. filePathName = " + text), false);
-                    using (FileStream fileStream = File.Create(text)) {
+                MemoryStream[] fileContents = ((MemoryStream[])(outlookDataObject.GetData("FileContents")));
+                int index = 0;
+                while ((index < fileNames.Length)) {
+                    string fileName = fileNames[index];
+                    MemoryStream contents = fileContents[index];
+                    string filePath = RENROZA.OutlookDrop.Common.Utils.Parser.GetFreeFilePath(System.IO.Path.GetFileName(fileName), name => System.IO.Path.Combine(this.attachmentFolderPath, name));
+                    this.pluginHelper.Logger.WriteLog(false, ("Debug >> OutlookDropTabContacts.AcceptDroppedFiles. filePathName = " + filePath), false);
+                    using (FileStream fileStream = File.Create(filePath)) {
                         this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. Writing data in file.", false);
-                        user.WriteTo(fileStream);
+                        contents.WriteTo(fileStream);
                         this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. Closing file.", false);
                         fileStream.Close();
                     }
                     if ((contact != null)) {
                         this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. Adding attachment.", false);
-                        this.AddAttachment(text, contact);
+                        this.AddAttachment(filePath, contact);
                     }
                     else {
                         this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. No attachment.", false);
                     }
-                    num = (num + 1);
+                    index = (index + 1);
                 }
                 this.LoadAttachments("btn_DropAccept");
                 this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.AcceptDroppedFiles. Showing page.", false);
@@ -480,9 +479,9 @@ namespace RENROZA.OutlookDrop.Controls {
         
         private string RequestNotes() {
             this.pluginHelper.Logger.WriteLog(false, "Debug >> OutlookDropTabContacts.RequestedNotes. Requesting NOTE for attachment.", false);
-            InputDialog inaFrm = new InputDialog();
-            inaFrm.ShowDialog();
-            return inaFrm.EnteredText;
+            InputDialog inputDialog = new InputDialog();
+            inputDialog.ShowDialog();
+            return inputDialog.EnteredText;
         }
         
         private void OnPrefsButtonClick(object sender, EventArgs e) {
