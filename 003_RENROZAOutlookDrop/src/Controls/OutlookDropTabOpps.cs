@@ -87,7 +87,7 @@ namespace RENROZA.OutlookDrop.Controls
             // developer-login handler later detaches anything.
             this.HostApplication.AfterLogIn += new System.EventHandler(this.HostApplication_AfterLogIn);
             this.HostApplication.AfterLogOut += new System.EventHandler(this.HostApplication_AfterLogOut);
-            this.VisibleChanged += new System.EventHandler(this.OutlookDropTabLook_VisibleChanged);
+            this.VisibleChanged += new System.EventHandler(this.OutlookDropTabOpps_VisibleChanged);
             this.HostApplication.AfterDeveloperLogin += new System.EventHandler(this.HostApplication_AfterDeveloperLogin);
 
             // Importing a layout refreshes the grid only when it is the default layout. Resetting
@@ -136,9 +136,9 @@ namespace RENROZA.OutlookDrop.Controls
             return true;
         }
 
-        private void HostApplication_ActivePanelChange(string res)
+        private void HostApplication_ActivePanelChange(string panelName)
         {
-            switch (res)
+            switch (panelName)
             {
                 case "OLDefaultLayouts":
                     // During the initial load, preferences were already read in the constructor,
@@ -255,10 +255,10 @@ namespace RENROZA.OutlookDrop.Controls
             // so the tab stops reloading when it is shown. Each is removed once.
             this.HostApplication.AfterDeveloperLogin -= new System.EventHandler(this.HostApplication_AfterDeveloperLogin);
 
-            this.VisibleChanged -= new System.EventHandler(this.OutlookDropTabLook_VisibleChanged);
+            this.VisibleChanged -= new System.EventHandler(this.OutlookDropTabOpps_VisibleChanged);
         }
 
-        private void OutlookDropTabLook_VisibleChanged(object sender, EventArgs e)
+        private void OutlookDropTabOpps_VisibleChanged(object sender, EventArgs e)
         {
             if (this.Visible)
             {
@@ -427,10 +427,10 @@ namespace RENROZA.OutlookDrop.Controls
                 Guid[] guids = new Guid[] { new Guid(this.FilesGridView.GetFocusedRowCellValue("OPP_ID").ToString()) };
                 CustomEntityList<CSE_CLASS> oList = this.EntityManager.GetCustomEntities(null, guids);
 
-                string str = RENROZA.OutlookDrop.Common.Utils.Parser.GetStringValue(oList[0].Fields["OD_T_ATTACH", FieldNameType.ObjectEngine], "");
+                string filePath = RENROZA.OutlookDrop.Common.Utils.Parser.GetStringValue(oList[0].Fields["OD_T_ATTACH", FieldNameType.ObjectEngine], "");
 
                 // An empty attachment path stops the open with a message, and nothing is started.
-                if (str == "")
+                if (filePath == "")
                 {
                     MessageBox.Show("This is supposed to be an Opportunity record, but couldn't get Account Code.", RENROZA.OutlookDrop.Common.AppInfo.AppnameShort, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
                     return;
@@ -438,7 +438,7 @@ namespace RENROZA.OutlookDrop.Controls
 
                 // Opens the stored path with whatever program Windows associates with its
                 // extension.
-                Process.Start(str);
+                Process.Start(filePath);
             }
             catch (System.Exception ex)
             {
@@ -464,7 +464,7 @@ namespace RENROZA.OutlookDrop.Controls
                 CustomEntityList<CSE_CLASS> oList = this.EntityManager.GetCustomEntities(null, guids);
 
                 // The entity's Created value is used as the display text in the confirmation.
-                string actualFile = RENROZA.OutlookDrop.Common.Utils.Parser.GetStringValue((object)oList[0].Created, "");
+                string actualFile = RENROZA.OutlookDrop.Common.Utils.Parser.GetStringValue(oList[0].Created, "");
                 string actualMessage = RENROZA.OutlookDrop.Common.Utils.Parser.GetStringValue(oList[0].Fields["OD_T_TO", FieldNameType.ObjectEngine], "Untitled Email");
                 string message = string.Format("{0} <{1}>?", actualFile, actualMessage);
 
@@ -499,26 +499,26 @@ namespace RENROZA.OutlookDrop.Controls
         private void InsertAttachmentFromOutlook(IDataObject pDataObject, Opportunity currentOpportunity)
         {
             RENROZA.OutlookDrop.Outlook.OutlookDataObject dataObject = new RENROZA.OutlookDrop.Outlook.OutlookDataObject(pDataObject);
-            string[] pSubjects = (string[])dataObject.GetData("FileGroupDescriptorW");
-            if (pSubjects != null)
+            string[] fileNames = (string[])dataObject.GetData("FileGroupDescriptorW");
+            if (fileNames != null)
             {
-                MemoryStream[] pODInternet = (MemoryStream[])dataObject.GetData("FileContents");
-                for (int i = 0; i < pSubjects.Length; i++)
+                MemoryStream[] fileContents = (MemoryStream[])dataObject.GetData("FileContents");
+                for (int i = 0; i < fileNames.Length; i++)
                 {
-                    string pSubject = pSubjects[i];
+                    string fileName = fileNames[i];
                     // The FileContents streams are read by the same index as the
                     // FileGroupDescriptorW names, so the two arrays must be in the same order and
                     // of at least equal length.
-                    MemoryStream pODIinter = pODInternet[i];
+                    MemoryStream contents = fileContents[i];
                     // Only the file-name part of the dropped item's name is kept, so any folder
                     // part in it cannot place the file outside SavePath. A name already taken in
                     // the shared folder gets a number, e.g. "mail (1).msg", so no earlier file is
                     // overwritten.
-                    string strFilePath = Parser.GetFreeFilePath(Path.GetFileName(pSubject), name => Path.Combine(this.SavePath, name));
+                    string strFilePath = Parser.GetFreeFilePath(Path.GetFileName(fileName), name => Path.Combine(this.SavePath, name));
 
                     using (FileStream fstream = File.Create(strFilePath))
                     {
-                        pODIinter.WriteTo(fstream);
+                        contents.WriteTo(fstream);
                         fstream.Close();
                     }
 
