@@ -63,10 +63,10 @@ namespace RENROZA.OutlookDrop.ACT
             String regValue = Registry.GetRegistry(_regKey, AppInfo.AppnameShort);
             // A missing or unparsable value counts as false, so setup is offered until the Ignore
             // choice has been stored.
-            bool rebuiltTable = Parser.GetBoolValue(regValue, false);
+            bool setupIgnored = Parser.GetBoolValue(regValue, false);
 
             // Skip if the user chose to ignore the setup before
-            if (rebuiltTable)
+            if (setupIgnored)
                 return entityData;
             
             // see if the RENROZA entity exists
@@ -161,9 +161,9 @@ namespace RENROZA.OutlookDrop.ACT
         {
 
             //Create a wait form
-            MarqueeForm eye = new MarqueeForm("Please wait whilst \r\n database changes occur...");
-            eye.Show();
-            eye.StartMarquee();
+            MarqueeForm marquee = new MarqueeForm("Please wait whilst \r\n database changes occur...");
+            marquee.Show();
+            marquee.StartMarquee();
             // Lets the marquee paint before the blocking lock and schema calls.
             Application.DoEvents();
 
@@ -179,9 +179,9 @@ namespace RENROZA.OutlookDrop.ACT
                 Application.DoEvents();
             }
 
-            eye.StopMarquee();
-            eye.Close();
-            eye.Dispose();
+            marquee.StopMarquee();
+            marquee.Close();
+            marquee.Dispose();
 
 
             //Create progress bar - to hook up with the number of columns etc.
@@ -295,13 +295,12 @@ namespace RENROZA.OutlookDrop.ACT
             
 
             //Add the SIZE to the string and the Datatype to the Decimal
-            string _fieldGUIProp2 = _fieldGUIProp;
             // A value in the form "precision/scale", such as "10/2", gives
             // DecimalPrecisionAttribute(10, 2). int.Parse throws FormatException on a non-numeric
             // part, and values such as "Hidden" or "Common" add no property.
-            if (_fieldGUIProp2.Contains("/"))
+            if (_fieldGUIProp.Contains("/"))
             {
-                string[] _precSize = _fieldGUIProp2.Split(new string[] { "/" }, StringSplitOptions.None);
+                string[] _precSize = _fieldGUIProp.Split(new string[] { "/" }, StringSplitOptions.None);
                 Field.Properties.AddProperty(FieldProperty.DecimalPrecision, new DecimalPrecisionAttribute(int.Parse(_precSize[0]), int.Parse(_precSize[1])));
             }
 
@@ -370,11 +369,10 @@ namespace RENROZA.OutlookDrop.ACT
             // Example: with a key of C:\X and a short name of Y, fullDir is C:\X\Y.
             String fullDir = _regKey + System.IO.Path.DirectorySeparatorChar + AppInfo.AppnameShort;
 
-            ErrorData d = new ErrorData();
-            d.ErrorMsg = "";
-            d.ErrorString = "";
-            d.isError = false;
-            ErrorData _err = d;
+            ErrorData _err = new ErrorData();
+            _err.ErrorMsg = "";
+            _err.ErrorString = "";
+            _err.isError = false;
 
             // sub is appended with no separator, so with the example above the folder checked is
             // C:\X\YAppDataPath.
