@@ -54,15 +54,15 @@ namespace RENROZA.OutlookDrop.SQL {
 				catch (SqlException exception) {
 					return exception.Message;
 				}
-				catch (Exception exception2) {
-					return exception2.Message;
+				catch (Exception exception) {
+					return exception.Message;
 				}
 			}
 			try {
 				sqlCommand.ExecuteNonQuery();
 			}
-			catch (Exception exception3) {
-				return exception3.Message;
+			catch (Exception exception) {
+				return exception.Message;
 			}
 			return "";
 		}

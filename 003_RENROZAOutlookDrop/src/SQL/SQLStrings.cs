@@ -4,28 +4,28 @@ namespace RENROZA.OutlookDrop.SQL {
 
 	public class SQLStrings {
 		
-		internal static string SqlTextOne;		// = null
+		internal static string GetBlacklistedUserNameSql;
 		
-		internal static string SqlTextTwo;		// = null
+		internal static string GetPrefixSql;
 		
-		internal static string SqlTextThree;		// = null
+		internal static string GetModifierSql;
 		
-		internal static string SqlTextFour;		// = null
+		internal static string GetEntityImportanceSql;
 		
-		internal static string SqlTextFive;		// = null
+		internal static string GetEntitySubProfileHistorySql;
 		
-		internal static string SqlTextSix;		// = null
+		internal static string AddContactToSharedAddressBookSql;
 		
 		/// <summary>
 		/// Each text calls a stored procedure with no parameters, and is run as is.
 		/// </summary>
 		static SQLStrings() {
-			SqlTextFour = "EXEC dbo.spOLDropGetEntityImportance";
-			SqlTextFive = "EXEC dbo.spOLDropGetEntitySubProfileHistory";
-			SqlTextSix = "EXEC dbo.spOLDropAddContactToSharedAddressBook";
-			SqlTextOne = "EXEC dbo.spOLDropGetBlacklistedUserName";
-			SqlTextTwo = "EXEC dbo.spOLDropGetPrefix";
-			SqlTextThree = "EXEC dbo.spOLDropGetModifier";
+			GetEntityImportanceSql = "EXEC dbo.spOLDropGetEntityImportance";
+			GetEntitySubProfileHistorySql = "EXEC dbo.spOLDropGetEntitySubProfileHistory";
+			AddContactToSharedAddressBookSql = "EXEC dbo.spOLDropAddContactToSharedAddressBook";
+			GetBlacklistedUserNameSql = "EXEC dbo.spOLDropGetBlacklistedUserName";
+			GetPrefixSql = "EXEC dbo.spOLDropGetPrefix";
+			GetModifierSql = "EXEC dbo.spOLDropGetModifier";
 		}
 	}
 }
