@@ -200,9 +200,8 @@ namespace RENROZA.OutlookDrop.Forms
         /// </summary>
         private void AppendText(string s)
         {
-            Control _c = DropTextBox;
             // Each entry is followed by the separator string, so entries never run together.
-            _c.Text = _c.Text + s + ResourceStrings.Get(426);
+            DropTextBox.Text = DropTextBox.Text + s + ResourceStrings.Get(426);
         }
         #endregion
 

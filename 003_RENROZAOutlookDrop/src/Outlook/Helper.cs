@@ -48,8 +48,7 @@ namespace RENROZA.OutlookDrop.Outlook
         /// <returns></returns>
         private static FieldDefault MAPIDefaultFields(string FieldName, object DefaultValue)
         {
-            FieldDefault FieldAndValues = new FieldDefault(FieldName, DefaultValue);
-            return FieldAndValues;
+            return new FieldDefault(FieldName, DefaultValue);
         }
         #endregion
     }
