@@ -70,7 +70,7 @@ namespace RENROZA.OutlookDrop.Controls
         internal DataTable ContactTable;
         internal bool TreeHasFocus;
         /// <summary>
-        /// Stays true until the Load handler has run, so FolderTreeSelect ignores panel changes
+        /// Stays true until the Load handler has run, so OnActivePanelChanged ignores panel changes
         /// that arrive before the tree has been placed.
         /// </summary>
         internal bool Initializing = true;
@@ -164,11 +164,11 @@ namespace RENROZA.OutlookDrop.Controls
             this.app.BeforeLogoff += new EventHandler(OwnerDeactiveChange);
             this.app.AfterLogon += new EventHandler(PluginPostLoad);
             this.app.State.CompanyList.DataListChanged += new DataListChangeEventHandler(CompanyListDataListChanged);
-            this.VisibleChanged += new EventHandler(OutlookDropTabLibrary_VisibleChanged);
+            this.VisibleChanged += new EventHandler(OutlookDropTabCompanies_VisibleChanged);
             this.app.AfterLogoff += new EventHandler(ApplicationLogoff);
             this.app.State.LayoutChange += new Act.UI.ActApplicationState.LayoutChangeHandler(State_LayoutChange);
             this.app.State.LayoutModified += new Act.UI.ActApplicationState.LayoutChangeHandler(State_LayoutModified);
-            this.app.ActivePanelChanged += new Act.UI.ProxyClasses.ActivePanelChange(FolderTreeSelect);
+            this.app.ActivePanelChanged += new Act.UI.ProxyClasses.ActivePanelChange(OnActivePanelChanged);
 
             // Update preferences.
             UpdatePreferences();
@@ -176,7 +176,7 @@ namespace RENROZA.OutlookDrop.Controls
             CreateTables();
 
             // Make sure Drag and Drop will work.
-            OutlookReady = Outlook2k7();
+            OutlookReady = InitializeOutlook();
         }
 
         protected override void Dispose(bool disposing)
@@ -248,7 +248,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// Returns true only when the install path is in the registry, the target file exists there
         /// and the reader opens it. Any other result leaves drag and drop from Outlook unavailable.
         /// </summary>
-        private bool Outlook2k7()
+        private bool InitializeOutlook()
         {
             OutlookPath = Registry.GetRegistryHKLM(ResourceStrings.Get(90), ResourceStrings.Get(61), "");
 
@@ -308,9 +308,9 @@ namespace RENROZA.OutlookDrop.Controls
         /// Reacts to only one panel name, and only after Load, because the tree does not exist in
         /// the parent before then.
         /// </summary>
-        void FolderTreeSelect(string c)
+        void OnActivePanelChanged(string panelName)
         {
-            if (c == ResourceStrings.Get(97))
+            if (panelName == ResourceStrings.Get(97))
             {
                 if (!Initializing)
                 {
@@ -536,10 +536,10 @@ namespace RENROZA.OutlookDrop.Controls
 
             app.CurrentCompanyChanged -= new EventHandler(OwnerActiveChange);
             app.AfterLogoff -= new EventHandler(ApplicationLogoff);
-            this.VisibleChanged -= new EventHandler(OutlookDropTabLibrary_VisibleChanged);
+            this.VisibleChanged -= new EventHandler(OutlookDropTabCompanies_VisibleChanged);
         }
 
-        void OutlookDropTabLibrary_VisibleChanged(object sender, System.EventArgs e)
+        void OutlookDropTabCompanies_VisibleChanged(object sender, System.EventArgs e)
         {
             if (this.Visible)
             {

@@ -55,11 +55,11 @@ namespace RENROZA.OutlookDrop.Controls {
         
         internal bool isFirstVisible;
         
-        internal string outlookFolderPath;
+        internal string outlookPath;
         
         internal bool isOutlookReady;
         
-        internal Outlook.MessageReader outlookFolder;
+        internal Outlook.MessageReader outlookSession;
         
         internal Prefs preferences;
         
@@ -119,16 +119,16 @@ namespace RENROZA.OutlookDrop.Controls {
         }
         
         private bool InitializeOutlook() {
-            this.outlookFolderPath = Registry.GetRegistryHKLM("SOFTWARE\\Northwind Software\\OutlookDrop2011 for ACT!\\Paths", "ExePath", "");
-            if ((this.outlookFolderPath == "")) {
+            this.outlookPath = Registry.GetRegistryHKLM("SOFTWARE\\Northwind Software\\OutlookDrop2011 for ACT!\\Paths", "ExePath", "");
+            if ((this.outlookPath == "")) {
                 return false;
             }
-            this.outlookFolderPath = System.IO.Path.Combine(this.outlookFolderPath, "redemption.dll");
-            if (!File.Exists(this.outlookFolderPath)) {
+            this.outlookPath = System.IO.Path.Combine(this.outlookPath, "redemption.dll");
+            if (!File.Exists(this.outlookPath)) {
                 return false;
             }
             try {
-                this.outlookFolder = new Outlook.MessageReader(this.outlookFolderPath);
+                this.outlookSession = new Outlook.MessageReader(this.outlookPath);
             }
             catch (Exception) {
                 MessageBox.Show("Unable to create Redemption object in OutlookDrop. This may not work.", RENROZA.OutlookDrop.Common.AppInfo.AppnameShort, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);

@@ -111,7 +111,7 @@ namespace RENROZA.OutlookDrop.Controls
 			pluginHelper = actPluginhelper;
 
 			// Clearing the state attaches current-group handlers. Setting the state detaches them.
-			// A panel change reloads the tree through actApplication__ApplicationStateSet.
+			// A panel change reloads the tree through OnActivePanelChanged.
 			application.ApplicationStateCleared += new System.EventHandler(this.actApplication__ApplicationStateCleared);
 			application.ApplicationStateSet += new System.EventHandler(this.OutlookDropTabGroups__LeaveAllTabs);
 			application.ExtensionLoaded += new System.EventHandler(this.ActApplication__ExtensionLoaded);
@@ -121,7 +121,7 @@ namespace RENROZA.OutlookDrop.Controls
 			application.ExtensionUnloaded += new System.EventHandler(OutlookDropTabGroups_ExtensionUnloaded);
 			application.ApplicationState.LayoutLoading += new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutLoading);
 			application.ApplicationState.LayoutSaving += new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutSaving);
-			application.ActivePanelChanged += new ActivePanelChange(this.actApplication__ApplicationStateSet);
+			application.ActivePanelChanged += new ActivePanelChange(this.OnActivePanelChanged);
 			// Preferences and the data folder are set up before the license check, which alone
 			// decides outlookAvailable.
 			SetPreferences();
@@ -228,9 +228,9 @@ namespace RENROZA.OutlookDrop.Controls
 		/// Ignored until Load has run. It reacts only to the one state name that addRemoveContacts
 		/// also sets.
 		/// </summary>
-		private void actApplication__ApplicationStateSet(string c)
+		private void OnActivePanelChanged(string panelName)
 		{
-			if (c == ResourceStrings.GetString(98))
+			if (panelName == ResourceStrings.GetString(98))
 			{
 				if (!isInitializing)
 				{
@@ -426,7 +426,7 @@ namespace RENROZA.OutlookDrop.Controls
 			application.ExtensionUnloaded -= new System.EventHandler(OutlookDropTabGroups_ExtensionUnloaded);
 			application.ApplicationState.LayoutLoading -= new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutLoading);
 			application.ApplicationState.LayoutSaving -= new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutSaving);
-			application.ActivePanelChanged -= new ActivePanelChange(this.actApplication__ApplicationStateSet);
+			application.ActivePanelChanged -= new ActivePanelChange(this.OnActivePanelChanged);
 			VisibleChanged -= new System.EventHandler(OutlookDropTabGroups__VisibleChanged);
 		}
 
@@ -1104,7 +1104,7 @@ namespace RENROZA.OutlookDrop.Controls
 			{
 				currentGroup.AddContacts(dlg.SelectedContacts);
 				currentGroup.Update();
-				// Uses the state name that actApplication__ApplicationStateSet reacts to, so
+				// Uses the state name that OnActivePanelChanged reacts to, so
 				// preferences and the tree reload after contacts change.
 				application.SetApplicationState(ResourceStrings.GetString(98));
 			}
