@@ -162,7 +162,7 @@ namespace RENROZA.OutlookDrop.Controls
 
 		private void currentGroup__AccessChanged()
 		{
-			RebuildOutLookAlready();
+			RebuildGroupTree();
 		}
 
 		/// <summary>
@@ -174,7 +174,7 @@ namespace RENROZA.OutlookDrop.Controls
 			if (currentGroupKey == application.ApplicationState.CurrentGroup.Name)
 				return;
 			currentGroupKey = application.ApplicationState.CurrentGroup.Name;
-			RebuildOutLookAlready();
+			RebuildGroupTree();
 		}
 
 		void SetPreferences()
@@ -235,7 +235,7 @@ namespace RENROZA.OutlookDrop.Controls
 				if (!isInitializing)
 				{
 					SetPreferences();
-					RebuildOutLookAlready();
+					RebuildGroupTree();
 				}
 			}
 		}
@@ -251,7 +251,7 @@ namespace RENROZA.OutlookDrop.Controls
 		{
 			selectedGroup = (Group)e.Item;
 			groupList = application.ApplicationState.GroupList;
-			RebuildOutLookAlready();
+			RebuildGroupTree();
 		}
 
 		/// <summary>
@@ -272,7 +272,7 @@ namespace RENROZA.OutlookDrop.Controls
 		{
 			groupList = application.ApplicationState.GroupList;
 			editedGroup.UpdateChanged -= new MutableEntity.UpdatedEventHandler(this.editedGroup_UpdateChanged);
-			RebuildOutLookAlready();
+			RebuildGroupTree();
 			TreeListNode node = groupTree.FindNodeByKeyID(editedGroup.ID);
 			if (node != null)
 			{
@@ -352,7 +352,7 @@ namespace RENROZA.OutlookDrop.Controls
 		/// at top level, under the summary row. The tree is keyed by group ID, so FindNodeByKeyID
 		/// finds a group's node.
 		/// </summary>
-		private void RebuildOutLookAlready()
+		private void RebuildGroupTree()
 		{
 			ResetGroupsTable();
 			foreach (Group group in application.ApplicationState.Groups)
@@ -953,7 +953,7 @@ namespace RENROZA.OutlookDrop.Controls
 				try
 				{
 					application.ActFramework.Groups.DeleteGroup(currentGroup);
-					RebuildOutLookAlready();
+					RebuildGroupTree();
 				}
 				catch (Exception exception)
 				{
@@ -1049,7 +1049,7 @@ namespace RENROZA.OutlookDrop.Controls
 					}
 
 					currentGroup.Update();
-					RebuildOutLookAlready();
+					RebuildGroupTree();
 				}
 			}
 		}
@@ -1147,7 +1147,7 @@ namespace RENROZA.OutlookDrop.Controls
 				if (DialogResult.Cancel == selectionDialog.ShowDialog()) return;
 			}
 			SetPreferences();
-			RebuildOutLookAlready();
+			RebuildGroupTree();
 		}
 
 		protected override void Dispose(bool disposing)
