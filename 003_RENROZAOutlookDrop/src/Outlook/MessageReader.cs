@@ -34,19 +34,19 @@ namespace RENROZA.OutlookDrop.Outlook
         /// <returns>Returns the sent time, subject, sender and body of the message.</returns>
         internal MessageInfo ReadMessage(string itemEntryID)
         {         
-            MessageInfo e = new MessageInfo();
+            MessageInfo info = new MessageInfo();
 
             // The item is looked up by its entry ID; an invalid ID fails here.
-            MessageItem prop = mapiUtils.GetItemFromID(itemEntryID, false);
+            MessageItem item = mapiUtils.GetItemFromID(itemEntryID, false);
 
-            e.ReceivedTime = prop.SentOn;
+            info.ReceivedTime = item.SentOn;
             // If Subject is null, the ToString call throws.
-            e.Subject = prop.Subject.ToString();
-            e.SenderName = prop.SenderName;
-            e.SenderAddress = prop.SenderEmailAddress;
-            e.Body = prop.Body;
+            info.Subject = item.Subject.ToString();
+            info.SenderName = item.SenderName;
+            info.SenderAddress = item.SenderEmailAddress;
+            info.Body = item.Body;
 
-            return e;
+            return info;
         }
         #endregion
     }
