@@ -196,11 +196,10 @@ namespace RENROZA.OutlookDrop.Common.Utils
             }
 
 
-            string s2 = Parser.GetStringValue(c.Tag, null);
-            string s1 = s2;
+            string tag = Parser.GetStringValue(c.Tag, null);
             // Only controls tagged CHECKEDIT yield a value, "True" or "False"; the cast relies on
             // the tag matching the control type.
-            if (s2 != null && s1 == AppConstants.CHECKEDIT)
+            if (tag != null && tag == AppConstants.CHECKEDIT)
             {
                 return ((CheckEdit)c).Checked.ToString();
             }
