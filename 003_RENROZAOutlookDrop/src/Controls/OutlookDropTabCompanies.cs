@@ -742,21 +742,21 @@ namespace RENROZA.OutlookDrop.Controls
         {
             try
             {
-                object CompanyId = GridView.GetFocusedRowCellValue(ResourceStrings.Get(102));
+                object entityId = GridView.GetFocusedRowCellValue(ResourceStrings.Get(102));
 
-                if (CompanyId == null)
+                if (entityId == null)
                 {
                     return;
                 }
 
-                Guid[] cseIds = new Guid[] { new Guid(CompanyId.ToString()) };
+                Guid[] cseIds = new Guid[] { new Guid(entityId.ToString()) };
                 CustomEntityList<CSE_CLASS> ecl = CustomEntityManager.GetList(null, cseIds);
 
                 // The first value is taken from the Created field, which is what the confirmation
                 // message shows for it.
-                string strCompanyName = Parser.GetStringValue((object)ecl[0].Created, ResourceStrings.Get(124));
+                string createdText = Parser.GetStringValue(ecl[0].Created, ResourceStrings.Get(124));
                 string strDivisionName = Parser.GetStringValue(ecl[0].Fields[ResourceStrings.Get(28), FieldNameType.Alias], ResourceStrings.Get(125));
-                string message = String.Format(ResourceStrings.Get(126), strCompanyName, strDivisionName);
+                string message = String.Format(ResourceStrings.Get(126), createdText, strDivisionName);
 
                 DialogResult dr = MessageBox.Show(ResourceStrings.Get(127) + message,
                                     AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
@@ -1024,13 +1024,13 @@ namespace RENROZA.OutlookDrop.Controls
                 return null;
             }
 
-            CompanyNodeData nifo = new CompanyNodeData();
-            nifo.Title = Parser.GetStringValue(node.GetValue(ResourceStrings.Get(106)), "");
-            nifo.CompanyId = Parser.GetGuidFromObject(node.GetValue(ResourceStrings.Get(107)));
-            nifo.ParentId = Parser.GetGuidFromObject(node.GetValue(ResourceStrings.Get(108)));
-            nifo.Tag = node.GetValue(ResourceStrings.Get(109));
+            CompanyNodeData nodeData = new CompanyNodeData();
+            nodeData.Title = Parser.GetStringValue(node.GetValue(ResourceStrings.Get(106)), "");
+            nodeData.CompanyId = Parser.GetGuidFromObject(node.GetValue(ResourceStrings.Get(107)));
+            nodeData.ParentId = Parser.GetGuidFromObject(node.GetValue(ResourceStrings.Get(108)));
+            nodeData.Tag = node.GetValue(ResourceStrings.Get(109));
 
-            return nifo;
+            return nodeData;
         }
 
         /// <summary>
@@ -1039,14 +1039,14 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private Company GetNodeCompany(TreeListNode node)
         {
-            CompanyNodeData nifo = getNodeInformation(node);
+            CompanyNodeData nodeData = getNodeInformation(node);
 
-            if (nifo == null || nifo.CompanyId == Guid.Empty)
+            if (nodeData == null || nodeData.CompanyId == Guid.Empty)
             {
                 return null;
             }
 
-            return app.ActFramework.Companies.GetCompany(nifo.CompanyId);
+            return app.ActFramework.Companies.GetCompany(nodeData.CompanyId);
         }
 
         /// <summary>
