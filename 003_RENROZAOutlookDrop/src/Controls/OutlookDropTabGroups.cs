@@ -115,7 +115,7 @@ namespace RENROZA.OutlookDrop.Controls
 			application.ApplicationStateCleared += new System.EventHandler(this.actApplication__ApplicationStateCleared);
 			application.ApplicationStateSet += new System.EventHandler(this.OutlookDropTabGroups__LeaveAllTabs);
 			application.ExtensionLoaded += new System.EventHandler(this.ActApplication__ExtensionLoaded);
-			application.ApplicationState.Groups.ItemAdded += new DataListChangeEventHandler(this.OutlookDropGroupSplitter__GroupAdded);
+			application.ApplicationState.Groups.ItemAdded += new DataListChangeEventHandler(this.Groups_ItemAdded);
 
 			this.VisibleChanged += new System.EventHandler(this.OutlookDropTabGroups__VisibleChanged);
 			application.ExtensionUnloaded += new System.EventHandler(OutlookDropTabGroups_ExtensionUnloaded);
@@ -216,10 +216,10 @@ namespace RENROZA.OutlookDrop.Controls
 			refreshTreeMenuItem = new MenuItem();
 			refreshTreeMenuItem.Name = ResourceStrings.GetString(288);
 			refreshTreeMenuItem.Text = "After any Mouse Drag Move";
-			refreshTreeMenuItem.Click += new EventHandler(this.docTreeStates);
+			refreshTreeMenuItem.Click += new EventHandler(this.RefreshTreeMenuItem_Click);
 		}
 
-		private void docTreeStates(object c, EventArgs e)
+		private void RefreshTreeMenuItem_Click(object c, EventArgs e)
 		{
 			infoTree.Refresh();
 		}
@@ -280,7 +280,7 @@ namespace RENROZA.OutlookDrop.Controls
 			}
 		}
 
-		private void OutlookDropGroupSplitter__GroupAdded(object c, DataListChangeEventArgs e)
+		private void Groups_ItemAdded(object c, DataListChangeEventArgs e)
 		{
 			editedGroup = (Group)e.Item;
 			editedGroup.UpdateChanged += new MutableEntity.UpdatedEventHandler(this.editedGroup_UpdateChanged);
@@ -376,7 +376,7 @@ namespace RENROZA.OutlookDrop.Controls
 		/// </summary>
 		private void OutlookDropTabGroups_Load(object c, EventArgs e)
 		{
-			FindNestedSplitContainerAndTrigrip();
+			PlaceGroupTreeOverInfoTree();
 			tabControl = (ActTabControl)this.Parent.Parent;
 			isInitializing = false;
 		}
@@ -422,7 +422,7 @@ namespace RENROZA.OutlookDrop.Controls
 			application.ApplicationStateCleared -= new System.EventHandler(this.actApplication__ApplicationStateCleared);
 			application.ApplicationStateSet -= new System.EventHandler(this.OutlookDropTabGroups__LeaveAllTabs);
 			application.ExtensionLoaded -= new System.EventHandler(this.ActApplication__ExtensionLoaded);
-			application.ApplicationState.Groups.ItemAdded -= new DataListChangeEventHandler(this.OutlookDropGroupSplitter__GroupAdded);
+			application.ApplicationState.Groups.ItemAdded -= new DataListChangeEventHandler(this.Groups_ItemAdded);
 			application.ExtensionUnloaded -= new System.EventHandler(OutlookDropTabGroups_ExtensionUnloaded);
 			application.ApplicationState.LayoutLoading -= new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutLoading);
 			application.ApplicationState.LayoutSaving -= new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutSaving);
@@ -712,7 +712,7 @@ namespace RENROZA.OutlookDrop.Controls
 		/// NullReferenceException. Adding groupTree to that container reparents it away from this
 		/// control and lays it over the info tree, one pixel narrower than the splitter.
 		/// </summary>
-		private void FindNestedSplitContainerAndTrigrip()
+		private void PlaceGroupTreeOverInfoTree()
 		{
 			System.Windows.Forms.ContextMenu contextMenu;
 			TreeListNode firstNode;
