@@ -70,7 +70,7 @@ namespace RENROZA.OutlookDrop.Controls
         internal DataTable ContactTable;
         internal bool TreeHasFocus;
         /// <summary>
-        /// Stays true until the Load handler has run, so FolderTreeSelect ignores panel changes
+        /// Stays true until the Load handler has run, so OnActivePanelChanged ignores panel changes
         /// that arrive before the tree has been placed.
         /// </summary>
         internal bool Initializing = true;
@@ -164,11 +164,11 @@ namespace RENROZA.OutlookDrop.Controls
             this.app.BeforeLogoff += new EventHandler(OwnerDeactiveChange);
             this.app.AfterLogon += new EventHandler(PluginPostLoad);
             this.app.State.CompanyList.DataListChanged += new DataListChangeEventHandler(CompanyListDataListChanged);
-            this.VisibleChanged += new EventHandler(OutlookDropTabLibrary_VisibleChanged);
+            this.VisibleChanged += new EventHandler(OutlookDropTabCompanies_VisibleChanged);
             this.app.AfterLogoff += new EventHandler(ApplicationLogoff);
             this.app.State.LayoutChange += new Act.UI.ActApplicationState.LayoutChangeHandler(State_LayoutChange);
             this.app.State.LayoutModified += new Act.UI.ActApplicationState.LayoutChangeHandler(State_LayoutModified);
-            this.app.ActivePanelChanged += new Act.UI.ProxyClasses.ActivePanelChange(FolderTreeSelect);
+            this.app.ActivePanelChanged += new Act.UI.ProxyClasses.ActivePanelChange(OnActivePanelChanged);
 
             // Update preferences.
             UpdatePreferences();
@@ -176,7 +176,7 @@ namespace RENROZA.OutlookDrop.Controls
             CreateTables();
 
             // Make sure Drag and Drop will work.
-            OutlookReady = Outlook2k7();
+            OutlookReady = InitializeOutlook();
         }
 
         protected override void Dispose(bool disposing)
@@ -248,7 +248,7 @@ namespace RENROZA.OutlookDrop.Controls
         /// Returns true only when the install path is in the registry, the target file exists there
         /// and the reader opens it. Any other result leaves drag and drop from Outlook unavailable.
         /// </summary>
-        private bool Outlook2k7()
+        private bool InitializeOutlook()
         {
             OutlookPath = Registry.GetRegistryHKLM(ResourceStrings.Get(90), ResourceStrings.Get(61), "");
 
@@ -308,9 +308,9 @@ namespace RENROZA.OutlookDrop.Controls
         /// Reacts to only one panel name, and only after Load, because the tree does not exist in
         /// the parent before then.
         /// </summary>
-        void FolderTreeSelect(string c)
+        void OnActivePanelChanged(string panelName)
         {
-            if (c == ResourceStrings.Get(97))
+            if (panelName == ResourceStrings.Get(97))
             {
                 if (!Initializing)
                 {
@@ -536,10 +536,10 @@ namespace RENROZA.OutlookDrop.Controls
 
             app.CurrentCompanyChanged -= new EventHandler(OwnerActiveChange);
             app.AfterLogoff -= new EventHandler(ApplicationLogoff);
-            this.VisibleChanged -= new EventHandler(OutlookDropTabLibrary_VisibleChanged);
+            this.VisibleChanged -= new EventHandler(OutlookDropTabCompanies_VisibleChanged);
         }
 
-        void OutlookDropTabLibrary_VisibleChanged(object sender, System.EventArgs e)
+        void OutlookDropTabCompanies_VisibleChanged(object sender, System.EventArgs e)
         {
             if (this.Visible)
             {
@@ -742,21 +742,21 @@ namespace RENROZA.OutlookDrop.Controls
         {
             try
             {
-                object CompanyId = GridView.GetFocusedRowCellValue(ResourceStrings.Get(102));
+                object entityId = GridView.GetFocusedRowCellValue(ResourceStrings.Get(102));
 
-                if (CompanyId == null)
+                if (entityId == null)
                 {
                     return;
                 }
 
-                Guid[] cseIds = new Guid[] { new Guid(CompanyId.ToString()) };
+                Guid[] cseIds = new Guid[] { new Guid(entityId.ToString()) };
                 CustomEntityList<CSE_CLASS> ecl = CustomEntityManager.GetList(null, cseIds);
 
                 // The first value is taken from the Created field, which is what the confirmation
                 // message shows for it.
-                string strCompanyName = Parser.GetStringValue((object)ecl[0].Created, ResourceStrings.Get(124));
+                string createdText = Parser.GetStringValue(ecl[0].Created, ResourceStrings.Get(124));
                 string strDivisionName = Parser.GetStringValue(ecl[0].Fields[ResourceStrings.Get(28), FieldNameType.Alias], ResourceStrings.Get(125));
-                string message = String.Format(ResourceStrings.Get(126), strCompanyName, strDivisionName);
+                string message = String.Format(ResourceStrings.Get(126), createdText, strDivisionName);
 
                 DialogResult dr = MessageBox.Show(ResourceStrings.Get(127) + message,
                                     AppInfo.AppnameShort, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
@@ -1024,13 +1024,13 @@ namespace RENROZA.OutlookDrop.Controls
                 return null;
             }
 
-            CompanyNodeData nifo = new CompanyNodeData();
-            nifo.Title = Parser.GetStringValue(node.GetValue(ResourceStrings.Get(106)), "");
-            nifo.CompanyId = Parser.GetGuidFromObject(node.GetValue(ResourceStrings.Get(107)));
-            nifo.ParentId = Parser.GetGuidFromObject(node.GetValue(ResourceStrings.Get(108)));
-            nifo.Tag = node.GetValue(ResourceStrings.Get(109));
+            CompanyNodeData nodeData = new CompanyNodeData();
+            nodeData.Title = Parser.GetStringValue(node.GetValue(ResourceStrings.Get(106)), "");
+            nodeData.CompanyId = Parser.GetGuidFromObject(node.GetValue(ResourceStrings.Get(107)));
+            nodeData.ParentId = Parser.GetGuidFromObject(node.GetValue(ResourceStrings.Get(108)));
+            nodeData.Tag = node.GetValue(ResourceStrings.Get(109));
 
-            return nifo;
+            return nodeData;
         }
 
         /// <summary>
@@ -1039,14 +1039,14 @@ namespace RENROZA.OutlookDrop.Controls
         /// </summary>
         private Company GetNodeCompany(TreeListNode node)
         {
-            CompanyNodeData nifo = getNodeInformation(node);
+            CompanyNodeData nodeData = getNodeInformation(node);
 
-            if (nifo == null || nifo.CompanyId == Guid.Empty)
+            if (nodeData == null || nodeData.CompanyId == Guid.Empty)
             {
                 return null;
             }
 
-            return app.ActFramework.Companies.GetCompany(nifo.CompanyId);
+            return app.ActFramework.Companies.GetCompany(nodeData.CompanyId);
         }
 
         /// <summary>

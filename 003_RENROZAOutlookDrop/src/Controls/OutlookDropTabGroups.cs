@@ -111,17 +111,17 @@ namespace RENROZA.OutlookDrop.Controls
 			pluginHelper = actPluginhelper;
 
 			// Clearing the state attaches current-group handlers. Setting the state detaches them.
-			// A panel change reloads the tree through actApplication__ApplicationStateSet.
+			// A panel change reloads the tree through OnActivePanelChanged.
 			application.ApplicationStateCleared += new System.EventHandler(this.actApplication__ApplicationStateCleared);
 			application.ApplicationStateSet += new System.EventHandler(this.OutlookDropTabGroups__LeaveAllTabs);
 			application.ExtensionLoaded += new System.EventHandler(this.ActApplication__ExtensionLoaded);
-			application.ApplicationState.Groups.ItemAdded += new DataListChangeEventHandler(this.OutlookDropGroupSplitter__GroupAdded);
+			application.ApplicationState.Groups.ItemAdded += new DataListChangeEventHandler(this.Groups_ItemAdded);
 
 			this.VisibleChanged += new System.EventHandler(this.OutlookDropTabGroups__VisibleChanged);
 			application.ExtensionUnloaded += new System.EventHandler(OutlookDropTabGroups_ExtensionUnloaded);
 			application.ApplicationState.LayoutLoading += new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutLoading);
 			application.ApplicationState.LayoutSaving += new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutSaving);
-			application.ActivePanelChanged += new ActivePanelChange(this.actApplication__ApplicationStateSet);
+			application.ActivePanelChanged += new ActivePanelChange(this.OnActivePanelChanged);
 			// Preferences and the data folder are set up before the license check, which alone
 			// decides outlookAvailable.
 			SetPreferences();
@@ -162,7 +162,7 @@ namespace RENROZA.OutlookDrop.Controls
 
 		private void currentGroup__AccessChanged()
 		{
-			RebuildOutLookAlready();
+			RebuildGroupTree();
 		}
 
 		/// <summary>
@@ -174,7 +174,7 @@ namespace RENROZA.OutlookDrop.Controls
 			if (currentGroupKey == application.ApplicationState.CurrentGroup.Name)
 				return;
 			currentGroupKey = application.ApplicationState.CurrentGroup.Name;
-			RebuildOutLookAlready();
+			RebuildGroupTree();
 		}
 
 		void SetPreferences()
@@ -216,10 +216,10 @@ namespace RENROZA.OutlookDrop.Controls
 			refreshTreeMenuItem = new MenuItem();
 			refreshTreeMenuItem.Name = ResourceStrings.GetString(288);
 			refreshTreeMenuItem.Text = "After any Mouse Drag Move";
-			refreshTreeMenuItem.Click += new EventHandler(this.docTreeStates);
+			refreshTreeMenuItem.Click += new EventHandler(this.RefreshTreeMenuItem_Click);
 		}
 
-		private void docTreeStates(object c, EventArgs e)
+		private void RefreshTreeMenuItem_Click(object c, EventArgs e)
 		{
 			infoTree.Refresh();
 		}
@@ -228,14 +228,14 @@ namespace RENROZA.OutlookDrop.Controls
 		/// Ignored until Load has run. It reacts only to the one state name that addRemoveContacts
 		/// also sets.
 		/// </summary>
-		private void actApplication__ApplicationStateSet(string c)
+		private void OnActivePanelChanged(string panelName)
 		{
-			if (c == ResourceStrings.GetString(98))
+			if (panelName == ResourceStrings.GetString(98))
 			{
 				if (!isInitializing)
 				{
 					SetPreferences();
-					RebuildOutLookAlready();
+					RebuildGroupTree();
 				}
 			}
 		}
@@ -251,7 +251,7 @@ namespace RENROZA.OutlookDrop.Controls
 		{
 			selectedGroup = (Group)e.Item;
 			groupList = application.ApplicationState.GroupList;
-			RebuildOutLookAlready();
+			RebuildGroupTree();
 		}
 
 		/// <summary>
@@ -272,7 +272,7 @@ namespace RENROZA.OutlookDrop.Controls
 		{
 			groupList = application.ApplicationState.GroupList;
 			editedGroup.UpdateChanged -= new MutableEntity.UpdatedEventHandler(this.editedGroup_UpdateChanged);
-			RebuildOutLookAlready();
+			RebuildGroupTree();
 			TreeListNode node = groupTree.FindNodeByKeyID(editedGroup.ID);
 			if (node != null)
 			{
@@ -280,7 +280,7 @@ namespace RENROZA.OutlookDrop.Controls
 			}
 		}
 
-		private void OutlookDropGroupSplitter__GroupAdded(object c, DataListChangeEventArgs e)
+		private void Groups_ItemAdded(object c, DataListChangeEventArgs e)
 		{
 			editedGroup = (Group)e.Item;
 			editedGroup.UpdateChanged += new MutableEntity.UpdatedEventHandler(this.editedGroup_UpdateChanged);
@@ -352,7 +352,7 @@ namespace RENROZA.OutlookDrop.Controls
 		/// at top level, under the summary row. The tree is keyed by group ID, so FindNodeByKeyID
 		/// finds a group's node.
 		/// </summary>
-		private void RebuildOutLookAlready()
+		private void RebuildGroupTree()
 		{
 			ResetGroupsTable();
 			foreach (Group group in application.ApplicationState.Groups)
@@ -376,7 +376,7 @@ namespace RENROZA.OutlookDrop.Controls
 		/// </summary>
 		private void OutlookDropTabGroups_Load(object c, EventArgs e)
 		{
-			FindNestedSplitContainerAndTrigrip();
+			PlaceGroupTreeOverInfoTree();
 			tabControl = (ActTabControl)this.Parent.Parent;
 			isInitializing = false;
 		}
@@ -422,11 +422,11 @@ namespace RENROZA.OutlookDrop.Controls
 			application.ApplicationStateCleared -= new System.EventHandler(this.actApplication__ApplicationStateCleared);
 			application.ApplicationStateSet -= new System.EventHandler(this.OutlookDropTabGroups__LeaveAllTabs);
 			application.ExtensionLoaded -= new System.EventHandler(this.ActApplication__ExtensionLoaded);
-			application.ApplicationState.Groups.ItemAdded -= new DataListChangeEventHandler(this.OutlookDropGroupSplitter__GroupAdded);
+			application.ApplicationState.Groups.ItemAdded -= new DataListChangeEventHandler(this.Groups_ItemAdded);
 			application.ExtensionUnloaded -= new System.EventHandler(OutlookDropTabGroups_ExtensionUnloaded);
 			application.ApplicationState.LayoutLoading -= new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutLoading);
 			application.ApplicationState.LayoutSaving -= new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutSaving);
-			application.ActivePanelChanged -= new ActivePanelChange(this.actApplication__ApplicationStateSet);
+			application.ActivePanelChanged -= new ActivePanelChange(this.OnActivePanelChanged);
 			VisibleChanged -= new System.EventHandler(OutlookDropTabGroups__VisibleChanged);
 		}
 
@@ -712,7 +712,7 @@ namespace RENROZA.OutlookDrop.Controls
 		/// NullReferenceException. Adding groupTree to that container reparents it away from this
 		/// control and lays it over the info tree, one pixel narrower than the splitter.
 		/// </summary>
-		private void FindNestedSplitContainerAndTrigrip()
+		private void PlaceGroupTreeOverInfoTree()
 		{
 			System.Windows.Forms.ContextMenu contextMenu;
 			TreeListNode firstNode;
@@ -953,7 +953,7 @@ namespace RENROZA.OutlookDrop.Controls
 				try
 				{
 					application.ActFramework.Groups.DeleteGroup(currentGroup);
-					RebuildOutLookAlready();
+					RebuildGroupTree();
 				}
 				catch (Exception exception)
 				{
@@ -1049,7 +1049,7 @@ namespace RENROZA.OutlookDrop.Controls
 					}
 
 					currentGroup.Update();
-					RebuildOutLookAlready();
+					RebuildGroupTree();
 				}
 			}
 		}
@@ -1104,7 +1104,7 @@ namespace RENROZA.OutlookDrop.Controls
 			{
 				currentGroup.AddContacts(dlg.SelectedContacts);
 				currentGroup.Update();
-				// Uses the state name that actApplication__ApplicationStateSet reacts to, so
+				// Uses the state name that OnActivePanelChanged reacts to, so
 				// preferences and the tree reload after contacts change.
 				application.SetApplicationState(ResourceStrings.GetString(98));
 			}
@@ -1147,7 +1147,7 @@ namespace RENROZA.OutlookDrop.Controls
 				if (DialogResult.Cancel == selectionDialog.ShowDialog()) return;
 			}
 			SetPreferences();
-			RebuildOutLookAlready();
+			RebuildGroupTree();
 		}
 
 		protected override void Dispose(bool disposing)
