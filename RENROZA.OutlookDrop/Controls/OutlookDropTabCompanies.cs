@@ -171,10 +171,10 @@ namespace RENROZA.OutlookDrop.Controls
 
       this.VisibleChanged += new System.EventHandler( OutlookDropTabCompanies_refreshNonDatabaseInfo );
 
-      this.App.BeforeLogoff += new EventHandler( this.OutlookDropTabCompanies_Unregister );
+      this.App.BeforeLogoff += new EventHandler( this.App_BeforeLogoff );
 
-      this.App.ApplicationState.LayoutUnloaded += new ActApplicationState.LayoutChangeHandler( this.OutlookDropTabCompanies_ViewUnregistering );
-      this.App.ApplicationState.LayoutLoaded += new ActApplicationState.LayoutChangeHandler( this.OutlookDropTabCompanies_gridControlFiles_ViewRegistered );
+      this.App.ApplicationState.LayoutUnloaded += new ActApplicationState.LayoutChangeHandler( this.Layout_Unloaded );
+      this.App.ApplicationState.LayoutLoaded += new ActApplicationState.LayoutChangeHandler( this.Layout_Loaded );
       this.App.ActivePanelChanged += new ActivePanelChange( this.ShowItemInGridView );
 
       this.LoadPrefs();
@@ -493,7 +493,7 @@ namespace RENROZA.OutlookDrop.Controls
       this.IsInitializing = false;
     }
 
-    private void OutlookDropTabCompanies_gridControlFiles_ViewRegistered( LayoutFileInfo layoutFileInfo )
+    private void Layout_Loaded( LayoutFileInfo layoutFileInfo )
     {
       if( this.DetailGrid == null )
       {
@@ -504,9 +504,9 @@ namespace RENROZA.OutlookDrop.Controls
       {
         this.DetailGridView = new GridView();
       }
-    } //OutlookDropTabCompanies_gridControlFiles_ViewRegistered
+    } //Layout_Loaded
 
-    private void OutlookDropTabCompanies_ViewUnregistering( LayoutFileInfo layoutFileInfo )
+    private void Layout_Unloaded( LayoutFileInfo layoutFileInfo )
     {
       // Only a company layout unload disposes the grid; the fields are cleared, so ViewRegistered
       // recreates the grid and view.
@@ -517,10 +517,10 @@ namespace RENROZA.OutlookDrop.Controls
         this.DetailGrid = null;
         this.DetailGridView = null;
       }
-    } //OutlookDropTabCompanies_ViewUnregistering
+    } //Layout_Unloaded
 
-    private void OutlookDropTabCompanies_Unregister( object sender,
-                                                     EventArgs e )
+    private void App_BeforeLogoff( object sender,
+                                   EventArgs e )
     {
       // The company list is only set once RefreshNonDatabaseInfo has fired, so it may still be
       // null at logoff.
@@ -536,10 +536,10 @@ namespace RENROZA.OutlookDrop.Controls
       this.App.CurrentEntityChanged -= new EventHandler( this.LoadData );
       this.App.RefreshNonDatabaseInfo -= new EventHandler( this.AttachCompanyListHandlers );
       this.App.ApplicationState.CurrentCompanyList.ItemChanged -= new DataListChangeEventHandler( this.CompanyListChangeHandler );
-      this.App.ApplicationState.LayoutUnloaded -= new ActApplicationState.LayoutChangeHandler( this.OutlookDropTabCompanies_ViewUnregistering );
-      this.App.ApplicationState.LayoutLoaded -= new ActApplicationState.LayoutChangeHandler( this.OutlookDropTabCompanies_gridControlFiles_ViewRegistered );
+      this.App.ApplicationState.LayoutUnloaded -= new ActApplicationState.LayoutChangeHandler( this.Layout_Unloaded );
+      this.App.ApplicationState.LayoutLoaded -= new ActApplicationState.LayoutChangeHandler( this.Layout_Loaded );
       this.App.ActivePanelChanged -= new ActivePanelChange( this.ShowItemInGridView );
-      this.App.BeforeLogoff -= new EventHandler( this.OutlookDropTabCompanies_Unregister );
+      this.App.BeforeLogoff -= new EventHandler( this.App_BeforeLogoff );
       this.VisibleChanged -= new System.EventHandler( OutlookDropTabCompanies_refreshNonDatabaseInfo );
     }
 
@@ -622,7 +622,7 @@ namespace RENROZA.OutlookDrop.Controls
 
             // Passing nulls reuses the selection handler so the delete button matches the fresh,
             // unselected data.
-            GridControlxLockForFiles_SelectionChanged( null, null );
+            DetailGridView_Click( null, null );
 
             GridColumnCollection columns = this.DetailGridView.Columns;
             // Columns exist only after the grid has bound to the table; indexing a missing name
@@ -657,7 +657,7 @@ namespace RENROZA.OutlookDrop.Controls
       }
     }
 
-    private Boolean BeforeNewContactSaveActions( Company company )
+    private Boolean BeforeNewCompanySaveActions( Company company )
     {
       // A Created value equal to the parsed string table date marks a company that has never been
       // saved; it is saved before use.
@@ -696,16 +696,16 @@ namespace RENROZA.OutlookDrop.Controls
       }
     }
 
-    private void GridControlxLockForFiles_SelectionChanged( object sender,
-                                                            EventArgs ev )
+    private void DetailGridView_Click( object sender,
+                                       EventArgs ev )
     {
       // Delete is enabled only while at least one row is selected. It is re-evaluated on grid
       // clicks and after each refresh.
       this.DeleteButton.Enabled = ( this.DetailGridView.SelectedRowsCount > 0 );
     }
 
-    private void gridView1_DoubleClick( object sender,
-                                        EventArgs e )
+    private void DetailGridView_DoubleClick( object sender,
+                                             EventArgs e )
     {
       OpenFile();
     }
@@ -792,13 +792,13 @@ namespace RENROZA.OutlookDrop.Controls
       }
     } //RemoveFileHandler
 
-    private void gridView1_RowStyle( object sender,
-                                     RowStyleEventArgs e )
+    private void DetailGridView_RowStyle( object sender,
+                                          RowStyleEventArgs e )
     {
     }
 
-    private void tabPage1_DragDrop( object sender,
-                                    DragEventArgs e )
+    private void DetailGrid_DragDrop( object sender,
+                                      DragEventArgs e )
     {
       this.DoDragDrop( e.Data, this.App.ApplicationState.CurrentCompany );
     }
@@ -857,8 +857,8 @@ namespace RENROZA.OutlookDrop.Controls
       AttachmentStore.Attach( this.CustomEntityManager, company, filePath, FieldNameType.Database, this.IsOutlookAvailable ? this.OutlookConnection : null );
     }
 
-    private void tabPage1_DragEnter( object sender,
-                                     DragEventArgs e )
+    private void DetailGrid_DragEnter( object sender,
+                                       DragEventArgs e )
     {
       // Only data offering the string table format 54 is accepted; anything else leaves the effect
       // at None and the drop is refused.
@@ -934,8 +934,8 @@ namespace RENROZA.OutlookDrop.Controls
       this.CompanyTree.Size = new System.Drawing.Size( this.Splitter.Width - 1, this.Splitter.Size.Height );
     }
 
-    private void UltraTreeControl_DragEnter( object sender,
-                                             DragEventArgs e ) //inbound
+    private void CompanyTree_DragEnter( object sender,
+                                        DragEventArgs e ) //inbound
     {
       // Checks run in priority order: mail-client data, then a tree node, files, HTML and finally
       // plain text. If none match, the effect stays None.
@@ -1051,7 +1051,7 @@ namespace RENROZA.OutlookDrop.Controls
       return company;
     }
 
-    private void UltraTreeControl_DragDrop( object sender, DragEventArgs e )
+    private void CompanyTree_DragDrop( object sender, DragEventArgs e )
     {
       Point point = this.CompanyTree.PointToClient( new Point( e.X, e.Y ) );
       CompanyRow target = this.GetActiveNodeData( this.CompanyTree.CalcHitInfo( point ).Node );
@@ -1097,7 +1097,7 @@ namespace RENROZA.OutlookDrop.Controls
         this.ActiveNodeChanged( this.FocusedNode );
     }
 
-    private void UltraTreeControl_DragOver( object sender, DragEventArgs e )
+    private void CompanyTree_DragOver( object sender, DragEventArgs e )
     {
         Point point = this.CompanyTree.PointToClient( new Point( e.X, e.Y ) );
         DevExpress.XtraTreeList.Nodes.TreeListNode node = this.CompanyTree.CalcHitInfo( point ).Node;
@@ -1423,7 +1423,7 @@ namespace RENROZA.OutlookDrop.Controls
       this.CompanyTree.Refresh();
     }
 
-    private void UltraTreeControl_CustomDrawNodeCell( object sender, DevExpress.XtraTreeList.CustomDrawNodeCellEventArgs e )
+    private void CompanyTree_CustomDrawNodeCell( object sender, DevExpress.XtraTreeList.CustomDrawNodeCellEventArgs e )
     {
       // Highlighting is off unless the grey-out preference is set.
       if( !this.Preferences.SettingThree )
@@ -1551,8 +1551,8 @@ namespace RENROZA.OutlookDrop.Controls
         this.DetailGrid.Name = "gridControlFiles";
         this.DetailGrid.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
             this.DetailGridView});
-        this.DetailGrid.DragDrop += new System.Windows.Forms.DragEventHandler(this.tabPage1_DragDrop);
-        this.DetailGrid.DragEnter += new System.Windows.Forms.DragEventHandler(this.tabPage1_DragEnter);
+        this.DetailGrid.DragDrop += new System.Windows.Forms.DragEventHandler(this.DetailGrid_DragDrop);
+        this.DetailGrid.DragEnter += new System.Windows.Forms.DragEventHandler(this.DetailGrid_DragEnter);
         // 
         // DetailGridView
         // 
@@ -1566,9 +1566,9 @@ namespace RENROZA.OutlookDrop.Controls
         this.DetailGridView.OptionsSelection.EnableAppearanceHideSelection = false;
         this.DetailGridView.OptionsSelection.MultiSelect = true;
         this.DetailGridView.OptionsView.ShowGroupPanel = false;
-        this.DetailGridView.RowStyle += new DevExpress.XtraGrid.Views.Grid.RowStyleEventHandler(this.gridView1_RowStyle);
-        this.DetailGridView.DoubleClick += new System.EventHandler(this.gridView1_DoubleClick);
-        this.DetailGridView.Click += new System.EventHandler(this.GridControlxLockForFiles_SelectionChanged);
+        this.DetailGridView.RowStyle += new DevExpress.XtraGrid.Views.Grid.RowStyleEventHandler(this.DetailGridView_RowStyle);
+        this.DetailGridView.DoubleClick += new System.EventHandler(this.DetailGridView_DoubleClick);
+        this.DetailGridView.Click += new System.EventHandler(this.DetailGridView_Click);
         // 
         // LookAndFeel
         // 
@@ -1599,10 +1599,10 @@ namespace RENROZA.OutlookDrop.Controls
         this.CompanyTree.OptionsView.ShowIndicator = false;
         this.CompanyTree.OptionsView.ShowVertLines = false;
         this.CompanyTree.FocusedNodeChanged += new DevExpress.XtraTreeList.FocusedNodeChangedEventHandler(this.SetActiveTreeNode);
-        this.CompanyTree.CustomDrawNodeCell += new DevExpress.XtraTreeList.CustomDrawNodeCellEventHandler(this.UltraTreeControl_CustomDrawNodeCell);
-        this.CompanyTree.DragDrop += new System.Windows.Forms.DragEventHandler(this.UltraTreeControl_DragDrop);
-        this.CompanyTree.DragEnter += new System.Windows.Forms.DragEventHandler(this.UltraTreeControl_DragEnter);
-        this.CompanyTree.DragOver += new System.Windows.Forms.DragEventHandler(this.UltraTreeControl_DragOver);
+        this.CompanyTree.CustomDrawNodeCell += new DevExpress.XtraTreeList.CustomDrawNodeCellEventHandler(this.CompanyTree_CustomDrawNodeCell);
+        this.CompanyTree.DragDrop += new System.Windows.Forms.DragEventHandler(this.CompanyTree_DragDrop);
+        this.CompanyTree.DragEnter += new System.Windows.Forms.DragEventHandler(this.CompanyTree_DragEnter);
+        this.CompanyTree.DragOver += new System.Windows.Forms.DragEventHandler(this.CompanyTree_DragOver);
         // 
         // TreeContextMenu
         // 

@@ -207,7 +207,7 @@ namespace RENROZA.OutlookDrop.Controls
             AttachmentFolder = Application.ActFramework.Database.SupplementalFilesFolder.FullName;
 
             // The attachment folder ends with a separator after this, so file names can be
-            // concatenated onto it directly in SaveWord.
+            // concatenated onto it directly in ImportDroppedFiles.
             if (!AttachmentFolder.EndsWith(StringTable.Lookup(170))) AttachmentFolder = string.Concat(AttachmentFolder, StringTable.Lookup(170));
             AttachmentFolder = string.Concat(AttachmentFolder, StringTable.Lookup(181));
 
@@ -279,7 +279,7 @@ namespace RENROZA.OutlookDrop.Controls
         private void OutlookDropTabOpps_Load(object sender, EventArgs e)
         {
             // Assumes the control sits two levels below an ActTabControl, with the direct parent
-            // being a TabPage; SaveWord relies on both.
+            // being a TabPage; ImportDroppedFiles relies on both.
             ParentTabControl = (Act.UI.TabPage.ActTabControl)Parent.Parent;
             IsParentUnset = false;
         }
@@ -441,17 +441,17 @@ namespace RENROZA.OutlookDrop.Controls
         }
         #endregion
         #region external methods
-        private void grvContacts_RowStyle(object sender, DevExpress.XtraGrid.Views.Grid.RowStyleEventArgs e)
+        private void grvOpps_RowStyle(object sender, DevExpress.XtraGrid.Views.Grid.RowStyleEventArgs e)
         {
         }
-        private void grvContacts_DragDrop(object sender, DragEventArgs e)
+        private void grvOpps_DragDrop(object sender, DragEventArgs e)
         {
 
             // A drop with no current opportunity still saves the files to disk but links none of
             // them.
-            SaveWord(e.Data, Application.ApplicationState.CurrentOpportunity);
+            ImportDroppedFiles(e.Data, Application.ApplicationState.CurrentOpportunity);
         }
-        private void SaveWord(IDataObject data, Opportunity opportunity)
+        private void ImportDroppedFiles(IDataObject data, Opportunity opportunity)
         {
             OutlookDataObject outlookDataObject = new OutlookDataObject(data);
             // The file names and the content streams come in two separate formats and are paired
@@ -473,14 +473,14 @@ namespace RENROZA.OutlookDrop.Controls
                     string fullPathname = Parser.GetFreeFilePath(filename, name => string.Concat(AttachmentFolder, name));
 
                     // Writes the whole memory stream to the new file and closes it (also when the
-                    // write fails) before the link is made, so the file is complete when saveFile
-                    // reads the path.
+                    // write fails) before the link is made, so the file is complete when
+                    // AttachFileToOpportunity reads the path.
                     using (FileStream outputStream = File.Create(fullPathname))
                     {
                         filestream.WriteTo(outputStream);
                         outputStream.Close();
                     }
-                    if (opportunity != null) this.saveFile(fullPathname, opportunity);
+                    if (opportunity != null) AttachFileToOpportunity(fullPathname, opportunity);
                 }
                 SetGridView();
                 // Brings this tab to the front after a drop; this needs ParentTabControl, which is
@@ -489,12 +489,12 @@ namespace RENROZA.OutlookDrop.Controls
             }
             DroppedText = "";
         }
-        private void saveFile(string fullPathname, Opportunity opportunity)
+        private void AttachFileToOpportunity(string fullPathname, Opportunity opportunity)
         {
             // The mail fields of a .msg file are read only when Outlook was found at start-up.
             AttachmentStore.Attach(CustomEntityManager, opportunity, fullPathname, FieldNameType.Logical, outlookAccessible ? OutlookClient : null);
         }
-        private void grvContacts_DragEnter(object sender, DragEventArgs e)
+        private void grvOpps_DragEnter(object sender, DragEventArgs e)
         {
             // The drop is accepted only when the dragged data offers this format; otherwise the
             // effect stays None and DragDrop is never raised.
@@ -577,8 +577,8 @@ namespace RENROZA.OutlookDrop.Controls
             this.OpportunityGrid.Name = StringTable.Lookup(271);
             this.OpportunityGrid.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
             this.OpportunityGridView});
-            this.OpportunityGrid.DragDrop += new System.Windows.Forms.DragEventHandler(this.grvContacts_DragDrop);
-            this.OpportunityGrid.DragEnter += new System.Windows.Forms.DragEventHandler(this.grvContacts_DragEnter);
+            this.OpportunityGrid.DragDrop += new System.Windows.Forms.DragEventHandler(this.grvOpps_DragDrop);
+            this.OpportunityGrid.DragEnter += new System.Windows.Forms.DragEventHandler(this.grvOpps_DragEnter);
             // 
             // OpportunityGridView
             // 
@@ -592,7 +592,7 @@ namespace RENROZA.OutlookDrop.Controls
             this.OpportunityGridView.OptionsView.ShowIndicator = false;
             this.OpportunityGridView.OptionsView.RowAutoHeight = true;
             this.OpportunityGridView.OptionsCustomization.AllowFilter = false;
-            this.OpportunityGridView.RowStyle += new DevExpress.XtraGrid.Views.Grid.RowStyleEventHandler(this.grvContacts_RowStyle);
+            this.OpportunityGridView.RowStyle += new DevExpress.XtraGrid.Views.Grid.RowStyleEventHandler(this.grvOpps_RowStyle);
             this.OpportunityGridView.DoubleClick += new System.EventHandler(this.grvOpps_DoubleClick);
             this.OpportunityGridView.SelectionChanged += new System.EventHandler(this.grvOpps_SelectionChanged);
             // 
