@@ -112,13 +112,13 @@ namespace RENROZA.OutlookDrop.Controls
 
 			// Clearing the state attaches current-group handlers. Setting the state detaches them.
 			// A panel change reloads the tree through OnActivePanelChanged.
-			application.ApplicationStateCleared += new System.EventHandler(this.actApplication__ApplicationStateCleared);
-			application.ApplicationStateSet += new System.EventHandler(this.OutlookDropTabGroups__LeaveAllTabs);
-			application.ExtensionLoaded += new System.EventHandler(this.ActApplication__ExtensionLoaded);
+			application.ApplicationStateCleared += new System.EventHandler(this.application_ApplicationStateCleared);
+			application.ApplicationStateSet += new System.EventHandler(this.application_ApplicationStateSet);
+			application.ExtensionLoaded += new System.EventHandler(this.application_ExtensionLoaded);
 			application.ApplicationState.Groups.ItemAdded += new DataListChangeEventHandler(this.Groups_ItemAdded);
 
-			this.VisibleChanged += new System.EventHandler(this.OutlookDropTabGroups__VisibleChanged);
-			application.ExtensionUnloaded += new System.EventHandler(OutlookDropTabGroups_ExtensionUnloaded);
+			this.VisibleChanged += new System.EventHandler(this.OutlookDropTabGroups_VisibleChanged);
+			application.ExtensionUnloaded += new System.EventHandler(application_ExtensionUnloaded);
 			application.ApplicationState.LayoutLoading += new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutLoading);
 			application.ApplicationState.LayoutSaving += new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutSaving);
 			application.ActivePanelChanged += new ActivePanelChange(this.OnActivePanelChanged);
@@ -135,32 +135,32 @@ namespace RENROZA.OutlookDrop.Controls
 
 		/// <summary>
 		/// Handles ApplicationStateSet. It detaches the current-group handlers that
-		/// actApplication__ApplicationStateCleared attached.
+		/// application_ApplicationStateCleared attached.
 		/// </summary>
-		private void OutlookDropTabGroups__LeaveAllTabs(object c, EventArgs e)
+		private void application_ApplicationStateSet(object c, EventArgs e)
 		{
 			if (currentGroup != null)
 			{
-				currentGroup.AccessChanged -= new MutableEntity.UpdatedEventHandler(this.currentGroup__AccessChanged);
-				currentGroup.UpdateChanged -= new MutableEntity.UpdatedEventHandler(this.currentGroup__UpdateChanged);
+				currentGroup.AccessChanged -= new MutableEntity.UpdatedEventHandler(this.currentGroup_AccessChanged);
+				currentGroup.UpdateChanged -= new MutableEntity.UpdatedEventHandler(this.currentGroup_UpdateChanged);
 			}
 		}
 
 		/// <summary>
 		/// CurrentGroup is dereferenced without a check, so a current group must exist when the
 		/// state is cleared. The handlers attached here are removed again in
-		/// OutlookDropTabGroups__LeaveAllTabs.
+		/// application_ApplicationStateSet.
 		/// </summary>
-		void actApplication__ApplicationStateCleared(object c, EventArgs e)
+		void application_ApplicationStateCleared(object c, EventArgs e)
 		{
 			currentGroup = application.ApplicationState.CurrentGroup;
 			currentGroupKey = currentGroup.Name;
-			currentGroup.UpdateChanged += new MutableEntity.UpdatedEventHandler(this.currentGroup__UpdateChanged);
-			currentGroup.AccessChanged += new MutableEntity.UpdatedEventHandler(this.currentGroup__AccessChanged);
+			currentGroup.UpdateChanged += new MutableEntity.UpdatedEventHandler(this.currentGroup_UpdateChanged);
+			currentGroup.AccessChanged += new MutableEntity.UpdatedEventHandler(this.currentGroup_AccessChanged);
 			RebuildMaketable();
 		}
 
-		private void currentGroup__AccessChanged()
+		private void currentGroup_AccessChanged()
 		{
 			RebuildGroupTree();
 		}
@@ -169,7 +169,7 @@ namespace RENROZA.OutlookDrop.Controls
 		/// Rebuilds only when the current group's name differs from the remembered key. If the key
 		/// is "Sales" and the name is still "Sales", nothing happens.
 		/// </summary>
-		private void currentGroup__UpdateChanged()
+		private void currentGroup_UpdateChanged()
 		{
 			if (currentGroupKey == application.ApplicationState.CurrentGroup.Name)
 				return;
@@ -240,7 +240,7 @@ namespace RENROZA.OutlookDrop.Controls
 			}
 		}
 
-		private void ActApplication__ExtensionLoaded(object c, EventArgs e)
+		private void application_ExtensionLoaded(object c, EventArgs e)
 		{
 			groupList = application.ApplicationState.GroupList;
 			groupList.ItemAdded += new DataListChangeEventHandler(this.groupList_ItemAdded);
@@ -412,28 +412,28 @@ namespace RENROZA.OutlookDrop.Controls
 		/// Detaches the handlers subscribed elsewhere, including this one, so a later unload does
 		/// not run it again and no host event keeps the control alive.
 		/// </summary>
-		void OutlookDropTabGroups_ExtensionUnloaded(object sender, EventArgs e)
+		void application_ExtensionUnloaded(object sender, EventArgs e)
 		{
 			if (groupList != null)
 			{
 				groupList.ItemAdded -= new DataListChangeEventHandler(this.groupList_ItemAdded);
 				groupList.ItemRemoved -= new DataListChangeEventHandler(this.groupList_ItemRemoved);
 			}
-			application.ApplicationStateCleared -= new System.EventHandler(this.actApplication__ApplicationStateCleared);
-			application.ApplicationStateSet -= new System.EventHandler(this.OutlookDropTabGroups__LeaveAllTabs);
-			application.ExtensionLoaded -= new System.EventHandler(this.ActApplication__ExtensionLoaded);
+			application.ApplicationStateCleared -= new System.EventHandler(this.application_ApplicationStateCleared);
+			application.ApplicationStateSet -= new System.EventHandler(this.application_ApplicationStateSet);
+			application.ExtensionLoaded -= new System.EventHandler(this.application_ExtensionLoaded);
 			application.ApplicationState.Groups.ItemAdded -= new DataListChangeEventHandler(this.Groups_ItemAdded);
-			application.ExtensionUnloaded -= new System.EventHandler(OutlookDropTabGroups_ExtensionUnloaded);
+			application.ExtensionUnloaded -= new System.EventHandler(application_ExtensionUnloaded);
 			application.ApplicationState.LayoutLoading -= new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutLoading);
 			application.ApplicationState.LayoutSaving -= new ActApplicationState.LayoutChangeHandler(this.OutlookDrop_LayoutSaving);
 			application.ActivePanelChanged -= new ActivePanelChange(this.OnActivePanelChanged);
-			VisibleChanged -= new System.EventHandler(OutlookDropTabGroups__VisibleChanged);
+			VisibleChanged -= new System.EventHandler(OutlookDropTabGroups_VisibleChanged);
 		}
 
 		/// <summary>
 		/// Rebuilds only when the control becomes visible, not when it is hidden.
 		/// </summary>
-		private void OutlookDropTabGroups__VisibleChanged(object sender, EventArgs e)
+		private void OutlookDropTabGroups_VisibleChanged(object sender, EventArgs e)
 		{
 			if (this.Visible)
 			{
@@ -871,7 +871,7 @@ namespace RENROZA.OutlookDrop.Controls
 		/// Outlook items dropped on a group node are attached to that group, as a drop on the grid
 		/// attaches them to the current one. Other drag types are not handled.
 		/// </summary>
-		private void tree__DragDrop(object sender, DragEventArgs e)
+		private void groupTree_DragDrop(object sender, DragEventArgs e)
 		{
 			if (dragType != DragType.Outlook) return;
 			Point dropPoint = groupTree.PointToClient(new Point(e.X, e.Y));
@@ -895,7 +895,7 @@ namespace RENROZA.OutlookDrop.Controls
 		/// Converts screen coordinates to tree coordinates, then expands a collapsed node under the
 		/// pointer so a drop can reach its children.
 		/// </summary>
-		private void tree__DragOver(object sender, DragEventArgs e)
+		private void groupTree_DragOver(object sender, DragEventArgs e)
 		{
 			Point downPoint = groupTree.PointToClient(new Point(e.X, e.Y));
 			TreeListNode dropNode = groupTree.CalcHitInfo(downPoint).Node;
@@ -1326,9 +1326,9 @@ namespace RENROZA.OutlookDrop.Controls
 			this.groupTree.OptionsBehavior.ResizeNodes = false;
 			this.groupTree.FocusedNodeChanged += new DevExpress.XtraTreeList.FocusedNodeChangedEventHandler(this.TreeFocusedNodeChanged);
 			this.groupTree.CustomDrawNodeCell += new DevExpress.XtraTreeList.CustomDrawNodeCellEventHandler(this.CustomDrawEvents);
-			this.groupTree.DragDrop += new System.Windows.Forms.DragEventHandler(this.tree__DragDrop);
+			this.groupTree.DragDrop += new System.Windows.Forms.DragEventHandler(this.groupTree_DragDrop);
 			this.groupTree.DragEnter += new System.Windows.Forms.DragEventHandler(this.TreeDragEnter);
-			this.groupTree.DragOver += new System.Windows.Forms.DragEventHandler(this.tree__DragOver);
+			this.groupTree.DragOver += new System.Windows.Forms.DragEventHandler(this.groupTree_DragOver);
 			// 
 			// treeContextMenu
 			// 

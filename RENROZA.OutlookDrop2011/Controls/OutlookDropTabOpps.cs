@@ -361,7 +361,7 @@ namespace RENROZA.OutlookDrop.Controls
             }
         }
 
-        private bool Action_IgnoreErrors(Opportunity opportunity)
+        private bool BeforeNewOpportunitySaveActions(Opportunity opportunity)
         {
             // The parsed value equals DateTime.MinValue, meaning no close date is set. Day and
             // month are both 1, so the date order of the current culture does not matter.
